@@ -1,0 +1,12 @@
+namespace ProgDvbEngine.Record
+{
+	public class API
+	{
+        public static bool IsAnyRecording()
+        {
+            // -1 asks the native side about recordings in any graph; a nonzero result means at
+            // least one is running.
+            unsafe { return Module1.Record_IsRecording(-1) != 0; }
+        }
+	}
+}

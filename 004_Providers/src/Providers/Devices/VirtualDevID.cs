@@ -1,0 +1,87 @@
+using System;
+using BaseTypes;
+
+namespace Providers.Devices
+{
+    ///////////////////////////////////////////////////////////////////////
+    //-- private device ID for Internet Tree Root//
+    //
+    public class VirtualDevID
+    {
+        //-- device ID for Internet Tree Root//
+        //
+        public static DeviceIDWT g_BaseInternetTVDeviceID = new
+                                            DeviceIDWT(3, 1, ETunerTypes.eMultiStreamIPTV);    //default TV-id
+        //
+        //-- subnet 1 = internet tree device//
+        public static DeviceIDWT g_InternetTVUserDeviceID = new
+                                            DeviceIDWT(1, 1, ETunerTypes.eMultiStreamIPTV);    //m-tv
+        /// <summary>
+        /// Each ID pairs a number with a subnet and tuner type; the internet tree devices all sit
+        /// on subnet 1 and differ only by the first number.
+        /// </summary>
+        public static DeviceIDWT g_InternetRadioDeviceID = new
+                                            DeviceIDWT(2, 1, ETunerTypes.eMultiStreamIPTV);    //m-radio    
+        public static DeviceIDWT g_InternetTVDeviceID = new
+                                            DeviceIDWT(3, 1, ETunerTypes.eMultiStreamIPTV);    //m-tv
+        public static DeviceIDWT g_InternetTVAdultDeviceID = new
+                                            DeviceIDWT(4, 1, ETunerTypes.eMultiStreamIPTV);    //m-tv_adult
+        public static DeviceIDWT g_InternetTVPremiumDeviceID = new
+                                            DeviceIDWT(5, 1, ETunerTypes.eMultiStreamIPTV);    //m-tv_digital
+        public static DeviceIDWT g_InternetTVMyHtmlDeviceID = new
+                                            DeviceIDWT(6, 1, ETunerTypes.eMultiStreamIPTV);    //m-tv_myhtml
+        public static DeviceIDWT g_InternetTVProgRadioDeviceID = new
+                                            DeviceIDWT(7, 1, ETunerTypes.eMultiStreamIPTV);    //m-tv_main2
+        public static DeviceIDWT g_InternetTVShortDemoDeviceID = new
+                                            DeviceIDWT(8, 1, ETunerTypes.eMultiStreamIPTV);    //m-tv_online
+
+        //-- providers devices//
+        //
+        //-- subnet 4 = SDStv.ru//
+        public static DeviceIDWT g_CydanorTvDeviceID = new
+                                            DeviceIDWT(1, 4, ETunerTypes.eStreamIPTV);    //tv
+        /// <summary>
+        /// The VOD device shares subnet 4 with the TV device but uses the multi-stream type, so the
+        /// two differ by both number and type.
+        /// </summary>
+        public static DeviceIDWT g_CydanorVodDeviceID = new
+                                            DeviceIDWT(2, 4, ETunerTypes.eMultiStreamIPTV);      //VOD
+        //
+        //-- subnet 5 = R2tv.ru (not the same katina lists)//
+        public static DeviceIDWT g_RodinaTvDeviceID = new
+                                            DeviceIDWT(1, 5, ETunerTypes.eStreamIPTV);    //tv
+        public static DeviceIDWT g_RodinaVodDeviceID = new
+                                            DeviceIDWT(2, 5, ETunerTypes.eMultiStreamIPTV);      //VOD
+        // -- subnet 6 = http://api.torrent-tv.ru//
+        //
+        /// <summary>
+        /// torrent-tv.ru
+        /// </summary>
+        public static DeviceIDWT g_BaseTorrentTVDeviceID = new
+                                            DeviceIDWT(1, 6, ETunerTypes.eStreamIPTV);    //tv
+        /// <summary>
+        /// Same number, subnet and type as g_BaseTorrentTVDeviceID, so code that compares by these
+        /// three fields treats the two as one device.
+        /// </summary>
+        public static DeviceIDWT g_TorrentTVTorrent_TV_RuDeviceID = new
+                                            DeviceIDWT(1, 6, ETunerTypes.eStreamIPTV);    //tv
+        /////////////////////
+
+        public static DeviceIDWT GetUniqDeviceID(DeviceIDWT devID)
+        {
+            //2000-for ums, and 1000-failed, so add subnet
+            return new DeviceIDWT((ushort)((DateTime.UtcNow.ToBinary() & 0x7FFC)), devID.SubID, devID.m_TunerType);
+        }
+
+        /// <summary>
+        /// Both IPTV tuner types count as multi-device here; every other tuner type returns false.
+        /// </summary>
+        static bool IsMultiDeviceIDType(ETunerTypes type)
+        {
+            // Masking with 0x7FFC keeps bits 2 to 14 of the current UTC time, so the number is
+            // always a multiple of 4 between 0 and 32764 and never the same for calls far enough
+            // apart. The subnet and tuner type are copied from the given ID.
+            return type == ETunerTypes.eMultiStreamIPTV || type == ETunerTypes.eStreamIPTV;
+        }
+    }
+}

@@ -1,0 +1,173 @@
+using System;
+using BaseTypes;
+
+namespace Providers.Satellite
+{
+    public class CTransponderListID
+    {
+        public ETunerTypes Type;
+        /// <summary>
+        /// Holds an int for satellite lists (orbital position) and a string for every other type;
+        /// each accessor casts according to Type, so the two must stay in step.
+        /// </summary>
+        private object Value;
+
+        private string CableFileNameID
+        {
+            get
+            {
+                return (string)Value;
+            }
+        }
+
+        public CTransponderListID(ETunerTypes type, string id)
+        {
+            Type = type;
+
+            // A satellite id arrives as text and is stored as an int so that IsSame and CompareTo
+            // can compare positions as numbers.
+            if (type == ETunerTypes.eSatellite)
+                Value = Tools.MyStrings.SafeToInt(id);
+            else
+                Value = id;
+        }
+
+        /// <summary>
+        /// Only suitable for satellite or eUnknown; for a string-based type the string casts
+        /// elsewhere would throw.
+        /// </summary>
+        public CTransponderListID(ETunerTypes type, int position)
+        {
+            Type = type;
+            Value = position;
+        }
+
+        public bool IsSame(CTransponderListID v)
+        {
+            // IDs of different tuner types never match, whatever their values.
+            if (v.Type != Type) return false;
+
+            if (Type == ETunerTypes.eSatellite)
+                return (int)Value == (int)v.Value;
+
+            // String IDs match without regard to case.
+            return Tools.CfgString.ToLower((string)Value) == Tools.CfgString.ToLower((string)v.Value);
+        }
+
+        public int CompareTo(CTransponderListID v)
+        {
+            // A type mismatch always returns -1, even when the arguments are swapped, so this is
+            // not a symmetric ordering across types.
+            if (v.Type != Type) return -1;
+
+            if (Type == ETunerTypes.eSatellite)
+                return (int)Value - (int)v.Value;
+
+            return Tools.CfgString.ToLower((string)Value).CompareTo(Tools.CfgString.ToLower((string)v.Value));
+        }
+
+        public string GetIDForTransponderListsBase()
+        {
+            switch (Type)
+            {
+                case ETunerTypes.eSatellite:
+                    {
+                        string s1 = ((int)Value).ToString();
+                        // Pads to four digits, e.g. 130 becomes "0130"; longer numbers pass
+                        // through as they are.
+                        if (s1.Length > 4)
+                            return s1;
+
+                        return "0000".Substring(0, 4 - s1.Length) + s1;
+                    }
+                default:
+                    return (string)Value;
+            }
+        }
+
+        public string GetShortName()
+        {
+            switch (Type)
+            {
+                case ETunerTypes.eSatellite:
+                    {
+                        string s = ((int)Value).ToString();
+                        if (s.Length > 4)
+                            return s;
+
+                        return "0000".Substring(0, 4 - s.Length) + s;
+                    }
+                default:
+                    return (string)Value;
+            }
+        }
+
+        public string CableID
+        {
+            get
+            {
+                // Satellite, stream IPTV and unknown lists carry no cable ID and give an empty
+                // string.
+                if (Type == ETunerTypes.eSatellite || Type == ETunerTypes.eStreamIPTV)
+                    return "";
+
+                if (Type == ETunerTypes.eUnknown)
+                    return "";
+
+                return (string)Value;
+            }
+        }
+        
+        public string Url
+        {
+            get
+            {
+                if (Type != ETunerTypes.eStreamIPTV)
+                    return "";
+
+                return (string)Value;
+            }
+        }
+
+        public int SatPosition
+        {
+            get
+            {
+                // -1 marks "not a satellite list", so callers must check it before treating the
+                // value as a position.
+                if (Type != ETunerTypes.eSatellite)
+                    return -1;
+
+                return (int)Value;
+            }
+        }
+        public static CTransponderListID Empty
+        {
+            get
+            {
+                // eUnknown with -1 is the empty marker; IsEmpty returns true for it whatever the
+                // value is.
+                return new CTransponderListID(ETunerTypes.eUnknown, -1);
+            }
+        }
+        public bool IsEmpty()
+        {
+            switch (Type)
+            {
+                case ETunerTypes.eSatellite:
+                    // A satellite position of zero or less counts as empty.
+                    return ((int)Value <= 0);
+                case ETunerTypes.eUnknown:
+                    return true;
+                case ETunerTypes.eCableA:
+                case ETunerTypes.eATSC:
+                case ETunerTypes.eSmartDevices:
+                case ETunerTypes.eSemiDigitalCable:
+                    return string.IsNullOrEmpty((string)Value);
+            }
+            
+            // Tuner types not listed above, stream IPTV included, always count as empty.
+            return true;
+        }
+    } //class CTransponderListID
+}

@@ -1,0 +1,7 @@
+namespace ProvidersEngine
+{
+    /// <summary>
+    /// Empty type with no members.
+    /// </summary>
+    public class MyDialogOwner { };
+}
