@@ -5,27 +5,6 @@ using BaseTypes;
 
 namespace ProgDvbEngine
 {
-    //-------------------------------------------------------------------------
-    public enum ESetChildChannelMode
-    {
-        /// <summary>
-        /// Values 0, 2, 3 and 6 match ESetChannelMode in the scheduler; the others are used only by
-        /// graph operations.
-        /// </summary>
-        None = -1,
-
-        Normal = 0,
-        Child = 2,
-         //---------------------------------
-        OnlyTestForChild = 1,
-        BackgroundRecord = 3,
-        Background2 = 6,
-        //--------------------------------
-        AddBlankGraph = 5,
-        //--------------------------------
-        ApplyDynamicUrlValue = 7
-    };
-
     /// <summary>
     /// Stream is 4 and the list types are 2 and 3; the numbers match the native link types.
     /// </summary>

@@ -17,8 +17,8 @@ namespace BaseTypes
 			}
 			set
 			{
-				All &= 0xFFFF7FFF;
-				All |= (value ? (UInt32)0x00008000 : 0x00000000);
+				All &= 0x7FFFFFFF;
+				All |= (value ? 0x00000000 : (UInt32)0x80000000);
 			}
 		}
 

@@ -58,11 +58,11 @@ namespace BaseTypes
     public class Values
     {
         /// <summary>
-        /// Both None and undefined count as not 3D. Every other value is treated as a 3D format.
+        /// Both None and m2D count as not 3D. Every other value is treated as a 3D format.
         /// </summary>
         public static bool Is3D(E3DFormat f)
         {
-            return f != E3DFormat.None  &&  f != E3DFormat.undefined;
+            return f != E3DFormat.None  &&  f != E3DFormat.m2D;
         }
 
         /// <summary>

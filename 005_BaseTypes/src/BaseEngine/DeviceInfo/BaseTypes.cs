@@ -190,6 +190,14 @@ namespace BaseTypes
 		DT_MutltiSwitch = 5,
 		DT_Positioner = 16,   // USALS
 	};
+
+	public enum ELnbTypes
+	{
+		LNB_UNIVERSAL = 0,
+		LNB_CIRCULAR = 1,
+		LNB_CBandFixed = 2,
+		LNB_CBandStacked = 3,
+	};
 	public enum EBandwidthAlias
 	{
 		Unknown = 0,
@@ -451,7 +459,7 @@ namespace BaseTypes
 
 	public interface ISyncController
 	{
-		void SyncController_BeginInvoke(Delegate method, object[] args);
+		void SyncController_BeginInvoke(Delegate method, params object[] args);
 		void SyncController_Invoke(Delegate method, object[] args);
 		object SyncController_Invoke2(Delegate method, object[] args);
 	}
