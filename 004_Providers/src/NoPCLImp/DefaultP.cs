@@ -153,7 +153,7 @@ namespace NoPCLImp
             catch { }
             if(String.IsNullOrEmpty(t))
             {
-                string dir = PEMain.st.InitParameters.ApplicationDataPath + "temp";
+                string dir = Path.Combine(PEMain.st.InitParameters.ApplicationDataPath.GetPath(), "temp");
                 try
                 {
                     if(!Directory.Exists(dir))
@@ -164,8 +164,6 @@ namespace NoPCLImp
                     JalmeTec.TaskManager._m.m_Log.WriteLine("Error in temp file name generation");
                     return API.Owner.File_FromUri("temp.dat");
                 }
-                // The directory path is joined without a separator, so ApplicationDataPath is
-                // expected to end with one.
                 t = String.Format("{0}{1}{2}.temp_file", dir, API.DirectorySeparatorChar, g_tmpNumber++);
             }
             return new PclFileImp(t);

@@ -137,12 +137,24 @@ namespace NoPCLImp
         }
     }
 
-    abstract class MyFileStreamImp : MyFileStream
+    class MyFileStreamImp : MyFileStream
     {
         private FileStream _File;
         public MyFileStreamImp(string fname, bool isForRead)
         {
             _File = new FileStream(fname, isForRead ? FileMode.Open : FileMode.Create);
         }
+
+        public override bool CanRead { get { return _File.CanRead; } }
+        public override bool CanSeek { get { return _File.CanSeek; } }
+        public override bool CanWrite { get { return _File.CanWrite; } }
+        public override long Length { get { return _File.Length; } }
+        public override long Position { get { return _File.Position; } set { _File.Position = value; } }
+        public override void Flush() { _File.Flush(); }
+        public override int Read(byte[] buffer, int offset, int count) { return _File.Read(buffer, offset, count); }
+        public override long Seek(long offset, SeekOrigin origin) { return _File.Seek(offset, origin); }
+        public override void SetLength(long value) { _File.SetLength(value); }
+        public override void Write(byte[] buffer, int offset, int count) { _File.Write(buffer, offset, count); }
+        protected override void Dispose(bool disposing) { if (disposing) _File.Dispose(); base.Dispose(disposing); }
     }
 }

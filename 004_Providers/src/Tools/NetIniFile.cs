@@ -267,7 +267,7 @@ namespace Tools
             uint   did = (uint)(resB[3] << 24 | resB[2] << 16 | resB[1] << 8 | resB[0]);
             ETunerTypes t = (ETunerTypes)resB[4];
             ulong   numb = (ulong)(resB[12] << 56 | resB[11] << 48 | resB[10] << 40 | resB[9] << 32 | resB[8] << 24 | resB[7] << 16 | resB[6] << 8 | resB[5]);
-            return new DeviceIDWT((ushort)(((t == ETunerTypes.DVBT2) || (t== ETunerTypes.DVBS2) ? 0 : 0x8000) + (ushort)(numb & 0x7fff)), (ushort)(did & 0xffff), t);
+            return new DeviceIDWT((ushort)(((t == ETunerTypes.DVB_T) || (t== ETunerTypes.DVB_S) ? 0 : 0x8000) + (ushort)(numb & 0x7fff)), (ushort)(did & 0xffff), t);
           }
           else
           {

@@ -59,7 +59,7 @@ namespace Tools
       {
         if (sub.m_IsSupportedForPlayback == false)
           return true;
-        if (sub.m_BandwidthAlias != EBandwidthAlias.Alias_None)
+        if (sub.m_BandwidthAlias != EBandwidthAlias.Unknown)
           return true;
       }
 
@@ -95,22 +95,22 @@ namespace Tools
       }
 
       // The bandwidth label is used only when the resolution is unknown.
-      if ( (sub.m_BandwidthAlias != EBandwidthAlias.Alias_None) && (sub.m_VideoWidth <= 0))
+      if ( (sub.m_BandwidthAlias != EBandwidthAlias.Unknown) && (sub.m_VideoWidth <= 0))
       {
         tmp = "";
         switch ( sub.m_BandwidthAlias )
         {
-          case EBandwidthAlias.Alias_Small:
+          case EBandwidthAlias.Small:
             tmp = "Small";
             break;
-          case EBandwidthAlias.Alias_Medium:
+          case EBandwidthAlias.Medium:
             tmp = "Medium";
             break;
-          case EBandwidthAlias.Alias_HD720:
+          case EBandwidthAlias.HD720:
             if ( sub.m_VideoWidth == 0 )
               tmp = "720P";
             break;
-          case EBandwidthAlias.Alias_HD1080:
+          case EBandwidthAlias.HD1080:
             if ( sub.m_VideoWidth == 0 )
               tmp = "1080P";
             break;

@@ -178,7 +178,7 @@ namespace JalmeTec.AppUpdate
     {
         public static VersionCheckerCreator _m = new VersionCheckerCreator();
 
-        public virtual void Create2(List<ProvidersEngine.Task> list, Task.EForceMode mode, HistoryBaseDownloaderTask.NewVersionEventHandler ev)
+        public virtual void Create2(List<Task> list, Task.EForceMode mode, HistoryBaseDownloaderTask.NewVersionEventHandler ev)
         {
             list.Add(new HistoryDownloaderTask(mode, ev));
         }

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using JalmeTec;
+using JalmeTec.AppUpdate;
+
+namespace ProvidersEngine
+{
+    /// <summary>
+    /// The front of the providers engine: the program calls Init on every engine start and Done
+    /// when the engine stops.
+    /// </summary>
+    public static class ProvidersEngineInterface
+    {
+        public static IProviderEngineBackApi BackApi
+        {
+            get { return PEMain.st.BackApi; }
+        }
+
+        public static void Init(InitParameters p, IInitProgress progress)
+        {
+            PEMain.st.InitParameters = p;
+            PEMain.st.BackApi = p.BackApi;
+            PEMain.st.Dialogs = p.DialogsApi;
+            PEMain.st.peConfig = new Tools.NetIniFile(p.ApplicationDataPath.OpenFileInfo("ProvidersEngine.ini"), false, null);
+
+            TaskManager._m.m_Log = new Tools.LogFile(p.LogsPath, "TaskManager.log", true);
+
+            // The history addresses of the settings win over the one the program gives.
+            string historyUri = PEMain.st.peConfig.ReadString("Update", "HistoryFileUri", p.m_HistoryFileUri);
+            if (!string.IsNullOrEmpty(historyUri))
+                HistoryDownloaderTask._remoteHistoryFilePath = historyUri;
+            HistoryDownloaderTask._remoteHistoryFilePathRus = PEMain.st.peConfig.ReadString("Update", "HistoryFileUriRus", HistoryDownloaderTask._remoteHistoryFilePathRus);
+            if (progress != null)
+                progress.InitProgress_AfterStep();
+        }
+
+        /// <summary>
+        /// Called once the program's start-up is done: asks the site for a new version.
+        /// </summary>
+        public static void AfterInitOfUI()
+        {
+            List<Task> list = new List<Task>();
+            VersionCheckerCreator._m.Create2(list, Task.EForceMode.None, null);
+            TaskManager._m.AddTasks(list);
+        }
+
+        /// <summary>
+        /// Stops the background tasks and saves the providers' settings. The channel list and the
+        /// guide stay loaded; the program unloads them.
+        /// </summary>
+        public static void Done()
+        {
+            TaskManager._m.Stop();
+            if (PEMain.st.peConfig != null)
+                PEMain.st.peConfig.Save();
+        }
+    }
+}
