@@ -55,7 +55,7 @@ namespace Tests.Core
                 // The providers' ini points the history address at this machine.
                 PEMain.st.peConfig.WriteString("Update", "HistoryFileUri", url + "history.txt");
                 PEMain.st.peConfig.Save();
-                ProvidersEngineInterface.Init(PEMain.st.InitParameters, null);
+                env.Restart();
                 TaskReportManager._m.m_NewVersion = null;
 
                 ProvidersEngineInterface.AfterInitOfUI();

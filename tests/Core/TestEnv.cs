@@ -25,8 +25,10 @@ namespace Tests.Core
             Logs = Path.Combine(Root, "Logs");
             Directory.CreateDirectory(Logs);
             NoPCLImp.NoPLCImpementation.Init(null);
+            NoPCL.PclFolder root = NoPCL.API.Owner.Folder_FromPath(Root);
             ProvidersEngineInterface.Init(new InitParameters()
             {
+                ChannelList = new ChList.ChannelList(ChList.ChannelList.GetDefaultChannelsPath2(root)),
                 BackApi = BackApi,
                 SyncController = new InlineSync(),
                 LogsPath = NoPCL.API.Owner.Folder_FromPath(Logs),
@@ -36,6 +38,19 @@ namespace Tests.Core
                 ApplicationVersion = "1.0",
                 LastVersionOnSiteCfgPrefix = "test",
             }, null);
+            JalmeTec.TaskManager._m.Start(new JalmeTec.TaskManagerStartParams());
+        }
+
+        /// <summary>
+        /// Starts the providers engine again over the same folder, as at the next engine start.
+        /// </summary>
+        public void Restart()
+        {
+            InitParameters p = PEMain.st.InitParameters;
+            ProvidersEngineInterface.Done();
+            ((ChList.Storage.ChannelsStorage)ChList.ChannelList._m).Unload();
+            p.ChannelList = new ChList.ChannelList(ChList.ChannelList.GetDefaultChannelsPath2(p.ApplicationDataPath));
+            ProvidersEngineInterface.Init(p, null);
             JalmeTec.TaskManager._m.Start(new JalmeTec.TaskManagerStartParams());
         }
 
@@ -101,14 +116,15 @@ namespace Tests.Core
         public bool ShowScanAfterUpdateDialog(string text) { return false; }
         public void ShowErrorMessageBox(string text) { }
         public void ShowOptionsAfterErro(EOptionsPages page) { }
-        public List<Channel> Win_ChList_Load2(string fname, string psw, ref bool request_sort) { return null; }
-        public List<Channel> Win_ChList_RawLoad2(string fname) { return null; }
-        public void Win_ChList_SaveChannelList2(string fname, List<Channel> list, string psw) { }
-        public bool Win_ChList_QuickSaveChannelUnsafe2(string fname, Channel ch, int index) { return false; }
+        static NoPCL.PclFile F(string fname) { return NoPCL.API.Owner.File_FromUri(fname); }
+        public List<Channel> Win_ChList_Load2(string fname, string psw, ref bool request_sort) { return ChList.File.ChannelsReader.Load(F(fname)); }
+        public List<Channel> Win_ChList_RawLoad2(string fname) { return ChList.File.ChannelsReader.LoadRaw(F(fname)); }
+        public void Win_ChList_SaveChannelList2(string fname, List<Channel> list, string psw) { ChList.File.ChannelsReader.Save(F(fname), list); }
+        public bool Win_ChList_QuickSaveChannelUnsafe2(string fname, Channel ch, int index) { return ChList.File.ChannelsReader.QuickSaveChannelUnsafe(F(fname), ch, index); }
         public Encoding Win_GetTextFileEncoding(string fname) { return Encoding.UTF8; }
         public Encoding Win_GetBytesArrayEncoding(byte[] block, Encoding defEncoding) { return defEncoding; }
-        public bool Win_ChList_LoadTree(string file_name, ref bool it_is_old_format, out BaseTypes.ChannelsTreeFormat.TreeParams p, List<BaseTypes.ChannelsTreeFormat.TreeNode> l, List<ETunerTypes> types) { p = null; return false; }
-        public void Win_ChList_SaveTree(string file_name, BaseTypes.ChannelsTreeFormat.TreeParams p, List<BaseTypes.ChannelsTreeFormat.TreeNode> list) { }
+        public bool Win_ChList_LoadTree(string file_name, ref bool it_is_old_format, out BaseTypes.ChannelsTreeFormat.TreeParams p, List<BaseTypes.ChannelsTreeFormat.TreeNode> l, List<ETunerTypes> types) { return ChList.File.ChannelsReader.LoadTree(F(file_name), out p, l); }
+        public void Win_ChList_SaveTree(string file_name, BaseTypes.ChannelsTreeFormat.TreeParams p, List<BaseTypes.ChannelsTreeFormat.TreeNode> list) { ChList.File.ChannelsReader.SaveTree(F(file_name), p, list); }
         public BaseEngine.ProxyParams GetProxyParams(bool forInternet) { return null; }
         public List<string> GetRecordDirectores() { return new List<string>(); }
         public NoPCL.PclFolder GetRecordDirectoryAndAsk() { return NoPCL.API.Owner.Folder_Empty(); }

@@ -8,6 +8,7 @@ namespace ProvidersEngine
     /// </summary>
     public class InitParameters
     {
+        public ChList.ChannelList ChannelList;
         public IDialogsInterface DialogsApi;
         public IProviderEngineBackApi BackApi;
         public ISyncController SyncController;

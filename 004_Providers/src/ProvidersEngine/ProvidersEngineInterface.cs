@@ -23,6 +23,10 @@ namespace ProvidersEngine
             PEMain.st.peConfig = new Tools.NetIniFile(p.ApplicationDataPath.OpenFileInfo("ProvidersEngine.ini"), false, null);
 
             TaskManager._m.m_Log = new Tools.LogFile(p.LogsPath, "TaskManager.log", true);
+            ChList.ChannelList.g_Log = new Tools.LogFile(p.LogsPath, "ChannelList.log", true);
+            ChList.ChannelList._m = p.ChannelList;
+            if (p.ChannelList != null)
+                p.ChannelList.Load();
 
             // The history addresses of the settings win over the one the program gives.
             string historyUri = PEMain.st.peConfig.ReadString("Update", "HistoryFileUri", p.m_HistoryFileUri);

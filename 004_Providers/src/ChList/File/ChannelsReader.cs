@@ -8,7 +8,7 @@ using NoPCL;
 
 namespace ChList.File
 {
-    class ChannelsReader
+    public class ChannelsReader
     {
         public static bool QuickSaveChannelUnsafe(PclFile file, Channel ch, int index)
         {
@@ -18,7 +18,7 @@ namespace ChList.File
             bool bRet = false;
             try
             {
-                stream = file.OpenOrCreateStreamForWrite();
+                stream = new FileStream(file.GetLongFileName(), FileMode.Open, FileAccess.ReadWrite);
                 if (stream != null && stream.Length > 20)
                 {
                     br = new BinaryReader(stream);
@@ -45,7 +45,7 @@ namespace ChList.File
             return bRet;
         }
 
-        internal static List<Channel> LoadRaw(PclFile file)
+        public static List<Channel> LoadRaw(PclFile file)
         {
             List<Channel> list = new List<Channel>();
             Stream stream = null;
@@ -69,7 +69,7 @@ namespace ChList.File
             return list;
         }
 
-        static internal List<Channel> Load(PclFile file)
+        static public List<Channel> Load(PclFile file)
         {
             List<Channel> list = new List<Channel>();
             Stream stream = null;
@@ -119,7 +119,7 @@ namespace ChList.File
             return list;
         }
 
-        static internal bool Save(PclFile file, List<Channel> list)
+        static public bool Save(PclFile file, List<Channel> list)
         {
             Stream stream = null;
             BinaryWriter bw = null;

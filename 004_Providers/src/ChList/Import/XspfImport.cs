@@ -231,7 +231,7 @@ namespace ChList.Import
             newChannel.m_Caption = ch.Caption;
             newChannel.m_Url = ch.Url;
             ItvFunctions.SetChannelFakeAudioVideoPids(newChannel, true);
-            newChannel.m_VideoFormat = EVideoFormatType.VideoNone;
+            newChannel.m_VideoFormat = EVideoFormatType.None;
             newChannel.m_IndexInSourceList = index++;
             newChannel.m_NetworkName = folderName;
             newChannel.m_ProviderName = folderName;
