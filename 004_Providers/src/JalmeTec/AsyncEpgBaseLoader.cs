@@ -3,7 +3,6 @@ using NoPCL;
 using EPG;
 using BaseTypes;
 using Tools;
-using BaseTypes.Providers;
 
 namespace JalmeTec
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 
 using BaseTypes;
-using BaseTypes.Providers;
-using BaseTypes.EPG;
 using NoPCL;
 using EPG;
 using Tools;

@@ -117,6 +117,7 @@ namespace JalmeTec
         /// </summary>
         public virtual void Destroy()
         {
+            SafeDeleteFile(m_FileName);
         }
 
         /// <summary>

@@ -26,7 +26,12 @@ namespace ProvidersEngine
             ChList.ChannelList.g_Log = new Tools.LogFile(p.LogsPath, "ChannelList.log", true);
             ChList.ChannelList._m = p.ChannelList;
             if (p.ChannelList != null)
+            {
                 p.ChannelList.Load();
+                // The guide base lives beside the channels; a task reads it.
+                EPG.EpgInstance.MainStorage.SetPath(p.ChannelList.CurrentPath);
+                TaskManager._m.AddTasks(new List<Task>() { new AsyncEpgBaseLoader() });
+            }
 
             // The history addresses of the settings win over the one the program gives.
             string historyUri = PEMain.st.peConfig.ReadString("Update", "HistoryFileUri", p.m_HistoryFileUri);
@@ -48,12 +53,14 @@ namespace ProvidersEngine
         }
 
         /// <summary>
-        /// Stops the background tasks and saves the providers' settings. The channel list and the
-        /// guide stay loaded; the program unloads them.
+        /// Stops the background tasks and saves the guide base and the providers' settings. The
+        /// channel list and the guide stay loaded; the program unloads them.
         /// </summary>
         public static void Done()
         {
             TaskManager._m.Stop();
+            if (EPG.EpgInstance.MainStorage.IsChanged)
+                EPG.EpgInstance.MainStorage.SaveAll("Done");
             if (PEMain.st.peConfig != null)
                 PEMain.st.peConfig.Save();
         }
