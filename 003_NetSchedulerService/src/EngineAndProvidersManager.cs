@@ -235,9 +235,9 @@ namespace NetSchedulerService
                     // action value is ignored.
                     switch ((ProvidersEngine.Scheduler.ECommand)scheduler_action)
                     {
-                        case global::ProvidersEngine.Scheduler.ECommand.ActionShutdownComputer:
-                        case global::ProvidersEngine.Scheduler.ECommand.ActionHibernateComputer:
-                        case global::ProvidersEngine.Scheduler.ECommand.ActionSuspendComputer:
+                        case global::ProvidersEngine.Scheduler.ECommand.PowerOff:
+                        case global::ProvidersEngine.Scheduler.ECommand.Hibernate:
+                        case global::ProvidersEngine.Scheduler.ECommand.StandBy:
                             {
                                 ServiceSchedulerManager.DoSystemCommands((ProvidersEngine.Scheduler.ECommand)scheduler_action);
                             }

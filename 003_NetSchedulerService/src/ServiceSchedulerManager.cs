@@ -119,7 +119,7 @@ namespace NetSchedulerService
         bool StartScheduler()
         {
             var instance_params = new SCreateInstanceParams2();
-            instance_params.m_Mode = ESchedulerMode.Service;
+            instance_params.m_Mode = ESchedulerMode.Service_Server;
             instance_params.m_PipMode = m_bDualTunerMode = ServiceTools.UI_ini.ReadBool("Options", "DualTunerEnabled", false);
             instance_params.m_DataPath = NoPCL.API.Owner.Folder_FromPath(ServiceTools.GetApplicationDataPath());
             instance_params.m_pCommandPerformance = this;
@@ -274,13 +274,13 @@ namespace NetSchedulerService
         {
             switch (cmd)
             {
-                case ECommand.SHUTDOWN:
+                case ECommand.PowerOff:
                     WinApiFunctions.UnmanagedShutDown();
                     break;
-                case ECommand.SLEEP:
+                case ECommand.StandBy:
                     WinApiFunctions.System_Sleep(false);
                     break;
-                case ECommand.HIBERNATE:
+                case ECommand.Hibernate:
                     WinApiFunctions.System_Sleep(true);
                     break;
             }
