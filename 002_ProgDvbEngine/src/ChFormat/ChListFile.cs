@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using BaseTypes;
+using BaseTypes.ChannelsTreeFormat;
+using ChList.File;
 
 namespace ChFormat
 {
@@ -21,6 +25,67 @@ namespace ChFormat
                 }
             }
             return path + "Channels.dat";
+        }
+
+        /// <summary>
+        /// The channel list file, in file order; request_sort is left as it is. Lists are kept
+        /// without a password, so psw is not used.
+        /// </summary>
+        public static List<Channel> Load2(string fname, string psw, ref bool request_sort)
+        {
+            return ChannelsReader.Load(NoPCL.API.Owner.File_FromUri(GetChannelsFileName(fname)));
+        }
+
+        /// <summary>
+        /// Reads the file as bare channel records, with no list header.
+        /// </summary>
+        public static List<Channel> RawLoad2(string fname)
+        {
+            return ChannelsReader.LoadRaw(NoPCL.API.Owner.File_FromUri(fname));
+        }
+
+        public static void SaveChannelList2(string fname, List<Channel> list, string psw)
+        {
+            ChannelsReader.Save(NoPCL.API.Owner.File_FromUri(GetChannelsFileName(fname)), list);
+        }
+
+        /// <summary>
+        /// Rewrites only the record at index; false when the file does not hold that many.
+        /// </summary>
+        public static bool QuickSaveChannelUnsafe2(string fname, Channel ch, int index)
+        {
+            return ChannelsReader.QuickSaveChannelUnsafe(NoPCL.API.Owner.File_FromUri(GetChannelsFileName(fname)), ch, index);
+        }
+
+        /// <summary>
+        /// Fills p and l from a tree file. Only the current tree format is read, so
+        /// it_is_old_format comes back false; types is not used.
+        /// </summary>
+        public static bool LoadTree(string file_name, TreeParams p, List<TreeNode> l, ref bool it_is_old_format, List<ETunerTypes> types)
+        {
+            TreeParams t;
+            bool bRet = ChannelsReader.LoadTree(NoPCL.API.Owner.File_FromUri(file_name), out t, l);
+            p.m_FileName = t.m_FileName;
+            p.m_Caption = t.m_Caption;
+            p.m_GroupType = t.m_GroupType;
+            p.m_SortType = t.m_SortType;
+            p.m_ChannelNumberMode = t.m_ChannelNumberMode;
+            p.m_bLocalNumber = t.m_bLocalNumber;
+            p.m_bIsPossibleChannelsInRootInGroupMode = t.m_bIsPossibleChannelsInRootInGroupMode;
+            p.m_bCompactStyle = t.m_bCompactStyle;
+            p.m_bTV = t.m_bTV;
+            p.m_bRadio = t.m_bRadio;
+            p.m_bOther = t.m_bOther;
+            p.m_ShortProviderIDs = t.m_ShortProviderIDs;
+            p.m_MaxBitrate = t.m_MaxBitrate;
+            p.m_MinBitrate = t.m_MinBitrate;
+            it_is_old_format = false;
+            return bRet;
+        }
+
+        public static void SaveTree(string file_name, TreeParams p, List<TreeNode> list)
+        {
+            ChannelsReader.SaveTree(NoPCL.API.Owner.File_FromUri(file_name), p, list);
         }
 
         public class MyMemStream : IDisposable

@@ -164,7 +164,7 @@ namespace ProgDvbEngine
             public ETimeShiftStorage m_TsStorageType;
             public string m_TsFileName;
             public ERenderType m_VrType;
-            public ELetterBox m_LetterBoxMode;
+            public BaseTypes.ELetterBox m_LetterBoxMode;
             public int m_MaxRecordSpeed;
             public int m_CutBorderZoom;
             public EMultiDisplayMode m_MultiDisplayMode;

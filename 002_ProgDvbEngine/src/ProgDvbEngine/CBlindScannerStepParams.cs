@@ -1,4 +1,5 @@
 using BaseTypes;
+using BaseEngine;
 
 namespace ProgDvbEngine
 {

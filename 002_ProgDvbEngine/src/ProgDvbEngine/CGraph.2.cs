@@ -6,17 +6,6 @@ using BaseTypes;
 namespace ProgDvbEngine
 {
     /// <summary>
-    /// Stream is 4 and the list types are 2 and 3; the numbers match the native link types.
-    /// </summary>
-    public enum ESubChannelUrlLinkType
-    {
-        Unknow = 0,
-        Stream = 4,
-        M3uChannelList = 2,
-        OtherList = 3
-    };
-
-    /// <summary>
     /// Opaque fixed-size buffers exchanged with the native engine; only Size matters.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 32)]

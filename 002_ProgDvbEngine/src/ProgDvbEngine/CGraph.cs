@@ -197,6 +197,50 @@ namespace ProgDvbEngine
             return null;
         }
 
+        /// <summary>
+        /// Records the graph's channel into fileName until utcEnd; the engine then reports the end
+        /// through Engine.OnRecordStatusUpdate with finishAction. Returns null when it did not
+        /// start, with the engine's reason in reason.
+        /// </summary>
+        public override RecordProcessID StartRecord(string fileName, DateTime utcEnd, int finishAction, ref ERecordResult reason)
+        {
+            unsafe
+            {
+                SRecordStartParams p = new SRecordStartParams();
+                p.m_GraphID = m_ID;
+                p.m_UtcEndTime = BaseTypes2Engine.DateTime_ToEngine(utcEnd);
+                p.m_FinishAction = finishAction;
+                BaseTypes2Engine.String_ToEngine(fileName, p.m_FileName, 260);
+                Int64 id = Module1.Record_Start(&p);
+                reason = (ERecordResult)p.m_Result;
+                if (id == 0)
+                {
+                    return null;
+                }
+                return new CRecordProcessID(m_ID, id);
+            }
+        }
+
+        public override RecordPossibility GetRecordPossibility()
+        {
+            unsafe
+            {
+                TGraphRecordPossibility p = new TGraphRecordPossibility();
+                p.m_GraphID = m_ID;
+                if (!Module1.Record_GetGraphRecordPossibility(&p))
+                {
+                    return null;
+                }
+                RecordPossibility r = new RecordPossibility();
+                r.m_bIsRecodingNow = p.m_bIsRecodingNow != 0;
+                r.m_bPossibleRecord = p.m_bPossibleRecord != 0;
+                r.m_bPossibleDownload = p.m_bPossibleDownload != 0;
+                r.m_ClipUrl = new string(p.m_ClipUrl);
+                r.m_ClipExt = new string(p.m_ClipExt);
+                return r;
+            }
+        }
+
         #endregion
 
         public static CGraph GetCurrentValue()
@@ -340,6 +384,33 @@ namespace ProgDvbEngine
                 // Compares only the recording ID, not the graph ID, and throws for anything that
                 // is not a CRecordProcessID.
                 return m_ID == ((CRecordProcessID)id).m_ID;
+            }
+
+            /// <summary>
+            /// Null once the engine no longer knows the recording, as after it ended.
+            /// </summary>
+            public override RecordStatus GetStatus()
+            {
+                unsafe
+                {
+                    TRecordStatus s = new TRecordStatus();
+                    s.m_GraphID = m_GraphID;
+                    s.m_RecordID = m_ID;
+                    if (!Module1.Record_GetStatus(&s))
+                    {
+                        return null;
+                    }
+                    RecordStatus r = new RecordStatus();
+                    r.m_UtcStartTime = BaseTypes2Engine.DateTime_FromEngine(s.m_UtcStartTime);
+                    r.m_UtcFinishTime = BaseTypes2Engine.DateTime_FromEngine(s.m_UtcFinishTime);
+                    r.m_FreeOnDisk = s.m_FreeOnDisk;
+                    r.m_FileSize = s.m_FileSize;
+                    r.m_FileName = new string(s.m_FileName);
+                    r.m_FinishCommand = s.m_FinishCommand;
+                    r.m_bPossibleForRename = s.m_bPossibleForRename != 0;
+                    r.m_RecordProcessID = this;
+                    return r;
+                }
             }
         }
 

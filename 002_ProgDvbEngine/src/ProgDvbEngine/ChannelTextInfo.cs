@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using ProgDVB.BaseTypes;
+using BaseTypes;
 
 namespace ProgDvbEngine
 {
@@ -21,7 +21,7 @@ namespace ProgDvbEngine
         public bool m_bNotHttpRedirect;
         public bool m_bIsTsTransport;
         public CGraph m_GraphID;
-        public ProgDvbEngine.BaseTypes.Channel m_Channel;
+        public BaseTypes.Channel m_Channel;
 
         /// <summary>
         /// When called across the native boundary, the result is marshalled as a single byte rather

@@ -15,7 +15,7 @@ namespace ProgDvbEngine
     /// <summary>
     /// Engine lifecycle, the callbacks the engine raises and window bookkeeping.
     /// </summary>
-    public struct Engine
+    public partial struct Engine
     {
         internal static IActionListInfo m_pActionListInfo;
         /// <summary>
@@ -49,7 +49,7 @@ namespace ProgDvbEngine
 
         public static CRecordStatusUpdate OnRecordStatusUpdate;
 
-        public delegate List<Channel> CGetChannelList(ChannelsTreeFormat.ESubListType __unnamed000, Channel chForTransponder, List<string> folders);
+        public delegate List<Channel> CGetChannelList(BaseTypes.ChannelsTreeFormat.ESubListType __unnamed000, Channel chForTransponder, List<string> folders);
 
         public static CGetChannelList OnGetChannelList;
 
@@ -102,7 +102,7 @@ namespace ProgDvbEngine
 
         public static CSecondScreenChanged OnSecondScreenChanged;
 
-        public delegate void COnChannelInformationFromStream(BaseEngine.ChannelTextInfo p0);
+        public delegate void COnChannelInformationFromStream(ChannelTextInfo p0);
 
         public static COnChannelInformationFromStream OnChannelInformationFromStream;
 
@@ -252,7 +252,7 @@ namespace ProgDvbEngine
         public static unsafe IntPtr SendWmUser(IntPtr wParam, IntPtr lParam)
         {
             // 1024 is WM_USER; wParam and lParam are passed through unchanged.
-            return (IntPtr)(long)Module1.Engine_SendModuleMessage(1024u, wParam.ToPointer(), lParam.ToPointer());
+            return (IntPtr)(long)Module1.Engine_SendModuleMessage(1024u, (ulong)wParam.ToInt64(), (ulong)lParam.ToInt64());
         }
 
         /// <summary>

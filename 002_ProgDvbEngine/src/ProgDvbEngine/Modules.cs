@@ -40,7 +40,7 @@ namespace ProgDvbEngine
 
 
     [CLSCompliant(true)]
-    public class BaseTypes2Engine
+    public partial class BaseTypes2Engine
     {
         /// <summary>
         /// Reads the first four bytes at s as one Int32 and keeps the low 24 bits, so s must point

@@ -30,5 +30,29 @@ namespace ProgDvbEngine
             return 0;
         }
 
+        /// <summary>
+        /// The engine's proxy for internet sources, or for the others; disabled when the engine
+        /// gives no options.
+        /// </summary>
+        public static ProxyParams Proxy_FromEngine(bool forInternet)
+        {
+            ProxyParams r = new ProxyParams();
+            unsafe
+            {
+                TOptions2 o = new TOptions2();
+                if (Module1.Engine_GetOptions(&o))
+                {
+                    SProxyParams* p = forInternet ? &o.m_InternetProxy : &o.m_OtherProxy;
+                    r.m_bEnabled = p->m_bEnabled != 0;
+                    r.m_Host = new string(p->m_Host);
+                    r.m_Port = p->m_Port;
+                    r.m_bAuthenticationEnabled = p->m_bAuthenticationEnabled != 0;
+                    r.m_Login = new string(p->m_Login);
+                    r.m_Password = new string(p->m_Password);
+                }
+            }
+            return r;
+        }
+
     }
 }

@@ -45,7 +45,7 @@ namespace Providers
         public override void SetDefaultChannelTreeParams(BaseTypes.ChannelsTreeFormat.TreeParams p)
         {
             base.SetDefaultChannelTreeParams(p);
-            p.m_GroupType = BaseTypes.ChannelsTreeFormat.EGroupType.FreqTransType;
+            p.m_GroupType = BaseTypes.ChannelsTreeFormat.EGroupType.Tramsponder;
         }
         internal override void Save(ProvidersConfigFile ini, string key)
         {

@@ -35,9 +35,9 @@ namespace Providers {
         /// </summary>
         public override void SetDefaultChannelTreeParams(BaseTypes.ChannelsTreeFormat.TreeParams p) {
             base.SetDefaultChannelTreeParams(p);
-            p.m_GroupType = BaseTypes.ChannelsTreeFormat.EGroupType.ByPosition;
+            p.m_GroupType = BaseTypes.ChannelsTreeFormat.EGroupType.SatName;
             p.m_SortType = BaseTypes.ChannelsTreeFormat.ESortType.ByPosition;
-            p.m_ChannelNumberMode = BaseTypes.ChannelsTreeFormat.EChannelNumberMode.ByPosition;
+            p.m_ChannelNumberMode = BaseTypes.ChannelsTreeFormat.EChannelNumberMode.Numbers;
         }
         public override void ShowDialog(ProvidersEngine.MyDialogOwner owner, ProvidersEngine.DialogResultAction result_action) {
             PEMain.st.Dialogs.IptvOptionsDlg(owner, this, result_action);

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 
 using BaseTypes;
-using Media_Component;
 using ChList;
 using Providers.Devices;
-using XmlTvProviders;
 using Providers.MenuTree;
 using Providers.Satellite;
 using EPG.Data;
@@ -99,11 +97,11 @@ namespace Providers {
             return "";
         }
 
-        public virtual void SetDefaultChannelTreeParams(ChannelsTreeFormat.TreeParams p) {
+        public virtual void SetDefaultChannelTreeParams(BaseTypes.ChannelsTreeFormat.TreeParams p) {
             p.m_bIsPossibleChannelsInRootInGroupMode = true;
-            p.m_GroupType = ChannelsTreeFormat.EGroupType.ByProvider;
-            p.m_SortType = ChannelsTreeFormat.ESortType.ByPosition;
-            p.m_ChannelNumberMode = ChannelsTreeFormat.EChannelNumberMode.ByPosition;
+            p.m_GroupType = BaseTypes.ChannelsTreeFormat.EGroupType.ProviderName;
+            p.m_SortType = BaseTypes.ChannelsTreeFormat.ESortType.ByPosition;
+            p.m_ChannelNumberMode = BaseTypes.ChannelsTreeFormat.EChannelNumberMode.Numbers;
         }
 
         /// <summary>

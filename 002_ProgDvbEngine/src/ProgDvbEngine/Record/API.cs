@@ -1,6 +1,6 @@
 namespace ProgDvbEngine.Record
 {
-	public class API
+	public partial class API
 	{
         public static bool IsAnyRecording()
         {

@@ -56,10 +56,10 @@ namespace Providers.Devices
     /// </summary>
     public bool Enabled
     {
-      get { return m_State == EState.StartFailed || m_State == EState.StartOK; }
+      get { return m_State == EState.EnabledButError || m_State == EState.Started; }
       set
       {
-        m_State = value ? EState.StartOK : EState.NotStarted;
+        m_State = value ? EState.Started : EState.None;
       }
     }
 
@@ -109,11 +109,11 @@ namespace Providers.Devices
       m_DllNameID = new DevDllNameID();
       m_DllNameID.DllNameID = "netclient";
       m_DllNameID.SubID = prov.m_BaseDeviceID.m_ID.SubID;
-      m_State = prov.m_bEnabled ? EState.StartOK : EState.NotStarted;
+      m_State = prov.m_bEnabled ? EState.Started : EState.None;
       m_Info = new Info();
       m_Info.m_Version = 100;
       m_Info.m_ApiVersion = 300;
-      m_Info.m_Caps = ECaps.CanRePlugin;
+      m_Info.m_Caps = ECaps.Network;
       NetMetaProvider = isNetProvider ? prov : null;
     }
 
@@ -251,11 +251,11 @@ namespace Providers.Devices
       {
         case ETunerTypes.AnalogTV: return "Analog TV";
         case ETunerTypes.ATSC: return "ATSC";
-        case ETunerTypes.DVBC: return "DVB-C";
-        case ETunerTypes.DVBS: return "DVB-S";
-        case ETunerTypes.DVBT: return "DVB-T";
+        case ETunerTypes.DVB_C: return "DVB-C";
+        case ETunerTypes.DVB_S: return "DVB-S";
+        case ETunerTypes.DVB_T: return "DVB-T";
         case ETunerTypes.IPTV: return "IPTV";
-        case ETunerTypes.ISDBT: return "ISDB-T";
+        case ETunerTypes.ISDB_T: return "ISDB-T";
         case ETunerTypes.MPEG2: return "MPEG2";
         case ETunerTypes.OnlineTV: return "OnlineTV";
       }

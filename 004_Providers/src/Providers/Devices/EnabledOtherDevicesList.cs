@@ -36,7 +36,7 @@ namespace Providers.Devices
       int i = 0;
       foreach(var dev in devList)
       {
-        if(dev.m_State == EState.StartFailed || dev.m_State == EState.StartOK)
+        if(dev.m_State == EState.EnabledButError || dev.m_State == EState.Started)
         {
           // The format is "dll.DDDDSSSS.type:name", with the DllID and SubID as four hex digits
           // each. For example, DllID 0x12 and SubID 3 give "00120003".
@@ -107,10 +107,10 @@ namespace Providers.Devices
                     existsInfo = startedInfo;
                     // A saved device that the back end lists as not started or not found is marked
                     // StartFailed, so the UI still shows it as enabled.
-                    if(existsInfo.m_State == EState.NotStarted || existsInfo.m_State == EState.ErrorFind)
-                      existsInfo.m_State = EState.StartFailed;
+                    if(existsInfo.m_State == EState.None || existsInfo.m_State == EState.ImpossibleForStart)
+                      existsInfo.m_State = EState.EnabledButError;
                     else
-                      existsInfo.m_State = EState.StartOK;
+                      existsInfo.m_State = EState.Started;
 
                     if(String.IsNullOrEmpty(startedInfo.m_Name2))
                     {
@@ -136,7 +136,7 @@ namespace Providers.Devices
                 info.m_DllNameID = nameID;
                 // A saved device that the back end does not report is shown as failed in the UI.
                 // Otherwise it is assumed to be started.
-                info.m_State = forUI ? EState.StartFailed : EState.StartOK;
+                info.m_State = forUI ? EState.EnabledButError : EState.Started;
                 info.m_ID.m_ID.All = devID;
                 info.m_ID.m_TunerType = (ETunerTypes)tunerType;
                 info.m_Name2 = name;

@@ -11,60 +11,60 @@ namespace Providers.Devices
         //-- device ID for Internet Tree Root//
         //
         public static DeviceIDWT g_BaseInternetTVDeviceID = new
-                                            DeviceIDWT(3, 1, ETunerTypes.eMultiStreamIPTV);    //default TV-id
+                                            DeviceIDWT(3, 1, ETunerTypes.OnlineTV);    //default TV-id
         //
         //-- subnet 1 = internet tree device//
         public static DeviceIDWT g_InternetTVUserDeviceID = new
-                                            DeviceIDWT(1, 1, ETunerTypes.eMultiStreamIPTV);    //m-tv
+                                            DeviceIDWT(1, 1, ETunerTypes.OnlineTV);    //m-tv
         /// <summary>
         /// Each ID pairs a number with a subnet and tuner type; the internet tree devices all sit
         /// on subnet 1 and differ only by the first number.
         /// </summary>
         public static DeviceIDWT g_InternetRadioDeviceID = new
-                                            DeviceIDWT(2, 1, ETunerTypes.eMultiStreamIPTV);    //m-radio    
+                                            DeviceIDWT(2, 1, ETunerTypes.OnlineTV);    //m-radio    
         public static DeviceIDWT g_InternetTVDeviceID = new
-                                            DeviceIDWT(3, 1, ETunerTypes.eMultiStreamIPTV);    //m-tv
+                                            DeviceIDWT(3, 1, ETunerTypes.OnlineTV);    //m-tv
         public static DeviceIDWT g_InternetTVAdultDeviceID = new
-                                            DeviceIDWT(4, 1, ETunerTypes.eMultiStreamIPTV);    //m-tv_adult
+                                            DeviceIDWT(4, 1, ETunerTypes.OnlineTV);    //m-tv_adult
         public static DeviceIDWT g_InternetTVPremiumDeviceID = new
-                                            DeviceIDWT(5, 1, ETunerTypes.eMultiStreamIPTV);    //m-tv_digital
+                                            DeviceIDWT(5, 1, ETunerTypes.OnlineTV);    //m-tv_digital
         public static DeviceIDWT g_InternetTVMyHtmlDeviceID = new
-                                            DeviceIDWT(6, 1, ETunerTypes.eMultiStreamIPTV);    //m-tv_myhtml
+                                            DeviceIDWT(6, 1, ETunerTypes.OnlineTV);    //m-tv_myhtml
         public static DeviceIDWT g_InternetTVProgRadioDeviceID = new
-                                            DeviceIDWT(7, 1, ETunerTypes.eMultiStreamIPTV);    //m-tv_main2
+                                            DeviceIDWT(7, 1, ETunerTypes.OnlineTV);    //m-tv_main2
         public static DeviceIDWT g_InternetTVShortDemoDeviceID = new
-                                            DeviceIDWT(8, 1, ETunerTypes.eMultiStreamIPTV);    //m-tv_online
+                                            DeviceIDWT(8, 1, ETunerTypes.OnlineTV);    //m-tv_online
 
         //-- providers devices//
         //
         //-- subnet 4 = SDStv.ru//
         public static DeviceIDWT g_CydanorTvDeviceID = new
-                                            DeviceIDWT(1, 4, ETunerTypes.eStreamIPTV);    //tv
+                                            DeviceIDWT(1, 4, ETunerTypes.IPTV);    //tv
         /// <summary>
         /// The VOD device shares subnet 4 with the TV device but uses the multi-stream type, so the
         /// two differ by both number and type.
         /// </summary>
         public static DeviceIDWT g_CydanorVodDeviceID = new
-                                            DeviceIDWT(2, 4, ETunerTypes.eMultiStreamIPTV);      //VOD
+                                            DeviceIDWT(2, 4, ETunerTypes.OnlineTV);      //VOD
         //
         //-- subnet 5 = R2tv.ru (not the same katina lists)//
         public static DeviceIDWT g_RodinaTvDeviceID = new
-                                            DeviceIDWT(1, 5, ETunerTypes.eStreamIPTV);    //tv
+                                            DeviceIDWT(1, 5, ETunerTypes.IPTV);    //tv
         public static DeviceIDWT g_RodinaVodDeviceID = new
-                                            DeviceIDWT(2, 5, ETunerTypes.eMultiStreamIPTV);      //VOD
+                                            DeviceIDWT(2, 5, ETunerTypes.OnlineTV);      //VOD
         // -- subnet 6 = http://api.torrent-tv.ru//
         //
         /// <summary>
         /// torrent-tv.ru
         /// </summary>
         public static DeviceIDWT g_BaseTorrentTVDeviceID = new
-                                            DeviceIDWT(1, 6, ETunerTypes.eStreamIPTV);    //tv
+                                            DeviceIDWT(1, 6, ETunerTypes.IPTV);    //tv
         /// <summary>
         /// Same number, subnet and type as g_BaseTorrentTVDeviceID, so code that compares by these
         /// three fields treats the two as one device.
         /// </summary>
         public static DeviceIDWT g_TorrentTVTorrent_TV_RuDeviceID = new
-                                            DeviceIDWT(1, 6, ETunerTypes.eStreamIPTV);    //tv
+                                            DeviceIDWT(1, 6, ETunerTypes.IPTV);    //tv
         /////////////////////
 
         public static DeviceIDWT GetUniqDeviceID(DeviceIDWT devID)
@@ -81,7 +81,7 @@ namespace Providers.Devices
             // Masking with 0x7FFC keeps bits 2 to 14 of the current UTC time, so the number is
             // always a multiple of 4 between 0 and 32764 and never the same for calls far enough
             // apart. The subnet and tuner type are copied from the given ID.
-            return type == ETunerTypes.eMultiStreamIPTV || type == ETunerTypes.eStreamIPTV;
+            return type == ETunerTypes.OnlineTV || type == ETunerTypes.IPTV;
         }
     }
 }

@@ -26,7 +26,7 @@ namespace Providers.Satellite
 
             // A satellite id arrives as text and is stored as an int so that IsSame and CompareTo
             // can compare positions as numbers.
-            if (type == ETunerTypes.eSatellite)
+            if (type == ETunerTypes.DVB_S)
                 Value = Tools.MyStrings.SafeToInt(id);
             else
                 Value = id;
@@ -47,7 +47,7 @@ namespace Providers.Satellite
             // IDs of different tuner types never match, whatever their values.
             if (v.Type != Type) return false;
 
-            if (Type == ETunerTypes.eSatellite)
+            if (Type == ETunerTypes.DVB_S)
                 return (int)Value == (int)v.Value;
 
             // String IDs match without regard to case.
@@ -60,7 +60,7 @@ namespace Providers.Satellite
             // not a symmetric ordering across types.
             if (v.Type != Type) return -1;
 
-            if (Type == ETunerTypes.eSatellite)
+            if (Type == ETunerTypes.DVB_S)
                 return (int)Value - (int)v.Value;
 
             return Tools.CfgString.ToLower((string)Value).CompareTo(Tools.CfgString.ToLower((string)v.Value));
@@ -70,7 +70,7 @@ namespace Providers.Satellite
         {
             switch (Type)
             {
-                case ETunerTypes.eSatellite:
+                case ETunerTypes.DVB_S:
                     {
                         string s1 = ((int)Value).ToString();
                         // Pads to four digits, e.g. 130 becomes "0130"; longer numbers pass
@@ -89,7 +89,7 @@ namespace Providers.Satellite
         {
             switch (Type)
             {
-                case ETunerTypes.eSatellite:
+                case ETunerTypes.DVB_S:
                     {
                         string s = ((int)Value).ToString();
                         if (s.Length > 4)
@@ -108,10 +108,10 @@ namespace Providers.Satellite
             {
                 // Satellite, stream IPTV and unknown lists carry no cable ID and give an empty
                 // string.
-                if (Type == ETunerTypes.eSatellite || Type == ETunerTypes.eStreamIPTV)
+                if (Type == ETunerTypes.DVB_S || Type == ETunerTypes.IPTV)
                     return "";
 
-                if (Type == ETunerTypes.eUnknown)
+                if (Type == ETunerTypes.UNKNOW)
                     return "";
 
                 return (string)Value;
@@ -122,7 +122,7 @@ namespace Providers.Satellite
         {
             get
             {
-                if (Type != ETunerTypes.eStreamIPTV)
+                if (Type != ETunerTypes.IPTV)
                     return "";
 
                 return (string)Value;
@@ -135,7 +135,7 @@ namespace Providers.Satellite
             {
                 // -1 marks "not a satellite list", so callers must check it before treating the
                 // value as a position.
-                if (Type != ETunerTypes.eSatellite)
+                if (Type != ETunerTypes.DVB_S)
                     return -1;
 
                 return (int)Value;
@@ -147,22 +147,20 @@ namespace Providers.Satellite
             {
                 // eUnknown with -1 is the empty marker; IsEmpty returns true for it whatever the
                 // value is.
-                return new CTransponderListID(ETunerTypes.eUnknown, -1);
+                return new CTransponderListID(ETunerTypes.UNKNOW, -1);
             }
         }
         public bool IsEmpty()
         {
             switch (Type)
             {
-                case ETunerTypes.eSatellite:
+                case ETunerTypes.DVB_S:
                     // A satellite position of zero or less counts as empty.
                     return ((int)Value <= 0);
-                case ETunerTypes.eUnknown:
+                case ETunerTypes.UNKNOW:
                     return true;
-                case ETunerTypes.eCableA:
-                case ETunerTypes.eATSC:
-                case ETunerTypes.eSmartDevices:
-                case ETunerTypes.eSemiDigitalCable:
+                case ETunerTypes.DVB_C:
+                case ETunerTypes.ATSC:
                     return string.IsNullOrEmpty((string)Value);
             }
             

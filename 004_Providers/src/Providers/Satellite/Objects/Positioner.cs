@@ -63,7 +63,7 @@ namespace Providers.Satellite.Objects
 			int idx = (prov.ProviderParams.m_DiseqDevices[0].m_Type == default(BaseTypes.EDiseqTypes)) ? 0 : 1;
 			// A positioner is always stored with port or position 0.
 			prov.ProviderParams.m_DiseqDevices[idx].m_PortOrPosition = 0;
-			prov.ProviderParams.m_DiseqDevices[idx].m_Type = BaseTypes.EDiseqTypes.Positioner;
+			prov.ProviderParams.m_DiseqDevices[idx].m_Type = BaseTypes.EDiseqTypes.DT_Positioner;
 		}
 
 		public override void ShowDialog(ProvidersEngine.MyDialogOwner owner, ProvidersEngine.DialogResultAction result_action)

@@ -33,27 +33,27 @@ namespace Providers.Satellite.Objects
 		{
 			GetParent().ShowDialog(owner, result_action);
 		}
-		public override void UpdateProviderParamsFromTree(TvSourceItem child, Provider.Provider prov)
+		public override void UpdateProviderParamsFromTree(TvSourceItem child, Provider prov)
 		{
 			if (m_Provider == null || m_Provider.GetProviderType() == null) return;
 			m_Provider.ProviderParams.m_DeviceID = m_Provider.GetProviderType().GetDeviceID();
 			// Both switch slots are cleared before walking up the tree so that each Switch
 			// ancestor can claim the first free slot; without this, values from an earlier pass
 			// would shift the slot index.
-			m_Provider.ProviderParams.m_DiseqDevices[0].m_Type = BaseTypes.EDiseqTypes.EDT_None;
-			m_Provider.ProviderParams.m_DiseqDevices[1].m_Type = BaseTypes.EDiseqTypes.EDT_None;
+			m_Provider.ProviderParams.m_DiseqDevices[0].m_Type = BaseTypes.EDiseqTypes.DT_NONE;
+			m_Provider.ProviderParams.m_DiseqDevices[1].m_Type = BaseTypes.EDiseqTypes.DT_NONE;
 			GetParent().UpdateProviderParamsFromTree(this,prov);
 			// This runs after the parents have filled the slots, so only a positioner placed by an
 			// ancestor receives this position's alias.
 			for (int i = 0; i < m_Provider.ProviderParams.m_DiseqDevices.Length; i++)
 			{
-				if (m_Provider.ProviderParams.m_DiseqDevices[i].m_Type == BaseTypes.EDiseqTypes.EDT_With_Positioner)
+				if (m_Provider.ProviderParams.m_DiseqDevices[i].m_Type == BaseTypes.EDiseqTypes.DT_Positioner)
 				{
 					m_Provider.ProviderParams.m_DiseqDevices[i].m_PortOrPosition = m_Provider.m_Alias;
 				}
 			}
 		}
-		public override void GetProviders(List<Provider.Provider> list,EGetProvidersType type)
+		public override void GetProviders(List<Provider> list,EGetProvidersType type)
 		{
 			list.Add(m_Provider);
 		}
@@ -277,7 +277,7 @@ namespace Providers.Satellite.Objects
 			}
 			LogLnb();
 		}
-		public override void UpdateProviderParamsFromTree(TvSourceItem child, Provider.Provider prov)
+		public override void UpdateProviderParamsFromTree(TvSourceItem child, Provider prov)
 		{
 			// The parent is applied first; the LNB settings are written after it.
 			GetParent().UpdateProviderParamsFromTree(this, prov);
@@ -353,7 +353,7 @@ namespace Providers.Satellite.Objects
 	/// </summary>
 	public class Switch : TVSourceSatelliteItem
 	{
-		BaseTypes.EDiseqTypes m_Type = BaseTypes.EDiseqTypes.EDT_DiseqC10;
+		BaseTypes.EDiseqTypes m_Type = BaseTypes.EDiseqTypes.DT_10;
 		TvSourceItem[] m_Ports;
 		public BaseTypes.EDiseqTypes m_TempType;
 		/// <summary>
@@ -378,17 +378,18 @@ namespace Providers.Satellite.Objects
 		};
 		public Switch(TvSourceItem Parent) : base(Parent)
 		{
+			SetSwitchType(m_Type);
 		}
 		public override string GetToolTip()
 		{
 			string type = "";
 			switch(m_Type)
 			{
-				case BaseTypes.EDiseqTypes.EDT_DiseqC10: type = "DiSEq 1.0"; break;
-				case BaseTypes.EDiseqTypes.EDT_DiseqC11: type = "DiSEq 1.1"; break;
-				case BaseTypes.EDiseqTypes.EDT_toneburst: type = "Tone Bust"; break;
-				case BaseTypes.EDiseqTypes.EDT_22Khz: type = "22 Khz"; break;
-				case BaseTypes.EDiseqTypes.EDT_MultiSwitch: type = "Multiswitch"; break;
+				case BaseTypes.EDiseqTypes.DT_10: type = "DiSEq 1.0"; break;
+				case BaseTypes.EDiseqTypes.DT_11: type = "DiSEq 1.1"; break;
+				case BaseTypes.EDiseqTypes.DT_TONE_BUST: type = "Tone Bust"; break;
+				case BaseTypes.EDiseqTypes.DT_22KHZ: type = "22 Khz"; break;
+				case BaseTypes.EDiseqTypes.DT_MutltiSwitch: type = "Multiswitch"; break;
 			}
 			return string.Format("Switch : {0} ports ({1})", GetPortCount(),type);
 		}
@@ -396,11 +397,11 @@ namespace Providers.Satellite.Objects
 		{
 			switch (m_Type)
 			{
-				case BaseTypes.EDiseqTypes.EDT_DiseqC10: return 4;
-				case BaseTypes.EDiseqTypes.EDT_DiseqC11: return 16;
-				case BaseTypes.EDiseqTypes.EDT_toneburst: return 2;
-				case BaseTypes.EDiseqTypes.EDT_22Khz: return 2;
-				case BaseTypes.EDiseqTypes.EDT_MultiSwitch: return 4;
+				case BaseTypes.EDiseqTypes.DT_10: return 4;
+				case BaseTypes.EDiseqTypes.DT_11: return 16;
+				case BaseTypes.EDiseqTypes.DT_TONE_BUST: return 2;
+				case BaseTypes.EDiseqTypes.DT_22KHZ: return 2;
+				case BaseTypes.EDiseqTypes.DT_MutltiSwitch: return 4;
 			}
 			// EDT_None and unknown types have zero ports.
 			return 0;
@@ -423,7 +424,7 @@ namespace Providers.Satellite.Objects
 			if (mode == MenuTree.EMode.Tree)
 			{
 				MenuTree.Item node = new MenuTree.Item();
-				node.Text = m_Type == BaseTypes.EDiseqTypes.EDT_MultiSwitch ? PEMain.st.GetString(ProvidersEngine.EStrings.NewDeviceTree_Node_Multiswitch) : PEMain.st.GetString(ProvidersEngine.EStrings.NewDeviceTree_Node_Switch);
+				node.Text = m_Type == BaseTypes.EDiseqTypes.DT_MutltiSwitch ? PEMain.st.GetString(ProvidersEngine.EStrings.NewDeviceTree_Node_Multiswitch) : PEMain.st.GetString(ProvidersEngine.EStrings.NewDeviceTree_Node_Switch);
 				node.ImageIndex = MenuTree.EImages.Switch;
 				node.Tag = this;
 				m_TreeNode = node;
@@ -449,17 +450,17 @@ namespace Providers.Satellite.Objects
 		{
 			// The type must be set before base.Load so that the port array exists and has the
 			// right size when children are loaded into it.
-			SetSwitchType((BaseTypes.EDiseqTypes)ini.ReadInt(key, "Type", (int)BaseTypes.EDiseqTypes.EDT_DiseqC10));
+			SetSwitchType((BaseTypes.EDiseqTypes)ini.ReadInt(key, "Type", (int)BaseTypes.EDiseqTypes.DT_10));
 			base.Load(ini, key);
 		}
-		public override void UpdateProviderParamsFromTree(TvSourceItem child, Provider.Provider prov)
+		public override void UpdateProviderParamsFromTree(TvSourceItem child, Provider prov)
 		{
 			GetParent().UpdateProviderParamsFromTree(this, prov);
 
 			// The first switch found walking up from the position takes slot 0 and the next one
 			// takes slot 1. The index of the port holding the child becomes the committed port,
 			// and it stays 0 when the child is not attached.
-			int devIdx = prov.ProviderParams.m_DiseqDevices[0].m_Type == BaseTypes.EDiseqTypes.EDT_None ? 0 : 1;
+			int devIdx = prov.ProviderParams.m_DiseqDevices[0].m_Type == BaseTypes.EDiseqTypes.DT_NONE ? 0 : 1;
 			prov.ProviderParams.m_DiseqDevices[devIdx].m_Type = m_Type;
 			prov.ProviderParams.m_DiseqDevices[devIdx].m_PortOrPosition = 0;
 			for (int i = 0; i < GetPortCount(); i++)
@@ -475,7 +476,7 @@ namespace Providers.Satellite.Objects
 			m_Type = type;
 			// Existing children are kept up to the new port count; those beyond it are dropped.
 			var old = m_Ports;
-			if (type == BaseTypes.EDiseqTypes.EDT_None)
+			if (type == BaseTypes.EDiseqTypes.DT_NONE)
 				m_Ports = null;
 			else
 				m_Ports = new TvSourceItem[GetPortCount()];

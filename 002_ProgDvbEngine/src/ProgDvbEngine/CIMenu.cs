@@ -1,0 +1,13 @@
+namespace ProgDvbEngine
+{
+    /// <summary>
+    /// A menu page of a CAM, passed to CI.OnUpdateMenu.
+    /// </summary>
+    public class CIMenu
+    {
+    }
+
+    public enum ECamSlotStatus
+    {
+    }
+}

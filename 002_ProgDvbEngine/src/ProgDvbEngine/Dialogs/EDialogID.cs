@@ -1,0 +1,10 @@
+namespace ProgDvbEngine.Dialogs
+{
+    public enum EDialogID
+    {
+    }
+
+    public enum EResult
+    {
+    }
+}
