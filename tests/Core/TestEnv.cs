@@ -38,7 +38,17 @@ namespace Tests.Core
                 ApplicationVersion = "1.0",
                 LastVersionOnSiteCfgPrefix = "test",
             }, null);
+            StartSources();
+        }
+
+        /// <summary>
+        /// What the service does after Init: the task manager and the TV sources start.
+        /// </summary>
+        void StartSources()
+        {
             JalmeTec.TaskManager._m.Start(new JalmeTec.TaskManagerStartParams());
+            Providers.TvSourcesManager._m.StartDevicesAndUpdateTuners();
+            Providers.TvSourcesManager._m.StartupInitSettingsAndUpdateProvidersIfNeed_FromStartApplication(new MyDialogOwner());
         }
 
         /// <summary>
@@ -51,7 +61,7 @@ namespace Tests.Core
             ((ChList.Storage.ChannelsStorage)ChList.ChannelList._m).Unload();
             p.ChannelList = new ChList.ChannelList(ChList.ChannelList.GetDefaultChannelsPath2(p.ApplicationDataPath));
             ProvidersEngineInterface.Init(p, null);
-            JalmeTec.TaskManager._m.Start(new JalmeTec.TaskManagerStartParams());
+            StartSources();
         }
 
         public void Dispose()
@@ -107,7 +117,13 @@ namespace Tests.Core
         public void ErrorBeep() { }
         public void ActionList_ClipDownloadDialog(string url) { }
         public void StartNotNetworkDevices(List<BaseEngine.DeviceInfo.DevDllNameID> list) { }
-        public List<BaseEngine.DeviceInfo.DeviceInfo> GetNotNetworkDeviceList(bool onlyStarted) { return new List<BaseEngine.DeviceInfo.DeviceInfo>(); }
+        /// <summary>
+        /// The DVB devices the engine reports as started.
+        /// </summary>
+        public List<BaseEngine.DeviceInfo.DeviceInfo> Devices = new List<BaseEngine.DeviceInfo.DeviceInfo>();
+        public List<BaseEngine.DeviceInfo.DeviceInfo> GetNotNetworkDeviceList(bool onlyStarted) { return new List<BaseEngine.DeviceInfo.DeviceInfo>(Devices); }
+        public void AddCustomMetaProviders(List<Providers.Devices.NetProviders.MetaProvider> list) { }
+        public void DoScanProviders(List<Providers.Provider> providers) { }
         public BaseEngine.SubChannelsUrlCollection GetSubChannelUrlCollecttion(DeviceID devID) { return null; }
         public void GetForcedDevices(List<DeviceIDWT> forceEnabledList) { }
         public Channel GetCurrentChannel() { return null; }

@@ -128,6 +128,79 @@ namespace ChList
             return true;
         }
 
+        /// <summary>
+        /// Puts a provider's channels into the list: a channel already there is replaced but keeps
+        /// what the user changed (caption, number, favourites, clicks); deleted channels stay out;
+        /// the provider's channels missing from the import go (not with OnlyAddNew). A provider
+        /// that has no tree yet gets one with its default parameters.
+        /// </summary>
+        public void ImportChannels(ImportChannelsParams p, bool save)
+        {
+            DeviceID dev = p.m_Provider.GetDeviceID();
+            List<Channel> old = _Channels.FindAll(c => c.m_ID.m_DevID.All == dev.All);
+            if (p.m_Mode == EUpdateChannelsMode.UpdateDialog && PEMain.st.Dialogs != null)
+                PEMain.st.Dialogs.ScannerReportDlg(new ProvidersEngine.MyDialogOwner(), p.m_Channels, old);
+            SortedDictionary<ChannelID, bool> imported = new SortedDictionary<ChannelID, bool>(m_DeletedChannels);
+            List<Channel> added = new List<Channel>();
+            foreach (Channel ch in p.m_Channels)
+            {
+                if (IsDeleted(ch.m_ID) || imported.ContainsKey(ch.m_ID))
+                    continue;
+                imported.Add(ch.m_ID, true);
+                int idx = FindChannelIndex(ch.m_ID);
+                if (idx < 0)
+                {
+                    added.Add(ch);
+                    continue;
+                }
+                if (p.m_Mode == EUpdateChannelsMode.OnlyAddNew)
+                    continue;
+                Channel was = _Channels[idx];
+                if ((was.m_UserChangedFlags & EUserChangedFlags.Caption) != 0)
+                    ch.m_Caption = was.m_Caption;
+                if ((was.m_UserChangedFlags & EUserChangedFlags.Number) != 0)
+                    ch.m_ChannelNumber = was.m_ChannelNumber;
+                ch.m_UserChangedFlags |= was.m_UserChangedFlags;
+                ch.m_Flags |= was.m_Flags & EChFlags.ManualFlagsMask;
+                ch.m_Favorites1_9 = was.m_Favorites1_9;
+                ch.m_ChCounter = was.m_ChCounter;
+                _Channels[idx] = ch;
+            }
+            if (p.m_Mode != EUpdateChannelsMode.OnlyAddNew)
+                _Channels.RemoveAll(c => c.m_ID.m_DevID.All == dev.All && !imported.ContainsKey(c.m_ID));
+            _Channels.AddRange(added);
+            ResetSorted();
+            m_bFileInListOrder = false;
+            Sort();
+
+            ShortProviderID spid = p.m_Provider.GetShortProviderID();
+            if (!m_Trees.Exists(t => t.IsOfProvider(spid)))
+            {
+                ChannelTree tree = new ChannelTree();
+                p.m_Provider.SetDefaultChannelTreeParams(tree.Parameters);
+                tree.Parameters.m_ShortProviderIDs = new ShortProviderID[] { spid };
+                AddNewTree(tree, p.m_Provider.GetCaption(), false);
+            }
+            foreach (ChannelTree t in m_Trees)
+                t.Refresh(this);
+            g_Log.WriteLine(string.Format("Import {0}: {1} channels", p.m_Provider.GetCaption(), p.m_Channels.Count));
+            if (save)
+                Save(SaveParameters.SaveAllWithoutExt());
+        }
+
+        /// <summary>
+        /// The tree of a renamed provider takes its new caption.
+        /// </summary>
+        public void OnProviderRename(Providers.Provider prov)
+        {
+            ShortProviderID spid = prov.GetShortProviderID();
+            foreach (ChannelTree t in m_Trees)
+            {
+                if (t.IsOfProvider(spid))
+                    t.SetTreeCaption(prov.GetCaption());
+            }
+        }
+
         public bool IsDeleted(ChannelID id)
         {
             return m_DeletedChannels.IsDeleted(id);

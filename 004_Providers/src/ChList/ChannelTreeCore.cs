@@ -238,6 +238,35 @@ namespace ChList
 
     internal delegate Channel SortedChannelListFinder(ChannelID id);
 
+    /// <summary>
+    /// True for the tree of one provider's channels.
+    /// </summary>
+    internal bool IsOfProvider(ShortProviderID id)
+    {
+      return m_Parameters.m_ShortProviderIDs != null && Array.Exists(m_Parameters.m_ShortProviderIDs, s => s.IsSameProviderID(id));
+    }
+
+    /// <summary>
+    /// After the list changed: a provider's tree takes all its channels again; another tree keeps
+    /// its channels, now taken from the list.
+    /// </summary>
+    internal void Refresh(ChannelList list)
+    {
+      if (m_Parameters.m_ShortProviderIDs != null && m_Parameters.m_ShortProviderIDs.Length > 0)
+      {
+        Build(list.m_Channels);
+        return;
+      }
+      List<Channel> channels = new List<Channel>();
+      foreach (Node n in this)
+      {
+        Channel ch = list.FindChannel(n.Channel.m_ID);
+        if (ch != null)
+          channels.Add(ch);
+      }
+      Build(channels);
+    }
+
     internal void SetNameForSave(string name)
     {
       m_NameForSave3 = name;

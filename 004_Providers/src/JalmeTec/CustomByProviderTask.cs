@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using BaseTypes;
-using BaseTypes.Providers;
-using BaseTypes.EPG;
 using NoPCL;
-using XmlSerialization;
 using Tools;
 using System.Threading;
 using EPG;

@@ -80,6 +80,14 @@ namespace JalmeTec
         /// </summary>
         public abstract bool TryOfflineUpdate(List<Task> newTasks, ref string ErrorOrNull);
 
+        /// <summary>
+        /// The provider whose guide a guide task updates.
+        /// </summary>
+        internal virtual Providers.Provider GetProviderForGuide()
+        {
+            return null;
+        }
+
         internal virtual bool IsGuide()
         {
             return false;

@@ -15,12 +15,14 @@ namespace ProvidersEngine
         void StartNotNetworkDevices(List<BaseEngine.DeviceInfo.DevDllNameID> list);
         List<BaseEngine.DeviceInfo.DeviceInfo> GetNotNetworkDeviceList(bool onlyStarted);
         BaseEngine.SubChannelsUrlCollection GetSubChannelUrlCollecttion(DeviceID devID);
+        void AddCustomMetaProviders(List<Providers.Devices.NetProviders.MetaProvider> list);
         void GetForcedDevices(List<DeviceIDWT> forceEnabledList);
 
         Channel GetCurrentChannel();
         void StopCurrentChannel();
         void RefreshCurrentChannel();
 
+        void DoScanProviders(List<Providers.Provider> providers);
         bool ShowScanAfterUpdateDialog(string text);
         void ShowErrorMessageBox(string text);
         void ShowOptionsAfterErro(EOptionsPages page);

@@ -13,7 +13,7 @@ public class PEMain
     /// <summary>
     /// The providers' ini, ProvidersEngine.ini in the data folder.
     /// </summary>
-    public Tools.NetIniFile peConfig;
+    public Providers.ProvidersConfigFile peConfig;
 
     public string GetString(EStrings s)
     {

@@ -20,10 +20,11 @@ namespace ProvidersEngine
             PEMain.st.InitParameters = p;
             PEMain.st.BackApi = p.BackApi;
             PEMain.st.Dialogs = p.DialogsApi;
-            PEMain.st.peConfig = new Tools.NetIniFile(p.ApplicationDataPath.OpenFileInfo("ProvidersEngine.ini"), false, null);
+            PEMain.st.peConfig = new Providers.ProvidersConfigFile(p.ApplicationDataPath.OpenFileInfo("ProvidersEngine.ini"));
 
             TaskManager._m.m_Log = new Tools.LogFile(p.LogsPath, "TaskManager.log", true);
             ChList.ChannelList.g_Log = new Tools.LogFile(p.LogsPath, "ChannelList.log", true);
+            Providers.ProvidersManager._m.g_Log = new Tools.LogFile(p.LogsPath, "Providers.log", true);
             ChList.ChannelList._m = p.ChannelList;
             if (p.ChannelList != null)
             {
@@ -62,7 +63,7 @@ namespace ProvidersEngine
             if (EPG.EpgInstance.MainStorage.IsChanged)
                 EPG.EpgInstance.MainStorage.SaveAll("Done");
             if (PEMain.st.peConfig != null)
-                PEMain.st.peConfig.Save();
+                Providers.TvSourcesManager._m.Done();
         }
     }
 }

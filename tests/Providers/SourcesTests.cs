@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using BaseEngine.DeviceInfo;
+using BaseTypes;
+using ChList;
+using Providers;
+using Providers.Devices;
+using Providers.Satellite.Objects;
+using Tests.Core;
+using Xunit;
+
+namespace Tests.ProvidersTests
+{
+    public class SourcesTests
+    {
+        static DeviceIDWT NewList(string url)
+        {
+            DeviceIDWT id = VirtualDevID.GetUniqDeviceID(NetProviders.g_Iptv.m_BaseDeviceID);
+            EnabledNetDevicesList.SaveNetDeviceList(new List<DeviceIDWT> { id });
+            PEMain.st.peConfig.WriteString(string.Format("Source_{0:X8}", id.m_ID.All), "ListUrl", url);
+            PEMain.st.peConfig.Save();
+            return id;
+        }
+
+        static bool WaitFor(Func<bool> cond)
+        {
+            for (int i = 0; i < 100 && !cond(); i++)
+                Thread.Sleep(100);
+            return cond();
+        }
+
+        [Fact]
+        public void EnabledSourcesAreCreatedOnStartAndFoundByDeviceID()
+        {
+            using (var env = new TestEnv())
+            {
+                DeviceIDWT id = NewList("");
+                var sat = new DeviceInfo(new DeviceIDWT(0x8001, 0x0000, ETunerTypes.DVB_C)) { m_Name2 = "Cable", m_DllNameID = new DevDllNameID { DllNameID = "bda" } };
+                env.BackApi.Devices.Add(sat);
+                env.Restart();
+
+                Provider list = ProvidersManager._m.StrictFindProviderForDeviceID(id.m_ID);
+                Assert.IsType<IptvProvider>(list);
+                Assert.Equal("IPTV list", list.GetCaption());
+                Assert.IsType<DvbTunerProvider>(ProvidersManager._m.FindProviderForDeviceID(sat.m_ID.m_ID));
+                Assert.Equal(2, TvSourcesManager._m.GetTuners().Count);
+            }
+        }
+
+        [Fact]
+        public void IptvListFromHttpUpdatesChannelListAndGuide()
+        {
+            string url;
+            string start = DateTime.UtcNow.AddMinutes(-10).ToString("yyyyMMddHHmmss") + " +0000";
+            string stop = DateTime.UtcNow.AddMinutes(50).ToString("yyyyMMddHHmmss") + " +0000";
+            Func<string, string> answer = null;
+            using (var http = TestEnv.Serve(path => answer(path), out url))
+            using (var env = new TestEnv())
+            {
+                answer = path => path == "/list.m3u"
+                    ? "#EXTM3U url-tvg=\"" + url + "epg.xml\"\n#EXTINF:-1,News\n" + url + "news.ts\n#EXTINF:-1,Music\n" + url + "music.ts\n"
+                    : "<tv><channel id=\"n\"><display-name>News</display-name></channel><programme start=\"" + start + "\" stop=\"" + stop + "\" channel=\"n\"><title>Evening news</title></programme></tv>";
+                DeviceIDWT id = NewList(url + "list.m3u");
+                env.Restart();
+
+                Assert.True(WaitFor(() => ChannelList._m.m_Channels.Count == 2));
+                Channel news = ChannelList._m.m_Channels.Single(c => c.m_Caption == "News");
+                Assert.Equal(id.m_ID.All, news.m_ID.m_DevID.All);
+                Assert.Equal(url + "news.ts", news.m_Url);
+                Assert.True(WaitFor(() => EPG.EpgInstance.GetEpgItemForRecord(news.m_ID, DateTime.UtcNow) != null));
+                Assert.Equal("Evening news", EPG.EpgInstance.GetEpgItemForRecord(news.m_ID, DateTime.UtcNow).Caption);
+                // The list got its tree, and the guide link is kept in its settings.
+                Assert.Equal(2, ChannelList._m.GetTreesList().Single().Count());
+                ProvidersEngine.ProvidersEngineInterface.Done();
+                Assert.Equal(url + "epg.xml", PEMain.st.peConfig.ReadString(string.Format("Source_{0:X8}", id.m_ID.All), "XmlTvUrl", ""));
+                env.Restart();
+                Assert.Equal(2, ChannelList._m.Count);
+            }
+        }
+
+        [Fact]
+        public void DiseqcChainOfSatelliteChannelComesOutOfSavedTree()
+        {
+            using (var env = new TestEnv())
+            {
+                var dev = new DeviceInfo(new DeviceIDWT(0x8001, 0x0000, ETunerTypes.DVB_S)) { m_Name2 = "Sat", m_DllNameID = new DevDllNameID { DllNameID = "bda" } };
+                env.BackApi.Devices.Add(dev);
+                env.Restart();
+                ProviderType tuner = TvSourcesManager._m.GetTuners().Single();
+                var sw = new Switch(tuner);
+                tuner.SetPort(0, sw);
+                var lnb1 = new Lnb(sw); lnb1.SetPositionsList(new List<int> { 192, 0 });
+                var lnb2 = new Lnb(sw); lnb2.SetPositionsList(new List<int> { 130, 0 });
+                lnb2.m_LOF1 = 9750001;
+                sw.SetPort(0, lnb1);
+                sw.SetPort(1, lnb2);
+                TvSourcesManager._m.SaveTree();
+                env.Restart();
+
+                var ch = new ChannelID { m_SID = 5, Position = 130 };
+                ch.m_DevID = dev.m_ID.m_ID;
+                Provider prov = TvSourcesManager._m.FlexyFindProviderForChannelID(ch, ETunerTypes.DVB_S, TvSourceItem.EObjectFindMode.SupportTunings);
+                BaseEngine.ProviderParams p = TvSourcesManager._m.FindSameDiseqTreeItems(prov, ch, false).Single();
+                Assert.Equal(130, p.m_AngularPositionX10);
+                Assert.Equal(EDiseqTypes.DT_10, p.m_DiseqDevices[0].m_Type);
+                Assert.Equal(1, p.m_DiseqDevices[0].m_PortOrPosition);
+                Assert.Equal(9750001, p.m_LOF1);
+                Assert.Equal(dev.m_ID.m_ID.All, p.m_DeviceID.All);
+            }
+        }
+
+        [Fact]
+        public void SourceSwitchedOffIsNoLongerCreated()
+        {
+            using (var env = new TestEnv())
+            {
+                DeviceIDWT id = NewList("");
+                env.Restart();
+                Assert.NotNull(ProvidersManager._m.StrictFindProviderForDeviceID(id.m_ID));
+
+                EnabledNetDevicesList.SaveNetDeviceList(new List<DeviceIDWT>());
+                TvSourcesManager._m.StartDevicesAndUpdateTuners();
+                Assert.Null(ProvidersManager._m.StrictFindProviderForDeviceID(id.m_ID));
+                env.Restart();
+                Assert.Null(ProvidersManager._m.StrictFindProviderForDeviceID(id.m_ID));
+                Assert.Empty(TvSourcesManager._m.GetTuners());
+            }
+        }
+    }
+}
