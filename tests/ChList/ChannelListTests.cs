@@ -140,3 +140,47 @@ namespace Tests.ChListTests
         }
     }
 }
+
+namespace Tests.ChListTests
+{
+    public class ImportRulesTests
+    {
+        static Channel Ch(string caption, ushort sid)
+        {
+            var ch = new Channel { m_Caption = caption, m_TunerType = ETunerTypes.IPTV };
+            ch.m_ID.m_DevID.All = 0x00400010;
+            ch.m_ID.m_SID = sid;
+            return ch;
+        }
+
+        [Fact]
+        public void ImportKeepsUserChangesDropsDeletedAndMissingChannels()
+        {
+            using (var env = new TestEnv())
+            {
+                var pt = new Providers.IptvProviderType(new DeviceIDWT(0x0040, 0x0010, ETunerTypes.IPTV));
+                pt.DeviceInfo = new Providers.Devices.DeviceInfoWrapper(Providers.Devices.NetProviders.g_Iptv, true);
+                var prov = pt.GetProviders(Providers.EGetProvidersType.Enabled).Single();
+                // The desktop viewer deleted channel 3 earlier.
+                var deleted = new List<BaseTypes.ChannelsTreeFormat.TreeNode> { new BaseTypes.ChannelsTreeFormat.TreeNode { m_IDs = new[] { Ch("", 3).m_ID } } };
+                ChList.File.ChannelsReader.SaveTree(NoPCL.API.Owner.File_FromUri(Path.Combine(env.Root, "Channels", "DeletedChannels.dat")), new BaseTypes.ChannelsTreeFormat.TreeParams(), deleted);
+                env.Restart();
+
+                ChannelList._m.ImportChannels(new ImportChannelsParams(new List<Channel> { Ch("One", 1), Ch("Two", 2), Ch("Three", 3) }, prov, EUpdateChannelsMode.UpdateWithoutDialog), true);
+                Assert.Equal(new[] { "One", "Two" }, ChannelList._m.m_Channels.Select(c => c.m_Caption).ToArray());
+
+                Channel one = ChannelList._m.m_Channels[0];
+                one.m_Caption = "My one";
+                one.m_UserChangedFlags |= EUserChangedFlags.Caption;
+                ChannelList._m.ImportChannels(new ImportChannelsParams(new List<Channel> { Ch("One", 1), Ch("Four", 4) }, prov, EUpdateChannelsMode.UpdateWithoutDialog), true);
+                Assert.Equal(new[] { "My one", "Four" }, ChannelList._m.m_Channels.Select(c => c.m_Caption).ToArray());
+
+                ChannelList._m.ImportChannels(new ImportChannelsParams(new List<Channel> { Ch("New", 5) }, prov, EUpdateChannelsMode.OnlyAddNew), true);
+                env.Restart();
+                Assert.Equal(new[] { "My one", "Four", "New" }, ChannelList._m.m_Channels.Select(c => c.m_Caption).ToArray());
+                // The list got one tree, which follows its channels.
+                Assert.Equal(3, ChannelList._m.GetTreesList().Single().Count());
+            }
+        }
+    }
+}

@@ -108,3 +108,56 @@ namespace Tests.Core
         }
     }
 }
+
+namespace Tests.Core
+{
+    public class TaskManagerRulesTests
+    {
+        class OrderTask : Task
+        {
+            public static List<string> Done = new List<string>();
+            ESortIndex m_Index;
+            public OrderTask(string id, ESortIndex index) : base("") { m_UniqClassID = id; m_Caption = id; m_Index = index; }
+            public override ESortIndex GetSortIndex() { return m_Index; }
+            public override bool TryOfflineUpdate(List<Task> newTasks, ref string ErrorOrNull)
+            {
+                lock (Done) Done.Add(m_UniqClassID);
+                return true;
+            }
+        }
+
+        [Fact]
+        public void QueuedTasksRunBySortIndexAndDuplicatesAreDropped()
+        {
+            using (new TestEnv())
+            {
+                TaskManager._m.Stop();
+                OrderTask.Done.Clear();
+                var last = new OrderTask("save", Task.ESortIndex.Last);
+                TaskManager._m.AddTasks(new List<Task> { new OrderTask("a", Task.ESortIndex.Normal), last,
+                    new OrderTask("first", Task.ESortIndex.First), new OrderTask("a", Task.ESortIndex.Normal), new OrderTask("b", Task.ESortIndex.Normal) });
+                TaskManager._m.Start(new TaskManagerStartParams());
+                Assert.True(last.WaitForFinish(TimeSpan.FromSeconds(10)));
+                Assert.Equal(new[] { "first", "a", "b", "save" }, OrderTask.Done.ToArray());
+            }
+        }
+
+        [Fact]
+        public void FailedDownloadReportsErrorWhenAsked()
+        {
+            string url;
+            using (var http = TestEnv.Serve(path => "", out url))
+            using (new TestEnv())
+            {
+                http.Stop();
+                TaskReportManager._m.m_Items.Clear();
+                var t = new HistoryDownloaderTask(Task.EForceMode.ShowError, null);
+                t.m_Url = url + "history.txt";
+                TaskManager._m.AddTasks(new List<Task> { t });
+                Assert.True(t.WaitForFinish(TimeSpan.FromSeconds(10)));
+                Assert.True(TaskReportManager._m.m_Items[0].m_bIsError);
+                Assert.Equal("Update_ConnectError", TaskReportManager._m.m_Items[0].m_Text);
+            }
+        }
+    }
+}

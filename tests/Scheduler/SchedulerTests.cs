@@ -179,3 +179,39 @@ namespace Tests.SchedulerTests
         }
     }
 }
+
+namespace Tests.SchedulerTests
+{
+    public class SchedulerRulesTests : IDisposable
+    {
+        string m_Root = Path.Combine(Path.GetTempPath(), "tvsched-" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            SchedulerProcessor.Stop();
+            Directory.Delete(m_Root, true);
+        }
+
+        [Fact]
+        public void DisabledAndFutureTasksDoNotRunAndLogStartsBeforeInit()
+        {
+            Directory.CreateDirectory(m_Root);
+            NoPCLImp.NoPLCImpementation.Init(null);
+            SchedulerProcessor.Log("before the log is set up");
+            var ini = new NetIniFile(NoPCL.API.Owner.Folder_FromPath(m_Root).OpenFileInfo(SchedulerProcessor.FILE_NAME), false, null);
+            ini.WriteString("Scheduler", "Items", "1,2");
+            ini.WriteString("Item1", "Start", DateTime.UtcNow.AddSeconds(-1).ToString("yyyy-MM-dd HH:mm:ss"));
+            ini.WriteInt("Item1", "Duration", 600);
+            ini.WriteBool("Item1", "Disabled", true);
+            ini.WriteString("Item2", "Start", DateTime.UtcNow.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss"));
+            ini.WriteInt("Item2", "Duration", 600);
+            ini.Save();
+            var sink = new Sink();
+            SchedulerProcessor.InitLog(NoPCL.API.Owner.Folder_FromPath(m_Root), true);
+            Assert.True(SchedulerProcessor.Start(new SCreateInstanceParams2 { m_pCommandPerformance = sink, m_Mode = ESchedulerMode.Service_Server, m_DataPath = NoPCL.API.Owner.Folder_FromPath(m_Root) }));
+            SchedulerProcessor.OnTimer();
+            Assert.Empty(sink.Calls);
+            Assert.Contains("2 tasks", File.ReadAllText(Path.Combine(m_Root, "Scheduler.log")));
+        }
+    }
+}

@@ -206,6 +206,32 @@ namespace ChList
             return m_DeletedChannels.IsDeleted(id);
         }
 
+        /// <summary>
+        /// A part of the list: all channels, TV and radio, the channels of ch's transponder or of
+        /// its device, or those of the current tree.
+        /// </summary>
+        public List<Channel> GetSubChannelListProc(ESubListType type, Channel ch, List<string> folders)
+        {
+            switch (type)
+            {
+                case ESubListType.RadioAndTV:
+                    return _Channels.FindAll(c => c.GetChannelType() != EChannelType.Other);
+                case ESubListType.Transponder:
+                    return ch == null ? new List<Channel>() : _Channels.FindAll(c => c.m_ID.m_DevID.All == ch.m_ID.m_DevID.All && c.m_ID.m_TransponderID == ch.m_ID.m_TransponderID);
+                case ESubListType.ForDeviceID:
+                    return ch == null ? new List<Channel>() : _Channels.FindAll(c => c.m_ID.m_DevID.All == ch.m_ID.m_DevID.All);
+                case ESubListType.CurrentChannelList:
+                    List<Channel> res = new List<Channel>();
+                    if (m_CurrentTree != null)
+                    {
+                        foreach (Node n in m_CurrentTree)
+                            res.Add(n.Channel);
+                    }
+                    return res;
+            }
+            return new List<Channel>(_Channels);
+        }
+
         public ChannelTree GetCurrentTree()
         {
             return m_CurrentTree;
@@ -228,6 +254,19 @@ namespace ChList
             m_Trees.Add(tree);
             if (setCurrent || m_CurrentTree == null)
                 m_CurrentTree = tree;
+        }
+
+        /// <summary>
+        /// Removes a tree and its file.
+        /// </summary>
+        public void DeleteTree(ChannelTree tree)
+        {
+            if (tree == null || !m_Trees.Remove(tree))
+                return;
+            if (!string.IsNullOrEmpty(tree.GetNameForSave()))
+                CurrentPath.DeleteFile(tree.GetNameForSave());
+            if (m_CurrentTree == tree)
+                m_CurrentTree = m_Trees.Count > 0 ? m_Trees[0] : null;
         }
 
         public override void Unload()

@@ -23,7 +23,7 @@ namespace EPG
         /// </summary>
         public static RecordFileNameGenerator.EpgParams GetEpgItemForRecord(ChannelID id, DateTime utc)
         {
-            EpgChannel ch = MainStorage.Find(id);
+            EpgChannel ch = MainStorage.FindGlobal(id);
             if (ch == null)
                 return null;
             lock (MainStorage)
@@ -34,6 +34,14 @@ namespace EPG
                 EpgEvent e = ch.EpgEvents[i];
                 return new RecordFileNameGenerator.EpgParams() { Caption = e.Caption ?? "", Description = e.Description ?? "" };
             }
+        }
+
+        /// <summary>
+        /// A provider's guide: its channels are matched among the provider's channels.
+        /// </summary>
+        public static void ImportItems(List<EpgChannel> list, string sourceId, EpgAliasFileID alias, Providers.Provider prov)
+        {
+            ImportItems(list, sourceId, prov.GetDeviceID());
         }
 
         /// <summary>

@@ -225,21 +225,29 @@ namespace EPG.Data
 
         public bool CheckInBase(ChannelID id)
         {
-            return Find(id) != null;
+            return FindGlobal(id) != null;
         }
 
         /// <summary>
-        /// The events of a channel; the device's file is read first if it was not yet.
+        /// The events of a channel among those loaded.
         /// </summary>
         public EpgChannel Find(ChannelID id)
         {
-            ForceLoadOneDevID(id.m_DevID);
             lock (this)
             {
                 EpgChannel ch;
                 m_Channels.TryGetValue(id, out ch);
                 return ch;
             }
+        }
+
+        /// <summary>
+        /// The events of a channel; its device's file is read first if it was not yet.
+        /// </summary>
+        public EpgChannel FindGlobal(ChannelID id)
+        {
+            ForceLoadOneDevID(id.m_DevID);
+            return Find(id);
         }
 
         public int GetTotalEventsCount()
