@@ -166,8 +166,9 @@ namespace NoPCLImp
         {
             using (var wc = new WebClient())
             {
+                // The program's settings decide; an empty proxy means a direct connection.
                 WebProxy proxy = ProxySettings.Get();
-                if (proxy != null && proxy.Address != null)
+                if (proxy != null)
                     wc.Proxy = proxy;
                 return wc.DownloadData(url);
             }
