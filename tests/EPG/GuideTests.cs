@@ -45,7 +45,8 @@ namespace Tests.EPGTests
                 File.WriteAllText(f, XmlTv(start));
                 Assert.Equal(2, EpgInstance.ImportXmlTv(NoPCL.API.Owner.File_FromUri(f), DeviceID.Empty()));
 
-                EpgInstance.MainStorage.SaveAll("test");
+                // As the service stops the engine: Done saves the base, then the guide is unloaded.
+                ProvidersEngine.ProvidersEngineInterface.Done();
                 EpgInstance.MainStorage.Unload();
                 Assert.Equal(0, EpgInstance.MainStorage.GetTotalEventsCount());
                 EpgInstance.MainStorage.InitAndLoad(ChannelList._m.CurrentPath);

@@ -65,11 +65,12 @@ namespace Tests.ProvidersTests
                 DeviceIDWT id = NewList(url + "list.m3u");
                 env.Restart();
 
-                Assert.True(WaitFor(() => ChannelList._m.m_Channels.Count == 2));
+                // The guide task follows the list's import, so once the guide is in, so is the list.
+                Assert.True(WaitFor(() => EPG.EpgInstance.MainStorage.GetTotalEventsCount() > 0));
+                Assert.Equal(2, ChannelList._m.m_Channels.Count);
                 Channel news = ChannelList._m.m_Channels.Single(c => c.m_Caption == "News");
                 Assert.Equal(id.m_ID.All, news.m_ID.m_DevID.All);
                 Assert.Equal(url + "news.ts", news.m_Url);
-                Assert.True(WaitFor(() => EPG.EpgInstance.GetEpgItemForRecord(news.m_ID, DateTime.UtcNow) != null));
                 Assert.Equal("Evening news", EPG.EpgInstance.GetEpgItemForRecord(news.m_ID, DateTime.UtcNow).Caption);
                 // The list got its tree, and the guide link is kept in its settings.
                 Assert.Equal(2, ChannelList._m.GetTreesList().Single().Count());
