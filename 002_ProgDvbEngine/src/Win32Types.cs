@@ -21,7 +21,15 @@ internal struct SC_HANDLE__ { }
 
 internal struct _RTL_CRITICAL_SECTION { }
 
-internal struct _SECURITY_ATTRIBUTES { }
+/// <summary>
+/// Who may open a named object the service creates (the viewer runs as another user).
+/// </summary>
+internal unsafe struct _SECURITY_ATTRIBUTES
+{
+	internal uint nLength;
+	internal void* lpSecurityDescriptor;
+	internal int bInheritHandle;
+}
 
 internal struct _OVERLAPPED { }
 
@@ -37,8 +45,12 @@ internal struct IUnknown { }
 
 internal struct _LARGE_INTEGER { }
 
-internal struct _SERVICE_STATUS { }
+internal struct _SERVICE_STATUS
+{
+	internal uint dwServiceType, dwCurrentState, dwControlsAccepted, dwWin32ExitCode, dwServiceSpecificExitCode, dwCheckPoint, dwWaitHint;
+}
 
+[StructLayout(LayoutKind.Sequential, Size = 48)]
 internal struct tagMSG { }
 
 internal struct tagWNDCLASSW { }
