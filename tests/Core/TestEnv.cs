@@ -132,6 +132,8 @@ namespace Tests.Core
         public bool ShowScanAfterUpdateDialog(string text) { return false; }
         public void ShowErrorMessageBox(string text) { }
         public void ShowOptionsAfterErro(EOptionsPages page) { }
+        public int LoginErrors;
+        public void AsyncShowProviderLoginErrorMessageBox(Providers.Provider prov) { System.Threading.Interlocked.Increment(ref LoginErrors); }
         static NoPCL.PclFile F(string fname) { return NoPCL.API.Owner.File_FromUri(fname); }
         public List<Channel> Win_ChList_Load2(string fname, string psw, ref bool request_sort) { return ChList.File.ChannelsReader.Load(F(fname)); }
         public List<Channel> Win_ChList_RawLoad2(string fname) { return ChList.File.ChannelsReader.LoadRaw(F(fname)); }

@@ -16,6 +16,7 @@ namespace ProvidersEngine
         void SatIpOptionsDlg(MyDialogOwner owner, Providers.SatIpProviderType prov, DialogResultAction action);
         void IptvBlindSearchOptionsDlg(MyDialogOwner owner, Providers.BlindSearchIPTVProvider prov, DialogResultAction action);
         void IptvBlindSearchScanDlg(Providers.BlindSearchIPTVProvider prov);
+        void CydanorOptionsTvDlg(MyDialogOwner owner, Providers.OTTBase.OTTBaseProviderType prov, string err, DialogResultAction action);
 
         void BDADeviceOptionsDlg(MyDialogOwner owner, DeviceID devID, DialogResultAction action);
         void CableTranspondersListDlg(MyDialogOwner owner, Providers.DvbTunerProvider prv, DialogResultAction action);

@@ -26,6 +26,7 @@ namespace ProvidersEngine
         bool ShowScanAfterUpdateDialog(string text);
         void ShowErrorMessageBox(string text);
         void ShowOptionsAfterErro(EOptionsPages page);
+        void AsyncShowProviderLoginErrorMessageBox(Providers.Provider prov);
 
         List<Channel> Win_ChList_Load2(string fname, string psw, ref bool request_sort);
         List<Channel> Win_ChList_RawLoad2(string fname);

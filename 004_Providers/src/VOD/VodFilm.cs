@@ -205,7 +205,7 @@ namespace VOD
             // The video format is set to H264 after the pid helper call, so the helper cannot
             // overwrite it.
             Tools.ItvFunctions.SetChannelFakeAudioVideoPids(nCh, true);
-            nCh.m_VideoFormat = EVideoFormatType.H264;
+            nCh.m_VideoFormat = EVideoFormatType.H_264;
             nCh.m_ID = new ChannelID(ottID, devID.m_ID);
             nCh.m_TunerType = devID.m_TunerType;
             return nCh;

@@ -1,8 +1,5 @@
 using System;
-using ErrorManager;
 using BaseTypes;
-using BillingNet;
-using ContentDataSource;
 
 namespace Providers.OTTBase
 {

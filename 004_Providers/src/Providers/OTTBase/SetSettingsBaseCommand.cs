@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using BaseTypes;
 using JalmeTec;
-using OTTBase;
-using Providers.TVBase;
 
 namespace Providers.OTTBase
 {

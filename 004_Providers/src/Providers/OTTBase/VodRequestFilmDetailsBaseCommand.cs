@@ -1,4 +1,3 @@
-using Providers.TVBase;
 using VOD;
 
 namespace Providers.OTTBase

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Providers.TVBase;
 using VOD;
 
 namespace Providers.OTTBase

@@ -1,7 +1,5 @@
-using Providers.TVBase;
 using VOD;
 using System.Collections.Generic;
-using OTTBase;
 
 namespace Providers.OTTBase
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Providers.TVBase;
 using VOD;
 
 namespace Providers.OTTBase
@@ -51,7 +50,7 @@ namespace Providers.OTTBase
         public override void OnError(string err, ref bool repeat)
         {
             if (OnReceiveFilms != null)
-                PEMain.st.InitParameters.SyncController.SyncController_BeginInvoke(OnReceiveFilms, null, err);
+                PEMain.st.InitParameters.SyncController.SyncController_BeginInvoke(OnReceiveFilms, null, null, err);
             base.OnError(err,ref repeat);
         }
 
@@ -72,7 +71,7 @@ namespace Providers.OTTBase
                 ApiManagerBase.m_Log.WriteLine("VodSearch error!!! " + err);
 
             if (OnReceiveFilms != null)
-                PEMain.st.InitParameters.SyncController.SyncController_BeginInvoke(OnReceiveFilms, paramFilms, err);
+                PEMain.st.InitParameters.SyncController.SyncController_BeginInvoke(OnReceiveFilms, null, paramFilms, err);
 
             return true;
         }

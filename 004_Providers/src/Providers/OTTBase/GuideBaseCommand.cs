@@ -2,13 +2,12 @@ using System;
 using System.Collections.Generic;
 using EPG.Data;
 using BaseTypes;
-using BaseUtilities;
 using EPG;
 using JalmeTec;
 
-namespace Providers.CydanorBase
+namespace Providers.OTTBase
 {
-    class GuideBaseCommand : ApiCommand, ICustomUpdateProcess
+    internal class GuideBaseCommand : ApiCommand, ICustomUpdateProcess
     {
         public ICustomByProviderTask m_Task;
 
@@ -60,14 +59,28 @@ namespace Providers.CydanorBase
 
         protected int m_Step;
         private bool m_bAborted;
+        protected OTTBaseProvider _Provider;
+        protected List<EpgChannelItem> OldEpgChannels = new List<EpgChannelItem>();
+        protected EpgChannelItem _CurrentEpgChannel;
+        bool m_bFirstStepDone;
 
         internal override bool IsForFastStack() { return false; }
         protected List<EpgChannel> m_Result = new List<EpgChannel>();
 
 
-        internal GuideBaseCommand(ApiManagerBase m)
+        internal GuideBaseCommand(ApiManagerBase m, OTTBaseProvider prov)
             : base(m)
         {
+            _Provider = prov;
+        }
+
+        /// <summary>
+        /// Before the first request: the provider's channels, those with the oldest guide first;
+        /// by default one request a channel.
+        /// </summary>
+        protected virtual void FirstStep()
+        {
+            EpgChannelItem.GetOldChannelsFromBase(ApiManagerBase, _Provider.GetDeviceID(), OldEpgChannels);
         }
 
         protected virtual string MakeUrl()
@@ -77,7 +90,7 @@ namespace Providers.CydanorBase
 
         protected virtual int GetStepCount()
         {
-            return 0;
+            return OldEpgChannels.Count;
         }
 
         public override bool Do()
@@ -85,14 +98,26 @@ namespace Providers.CydanorBase
             if (!ApiManagerBase.IsSessionReady)
             {
                 ApiManagerBase.m_Log.WriteLine("GuideBaseCommand skiped. No Session");
-                OnError(ERROR_NOT_SESSION);
+                bool repeat = false;
+                OnError(ERROR_NOT_SESSION, ref repeat);
                 return false;
             }
+            if (!m_bFirstStepDone)
+            {
+                m_bFirstStepDone = true;
+                FirstStep();
+            }
+            if (m_Step >= GetStepCount())
+            {
+                if (m_Task != null) m_Task.ICustomByProviderTask_OnFinish();
+                return false;
+            }
+            _CurrentEpgChannel = m_Step < OldEpgChannels.Count ? OldEpgChannels[m_Step] : null;
             ApiManagerBase.DownloadRouter(MakeUrl(), this);
             return true;
         }
 
-        public override String GetCaption()
+        internal override string GetApiCommandCaption()
         {
             return "GuideCommand";
         }
@@ -115,13 +140,13 @@ namespace Providers.CydanorBase
         /// <summary>
         /// The owning task is told it is finished before the base error handling runs.
         /// </summary>
-        public override void OnError(string err)
+        public override void OnError(string err, ref bool repeat)
         {
             if (m_Task != null)
             {
                 m_Task.ICustomByProviderTask_OnFinish();
             }
-            base.OnError(err);
+            base.OnError(err, ref repeat);
         }
 
         public override bool ApplyResult(string text, out bool repeat)
@@ -148,7 +173,8 @@ namespace Providers.CydanorBase
             // step imports only its own channels.
             if (m_Result.Count > 0)
             {
-                EpgInstance.ImportItems(m_Result, ApiManagerBase.GetEpgSourceFileID().ID, ApiManagerBase.GetEpgSourceFileID(), ApiManagerBase.GetProviderType().GetTvProvider());
+                EpgAliasFileID alias = ApiManagerBase.GetProviderType().GetEpgSourceFileID();
+                EpgInstance.ImportItems(m_Result, alias.ID, alias, _Provider);
                 ApiManagerBase.m_Log.WriteLine(String.Format("Guide imported for {0} channels", m_Result.Count));
                 m_Result.Clear();
             }
@@ -176,6 +202,73 @@ namespace Providers.CydanorBase
             return false;
         }
 
+        /// <summary>
+        /// The events of the current channel from a reply where each event is an element with
+        /// start, end (Unix seconds) and title children; a child is named by its tag or by its
+        /// first attribute (name="start"). An event ends where the next starts when no end is given.
+        /// </summary>
+        protected bool ParseEventsXml(string text, string eventTag, string startName, string endName, string titleName, string descrName)
+        {
+            EpgChannel res = new EpgChannel(_CurrentEpgChannel.Channel.m_ID, _CurrentEpgChannel.ID);
+            EpgEvent e = null;
+            try
+            {
+                using (System.IO.StringReader sr = new System.IO.StringReader(text))
+                using (System.Xml.XmlReader reader = Tools.MyFileFunctions.CreateXmlReader(sr))
+                {
+                    while (reader.Read())
+                    {
+                        if (!reader.IsStartElement())
+                            continue;
+                        string name = Tools.CfgString.ToLower(reader.Name);
+                        if (name == eventTag)
+                        {
+                            e = new EpgEvent();
+                            res.EpgEvents.Add(e);
+                            continue;
+                        }
+                        if (reader.HasAttributes)
+                        {
+                            reader.MoveToAttribute(0);
+                            if (Tools.CfgString.ToLower(reader.Name) == "name")
+                                name = Tools.CfgString.ToLower(reader.Value);
+                            reader.MoveToElement();
+                        }
+                        if (e == null)
+                            continue;
+                        if (name == startName)
+                            e.UtcTime = FromUnix(reader.ReadString());
+                        else if (name == endName)
+                            e.UtcEndTime = FromUnix(reader.ReadString());
+                        else if (name == titleName)
+                            e.Caption = DecodeFromXml(reader.ReadString());
+                        else if (name == descrName)
+                            e.Description = DecodeFromXml(reader.ReadString());
+                        else if (name == "error" || name == "message")
+                            ApiManagerBase.m_Log.WriteLine("Guide error: " + reader.ReadString());
+                    }
+                }
+            }
+            catch
+            {
+                ApiManagerBase.m_Log.WriteLine("Crash in Guide Xml parser");
+                return false;
+            }
+            for (int i = 0; i < res.EpgEvents.Count; i++)
+            {
+                if (res.EpgEvents[i].UtcEndTime == DateTime.MinValue)
+                    res.EpgEvents[i].UtcEndTime = i + 1 < res.EpgEvents.Count ? res.EpgEvents[i + 1].UtcTime : res.EpgEvents[i].UtcTime.AddHours(1);
+            }
+            if (res.EpgEvents.Count > 0)
+                m_Result.Add(res);
+            return true;
+        }
+
+        static DateTime FromUnix(string s)
+        {
+            return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(Tools.MyStrings.SafeToInt(s));
+        }
+
         public void ICustomUpdateProcess_SetCustomByProviderTask(ICustomByProviderTask owner)
         {
             m_Task = owner;
@@ -197,18 +290,34 @@ namespace Providers.CydanorBase
         {
             return m_Progress100;
         }
-        public string ICustomUpdateProcess_UiGetCaption()
+        public virtual string ICustomUpdateProcess_UiGetCaption()
         {
             return GetUiCaption();
         }
 
-        public String ICustomUpdateProcess_GetUniqClassID()
+        public virtual String ICustomUpdateProcess_GetUniqClassID()
         {
-            return GetUiCaption();
+            return string.Format("Guide{0:X8}", _Provider.GetDeviceID().All);
         }
-        protected virtual String GetUiCaption()
+        protected override String GetUiCaption()
         {
-            return "Guide";
+            return "Guide " + _Provider.GetCaption();
+        }
+        public Task.ESortIndex ICustomUpdateProcess_GetSortIndex()
+        {
+            return Task.ESortIndex.Normal;
+        }
+        public Provider ICustomUpdateProcess_GetProviderForGuide()
+        {
+            return _Provider;
+        }
+        public bool ICustomUpdateProcess_IsGuide()
+        {
+            return true;
+        }
+        public bool ICustomUpdateProcess_IsBeforeChannelList()
+        {
+            return false;
         }
 
 

@@ -1,12 +1,12 @@
 using System;
 
-namespace Providers.CydanorBase
+namespace Providers.OTTBase
 {
     class GetSettingsBaseCommand : ApiCommand
     {
-        private CydanorBaseProvider.OnReceiveSettinsEventHandler OnReceiveSettins;
+        private OTTBaseProvider.OnReceiveSettinsEventHandler OnReceiveSettins;
         internal GetSettingsBaseCommand(ApiManagerBase manager,
-            CydanorBaseProvider.OnReceiveSettinsEventHandler proc)
+            OTTBaseProvider.OnReceiveSettinsEventHandler proc)
             : base(manager)
         {
             OnReceiveSettins = proc;
@@ -22,7 +22,8 @@ namespace Providers.CydanorBase
             if (!ApiManagerBase.IsSessionReady)
             {
                 ApiManagerBase.m_Log.WriteLine("GetSettingsCommanad skiped. Session=0");
-                OnError(ERROR_NOT_SESSION);
+                bool repeat = false;
+                OnError(ERROR_NOT_SESSION, ref repeat);
                 return false;
             }
 
@@ -31,7 +32,7 @@ namespace Providers.CydanorBase
             return true;
         }
 
-        public override String GetCaption()
+        internal override string GetApiCommandCaption()
         {
             return "GetSettings";
         }

@@ -1,6 +1,6 @@
 using System;
 
-namespace Providers.CydanorBase
+namespace Providers.OTTBase
 {
 	/// <summary>
 	/// Base for commands that fetch a stream link for a channel; subclasses supply MakeUrl and
@@ -8,22 +8,24 @@ namespace Providers.CydanorBase
 	/// </summary>
 	internal class GetUrlBaseCommand : ApiCommand
 	{
+		public enum ENewUrlResult { OK, Error, Relogin }
+
 		protected BaseTypes.OttID m_OttID;
-		protected BaseTypes.Channel m_Channel;
-		protected DateTime m_UtcStartTime;
+		protected GetUrlBaseParams m_Params;
 		IGetUrlBaseCommandResult m_ResultApi;
-		CydanorBaseProvider m_Provider;
-		internal GetUrlBaseCommand(ApiManagerBase manager, BaseTypes.Channel ch, DateTime utcStartTime, IGetUrlBaseCommandResult resultApi)
+		OTTBaseProvider m_Provider;
+		bool m_bRelogined;
+		internal GetUrlBaseCommand(ApiManagerBase manager, GetUrlBaseParams prms, IGetUrlBaseCommandResult resultApi)
 			: base(manager)
 		{
-			m_Channel = ch;
+			BaseTypes.Channel ch = prms.CopyOfChannel;
+			m_Params = prms;
 			m_ResultApi = resultApi;
             m_OttID = ch.m_ID.OttID;
 
 			// Cleared up front so an error text left by an earlier request is not reported for
 			// this one.
 			ApiManagerBase.m_LastGetUrlState = "";
-			m_UtcStartTime = utcStartTime;
 			// Picks the TV provider when the channel's device ID matches it; any other channel is
 			// reported against the VOD provider.
 			m_Provider = manager.GetProviderType().GetTvProvider().GetDeviceID().Compare(ch.m_ID.m_DevID) == 0 ? manager.GetProviderType().GetTvProvider() : manager.GetProviderType().GetVodProvider();
@@ -39,7 +41,8 @@ namespace Providers.CydanorBase
 			if (!ApiManagerBase.IsSessionReady)
 			{
 				ApiManagerBase.m_Log.WriteLine("GetUrlCommand skiped. Session=0");
-				OnError(ERROR_NOT_SESSION);
+				bool repeat = false;
+				OnError(ERROR_NOT_SESSION, ref repeat);
 				return false;
 			}
 
@@ -49,7 +52,7 @@ namespace Providers.CydanorBase
 			return true;
 		}
 
-		public override string GetCaption()
+		internal override string GetApiCommandCaption()
 		{
 			return "GetUrl";
 		}
@@ -60,7 +63,7 @@ namespace Providers.CydanorBase
 
 			// In offline mode the received text is replaced by stored debug text, so parsing runs
 			// without the service.
-			if (CydanorBase.ApiManagerBase.bOfflineMode)
+			if (ApiManagerBase.bOfflineMode)
 			{
 				text = GetDebugXmlText();
 			}
@@ -69,15 +72,24 @@ namespace Providers.CydanorBase
 				SaveForDebug("GetURL", text);
 			}
 
-		    string err;
-            string urlStream = GetNewUrlFromResultText(text, out err);
+		    string err, urlStream;
+            ENewUrlResult res = GetNewUrlFromResultText(text, out urlStream, out err);
+			// The server ended the session: one new login, then the same request again.
+			if (res == ENewUrlResult.Relogin && !m_bRelogined)
+			{
+				ApiManagerBase.m_Log.WriteLine("GetURL - relogin");
+				m_bRelogined = true;
+				ApiManagerBase.DropSession();
+				repeat = true;
+				return true;
+			}
 			// A null or empty link is still reported, with a null URL, so the caller always gets a
 			// finish call.
 			if (string.IsNullOrEmpty(urlStream))
 			{
 				ApiManagerBase.m_Log.WriteLine("GetURL - not detected");
                 ApiManagerBase.m_LastGetUrlState = err;
-				m_ResultApi.IGetUrlBaseCommandResult_OnFinish(m_Provider, m_Channel, m_UtcStartTime, null);
+				m_ResultApi.IGetUrlBaseCommandResult_OnFinish(m_Provider, m_Params, null);
 			}
 			else
 			{
@@ -89,16 +101,17 @@ namespace Providers.CydanorBase
                 {
                     urlStream = BaseTypes.Channel.GetNoAccessUrl();
                 }
-				m_ResultApi.IGetUrlBaseCommandResult_OnFinish(m_Provider, m_Channel, m_UtcStartTime, urlStream);
+				m_ResultApi.IGetUrlBaseCommandResult_OnFinish(m_Provider, m_Params, urlStream);
 			}
 
 			return true;
 		}
 
-		protected virtual string GetNewUrlFromResultText(string text, out string err)
+		protected virtual ENewUrlResult GetNewUrlFromResultText(string text, out string url, out string err)
 		{
 		    err = "not implemented";
-			return null;
+			url = null;
+			return ENewUrlResult.Error;
 		}
 	}
 }
