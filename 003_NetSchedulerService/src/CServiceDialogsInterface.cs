@@ -35,8 +35,6 @@ namespace NetSchedulerService
         { }
         public void IptvBlindSearchScanDlg(Providers.BlindSearchIPTVProvider prov)
         { }
-        public void ProgMediaClientOptionsDlg(MyDialogOwner owner, Providers.ProgMediaClientProvider prov, DialogResultAction action)
-        { }
         public void CydanorOptionsTvDlg(MyDialogOwner owner, Providers.OTTBase.OTTBaseProviderType prov, string err, DialogResultAction action)
         { }
 

@@ -6,7 +6,6 @@ using ChList.Storage;
 using ChFormat;
 using JalmeTec;
 using JalmeTec.AppUpdate;
-using Win.Other;
 using Providers;
 using ProgDvbEngine;
 using EPG;

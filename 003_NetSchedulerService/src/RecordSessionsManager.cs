@@ -68,9 +68,9 @@ namespace NetSchedulerService
         {
             for (int i = 0; i < m_List.Count; i++)
             {
-                // A session that never got a record ID would make this throw; sessions match by
-                // engine record ID.
-                if (m_List[i].m_RecordID.IsSame(id))
+                // A session that never got a record ID is passed over; sessions match by engine
+                // record ID.
+                if (m_List[i].m_RecordID != null && m_List[i].m_RecordID.IsSame(id))
                 {
                     m_List.RemoveAt(i);
                     SendStatusToUI();

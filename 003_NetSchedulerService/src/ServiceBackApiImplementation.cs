@@ -8,9 +8,6 @@ using Providers;
 using ChFormat;
 using ProgDvbEngine;
 using ProvidersEngine;
-using Win.Channels;
-using CrossPlatformCpp.VideoSurface;
-using BaseEngine.Record;
 using ChList;
 
 

@@ -133,8 +133,8 @@ namespace NetSchedulerService
                 return false;
             }
 
-            // If the thread fails to start, this still returns true, and Stop2 would then
-            // dereference a null m_hThread.
+            // If the thread fails to start, this still returns true, and Stop2 then finds no
+            // thread to wait for.
             if(m_hThread==null) 
             {
                 try
@@ -158,7 +158,7 @@ namespace NetSchedulerService
         {
             ServiceTools.Log("Stopping...");
             m_EvTerminate.Set();
-            if (m_hThread.IsAlive)
+            if (m_hThread != null && m_hThread.IsAlive)
             {
                 if (!m_hThread.Join(TimeSpan.FromSeconds(10)))
                     ServiceTools.Log("Error! Stop wait too long.");

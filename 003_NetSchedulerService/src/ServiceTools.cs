@@ -57,11 +57,11 @@ namespace NetSchedulerService
                 var adpath_type = ini.ReadString("Main", "StoreType", "");
                 if (adpath_type.ToLower() == "all")
                 {
-                    path = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\ProgDVB\\";
+                    path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "ProgDVB") + Path.DirectorySeparatorChar;
                 }
                 if (adpath_type.ToLower() == "user")
                 {
-                    path = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\ProgDVB\\";
+                    path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ProgDVB") + Path.DirectorySeparatorChar;
                 }
             }
             catch
@@ -111,7 +111,7 @@ namespace NetSchedulerService
         }
         public static string GetMyRootPath()
         {
-            return Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\";
+            return Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + Path.DirectorySeparatorChar;
         }
         public static NoPCL.PclFolder GetMyRootPathFolder()
         {
@@ -146,7 +146,7 @@ namespace NetSchedulerService
 
         /// <summary>
         /// Runs its body only once per process, because _LogsPath is cached. Returns "" if neither
-        /// the data Logs folder nor the fixed C: fallback can be created. The fname file is deleted
+        /// the data Logs folder nor the fallback at the root of the system drive can be created. The fname file is deleted
         /// from the Logs root, and the service logs then live in its "Service" subfolder.
         /// </summary>
         public static string GetLogsDirectoryPathAndRemeveOld(string fname)
@@ -162,7 +162,7 @@ namespace NetSchedulerService
                     }
                     catch
                     {
-                        rootpath = "c:\\ProgDVBEngineLogs";
+                        rootpath = Path.Combine(Path.GetPathRoot(Path.GetTempPath()), "ProgDVBEngineLogs");
                         try
                         {
                             Directory.CreateDirectory(rootpath);
