@@ -52,6 +52,8 @@ namespace NetSchedulerService
         {
             ServiceTools.Log("ControlToUI");
             _EngineAndProvidersManager.StopProgDvbEngine();
+            // The stop ended the recordings, so their sessions end too.
+            _RecordSessionsManager = new RecordSessionsManager();
             SchedulerProcessor.Stop();
             m_bControlOverUI = true;
             _ServiceCommunication.Server_ControlToUI();

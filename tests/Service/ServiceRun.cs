@@ -45,6 +45,32 @@ namespace Tests.Service
         }
 
         /// <summary>
+        /// The viewer's stand-in (stubs/viewer), asking for control and holding it for some seconds.
+        /// </summary>
+        public Process Viewer(string mode, int hold)
+        {
+            string dir = Bin;
+            while (!File.Exists(Path.Combine(dir, "stubs", "viewer", "viewer")))
+                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+            return Run(Path.Combine(dir, "stubs", "viewer", "viewer"), mode + " " + hold);
+        }
+
+        /// <summary>
+        /// Reads the viewer's output up to the line that starts so.
+        /// </summary>
+        public static string ReadTo(Process p, string start)
+        {
+            string all = "", line;
+            while ((line = p.StandardOutput.ReadLine()) != null)
+            {
+                all += line + "\n";
+                if (line.StartsWith(start))
+                    break;
+            }
+            return all;
+        }
+
+        /// <summary>
         /// SIGTERM, as mono-service is told to end; true when the service ended by itself.
         /// </summary>
         public bool Stop()
