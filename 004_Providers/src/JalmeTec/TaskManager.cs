@@ -55,7 +55,7 @@ namespace JalmeTec
         }
 
         /// <summary>
-        /// Stops the worker thread; the queued tasks are dropped.
+        /// Stops the worker thread and waits for it to end; the queued tasks are dropped.
         /// </summary>
         public void Stop()
         {
@@ -63,13 +63,12 @@ namespace JalmeTec
             lock (m_Queue)
             {
                 t = m_Thread;
-                m_Thread = null;
                 m_evTermitate.Set();
                 if (m_Current != null)
                     m_Current.Abort();
             }
-            if (t != null)
-                t.Join(TimeSpan.FromSeconds(10));
+            if (t != null && t != System.Threading.Thread.CurrentThread)
+                t.Join();
             lock (m_Queue)
             {
                 foreach (Task task in m_Queue)
