@@ -71,9 +71,13 @@ typedef struct
 	uint8_t fastSimpleMode;
 } TStartParams;
 
+typedef struct { int32_t type; int32_t portOrPosition; } TDiseqDevice;
+
 typedef struct
 {
 	TDeviceID2 deviceId;
+	TDiseqDevice diseqDevices[2];  /* the DiSEqC chain, from the tuner on */
+	int32_t angularPositionX10;   /* the dish position */
 	int32_t lnbType;
 	int32_t lof1;
 	int32_t lof2;

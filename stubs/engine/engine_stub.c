@@ -5,10 +5,12 @@
  * Mono finds it under the import's name. It serves only the calls of engine_api.h:
  *  - one virtual satellite tuner (device 0x80010000, DllNameID "VirtualSat") plus network sources
  *    (any channel whose device ID has bit 31 clear);
- *  - setting a channel opens a graph (ids 1, 2, ...; 0 means the current graph);
- *  - a recording writes a text file naming the channel it was given, one line a second, until its
- *    end time; it then closes the file and raises the record-status callback (after-record) with
- *    the scheduler's action. There are no threads: the time is checked on the calls the service
+ *  - setting a channel opens a graph (ids 1, 2, ...; 0 means the current graph); a tuner channel
+ *    needs the started tuner, and a new main channel closes the previous main graph;
+ *  - a recording writes a text file: first the tuning it was given (device, DiSEqC chain, dish
+ *    position, LNB), then the channel's name, one line a second, until its end time; it then closes
+ *    the file and raises the record-status callback (after-record) with the scheduler's action. A
+ *    recording stopped before its end raises it with no action. There are no threads: the time is checked on the calls the service
  *    makes each second (Device_GetSignalState, Record_GetStatus, Record_IsRecording);
  *  - it holds no licence key and counts as unregistered; none of these calls asks for the
  *    licence state.
@@ -33,6 +35,8 @@ typedef struct
 {
 	int64_t id;                   /* 0: free slot */
 	TChannel channel;
+	int32_t mode;                 /* BaseEngine.ESetChildChannelMode */
+	TProviderParams tuning;       /* the source it was tuned through; zero when none was given */
 } Graph;
 
 typedef struct
@@ -153,11 +157,12 @@ static void WriteLine(Record *r, int64_t t)
 	r->lastLine = t;
 }
 
-/* Ends a recording: the file is closed and the slot freed before the callback, which may call in. */
-static void FinishRecord(Record *r)
+/* Ends a recording: the file is closed and the slot freed before the callback, which may call in.
+ * Only a recording that reached its end time hands back the scheduler's action. */
+static void FinishRecord(Record *r, int reachedEnd)
 {
 	int64_t graph = r->graph, id = r->id;
-	int32_t action = r->finishAction;
+	int32_t action = reachedEnd ? r->finishAction : 0;
 	fclose(r->file);
 	memset(r, 0, sizeof(*r));
 	if (g.backApi != NULL && g.backApi->recordStatusUpdate != NULL)
@@ -176,7 +181,7 @@ static void PollRecords(void)
 		while (r->lastLine + TICKS_PER_SECOND <= now && r->lastLine + TICKS_PER_SECOND < r->utcEnd)
 			WriteLine(r, r->lastLine + TICKS_PER_SECOND);
 		if (now >= r->utcEnd)
-			FinishRecord(r);
+			FinishRecord(r, 1);
 	}
 }
 
@@ -184,7 +189,7 @@ static void CloseGraph(Graph *gr)
 {
 	for (int i = 0; i < MAX_RECORDS; i++)
 		if (g.records[i].id != 0 && g.records[i].graph == gr->id)
-			FinishRecord(&g.records[i]);
+			FinishRecord(&g.records[i], 0);
 	if (g.currentGraph == gr->id)
 		g.currentGraph = 0;
 	gr->id = 0;
@@ -251,12 +256,25 @@ EXPORT int64_t Engine_SetChannel(TSetChannelParams *p)
 			CloseGraph(cur);
 		return 0;
 	}
+	/* A tuner channel needs the started tuner; a network source (bit 31 clear) needs none. */
+	uint32_t dev = ChannelDevID(p->channel);
+	if ((dev & 0x80000000u) != 0 && (dev != TUNER_DEVID || !g.tunerStarted))
+		return 0;
+	/* A new main channel takes the place of the previous main graph. */
+	Graph *cur = FindGraph(0);
+	if (cur != NULL && (p->mode == 0 || p->mode == 100) && (cur->mode == 0 || cur->mode == 100))
+		CloseGraph(cur);
 	for (int i = 0; i < MAX_GRAPHS; i++)
 	{
 		if (g.graphs[i].id == 0)
 		{
 			g.graphs[i].id = ++g.lastGraphId;
 			g.graphs[i].channel = *p->channel;
+			g.graphs[i].mode = p->mode;
+			memset(&g.graphs[i].tuning, 0, sizeof(g.graphs[i].tuning));
+			for (int k = 0; k < p->providersCount; k++)
+				if (p->providers[k].deviceId.devId == dev)
+					g.graphs[i].tuning = p->providers[k];
 			g.currentGraph = g.graphs[i].id;
 			return g.graphs[i].id;
 		}
@@ -346,6 +364,11 @@ EXPORT int64_t Record_Start(SRecordStartParams *p)
 	r->utcStart = NowTicks();
 	r->utcEnd = p->utcEndTime;
 	r->finishAction = p->finishAction;
+	TProviderParams *t = &gr->tuning;
+	fprintf(r->file, "tuning device=%08X diseqc=%d:%d,%d:%d position=%d lnb=%d lof1=%d lof2=%d switch=%d power=%d\n",
+		ChannelDevID(&gr->channel), t->diseqDevices[0].type, t->diseqDevices[0].portOrPosition,
+		t->diseqDevices[1].type, t->diseqDevices[1].portOrPosition, t->angularPositionX10,
+		t->lnbType, t->lof1, t->lof2, t->lnbSwitch, t->power);
 	WriteLine(r, r->utcStart);
 	p->result = RecordResultOk;
 	return r->id;
@@ -357,7 +380,7 @@ EXPORT uint8_t Record_Stop(int64_t graph, int64_t record)
 	{
 		if (g.records[i].id != 0 && g.records[i].id == record)
 		{
-			FinishRecord(&g.records[i]);
+			FinishRecord(&g.records[i], 0);
 			return 1;
 		}
 	}

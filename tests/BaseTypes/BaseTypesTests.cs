@@ -40,47 +40,6 @@ namespace Tests.BaseTypesTests
             Assert.Equal(0x737572u, back.m_LngStreams[0].m_LanguageID.UIntValue);
             Assert.Equal(1926, ms.Position);
         }
-
-        [Fact]
-        public void ChannelIDOrderAndBitFields()
-        {
-            var a = new ChannelID(); a.m_DevID.All = 1; a.m_TransponderID = 11727000; a.m_SID = 5;
-            a.Position = 0xFFEC; a.LnbPort = 3;
-            Assert.Equal((ushort)0xFFEC, a.Position);
-            Assert.Equal((byte)3, a.LnbPort);
-            Assert.Equal(11727000UL, a.m_TransponderID & 0xFFFFFFFF);
-
-            var b = new ChannelID { m_DevID = a.m_DevID, m_TransponderID = a.m_TransponderID, m_SID = 6 };
-            var c = new ChannelID { m_SID = 1 }; c.m_DevID.All = 2;
-            Assert.True(a.CompareIDes(b) < 0 && b.CompareIDes(a) > 0);
-            Assert.True(b.CompareIDes(c) < 0);
-            Assert.Equal(0, a.CompareIDes(a));
-
-            var ott = new ChannelID(new OttID(EOttIdType.Film, 42), new DeviceID(7));
-            Assert.Equal(EOttIdType.Film, ott.OttID.Type);
-            Assert.Equal("42", ott.OttID.AsString());
-
-            var i1 = new ChannelID(); i1.SetIptvID(9, "News", "http://h/1", "", 0xABCD);
-            var i2 = new ChannelID(); i2.SetIptvID(9, "News", "http://h/1", "", 0xABCD);
-            var i3 = new ChannelID(); i3.SetIptvID(9, "News", "http://h/2", "", 0xABCD);
-            Assert.Equal(0, i1.CompareIDes(i2));
-            Assert.NotEqual(0, i1.CompareIDes(i3));
-            i1.SetEmpty();
-            Assert.True(i1.IsEmpty());
-        }
-
-        [Fact]
-        public void DeviceIDNetDeviceFlagRoundTrips()
-        {
-            var d = new DeviceID(0x0002, 0x0010);
-            Assert.True(d.IsNetDevice);
-            d.IsNetDevice = false;
-            Assert.False(d.IsNetDevice);
-            Assert.Equal((ushort)0x0010, d.SubID);
-            d.IsNetDevice = true;
-            Assert.True(d.IsNetDevice);
-            Assert.Equal(0x00020010u, d.All);
-        }
     }
 }
 

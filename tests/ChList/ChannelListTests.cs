@@ -43,22 +43,21 @@ namespace Tests.ChListTests
                 Assert.Equal("C", ((ChList.Storage.ChannelsStorage)ChannelList._m).FindChannel(id).m_Caption);
                 id.m_SID = 31;
                 Assert.Null(ChannelList._m.FindChannel(id));
-            }
-        }
 
-        [Fact]
-        public void QuickSaveOfOneChannelKeepsTheOthers()
-        {
-            using (var env = new TestEnv())
-            {
-                Fill(Ch("A", 10, 1, "Net"), Ch("B", 20, 2, "Net"), Ch("C", 30, 3, "Net"));
-                env.Restart();
-                Channel b = ChannelList._m.m_Channels[1].CloneMe();
-                b.m_Caption = "B renamed";
-                Assert.True(ChannelList._m.TryQuickChannelSave(b, b.m_ID, false));
-
-                env.Restart();
-                Assert.Equal(new[] { "A", "B renamed", "C" }, ChannelList._m.m_Channels.Select(c => c.m_Caption).ToArray());
+                // A guide event whose transponder key is unknown finds the channel of its own tuner and
+                // network; a network source has no such fallback.
+                Channel x = Ch("X", 50, 5, "Net"), y = Ch("Y", 50, 6, "Net");
+                x.m_ID.m_DevID.All = 0x80010000; x.m_TID = 7; x.m_NID = 0;
+                y.m_ID.m_DevID.All = 0x80000000; y.m_TID = 7; y.m_NID = 1;
+                ChannelList._m.m_Channels.AddRange(new[] { x, y });
+                ChannelList._m.Sort();
+                foreach (Channel ch in new[] { x, y })
+                {
+                    var ev = new NewEpgEventParams { ChannelID = new ChannelID { m_DevID = ch.m_ID.m_DevID, m_SID = 50 }, TID = 7, NID_SourceID = ch.m_NID };
+                    Assert.Same(ch, ChannelList._m.GetChannelForEpgEvent(ev, false));
+                    ev.ChannelID.m_DevID.IsNetDevice = true;
+                    Assert.Null(ChannelList._m.GetChannelForEpgEvent(ev, false));
+                }
             }
         }
 

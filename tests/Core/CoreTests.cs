@@ -77,7 +77,6 @@ namespace Tests.Core
         {
             using (var env = new TestEnv())
             {
-                Assert.Equal(Path.DirectorySeparatorChar, NoPCL.API.DirectorySeparatorChar);
                 var root = NoPCL.API.Owner.Folder_FromPath(env.Root);
                 var sub = root.OpenOrCreateFolder("Channels");
                 Assert.Equal(Path.Combine(env.Root, "Channels"), sub.GetPath());

@@ -52,6 +52,17 @@ namespace Tests.EngineTests
             return Engine.Preinitialization(p) && Engine.Start2(IntPtr.Zero, m_Sync, false);
         }
 
+        /// <summary>
+        /// Starts the engine and its tuner, as the service does before it sets a channel.
+        /// </summary>
+        void StartWithTuner()
+        {
+            Assert.True(Start());
+            var devices = new List<DeviceInfo>();
+            DeviceFunctions.GetList(devices, false);
+            Assert.True(Engine.StartDevices(new List<DevDllNameID> { devices[0].m_DllNameID }));
+        }
+
         static Channel SatChannel()
         {
             var ch = new Channel { m_Caption = "Das Erste HD", m_TunerType = ETunerTypes.DVB_S, m_Frequency = 11494000, m_SymbolRate = 22000 };
@@ -81,7 +92,12 @@ namespace Tests.EngineTests
         {
             Assert.True(Start());
             Channel ch = SatChannel();
-            CGraph gr = Engine.SetChannel(ch, new List<ProviderParams> { new ProviderParams { m_DeviceID = ch.m_ID.m_DevID, m_LOF1 = 9750000 } }, DateTime.MinValue);
+            var providers = new List<ProviderParams> { new ProviderParams { m_DeviceID = ch.m_ID.m_DevID, m_LOF1 = 9750000 } };
+            // No graph while the tuner is not started.
+            Assert.Null(Engine.SetChannel(ch, providers, DateTime.MinValue));
+            StartWithTuner();
+            Engine.SetChannel(SatChannel(), providers, DateTime.MinValue);
+            CGraph gr = Engine.SetChannel(ch, providers, DateTime.MinValue);
 
             Assert.NotNull(gr);
             Assert.Equal("Das Erste HD", Engine.GetCurrentChannel().m_Caption);
@@ -99,7 +115,7 @@ namespace Tests.EngineTests
             Engine.OnRecordStatusUpdate += h;
             try
             {
-                Assert.True(Start());
+                StartWithTuner();
                 CGraph gr = Engine.SetChildChannel(SatChannel(), null, ESetChildChannelMode.None, DateTime.MinValue);
                 ERecordResult reason = ERecordResult.Error;
                 RecordProcessID rec = gr.StartRecord("rec.txt", DateTime.UtcNow.AddSeconds(1.8), 7, ref reason);
@@ -121,37 +137,20 @@ namespace Tests.EngineTests
                 Assert.Equal(7, end[3]);
                 Assert.False(ProgDvbEngine.Record.API.IsAnyRecording());
                 string[] lines = File.ReadAllLines(m_Root + "Record/rec.txt");
-                Assert.Equal(2, lines.Length);
-                Assert.All(lines, l => Assert.EndsWith(" Das Erste HD", l));
+                Assert.Equal(3, lines.Length);
+                Assert.StartsWith("tuning device=80010000 ", lines[0]);
+                Assert.All(lines.Skip(1), l => Assert.EndsWith(" Das Erste HD", l));
+
+                // A recording stopped before its end hands back no finish action.
+                rec = gr.StartRecord("rec2.txt", DateTime.UtcNow.AddHours(1), 7, ref reason);
+                Assert.True(rec.Stop());
+                m_Sync.Run();
+                Assert.Equal(0, ends[1][3]);
             }
             finally
             {
                 Engine.OnRecordStatusUpdate -= h;
             }
-        }
-
-        [Fact]
-        public void ChannelListAndTreeAreSavedAndLoadedThroughChListFile()
-        {
-            NoPCLImp.NoPLCImpementation.Init(null);
-            Channel a = SatChannel(), b = SatChannel();
-            b.m_ID.m_SID = 10302;
-            ChListFile.SaveChannelList2(m_Root + "Channels.dat", new List<Channel> { a, b }, null);
-            b.m_Caption = "tagesschau24";
-            Assert.True(ChListFile.QuickSaveChannelUnsafe2(m_Root + "Channels.dat", b, 1));
-            bool sort = false;
-            List<Channel> back = ChListFile.Load2(m_Root + "Channels.dat", null, ref sort);
-            Assert.Equal(new[] { "Das Erste HD", "tagesschau24" }, back.Select(c => c.m_Caption));
-            Assert.Equal(0, back[1].m_ID.CompareIDes(b.m_ID));
-
-            var node = new TreeNode { m_Caption = "News", m_IDs = new[] { b.m_ID } };
-            ChListFile.SaveTree(m_Root + "news.tree", new TreeParams { m_Caption = "Favourites", m_bTV = true }, new List<TreeNode> { node });
-            var p = new TreeParams();
-            var nodes = new List<TreeNode>();
-            bool old = true;
-            Assert.True(ChListFile.LoadTree(m_Root + "news.tree", p, nodes, ref old, null));
-            Assert.Equal("Favourites", p.m_Caption);
-            Assert.Equal(0, Assert.Single(nodes).m_IDs[0].CompareIDes(b.m_ID));
         }
     }
 }

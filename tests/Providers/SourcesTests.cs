@@ -109,6 +109,24 @@ namespace Tests.ProvidersTests
                 Assert.Equal(1, p.m_DiseqDevices[0].m_PortOrPosition);
                 Assert.Equal(9750001, p.m_LOF1);
                 Assert.Equal(dev.m_ID.m_ID.All, p.m_DeviceID.All);
+
+                // The engine is tuned with them: its stand-in writes the tuning at the head of a recording.
+                try
+                {
+                    var pre = new ProgDvbEngine.CPreinitialization { m_bNoGraphMode = true, m_ConfigFileName = System.IO.Path.Combine(env.Root, "ProgDVBEngine.ini"), m_ConfigPath2 = env.Root, m_LogsPath = env.Logs };
+                    Assert.True(ProgDvbEngine.Engine.Preinitialization(pre) && ProgDvbEngine.Engine.Start2(IntPtr.Zero, new InlineSync(), false));
+                    ProgDvbEngine.Engine.StartDevices(new List<DevDllNameID> { new DevDllNameID { DllNameID = "VirtualSat" } });
+                    var gr = ProgDvbEngine.Engine.SetChannel(new Channel { m_ID = ch, m_Caption = "Sat" }, new List<BaseEngine.ProviderParams> { p }, DateTime.MinValue);
+                    System.IO.Directory.CreateDirectory(System.IO.Path.Combine(env.Root, "Record"));
+                    BaseEngine.ERecordResult reason = BaseEngine.ERecordResult.Error;
+                    Assert.True(gr.StartRecord("sat.txt", DateTime.UtcNow.AddMinutes(1), 0, ref reason).Stop());
+                    Assert.StartsWith("tuning device=80010000 diseqc=2:1,0:0 position=130 ", System.IO.File.ReadAllLines(System.IO.Path.Combine(env.Root, "Record", "sat.txt"))[0]);
+                }
+                finally
+                {
+                    ProgDvbEngine.Engine.Stop();
+                    ProgDvbEngine.Engine.Finalization();
+                }
             }
         }
 

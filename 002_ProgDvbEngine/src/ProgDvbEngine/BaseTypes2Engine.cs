@@ -67,6 +67,11 @@ namespace ProgDvbEngine
             TProviderParams t = new TProviderParams();
             t.m_DeviceID.m_DevID = p.m_DeviceID.All;
             t.m_DeviceID.m_TunerType = (int)p.m_TunerType;
+            if (p.m_DiseqDevices != null && p.m_DiseqDevices.Length > 0)
+                t.m_DiseqDevice0 = new TDiseqDevice { m_Type = (int)p.m_DiseqDevices[0].m_Type, m_PortOrPosition = p.m_DiseqDevices[0].m_PortOrPosition };
+            if (p.m_DiseqDevices != null && p.m_DiseqDevices.Length > 1)
+                t.m_DiseqDevice1 = new TDiseqDevice { m_Type = (int)p.m_DiseqDevices[1].m_Type, m_PortOrPosition = p.m_DiseqDevices[1].m_PortOrPosition };
+            t.m_AngularPositionX10 = p.m_AngularPositionX10;
             t.m_LnbType = (int)p.m_LnbType;
             t.m_LOF1 = p.m_LOF1;
             t.m_LOF2 = p.m_LOF2;

@@ -57,13 +57,23 @@ namespace ProgDvbEngine
         internal byte m_bFastSimpleMode;
     }
 
+    [StructLayout(LayoutKind.Sequential)]
+    internal struct TDiseqDevice
+    {
+        internal Int32 m_Type;
+        internal Int32 m_PortOrPosition;
+    }
+
     /// <summary>
-    /// The device and LNB of one source a channel can be tuned through.
+    /// The device, DiSEqC chain, dish position and LNB of one source a channel can be tuned through.
     /// </summary>
     [StructLayout(LayoutKind.Sequential)]
     internal struct TProviderParams
     {
         internal TDeviceID2 m_DeviceID;
+        internal TDiseqDevice m_DiseqDevice0;
+        internal TDiseqDevice m_DiseqDevice1;
+        internal Int32 m_AngularPositionX10;
         internal Int32 m_LnbType;
         internal Int32 m_LOF1;
         internal Int32 m_LOF2;

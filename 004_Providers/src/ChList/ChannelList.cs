@@ -23,11 +23,6 @@ namespace ChList
         CDeletedChannels m_DeletedChannels = new CDeletedChannels();
         List<ChannelTree> m_Trees = new List<ChannelTree>();
         ChannelTree m_CurrentTree;
-        /// <summary>
-        /// True while the records in Channels.dat stand in the order of the list, so one record
-        /// can be rewritten in place.
-        /// </summary>
-        bool m_bFileInListOrder;
 
         public List<Channel> m_Channels { get { return Channels; } }
 
@@ -58,9 +53,6 @@ namespace ChList
             _Channels.Clear();
             if (list != null)
                 _Channels.AddRange(list);
-            m_bFileInListOrder = true;
-            for (int i = 1; i < _Channels.Count && m_bFileInListOrder; i++)
-                m_bFileInListOrder = CompareChannelsByID(_Channels[i - 1], _Channels[i]) <= 0;
             Sort();
 
             bool oldFormat = false;
@@ -85,7 +77,6 @@ namespace ChList
         {
             Sort();
             PEMain.st.BackApi.Win_ChList_SaveChannelList2(GetFileName(CHANNELS_FILE), _Channels, null);
-            m_bFileInListOrder = true;
             List<TreeNode> deleted = new List<TreeNode>();
             deleted.Add(new TreeNode() { m_Caption = "Deleted", m_IDs = m_DeletedChannels.ToArray() });
             PEMain.st.BackApi.Win_ChList_SaveTree(GetFileName(DELETED_FILE), new TreeParams(), deleted);
@@ -102,30 +93,6 @@ namespace ChList
                     t.Save(devs);
             }
             g_Log.WriteLine("Saved " + _Channels.Count + " channels");
-        }
-
-        /// <summary>
-        /// Puts the changed channel in place of the one with oldID and writes only its record when
-        /// it keeps its place in the file; otherwise the whole list is saved if fullSaveIfNeed.
-        /// </summary>
-        public bool TryQuickChannelSave(Channel ch, ChannelID oldID, bool fullSaveIfNeed)
-        {
-            int idx = FindChannelIndex(oldID);
-            if (idx < 0)
-                return false;
-            bool samePlace = IsSamePlaceOfNewChannelsID(idx, ch.m_ID);
-            _Channels[idx] = ch;
-            if (!samePlace)
-            {
-                ResetSorted();
-                m_bFileInListOrder = false;
-            }
-            else if (m_bFileInListOrder && PEMain.st.BackApi.Win_ChList_QuickSaveChannelUnsafe2(GetFileName(CHANNELS_FILE), ch, idx))
-                return true;
-            if (!fullSaveIfNeed)
-                return false;
-            Save(SaveParameters.SaveAllWithoutExt());
-            return true;
         }
 
         /// <summary>
@@ -170,7 +137,6 @@ namespace ChList
                 _Channels.RemoveAll(c => c.m_ID.m_DevID.All == dev.All && !imported.ContainsKey(c.m_ID));
             _Channels.AddRange(added);
             ResetSorted();
-            m_bFileInListOrder = false;
             Sort();
 
             ShortProviderID spid = p.m_Provider.GetShortProviderID();
@@ -206,32 +172,6 @@ namespace ChList
             return m_DeletedChannels.IsDeleted(id);
         }
 
-        /// <summary>
-        /// A part of the list: all channels, TV and radio, the channels of ch's transponder or of
-        /// its device, or those of the current tree.
-        /// </summary>
-        public List<Channel> GetSubChannelListProc(ESubListType type, Channel ch, List<string> folders)
-        {
-            switch (type)
-            {
-                case ESubListType.RadioAndTV:
-                    return _Channels.FindAll(c => c.GetChannelType() != EChannelType.Other);
-                case ESubListType.Transponder:
-                    return ch == null ? new List<Channel>() : _Channels.FindAll(c => c.m_ID.m_DevID.All == ch.m_ID.m_DevID.All && c.m_ID.m_TransponderID == ch.m_ID.m_TransponderID);
-                case ESubListType.ForDeviceID:
-                    return ch == null ? new List<Channel>() : _Channels.FindAll(c => c.m_ID.m_DevID.All == ch.m_ID.m_DevID.All);
-                case ESubListType.CurrentChannelList:
-                    List<Channel> res = new List<Channel>();
-                    if (m_CurrentTree != null)
-                    {
-                        foreach (Node n in m_CurrentTree)
-                            res.Add(n.Channel);
-                    }
-                    return res;
-            }
-            return new List<Channel>(_Channels);
-        }
-
         public ChannelTree GetCurrentTree()
         {
             return m_CurrentTree;
@@ -254,19 +194,6 @@ namespace ChList
             m_Trees.Add(tree);
             if (setCurrent || m_CurrentTree == null)
                 m_CurrentTree = tree;
-        }
-
-        /// <summary>
-        /// Removes a tree and its file.
-        /// </summary>
-        public void DeleteTree(ChannelTree tree)
-        {
-            if (tree == null || !m_Trees.Remove(tree))
-                return;
-            if (!string.IsNullOrEmpty(tree.GetNameForSave()))
-                CurrentPath.DeleteFile(tree.GetNameForSave());
-            if (m_CurrentTree == tree)
-                m_CurrentTree = m_Trees.Count > 0 ? m_Trees[0] : null;
         }
 
         public override void Unload()

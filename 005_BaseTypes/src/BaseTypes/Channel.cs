@@ -114,21 +114,6 @@ namespace BaseTypes
 			return ch;
 		}
 
-		/// <summary>
-		/// The logo's source is kept in EUserChangedFlags.LogoSourceMask. A logo set from a higher
-		/// source (Manual over ChannelList over Automatic) is not replaced from a lower one.
-		/// Returns true when the logo changed.
-		/// </summary>
-		public bool SetLogoUrl(EChangesSourceType src, string url)
-		{
-			int cur = ((int)(m_UserChangedFlags & EUserChangedFlags.LogoSourceMask)) >> 5;
-			if ((int)src < cur || m_LogoUrl == url)
-				return false;
-			m_LogoUrl = url;
-			m_UserChangedFlags = (m_UserChangedFlags & ~EUserChangedFlags.LogoSourceMask) | (EUserChangedFlags)(((int)src << 5) & (int)EUserChangedFlags.LogoSourceMask);
-			return true;
-		}
-
 		public EChannelType GetChannelType()
 		{
 			if (m_VideoPID != 0)

@@ -24,15 +24,6 @@ namespace ChList.Import
             public List<Channel> m_Channels = new List<Channel>();
         }
 
-        public static bool IsM3u(PclFile file)
-        {
-            string ext = CfgString.ToLower(Path.GetExtension(file.GetShortFileName2()));
-            if (ext == ".m3u" || ext == ".m3u8")
-                return true;
-            string[] lines = file.ReadAllLines();
-            return lines != null && lines.Length > 0 && lines[0].TrimStart('\uFEFF').TrimStart().StartsWith("#EXTM3U");
-        }
-
         /// <summary>
         /// Value of name="value" (or name=value) in an #EXTM3U or #EXTINF line, or null.
         /// </summary>

@@ -10,7 +10,7 @@ namespace ChList.Storage
     internal class IndexWithoutTransponder
     {
         SortedChannelList m_List;
-        Dictionary<ulong, Channel> m_Index;
+        Dictionary<(uint, ushort, ushort, int), Channel> m_Index;
 
         public IndexWithoutTransponder(SortedChannelList list)
         {
@@ -22,9 +22,9 @@ namespace ChList.Storage
             m_Index = null;
         }
 
-        static ulong Key(uint dev, int sid, int tid, int nid)
+        static (uint, ushort, ushort, int) Key(uint dev, int sid, int tid, int nid)
         {
-            return ((ulong)dev << 32) ^ ((ulong)(ushort)sid << 16) ^ (ushort)tid ^ ((ulong)(ushort)nid << 48);
+            return (dev, (ushort)sid, (ushort)tid, nid < 0 ? -1 : (ushort)nid);
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace ChList.Storage
         {
             if (m_Index == null)
             {
-                m_Index = new Dictionary<ulong, Channel>();
+                m_Index = new Dictionary<(uint, ushort, ushort, int), Channel>();
                 foreach (Channel ch in m_List.Channels)
                 {
                     m_Index[Key(ch.m_ID.m_DevID.All, ch.m_ID.m_SID, ch.m_TID, ch.m_NID)] = ch;
