@@ -14,7 +14,7 @@ namespace Tests.Service
     /// </summary>
     class ServiceRun : IDisposable
     {
-        public static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
+        public static readonly string Bin = Path.GetDirectoryName(typeof(ServiceRun).Assembly.Location);
         public string Root = Path.Combine(Path.GetTempPath(), "tvsvc-" + Guid.NewGuid().ToString("N"));
         public string Data, Win32, Exe;
         public Process Proc;

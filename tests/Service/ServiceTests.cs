@@ -84,8 +84,9 @@ namespace Tests.Service
                 string rec = Assert.Single(Directory.GetFiles(Path.Combine(s.Data, "Record")));
                 Assert.Equal("News", Path.GetFileName(rec));
                 string[] lines = File.ReadAllLines(rec);
-                Assert.InRange(lines.Length, 2, 3);
-                Assert.All(lines, l => Assert.EndsWith(" News", l));
+                Assert.StartsWith("tuning device=05480010 ", lines[0]);
+                Assert.InRange(lines.Length, 3, 4);
+                Assert.All(lines.Skip(1), l => Assert.EndsWith(" News", l));
                 string log = s.Log("Scheduler.log");
                 Assert.Contains("Set channel News", log);
                 Assert.True(log.IndexOf("Stop engine") > log.IndexOf("Record done #1"));
