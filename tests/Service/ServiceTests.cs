@@ -99,14 +99,30 @@ namespace Tests.Service
         {
             using (var s = new ServiceRun())
             {
-                DateTime start = Soon(3);
-                string days = (int)start.DayOfWeek + "," + ((int)start.DayOfWeek + 2) % 7;
+                DateTime start = Soon(3), local = start.ToLocalTime();
+                string days = (int)local.DayOfWeek + "," + (int)local.AddDays(2).DayOfWeek;
                 s.WriteChannelList();
                 s.WriteTasks("1", ServiceRun.Task(1, start, 2, 0, 2, days));
                 s.Start();
                 Assert.True(ServiceRun.WaitFor(() => s.Tasks().Contains("LastResult=1")));
-                Assert.Contains("NextExecute=" + start.AddDays(2).ToString("yyyy-MM-dd HH:mm:ss"), s.Tasks());
+                Assert.Contains("NextExecute=" + local.AddDays(2).ToUniversalTime().ToString("yyyy-MM-dd HH:mm:ss"), s.Tasks());
                 Assert.Contains("Stage=0", s.Tasks());
+                Assert.True(s.Stop());
+            }
+        }
+
+        [Fact]
+        public void TaskOnChannelMissingFromListEndsWithSetChannelErrorAndEngineStops()
+        {
+            using (var s = new ServiceRun())
+            {
+                s.WriteTasks("1", ServiceRun.Task(1, Soon(3), 2));
+                s.Start();
+                Assert.True(ServiceRun.WaitFor(() => s.Log("Scheduler.log").Contains("Stoped. ")));
+                Assert.Contains("LastResult=-100", s.Tasks());
+                string log = s.Log("Scheduler.log");
+                Assert.True(log.IndexOf("Stop engine") > log.IndexOf("Error SetChannelError in #1"));
+                Assert.Empty(Directory.GetFiles(Path.Combine(s.Data, "Record")));
                 Assert.True(s.Stop());
             }
         }
