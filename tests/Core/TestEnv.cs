@@ -17,7 +17,6 @@ namespace Tests.Core
     {
         public string Root;
         public string Logs;
-        public TestBackApi BackApi = new TestBackApi();
 
         public TestEnv()
         {
@@ -26,10 +25,15 @@ namespace Tests.Core
             Directory.CreateDirectory(Logs);
             NoPCLImp.NoPLCImpementation.Init(null);
             NoPCL.PclFolder root = NoPCL.API.Owner.Folder_FromPath(Root);
+            // As the service: the engine (its stand-in, stubs/engine) first, then the providers
+            // engine over the service's back API.
+            var pre = new ProgDvbEngine.CPreinitialization { m_bNoGraphMode = true, m_ConfigFileName = Path.Combine(Root, "ProgDVBEngine.ini"), m_ConfigPath2 = Root, m_LogsPath = Logs };
+            ProgDvbEngine.Engine.Preinitialization(pre);
+            ProgDvbEngine.Engine.Start2(IntPtr.Zero, new InlineSync(), false);
             ProvidersEngineInterface.Init(new InitParameters()
             {
                 ChannelList = new ChList.ChannelList(ChList.ChannelList.GetDefaultChannelsPath2(root)),
-                BackApi = BackApi,
+                BackApi = new NetSchedulerService.ServiceBackApiImplementation(new NetSchedulerService.EngineAndProvidersManager()),
                 SyncController = new InlineSync(),
                 LogsPath = NoPCL.API.Owner.Folder_FromPath(Logs),
                 ApplicationDataPath = NoPCL.API.Owner.Folder_FromPath(Root),
@@ -67,6 +71,8 @@ namespace Tests.Core
         public void Dispose()
         {
             ProvidersEngineInterface.Done();
+            ProgDvbEngine.Engine.Stop();
+            ProgDvbEngine.Engine.Finalization();
             try { Directory.Delete(Root, true); } catch { }
         }
 
@@ -106,45 +112,5 @@ namespace Tests.Core
         public void SyncController_BeginInvoke(Delegate method, params object[] args) { method.DynamicInvoke(args); }
         public void SyncController_Invoke(Delegate method, object[] args) { method.DynamicInvoke(args); }
         public object SyncController_Invoke2(Delegate method, object[] args) { return method.DynamicInvoke(args); }
-    }
-
-    /// <summary>
-    /// The program side of the providers engine, as a host without user interface gives it.
-    /// </summary>
-    class TestBackApi : IProviderEngineBackApi
-    {
-        public string GetLocString(EStrings v) { return v.ToString(); }
-        public void ErrorBeep() { }
-        public void ActionList_ClipDownloadDialog(string url) { }
-        public void StartNotNetworkDevices(List<BaseEngine.DeviceInfo.DevDllNameID> list) { }
-        /// <summary>
-        /// The DVB devices the engine reports as started.
-        /// </summary>
-        public List<BaseEngine.DeviceInfo.DeviceInfo> Devices = new List<BaseEngine.DeviceInfo.DeviceInfo>();
-        public List<BaseEngine.DeviceInfo.DeviceInfo> GetNotNetworkDeviceList(bool onlyStarted) { return new List<BaseEngine.DeviceInfo.DeviceInfo>(Devices); }
-        public void AddCustomMetaProviders(List<Providers.Devices.NetProviders.MetaProvider> list) { }
-        public void DoScanProviders(List<Providers.Provider> providers) { }
-        public BaseEngine.SubChannelsUrlCollection GetSubChannelUrlCollecttion(DeviceID devID) { return null; }
-        public void GetForcedDevices(List<DeviceIDWT> forceEnabledList) { }
-        public Channel GetCurrentChannel() { return null; }
-        public void StopCurrentChannel() { }
-        public void RefreshCurrentChannel() { }
-        public bool ShowScanAfterUpdateDialog(string text) { return false; }
-        public void ShowErrorMessageBox(string text) { }
-        public void ShowOptionsAfterErro(EOptionsPages page) { }
-        public int LoginErrors;
-        public void AsyncShowProviderLoginErrorMessageBox(Providers.Provider prov) { System.Threading.Interlocked.Increment(ref LoginErrors); }
-        static NoPCL.PclFile F(string fname) { return NoPCL.API.Owner.File_FromUri(fname); }
-        public List<Channel> Win_ChList_Load2(string fname, string psw, ref bool request_sort) { return ChList.File.ChannelsReader.Load(F(fname)); }
-        public List<Channel> Win_ChList_RawLoad2(string fname) { return ChList.File.ChannelsReader.LoadRaw(F(fname)); }
-        public void Win_ChList_SaveChannelList2(string fname, List<Channel> list, string psw) { ChList.File.ChannelsReader.Save(F(fname), list); }
-        public bool Win_ChList_QuickSaveChannelUnsafe2(string fname, Channel ch, int index) { return ChList.File.ChannelsReader.QuickSaveChannelUnsafe(F(fname), ch, index); }
-        public Encoding Win_GetTextFileEncoding(string fname) { return Encoding.UTF8; }
-        public Encoding Win_GetBytesArrayEncoding(byte[] block, Encoding defEncoding) { return defEncoding; }
-        public bool Win_ChList_LoadTree(string file_name, ref bool it_is_old_format, out BaseTypes.ChannelsTreeFormat.TreeParams p, List<BaseTypes.ChannelsTreeFormat.TreeNode> l, List<ETunerTypes> types) { return ChList.File.ChannelsReader.LoadTree(F(file_name), out p, l); }
-        public void Win_ChList_SaveTree(string file_name, BaseTypes.ChannelsTreeFormat.TreeParams p, List<BaseTypes.ChannelsTreeFormat.TreeNode> list) { ChList.File.ChannelsReader.SaveTree(F(file_name), p, list); }
-        public BaseEngine.ProxyParams GetProxyParams(bool forInternet) { return null; }
-        public List<string> GetRecordDirectores() { return new List<string>(); }
-        public NoPCL.PclFolder GetRecordDirectoryAndAsk() { return NoPCL.API.Owner.Folder_Empty(); }
     }
 }

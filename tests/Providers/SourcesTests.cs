@@ -31,20 +31,31 @@ namespace Tests.ProvidersTests
             return cond();
         }
 
+        /// <summary>
+        /// The engine's tuner is switched on, as in the options.
+        /// </summary>
+        static DeviceInfo EnableEngineTuner()
+        {
+            var all = new List<DeviceInfo>();
+            ProgDvbEngine.DeviceFunctions.GetList(all, false);
+            all.ForEach(d => d.m_State = EState.Started);
+            EnabledOtherDevicesList.SaveEnabledDeviceList(all);
+            return all.Single();
+        }
+
         [Fact]
         public void EnabledSourcesAreCreatedOnStartAndFoundByDeviceID()
         {
             using (var env = new TestEnv())
             {
                 DeviceIDWT id = NewList("");
-                var sat = new DeviceInfo(new DeviceIDWT(0x8001, 0x0000, ETunerTypes.DVB_C)) { m_Name2 = "Cable", m_DllNameID = new DevDllNameID { DllNameID = "bda" } };
-                env.BackApi.Devices.Add(sat);
+                DeviceInfo sat = EnableEngineTuner();
                 env.Restart();
 
                 Provider list = ProvidersManager._m.StrictFindProviderForDeviceID(id.m_ID);
                 Assert.IsType<IptvProvider>(list);
                 Assert.Equal("IPTV list", list.GetCaption());
-                Assert.IsType<DvbTunerProvider>(ProvidersManager._m.FindProviderForDeviceID(sat.m_ID.m_ID));
+                Assert.IsType<SatelliteTunerProvider>(ProvidersManager._m.FindProviderForDeviceID(sat.m_ID.m_ID));
                 Assert.Equal(2, TvSourcesManager._m.GetTuners().Count);
             }
         }
@@ -86,8 +97,7 @@ namespace Tests.ProvidersTests
         {
             using (var env = new TestEnv())
             {
-                var dev = new DeviceInfo(new DeviceIDWT(0x8001, 0x0000, ETunerTypes.DVB_S)) { m_Name2 = "Sat", m_DllNameID = new DevDllNameID { DllNameID = "bda" } };
-                env.BackApi.Devices.Add(dev);
+                DeviceInfo dev = EnableEngineTuner();
                 env.Restart();
                 ProviderType tuner = TvSourcesManager._m.GetTuners().Single();
                 var sw = new Switch(tuner);
@@ -111,21 +121,12 @@ namespace Tests.ProvidersTests
                 Assert.Equal(dev.m_ID.m_ID.All, p.m_DeviceID.All);
 
                 // The engine is tuned with them: its stand-in writes the tuning at the head of a recording.
-                try
                 {
-                    var pre = new ProgDvbEngine.CPreinitialization { m_bNoGraphMode = true, m_ConfigFileName = System.IO.Path.Combine(env.Root, "ProgDVBEngine.ini"), m_ConfigPath2 = env.Root, m_LogsPath = env.Logs };
-                    Assert.True(ProgDvbEngine.Engine.Preinitialization(pre) && ProgDvbEngine.Engine.Start2(IntPtr.Zero, new InlineSync(), false));
-                    ProgDvbEngine.Engine.StartDevices(new List<DevDllNameID> { new DevDllNameID { DllNameID = "VirtualSat" } });
                     var gr = ProgDvbEngine.Engine.SetChannel(new Channel { m_ID = ch, m_Caption = "Sat" }, new List<BaseEngine.ProviderParams> { p }, DateTime.MinValue);
                     System.IO.Directory.CreateDirectory(System.IO.Path.Combine(env.Root, "Record"));
                     BaseEngine.ERecordResult reason = BaseEngine.ERecordResult.Error;
                     Assert.True(gr.StartRecord("sat.txt", DateTime.UtcNow.AddMinutes(1), 0, ref reason).Stop());
                     Assert.StartsWith("tuning device=80010000 diseqc=2:1,0:0 position=130 ", System.IO.File.ReadAllLines(System.IO.Path.Combine(env.Root, "Record", "sat.txt"))[0]);
-                }
-                finally
-                {
-                    ProgDvbEngine.Engine.Stop();
-                    ProgDvbEngine.Engine.Finalization();
                 }
             }
         }
