@@ -115,7 +115,7 @@ int main(int argc, char **argv)
 	}
 	else if (r == WAIT_OBJECT_0 + 1)
 	{
-		printf("refused: the service records\n");
+		printf("refused: the service is busy (its engine runs)\n");
 		print_status(view);
 		code = 1;
 	}

@@ -31,7 +31,7 @@ namespace Tests.Service
                 string said = viewer.StandardOutput.ReadToEnd();
                 Assert.True(viewer.WaitForExit(10000));
                 Assert.Equal(1, viewer.ExitCode);
-                Assert.Contains("refused: the service records\nrecords 1\n", said);
+                Assert.Contains("refused: the service is busy (its engine runs)\nrecords 1\n", said);
                 Assert.Contains("record id=1 name=\"Film 1\" channel=\"News\" start=" + start.ToString("yyyy-MM-dd HH:mm:ss") + " duration=8s status=recording", said);
                 Assert.Contains("recend=" + start.AddSeconds(8).ToString("yyyy-MM-dd HH:mm:ss") + " size=", said);
                 Assert.Contains("finish=5 file=\"" + Path.Combine(s.Data, "Record", "News") + "\"", said);
