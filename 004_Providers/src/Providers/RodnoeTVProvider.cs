@@ -1,6 +1,4 @@
 using Providers.Devices;
-using Providers.Devices.Disk;
-using Providers.Devices.Teleport;
 using Providers.OTTBase;
 using Providers.SyneNia;
 

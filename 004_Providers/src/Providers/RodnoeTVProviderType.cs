@@ -1,6 +1,4 @@
 using Providers.Devices;
-using Providers.Devices.Disk;
-using Providers.Devices.Teleport;
 using Providers.OTTBase;
 using Providers.SyneNia;
 
@@ -16,8 +14,8 @@ namespace Providers
         public RodnoeTVProviderType()
             : base(NetProviders.g_RodnoeTV.m_BaseDeviceID)
         {
-            // This type always owns exactly one provider.
-            m_SignleProvider = new RodnoeTVProvider(this);
+            // The RodnoeTV provider replaces the one the base constructor made.
+            m_TvProvider = new RodnoeTVProvider(this);
         }
         public override string GetSiteUrl()
         {

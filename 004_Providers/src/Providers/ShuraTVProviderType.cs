@@ -34,6 +34,11 @@ namespace Providers
             return "www.shura.tv";
         }
 
+        protected override string GetDefaultApiServerUrl()
+        {
+            return "http://pl.tvshka.net";
+        }
+
         public override BaseTypes.EpgAliasFileID GetEpgSourceFileID()
         {
             return new BaseTypes.EpgAliasFileID(Providers.ShuraTV.GuideCommand.EpgAliasFileID);

@@ -61,6 +61,13 @@ namespace Providers.Devices
         public static MetaProvider g_GenUrlPT = new MetaProvider(NetID(0x15, ETunerTypes.IPTV), "Portugal IPTV", true, id => new GenUrlIptvProviderTypePT(id));
         public static MetaProvider g_GenUrlSmash = new MetaProvider(NetID(0x16, ETunerTypes.IPTV), "Smash IPTV", true, id => new GenUrlIptvProviderTypeSmash(id));
         public static MetaProvider g_SatIp = new MetaProvider(NetID(0x17, ETunerTypes.DVB_S), "SAT>IP", true, id => new SatIpProviderType(id));
+        public static MetaProvider g_CydanorTv = new MetaProvider(VirtualDevID.g_CydanorTvDeviceID, "Cydanor TV", false, id => new CydanorTvProviderType());
+        public static MetaProvider g_RodinaTv = new MetaProvider(VirtualDevID.g_RodinaTvDeviceID, "Rodina TV", false, id => new RodinaTvProviderType());
+        public static MetaProvider g_SyneNia = new MetaProvider(NetID(0x18, ETunerTypes.IPTV), "SyneNia", false, id => new SyneNiaProviderType());
+        public static MetaProvider g_RodnoeTV = new MetaProvider(NetID(0x19, ETunerTypes.IPTV), "Rodnoe TV", false, id => new RodnoeTVProviderType());
+        public static MetaProvider g_NascheTV = new MetaProvider(NetID(0x1A, ETunerTypes.IPTV), "Nasche TV", false, id => new NascheTVProviderType());
+        public static MetaProvider g_OttClub = new MetaProvider(NetID(0x1B, ETunerTypes.IPTV), "OttClub", false, id => new OttClubProviderType());
+        public static MetaProvider g_ShuraTV = new MetaProvider(NetID(0x1C, ETunerTypes.IPTV), "ShuraTV", false, id => new ShuraTVProviderType());
 
         /// <summary>
         /// Every registered source, and those the program adds.
@@ -70,6 +77,7 @@ namespace Providers.Devices
             List<MetaProvider> list = new List<MetaProvider>()
             {
                 g_Iptv, g_CustomList, g_DvbOverIP, g_BlindSearch, g_EdemTv, g_GenUrlPT, g_GenUrlSmash, g_SatIp,
+                g_CydanorTv, g_RodinaTv, g_SyneNia, g_RodnoeTV, g_NascheTV, g_OttClub, g_ShuraTV,
             };
             if (PEMain.st.BackApi != null)
                 PEMain.st.BackApi.AddCustomMetaProviders(list);

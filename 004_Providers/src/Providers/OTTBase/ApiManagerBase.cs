@@ -101,7 +101,7 @@ namespace Providers.OTTBase
             lock (m_Lock)
             {
                 SetProviderType(pt);
-                m_Log = new Tools.LogFile(PEMain.st.InitParameters.LogsPath, GetType().Name + ".log", true);
+                m_Log = new Tools.LogFile(PEMain.st.InitParameters.LogsPath, pt.GetType().Name + ".log", true);
                 m_Session2 = new Session();
                 m_SessionState = ESessionState.None;
             }
@@ -346,9 +346,13 @@ namespace Providers.OTTBase
             }
         }
 
+        /// <summary>
+        /// A parser may have filled the session's own settings in place.
+        /// </summary>
         internal void ApplySettings(SessionSettings ss)
         {
-            m_SessionSettings.SetSettingsFrom(ss);
+            if (ss != m_SessionSettings)
+                m_SessionSettings.SetSettingsFrom(ss);
         }
     }
 }

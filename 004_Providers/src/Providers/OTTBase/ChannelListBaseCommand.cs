@@ -51,6 +51,63 @@ namespace Providers.OTTBase
             return null;
         }
 
+        /// <summary>
+        /// A reply where each channel is an element (channelTag) whose children are its fields; a
+        /// child is named by its tag or by its first attribute (name="title"). The archive is in
+        /// days.
+        /// </summary>
+        protected List<Channel> ParseChannelsXml(string text, string channelTag, string idName, string nameName, string groupName, string iconName, string archiveName)
+        {
+            List<Channel> res = new List<Channel>();
+            Channel ch = null;
+            try
+            {
+                using (System.IO.StringReader sr = new System.IO.StringReader(text))
+                using (System.Xml.XmlReader reader = Tools.MyFileFunctions.CreateXmlReader(sr))
+                {
+                    while (reader.Read())
+                    {
+                        if (!reader.IsStartElement())
+                            continue;
+                        string name = Tools.CfgString.ToLower(reader.Name);
+                        if (name == channelTag)
+                        {
+                            ch = new Channel();
+                            res.Add(ch);
+                            continue;
+                        }
+                        if (reader.HasAttributes)
+                        {
+                            reader.MoveToAttribute(0);
+                            if (Tools.CfgString.ToLower(reader.Name) == "name")
+                                name = Tools.CfgString.ToLower(reader.Value);
+                            reader.MoveToElement();
+                        }
+                        if (name == "message")
+                            ApiManagerBase.m_Log.WriteLine("ChannelList error: " + reader.ReadString());
+                        else if (ch == null)
+                            continue;
+                        else if (name == idName)
+                            ch.ID = new OttID(EOttIdType.Channel, reader.ReadString());
+                        else if (name == nameName)
+                            ch.Name = DecodeFromXml(reader.ReadString());
+                        else if (name == groupName)
+                            ch.Categories = DecodeFromXml(reader.ReadString());
+                        else if (name == iconName)
+                            ch.IconUrl = reader.ReadString();
+                        else if (name == archiveName)
+                            ch.ArchiveRecordTime = TimeSpan.FromDays(Tools.MyStrings.SafeToInt(reader.ReadString()));
+                    }
+                }
+            }
+            catch
+            {
+                ApiManagerBase.m_Log.WriteLine("Crash in List Xml parser");
+                return null;
+            }
+            return res.FindAll(c => !c.ID.IsEmpty);
+        }
+
         public override bool Do()
         {
             if (!ApiManagerBase.IsSessionReady)

@@ -31,7 +31,7 @@ namespace Providers.RodinaTV
                 case BaseTypes.EOttIdType.Film:
                     type = "fid";
                     break;
-                case BaseTypes.EOttIdType.FilmFile:
+                case BaseTypes.EOttIdType.File:
                     type = "lid";
                     break;
             }

@@ -62,7 +62,7 @@ namespace Providers.RodinaTV
                 values += m_Settings.CurrentBitrate.ID;
             }
 
-            return string.Format("{0}?token={1}&query=set_settings&key={2};value={3}",
+            return string.Format("{0}?token={1}&query=set_settings&key={2}&value={3}",
                 ApiManagerBase.m_Session2.m_Portal,
                 ApiManagerBase.m_Session2.m_Token,
                 keys,

@@ -172,7 +172,7 @@ namespace Providers.RodinaTV
                                             case "lid":
                                                 if (el == ELevel.Qualities)
                                                 {
-                                                    ff.ID = new BaseTypes.OttID(BaseTypes.EOttIdType.FilmFile, reader.ReadString());
+                                                    ff.ID = new BaseTypes.OttID(BaseTypes.EOttIdType.File, reader.ReadString());
                                                 }
                                                 break;
 
@@ -240,6 +240,11 @@ namespace Providers.RodinaTV
                                             s.Files.Add(ff);
                                         }
                                         ff = new VodFilmFile();
+                                    }
+                                    else if (el == ELevel.Genres)
+                                    {
+                                        f.Genres.Add(g);
+                                        g = new VodGenre("", "");
                                     }
                                 }
                                 break;

@@ -67,7 +67,7 @@ namespace Providers.RodinaTV
                                                         g.Caption = reader.ReadString();
                                                         break;
                                                     case "fid":
-                                                        g.ID = new OttID(EOttIdType.film, reader.ReadString());
+                                                        g.ID = new OttID(EOttIdType.Film, reader.ReadString());
                                                         break;
                                                     case "year":
                                                         // SafeToInt turns year text into an int.

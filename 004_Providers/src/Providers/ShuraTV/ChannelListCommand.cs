@@ -16,7 +16,7 @@ namespace Providers.ShuraTV
 
         protected override string MakeUrl()
         {
-            var url = string.Format("http://pl.tvshka.net/?uid={0}&srv={1}&type=xml",
+            var url = string.Format("{0}/?uid={1}&srv={2}&type=xml", ApiManagerBase.GetProviderType().ApiServerUrl,
                                     ShuraTVApiManager._m.m_Session2.m_SID, ShuraTVProviderType.g_Server);
             return url;
         }
@@ -59,7 +59,7 @@ namespace Providers.ShuraTV
                                         reader.MoveToAttribute(0);
                                         if (CfgString.ToLower(reader.Name) == "id")
                                         {
-                                            ch.ID = new OttID(EOttIdType.Tv, reader.Value);
+                                            ch.ID = new OttID(EOttIdType.Channel, reader.Value);
                                             ch.IsTV = true;
                                         }
                                         // Moves back to the element so that the name and value

@@ -1,4 +1,3 @@
-using SQLite;
 using Tools;
 using Providers.OTTBase;
 

@@ -21,8 +21,7 @@ namespace Providers.CydanorTV.API
         protected override string MakeUrl()
         {
             string res = "";
-            // A Film ID builds no URL: the result stays empty, yet the protect code and gmt parts
-            // below are still appended to it.
+            // A Film ID builds no URL.
             switch (m_OttID.Type)
             {
                 case BaseTypes.EOttIdType.Channel:     // channel
@@ -34,8 +33,8 @@ namespace Providers.CydanorTV.API
                     break;
                 case BaseTypes.EOttIdType.Film:
                     ApiManagerBase.m_Log.WriteLine("Error! Cydanor not support open VOD byt VOD ID");
-                    break;
-                case BaseTypes.EOttIdType.FileId: // vod file
+                    return res;
+                case BaseTypes.EOttIdType.File: // vod file
                     res = string.Format("{0}/vod_geturl?fileid={1}&{2}={3}",
                         ApiManagerBase.GetProviderType().ApiServerUrl,
                         m_OttID.AsString(),

@@ -105,7 +105,7 @@ namespace Providers.CydanorTV.API
                                         switch (level)
                                         {
                                             case ELevel.File:
-                                                vodFilmFile.ID = new BaseTypes.OttID(BaseTypes.EOttIdType.FileId, reader.ReadString());
+                                                vodFilmFile.ID = new BaseTypes.OttID(BaseTypes.EOttIdType.File, reader.ReadString());
                                                 break;
                                             case ELevel.Genre:
                                                 vodGenre.ID = reader.ReadString();
@@ -116,14 +116,10 @@ namespace Providers.CydanorTV.API
                                         switch (level)
                                         {
                                             case ELevel.Channel:
-                                                // The decoded value is thrown away, so Caption keeps
-                                                // the raw text; title below stores the decoded form.
-                                                m_Film.Caption = name = reader.ReadString();
-                                                ApiCommand.DecodeFromXml(name);
+                                                m_Film.Caption = ApiCommand.DecodeFromXml(reader.ReadString());
                                                 break;
                                             case ELevel.Genre:
-                                                vodGenre.Caption = name = reader.ReadString();
-                                                ApiCommand.DecodeFromXml(name);
+                                                vodGenre.Caption = ApiCommand.DecodeFromXml(reader.ReadString());
                                                 break;
                                         }
                                         break;

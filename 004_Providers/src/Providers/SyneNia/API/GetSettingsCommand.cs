@@ -89,7 +89,7 @@ namespace Providers.SyneNia.API
 						switch (currentLevel)
 						{
 						case ELevel.timeshift:
-							ss.m_TimeZone.Add(TimeSpan.FromHours(MyStrings.SafeToInt (reader.ReadString ())));
+							ss.m_TimeZoneValues.Add(TimeSpan.FromHours(MyStrings.SafeToInt (reader.ReadString ())));
 							break;
 						case ELevel.http_caching:
 							ss.m_HttpCachingValues.Add(MyStrings.SafeToInt (reader.ReadString ()));

@@ -18,18 +18,18 @@ namespace Providers.SyneNia.API
             string res = "";
             switch (m_OttID.Type)
             {
-                case BaseTypes.EOttIdType.TvOrRadioChannel:
+                case BaseTypes.EOttIdType.Channel:
                     {
                         string searchPredicateValue = m_OttID.AsString();
                         res = string.Format("{0}/{1}?sid={2}&cid={3}", ApiManagerBase.GetProviderType().ApiServerUrl,
-                                            m_Params.CopyOfChannel.GetChannelType () == BaseTypes.EChannelType.TvChannel ? "get_url_tv" : "get_url_radio", 
+                                            m_Params.CopyOfChannel.GetChannelType () == BaseTypes.EChannelType.Tv ? "get_url_tv" : "get_url_radio", 
                                             ApiManagerBase.m_Session2.m_SID, searchPredicateValue);
                     }
                     break;
             }
 
 			string protectionCode = ApiManagerBase.GetParentPassword (false);
-			if ( m_Params.CopyOfChannel.IsFlag (BaseTypes.EChFlags.LockedIce) && !string.IsNullOrEmpty (protectionCode))
+			if ( m_Params.CopyOfChannel.IsFlag (BaseTypes.EChFlags.AdultChannel) && !string.IsNullOrEmpty (protectionCode))
             {
                 res = res + "&protect_code=" + protectionCode; 
             }
@@ -91,13 +91,15 @@ namespace Providers.SyneNia.API
                                     case "error":
                                         hasError = true;
                                         break;
+                                    case "message":
+                                        err = reader.ReadString();
+                                        break;
                                 }
                             }
                         }
 
                         if (hasError)
                         {
-                            err = ((ApiManager)ApiManagerBase).ErrorXmlHelper(reader);
                             res = ENewUrlResult.Error;
                         }
                     } 
