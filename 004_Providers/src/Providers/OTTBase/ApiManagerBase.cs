@@ -109,19 +109,18 @@ namespace Providers.OTTBase
 
         internal string GetLogin()
         {
-            return Uri.EscapeDataString(GetProviderType().m_Login ?? "");
+            return GetProviderType().m_Login ?? "";
         }
         internal string GetPassword()
         {
             return GetProviderType().m_Password ?? "";
         }
         /// <summary>
-        /// Empty when the service asks none; forHash gives it unescaped, to be hashed.
+        /// Empty when the service asks none (forHash: the same text, to be hashed).
         /// </summary>
         internal string GetParentPassword(bool forHash)
         {
-            string p = GetProviderType().IsRequestParentPassword() ? GetProviderType().m_ParentPassword ?? "" : "";
-            return forHash ? p : Uri.EscapeDataString(p);
+            return GetProviderType().IsRequestParentPassword() ? GetProviderType().m_ParentPassword ?? "" : "";
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace Providers.OTTBase
         protected SessionSettings m_Settings;
         protected int m_Step;
 
-        private ChannelID m_ResetThisChannel; // if channel is not empty, then we need to change only specified channel
+        private ChannelID m_ResetThisChannel = new ChannelID(); // if channel is not empty, then we need to change only specified channel
         private bool m_bUpdateListAfterSettings;
 
         /// <summary>

@@ -243,7 +243,7 @@ namespace Providers.RodinaTV
                                     }
                                     else if (el == ELevel.Genres)
                                     {
-                                        f.Genres.Add(g);
+                                        if (!f.Genres.Exists(x => x.IsSame(g))) f.Genres.Add(g);
                                         g = new VodGenre("", "");
                                     }
                                 }
