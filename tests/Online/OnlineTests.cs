@@ -116,6 +116,7 @@ namespace Tests.Online
                     Assert.True(WaitFor(() => ChannelsOf(s).Count == 3), s);
                 Channel first = ChannelsOf("cydanor/api/xml").Single(c => c.m_Caption == "First");
                 Assert.Equal("News", first.m_ProviderName);
+                Assert.Equal(Channel.GetDelayedUrl(), first.m_Url);
                 Assert.Equal(TimeSpan.FromDays(3), first.ArchiveRecordTime);
                 Assert.Equal(url + "cydanor/img/1.png", first.m_LogoUrl);
                 Assert.StartsWith(url + "stream/shura/1.m3u8?", ChannelsOf("shura").Single(c => c.m_Caption == "First").m_Url);

@@ -145,7 +145,8 @@ namespace Providers.OTTBase
                     ch.m_ID = new ChannelID(c.ID, m_Provider.GetDeviceID());
                     ch.m_TunerType = m_Provider.GetTunerType();
                     ch.m_Caption = c.Name;
-                    ch.m_Url = c.Url;
+                    // Without a link in the list, the link is asked for when the channel opens.
+                    ch.m_Url = string.IsNullOrEmpty(c.Url) ? BaseTypes.Channel.GetDelayedUrl() : c.Url;
                     ch.m_LogoUrl = Logos.UpdateLogoUrl(c.Name, c.IconUrl, root);
                     ch.m_NetworkName = c.Categories;
                     ch.m_ProviderName = c.Categories;
