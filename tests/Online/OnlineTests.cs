@@ -36,7 +36,7 @@ namespace Tests.Online
             int port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
             url = "http://127.0.0.1:" + port + "/";
-            var s = new TvServer.Server(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "tvdata"), sessionSeconds);
+            var s = new TvServer.Server(port, Path.Combine(Path.GetDirectoryName(typeof(OnlineTests).Assembly.Location), "tvdata"), sessionSeconds);
             s.Start();
             return s;
         }
