@@ -213,10 +213,12 @@ namespace Providers.OTTBase
                 c.m_RouterUrl = null;
                 if (c.m_bRouterAborted || !c.Do() || string.IsNullOrEmpty(c.m_RouterUrl))
                     return;
-                string text;
+                string text = "";
+                NoPCL.MyWebClient wc = NoPCL.API.Owner.WebClient_Create();
                 try
                 {
-                    text = bOfflineMode ? "" : Encoding.UTF8.GetString(NoPCL.API.Owner.WebClient_Create().DownloadData(c.m_RouterUrl));
+                    if (!bOfflineMode)
+                        text = Encoding.UTF8.GetString(wc.DownloadData(c.m_RouterUrl));
                 }
                 catch (Exception ex)
                 {
@@ -224,6 +226,10 @@ namespace Providers.OTTBase
                     if (!c.m_bRouterAborted)
                         c.OnError(ex.Message, ref repeat);
                     continue;
+                }
+                finally
+                {
+                    NoPCL.API.Owner.WebClient_Destroy(wc);
                 }
                 if (!c.m_bRouterAborted)
                     c.ApplyResult(text, out repeat);
