@@ -17,6 +17,7 @@ namespace Tests.Core
     {
         public string Root;
         public string Logs;
+        public ServiceBackApi BackApi = new ServiceBackApi();
 
         public TestEnv()
         {
@@ -33,7 +34,7 @@ namespace Tests.Core
             ProvidersEngineInterface.Init(new InitParameters()
             {
                 ChannelList = new ChList.ChannelList(ChList.ChannelList.GetDefaultChannelsPath2(root)),
-                BackApi = new NetSchedulerService.ServiceBackApiImplementation(new NetSchedulerService.EngineAndProvidersManager()),
+                BackApi = BackApi,
                 SyncController = new InlineSync(),
                 LogsPath = NoPCL.API.Owner.Folder_FromPath(Logs),
                 ApplicationDataPath = NoPCL.API.Owner.Folder_FromPath(Root),
@@ -104,6 +105,20 @@ namespace Tests.Core
                 }
             }) { IsBackground = true }.Start();
             return http;
+        }
+    }
+
+    /// <summary>
+    /// The service's back API, counting the login errors it is told of (the service shows none).
+    /// </summary>
+    class ServiceBackApi : NetSchedulerService.ServiceBackApiImplementation, IProviderEngineBackApi
+    {
+        public int LoginErrors;
+        public ServiceBackApi() : base(new NetSchedulerService.EngineAndProvidersManager()) { }
+        public new void AsyncShowProviderLoginErrorMessageBox(Providers.Provider prov)
+        {
+            Interlocked.Increment(ref LoginErrors);
+            base.AsyncShowProviderLoginErrorMessageBox(prov);
         }
     }
 

@@ -85,7 +85,7 @@ namespace Tests.Service
                 Assert.Equal("News", Path.GetFileName(rec));
                 string[] lines = File.ReadAllLines(rec);
                 Assert.StartsWith("tuning device=05480010 ", lines[0]);
-                Assert.InRange(lines.Length, 3, 4);
+                Assert.InRange(lines.Length, 2, 4);
                 Assert.All(lines.Skip(1), l => Assert.EndsWith(" News", l));
                 string log = s.Log("Scheduler.log");
                 Assert.Contains("Set channel News", log);

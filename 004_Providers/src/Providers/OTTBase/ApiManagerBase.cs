@@ -101,7 +101,7 @@ namespace Providers.OTTBase
             lock (m_Lock)
             {
                 SetProviderType(pt);
-                m_Log = new Tools.LogFile(PEMain.st.InitParameters.LogsPath, GetType().Name + ".log", true);
+                m_Log = new Tools.LogFile(PEMain.st.InitParameters.LogsPath, pt.GetType().Name + ".log", true);
                 m_Session2 = new Session();
                 m_SessionState = ESessionState.None;
             }
@@ -109,19 +109,18 @@ namespace Providers.OTTBase
 
         internal string GetLogin()
         {
-            return Uri.EscapeDataString(GetProviderType().m_Login ?? "");
+            return GetProviderType().m_Login ?? "";
         }
         internal string GetPassword()
         {
             return GetProviderType().m_Password ?? "";
         }
         /// <summary>
-        /// Empty when the service asks none; forHash gives it unescaped, to be hashed.
+        /// Empty when the service asks none (forHash: the same text, to be hashed).
         /// </summary>
         internal string GetParentPassword(bool forHash)
         {
-            string p = GetProviderType().IsRequestParentPassword() ? GetProviderType().m_ParentPassword ?? "" : "";
-            return forHash ? p : Uri.EscapeDataString(p);
+            return GetProviderType().IsRequestParentPassword() ? GetProviderType().m_ParentPassword ?? "" : "";
         }
 
         /// <summary>
@@ -214,10 +213,12 @@ namespace Providers.OTTBase
                 c.m_RouterUrl = null;
                 if (c.m_bRouterAborted || !c.Do() || string.IsNullOrEmpty(c.m_RouterUrl))
                     return;
-                string text;
+                string text = "";
+                NoPCL.MyWebClient wc = NoPCL.API.Owner.WebClient_Create();
                 try
                 {
-                    text = bOfflineMode ? "" : Encoding.UTF8.GetString(NoPCL.API.Owner.WebClient_Create().DownloadData(c.m_RouterUrl));
+                    if (!bOfflineMode)
+                        text = Encoding.UTF8.GetString(wc.DownloadData(c.m_RouterUrl));
                 }
                 catch (Exception ex)
                 {
@@ -225,6 +226,10 @@ namespace Providers.OTTBase
                     if (!c.m_bRouterAborted)
                         c.OnError(ex.Message, ref repeat);
                     continue;
+                }
+                finally
+                {
+                    NoPCL.API.Owner.WebClient_Destroy(wc);
                 }
                 if (!c.m_bRouterAborted)
                     c.ApplyResult(text, out repeat);
@@ -346,9 +351,13 @@ namespace Providers.OTTBase
             }
         }
 
+        /// <summary>
+        /// A parser may have filled the session's own settings in place.
+        /// </summary>
         internal void ApplySettings(SessionSettings ss)
         {
-            m_SessionSettings.SetSettingsFrom(ss);
+            if (ss != m_SessionSettings)
+                m_SessionSettings.SetSettingsFrom(ss);
         }
     }
 }
