@@ -153,7 +153,11 @@ namespace Tests.Service
                 Proc.Kill();
                 Proc.WaitForExit(5000);
             }
-            try { Directory.Delete(Root, true); } catch { }
+            // A service that just ended may still be removing its files.
+            for (int i = 0; i < 5 && Directory.Exists(Root); i++)
+            {
+                try { Directory.Delete(Root, true); } catch (IOException) { Thread.Sleep(300); }
+            }
         }
     }
 }

@@ -42,7 +42,13 @@ namespace Tests.Service
                 }
                 finally
                 {
-                    try { System.Diagnostics.Process.GetProcessById(pid).Kill(); } catch { }
+                    try
+                    {
+                        var p = System.Diagnostics.Process.GetProcessById(pid);
+                        if (!p.WaitForExit(10000))
+                            p.Kill();
+                    }
+                    catch (ArgumentException) { }
                 }
             }
         }
