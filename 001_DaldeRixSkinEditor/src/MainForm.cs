@@ -171,7 +171,7 @@ namespace DaldeRix.SkinEditor {
             try {
                 appInfo = SkinAppInfo.Create(filename);
             }
-            catch (SkinApplicationException ex) {
+            catch (Exception ex) {
                 EndLongAction();
                 ShowException(ex);
                 return;
@@ -298,6 +298,7 @@ namespace DaldeRix.SkinEditor {
 
         private void SaveSkin(string filename) {
             BeginLongAction();
+            try {
             SkinObjectCollection skins = _fhm.GetSkins();
             _skinInfo.ApplicationVersion = _appInfo.Assembly.FullName;
             _skinInfo.InterfaceVersion = Assembly.GetExecutingAssembly().FullName;
@@ -320,7 +321,11 @@ namespace DaldeRix.SkinEditor {
             // Cleared before SetFormTitle so the node at save time becomes the new baseline.
             _needSave = false;
             SetFormTitle();
-            EndLongAction();
+            }
+            finally {
+                // A failed save must not leave the window unable to close.
+                EndLongAction();
+            }
         }
 
         private void Paste() {
@@ -863,7 +868,7 @@ namespace DaldeRix.SkinEditor {
                         break;
                     }
                     string skinfilename = args[i];
-                    string[] skinfilenames = skinfilename.Split('\\');
+                    string[] skinfilenames = skinfilename.Split('\\', '/');
                     bool isFullpath = false;
                     if (skinfilenames.Length > 1) {
                         isFullpath = true;

@@ -1,0 +1,65 @@
+using System.Drawing;
+using System.Windows.Forms;
+using DaldeRix.Skins;
+
+namespace DaldeRix.SkinEditor
+{
+    /// <summary>
+    /// Edits a copy of the skin information: name, author, description and, for an OSD skin, the definition.
+    /// </summary>
+    public class InfoDialog : DialogBase
+    {
+        private SkinInfo m_SkinInfo;
+        private TextBox nameTextBox;
+        private TextBox authorTextBox;
+        private TextBox descriptionTextBox;
+        private ComboBox definitionComboBox;
+        private Label versionLabel;
+        private PictureBox screenShotPictureBox;
+
+        public InfoDialog() : base("Skin information", new Size(420, 330), true)
+        {
+            AddLabel("Name", 10, 13);
+            nameTextBox = Add(new TextBox(), 100, 10, 300, 22);
+            AddLabel("Author", 10, 43);
+            authorTextBox = Add(new TextBox(), 100, 40, 300, 22);
+            AddLabel("Description", 10, 73);
+            descriptionTextBox = Add(new TextBox(), 100, 70, 300, 50);
+            descriptionTextBox.Multiline = true;
+            AddLabel("Definition", 10, 133);
+            definitionComboBox = Add(new ComboBox(), 100, 130, 150, 22);
+            definitionComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            definitionComboBox.Items.AddRange(SkinDefinition.All);
+            versionLabel = Add(new Label(), 10, 160, 390, 20);
+            screenShotPictureBox = Add(new PictureBox(), 10, 185, 128, 98);
+            screenShotPictureBox.SizeMode = PictureBoxSizeMode.Zoom;
+        }
+
+        /// <summary>
+        /// Set: a copy is edited; get: the edited copy.
+        /// </summary>
+        public SkinInfo SkinInfo
+        {
+            get
+            {
+                m_SkinInfo.Name = nameTextBox.Text;
+                m_SkinInfo.Author = authorTextBox.Text;
+                m_SkinInfo.Description = descriptionTextBox.Text;
+                if (definitionComboBox.Enabled && definitionComboBox.SelectedItem != null)
+                    m_SkinInfo.Definition = ((SkinDefinition)definitionComboBox.SelectedItem).Name;
+                return m_SkinInfo;
+            }
+            set
+            {
+                m_SkinInfo = value.Clone();
+                nameTextBox.Text = m_SkinInfo.Name;
+                authorTextBox.Text = m_SkinInfo.Author;
+                descriptionTextBox.Text = m_SkinInfo.Description;
+                definitionComboBox.Enabled = string.Compare(m_SkinInfo.Mode, MainForm.SKINMODE_OSD, true) == 0;
+                definitionComboBox.SelectedItem = SkinDefinition.GetByName(m_SkinInfo.Definition);
+                versionLabel.Text = m_SkinInfo.Mode + " skin, version " + m_SkinInfo.MajorVersion + "." + m_SkinInfo.MinorVersion;
+                screenShotPictureBox.Image = m_SkinInfo.ScreenShot;
+            }
+        }
+    }
+}

@@ -1,0 +1,196 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Threading;
+using System.Linq;
+using System.Windows.Forms;
+using DaldeRix.SkinEditor;
+using DaldeRix.SkinEditor.Design;
+using DaldeRix.Skins;
+using Xunit;
+using static Tests.SkinEditor.Editor;
+
+namespace Tests.SkinEditor
+{
+    /// <summary>
+    /// Issue 15: the editor's start with the skinnable application, new, save, open and the skin information.
+    /// </summary>
+    public class SkinFileTests
+    {
+        /// <summary>
+        /// Sets a property through the property grid, as the user does.
+        /// </summary>
+        internal static void SetInGrid(MainForm form, string component, string property, object value)
+        {
+            FormHostManager fhm = Get<FormHostManager>(form, "_fhm");
+            foreach (FormHost formHost in fhm.FormHostes)
+                if (formHost.GetComponentHost(component) != null)
+                    fhm.Select(formHost.GetComponentHost(component));
+            PropertyGrid grid = Get<PropertyGrid>(form, "propertyGrid");
+            TypeDescriptor.GetProperties(grid.SelectedObject)[property].SetValue(grid.SelectedObject, value);
+        }
+
+        [Fact]
+        public void StartOpensTheSkinnableApplication()
+        {
+            Run(delegate (MainForm form)
+            {
+                SkinAppInfo app = Get<SkinAppInfo>(form, "_appInfo");
+                Assert.Equal("SkinApp", app.Assembly.GetName().Name);
+                Assert.Equal(new[] { "MainForm", "OptionsForm", "ChannelOsdForm" }, Array.ConvertAll(app.AllForms, f => f.GetType().Name));
+                Assert.Contains("SkinApp.exe", form.Text);
+                Assert.True(Get<ToolStripMenuItem>(form, "newFileMenuItem").Enabled);
+            });
+        }
+
+        [Fact]
+        public void NewGuiAndOsdSkinsHostTheChosenForms()
+        {
+            Run(delegate (MainForm form)
+            {
+                TabControl tabs = Get<TabControl>(form, "tabControl");
+                NewSkin(form, false);
+                Assert.Equal(new[] { "MainForm", "OptionsForm" }, new[] { tabs.TabPages[0].Text, tabs.TabPages[1].Text });
+                TreeView tree = Get<TreeView>(form, "treeView");
+                Assert.Equal(2, tree.Nodes.Count);
+                Assert.Equal("MainForm", ((ComponentHost)tree.SelectedNode.Tag).Name);
+                Assert.Equal("GUI Skins (*.xskin)|*.xskin", Get<SaveFileDialog>(form, "saveasFileDialog").Filter);
+
+                NewSkin(form, true);
+                Assert.Equal("ChannelOsdForm", tabs.TabPages[0].Text);
+                Assert.Equal(1, tabs.TabCount);
+                Assert.Same(SkinDefinition.Default, Get<FormHostManager>(form, "_fhm").Definition);
+                Assert.Contains("channelButton", Get<ComboBox>(form, "comboBox").Items.Cast<ComponentHost>().Select(c => c.Name));
+            });
+        }
+
+        [Fact]
+        public void SavedSkinOpensWithItsValuesAndInformation()
+        {
+            string dir = TempDir();
+            Run(delegate (MainForm form)
+            {
+                NewSkin(form, false);
+                SetInGrid(form, "controlPanel", "BackColor", Color.Red);
+                SetInGrid(form, "okButton", "Size", new Size(90, 30));
+                Assert.EndsWith("*", form.Text);
+                string file = Path.Combine(dir, "red.xskin");
+                Call(form, "SaveSkin", file);
+                Assert.False(form.Text.EndsWith("*"));
+
+                NewSkin(form, false);
+                Call(form, "OpenSkin", file);
+                FormHost[] hosts = Get<FormHostManager>(form, "_fhm").FormHostes;
+                Assert.Equal(Color.Red, ((Control)hosts[0].GetComponentHost("controlPanel").Component).BackColor);
+                Assert.Equal(new Size(90, 30), ((Control)hosts[1].GetComponentHost("okButton").Component).Size);
+                Assert.Equal(Color.Black, ((Control)hosts[0].GetComponentHost("videoPanel").Component).BackColor);
+                SkinInfo info = Get<SkinInfo>(form, "_skinInfo");
+                Assert.Equal("GUI", info.Mode);
+                Assert.Equal(1, info.MajorVersion);
+                Assert.StartsWith("SkinApp,", info.ApplicationVersion);
+                Assert.Equal(new Size(256, 196), info.ScreenShot.Size);
+                Assert.Equal("SkinEditor (" + file + ")", form.Text.Trim());
+
+                Assert.Throws<DirectoryNotFoundException>(() => Call(form, "SaveSkin", Path.Combine(dir, "none", "x.xskin")));
+                Assert.True(Get<bool>(form, "_canClose"));
+            });
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void OsdSkinIsSavedUnderItsDefinitionName()
+        {
+            string dir = TempDir();
+            Run(delegate (MainForm form)
+            {
+                NewSkin(form, true);
+                Assert.Equal("OSD Skins (*.default.xsosd)|*.default.xsosd", Get<SaveFileDialog>(form, "saveasFileDialog").Filter);
+                string file = Path.Combine(dir, "banner.default.xsosd");
+                Call(form, "SaveSkin", file);
+                SkinInfo info;
+                SkinObjectCollection.LoadFrom(file, out info, true);
+                Assert.Equal(new object[] { "OSD", "Default", 1, 2 }, new object[] { info.Mode, info.Definition, info.MajorVersion, info.MinorVersion });
+
+                NewSkin(form, false);
+                Call(form, "OpenSkin", file);
+                Assert.Same(SkinDefinition.Default, Get<FormHostManager>(form, "_fhm").Definition);
+                Assert.Contains("Default", form.Text);
+            });
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void SkinInformationIsEditedAndKept()
+        {
+            string dir = TempDir();
+            Run(delegate (MainForm form)
+            {
+                NewSkin(form, false);
+                OnDialog<InfoDialog>(d => { Get<TextBox>(d, "nameTextBox").Text = "Night"; Get<TextBox>(d, "authorTextBox").Text = "Ann"; d.DialogResult = DialogResult.OK; });
+                Click(form, "infoFileMenuItem");
+                Assert.EndsWith("*", form.Text);
+                OnDialog<InfoDialog>(d => { Get<TextBox>(d, "nameTextBox").Text = "Day"; d.DialogResult = DialogResult.Cancel; });
+                Click(form, "infoFileMenuItem");
+                string file = Path.Combine(dir, "night.xskin");
+                Call(form, "SaveSkin", file);
+                Call(form, "OpenSkin", file);
+                SkinInfo info = Get<SkinInfo>(form, "_skinInfo");
+                Assert.Equal(new[] { "Night", "Ann" }, new[] { info.Name, info.Author });
+            });
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void SkinFileOnTheCommandLineOpens()
+        {
+            string dir = TempDir();
+            string file = Path.Combine(dir, "cmd.xskin");
+            Run(delegate (MainForm form)
+            {
+                NewSkin(form, false);
+                Call(form, "SaveSkin", file + ".saved");
+            });
+            File.Copy(file + ".saved", file);
+            Process editor = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppFolder, "SkinEditor.exe") + "\" \"" + file + "\"") { UseShellExecute = false });
+            try
+            {
+                bool found = false;
+                for (int i = 0; i < 300 && !found && !editor.HasExited; i++)
+                {
+                    found = WindowTitles().Exists(t => t.Contains("SkinEditor (" + file + ")"));
+                    if (!found) Thread.Sleep(100);
+                }
+                Assert.True(found, "no editor window with the skin file in its title");
+            }
+            finally
+            {
+                if (!editor.HasExited) editor.Kill();
+                editor.WaitForExit();
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void ApplicationThatIsNotSkinnableIsRefused()
+        {
+            string notNet = Path.Combine(TempDir(), "native.exe");
+            File.WriteAllText(notNet, "MZ not a .NET program");
+            Run(delegate (MainForm form)
+            {
+                string shown = null;
+                OnDialog(f => f.Text == typeof(SkinApplicationException).FullName, f => { shown = f.Controls[0].Text; f.Close(); });
+                Call(form, "OpenApplication", Path.Combine(AppFolder, "SkinEditor.exe"));
+                Assert.Contains("dose not have the main SkinForm", shown);
+                Assert.Equal("SkinApp", Get<SkinAppInfo>(form, "_appInfo").Assembly.GetName().Name);
+
+                OnDialog(f => f.Text == typeof(BadImageFormatException).FullName, f => { shown = f.Text; f.Close(); });
+                Call(form, "OpenApplication", notNet);
+                Assert.Equal(typeof(BadImageFormatException).FullName, shown);
+                Assert.True(Get<bool>(form, "_canClose"));
+            });
+            Directory.Delete(Path.GetDirectoryName(notNet), true);
+        }
+    }
+}
