@@ -987,9 +987,11 @@ namespace DaldeRix.SkinEditor {
             if (formHost.ExistName(e.Label) && component.Name != e.Label) {
                 MessageBox.Show("Component '" + e.Label + "' already exist.", "SkinEditor");
                 e.CancelEdit = true;
+                StopCantDelete();
             }
             else if (e.Label == "") {
                 e.CancelEdit = true;
+                StopCantDelete();
             }
             else {
                 // Label is null when the edit ends without a change; then no rename happens.
@@ -1002,9 +1004,9 @@ namespace DaldeRix.SkinEditor {
 
         private void treeView_BeforeLabelEdit(object sender, NodeLabelEditEventArgs e) {
             ComponentHost component = (ComponentHost)e.Node.Tag;
+            e.CancelEdit = !component.CanRename;
             if (component.CanRename) {
                 // Deletion is blocked for the whole edit; AfterLabelEdit lifts the block.
-                e.CancelEdit = !component.CanRename;
                 StartCantDelete();
             }
         }
@@ -1134,6 +1136,7 @@ namespace DaldeRix.SkinEditor {
         }
 
         private void refreshMenuItem_Click(object sender, EventArgs e) {
+            if (tabControl.SelectedTab == null) return;
             FormHost formHost = (FormHost)tabControl.SelectedTab.Tag;
             formHost.Refresh();
         }

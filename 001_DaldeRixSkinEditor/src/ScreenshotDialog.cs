@@ -86,8 +86,7 @@ namespace DaldeRix.SkinEditor
         {
             if (sizeRadioButton.Checked)
             {
-                // The size combo is editable, so typed text can leave no item selected; the caller
-                // then gets Size.Empty.
+                // No preset chosen gives Size.Empty.
                 if (sizeComboBox.SelectedIndex < 0)
                     return Size.Empty;
 
@@ -311,6 +310,7 @@ namespace DaldeRix.SkinEditor
             // 
             this.sizeComboBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.sizeComboBox.FormattingEnabled = true;
+            this.sizeComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
             this.sizeComboBox.Location = new Point(26, 22);
             this.sizeComboBox.Name = "sizeComboBox";
             this.sizeComboBox.Size = new Size(338, 24);

@@ -50,11 +50,11 @@ namespace SkinApp
             fileMenuItem.Text = "File";
             optionsMenuItem.Name = "optionsMenuItem";
             optionsMenuItem.Text = "Options...";
-            optionsMenuItem.Click += delegate { new OptionsForm().ShowDialog(this); };
+            optionsMenuItem.Click += delegate { if (!EditMode) new OptionsForm().ShowDialog(this); };
             skinToolStripSeparator1.Name = "skinToolStripSeparator1";
             exitMenuItem.Name = "exitMenuItem";
             exitMenuItem.Text = "Exit";
-            exitMenuItem.Click += delegate { Close(); };
+            exitMenuItem.Click += delegate { if (!EditMode) Close(); };
             fileMenuItem.DropDownItems.AddRange(new ToolStripItem[] { optionsMenuItem, skinToolStripSeparator1, exitMenuItem });
             skinMenuStrip1.Name = "skinMenuStrip1";
             skinMenuStrip1.Items.Add(fileMenuItem);

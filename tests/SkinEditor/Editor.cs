@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -49,7 +50,7 @@ namespace Tests.SkinEditor
                 }
             });
             if (!done.WaitOne(TimeSpan.FromSeconds(60))) throw new TimeoutException("UI test did not finish; open: "
-                + string.Join(", ", new List<Form>(OpenForms()).ConvertAll(f => f.GetType().Name + " '" + f.Text + "' " + (f.Controls.Count > 0 ? f.Controls[0].Text : ""))));
+                + string.Join(", ", new List<Form>(OpenForms()).ConvertAll(f => f.GetType().Name + " '" + f.Text + "' " + (f.GetType().Name == "MessageBoxForm" ? Get(f, "msgbox_text") : f.Controls.Count > 0 ? f.Controls[0].Text : ""))));
             if (error != null) throw new Exception("UI test failed", error);
         }
 
@@ -109,10 +110,10 @@ namespace Tests.SkinEditor
             {
                 foreach (MethodInfo m in o.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
                     if (m.Name == name && m.GetParameters().Length == args.Length
-                        && (args.Length == 0 || m.GetParameters()[0].ParameterType.IsInstanceOfType(args[0])))
+                        && (args.Length == 0 || args[0] == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(args[0])))
                         return m.Invoke(o, args);
             }
-            catch (TargetInvocationException ex) { throw ex.InnerException; }
+            catch (TargetInvocationException ex) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw(); }
             throw new MissingMethodException(o.GetType().Name, name);
         }
 
@@ -135,6 +136,40 @@ namespace Tests.SkinEditor
         {
             OnDialog<ChooseFormDialog>(delegate (ChooseFormDialog d) { d.IsOSD = osd; d.DialogResult = DialogResult.OK; });
             Click(form, "newFileMenuItem");
+        }
+
+        /// <summary>
+        /// Answers the next showing of MainForm's file dialog (Mono's own dialog form) with the path.
+        /// </summary>
+        public static void OnFileDialog(MainForm form, string dialog, string path)
+        {
+            FileDialog fileDialog = Get<FileDialog>(form, dialog);
+            OnDialog(f => f == Get(fileDialog, "form"), f =>
+            {
+                Get<ComboBox>(fileDialog, "fileNameComboBox").Text = path;
+                Get<Button>(fileDialog, "openSaveButton").PerformClick();
+            });
+        }
+
+        /// <summary>
+        /// Answers the next showing of MainForm's folder dialog with the folder.
+        /// </summary>
+        public static void OnFolderDialog(MainForm form, string dir)
+        {
+            FolderBrowserDialog folderDialog = Get<FolderBrowserDialog>(form, "folderBrowserDialog");
+            OnDialog(f => f == Get(folderDialog, "form"), f => { Set(folderDialog, "selectedPath", dir); f.DialogResult = DialogResult.OK; });
+        }
+
+        /// <summary>
+        /// Closes the next message box and gives its text.
+        /// </summary>
+        public static void OnMessageBox(Action<string> text)
+        {
+            OnDialog(f => f.GetType().Name == "MessageBoxForm", f =>
+            {
+                text((string)Get(f, "msgbox_text"));
+                f.Controls.OfType<Button>().First(b => b.Text == "OK" || b.Text == "No").PerformClick();
+            });
         }
 
         public static string TempDir()
