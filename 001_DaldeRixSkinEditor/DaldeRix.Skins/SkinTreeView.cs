@@ -40,11 +40,12 @@ namespace DaldeRix.Skins
             base.OnDrawNode(e);
             if (e.Node == null || e.Bounds.IsEmpty)
                 return;
-            bool selected = (e.State & TreeNodeStates.Selected) != 0;
+            bool selected = (e.State & TreeNodeStates.Selected) != 0 && Focused;
             Rectangle row = m_FullRowBackground ? new Rectangle(0, e.Bounds.Y, ClientSize.Width, e.Bounds.Height) : e.Bounds;
             using (Brush back = new SolidBrush(selected ? SystemColors.Highlight : BackColor))
                 e.Graphics.FillRectangle(back, row);
-            if (!selected && m_UnselnodeBorderColor != Color.Empty)
+            // The selected node of a tree without focus is framed instead of filled.
+            if (!selected && e.Node == SelectedNode && m_UnselnodeBorderColor != Color.Empty)
                 using (Pen pen = new Pen(m_UnselnodeBorderColor))
                     e.Graphics.DrawRectangle(pen, e.Bounds.X, e.Bounds.Y, e.Bounds.Width - 1, e.Bounds.Height - 1);
             Image glyph = e.Node.Nodes.Count == 0 ? null : e.Node.IsExpanded ? m_MinusImage : m_PlusImage;

@@ -77,11 +77,13 @@ namespace Tests.SkinEditor
                 SetInGrid(form, "okButton", "Size", new Size(90, 30));
                 Assert.EndsWith("*", form.Text);
                 string file = Path.Combine(dir, "red.xskin");
-                Call(form, "SaveSkin", file);
+                OnFileDialog(form, "saveasFileDialog", file);
+                Click(form, "saveFileMenuItem");
                 Assert.False(form.Text.EndsWith("*"));
 
                 NewSkin(form, false);
-                Call(form, "OpenSkin", file);
+                OnFileDialog(form, "openSkinFileDialog", file);
+                Click(form, "openFileMenuItem");
                 FormHost[] hosts = Get<FormHostManager>(form, "_fhm").FormHostes;
                 Assert.Equal(Color.Red, ((Control)hosts[0].GetComponentHost("controlPanel").Component).BackColor);
                 Assert.Equal(new Size(90, 30), ((Control)hosts[1].GetComponentHost("okButton").Component).Size);
@@ -108,13 +110,15 @@ namespace Tests.SkinEditor
                 NewSkin(form, true);
                 Assert.Equal("OSD Skins (*.default.xsosd)|*.default.xsosd", Get<SaveFileDialog>(form, "saveasFileDialog").Filter);
                 string file = Path.Combine(dir, "banner.default.xsosd");
-                Call(form, "SaveSkin", file);
+                OnFileDialog(form, "saveasFileDialog", Path.Combine(dir, "banner"));
+                Click(form, "saveasFileMenuItem");
                 SkinInfo info;
                 SkinObjectCollection.LoadFrom(file, out info, true);
                 Assert.Equal(new object[] { "OSD", "Default", 1, 2 }, new object[] { info.Mode, info.Definition, info.MajorVersion, info.MinorVersion });
 
                 NewSkin(form, false);
-                Call(form, "OpenSkin", file);
+                OnFileDialog(form, "openSkinFileDialog", file);
+                Click(form, "openFileMenuItem");
                 Assert.Same(SkinDefinition.Default, Get<FormHostManager>(form, "_fhm").Definition);
                 Assert.Contains("Default", form.Text);
             });
@@ -181,12 +185,14 @@ namespace Tests.SkinEditor
             {
                 string shown = null;
                 OnDialog(f => f.Text == typeof(SkinApplicationException).FullName, f => { shown = f.Controls[0].Text; f.Close(); });
-                Call(form, "OpenApplication", Path.Combine(AppFolder, "SkinEditor.exe"));
+                OnFileDialog(form, "openApplicationDialog", Path.Combine(AppFolder, "SkinEditor.exe"));
+                Click(form, "openappFileMenuItem");
                 Assert.Contains("dose not have the main SkinForm", shown);
                 Assert.Equal("SkinApp", Get<SkinAppInfo>(form, "_appInfo").Assembly.GetName().Name);
 
                 OnDialog(f => f.Text == typeof(BadImageFormatException).FullName, f => { shown = f.Text; f.Close(); });
-                Call(form, "OpenApplication", notNet);
+                OnFileDialog(form, "openApplicationDialog", notNet);
+                Click(form, "openappFileMenuItem");
                 Assert.Equal(typeof(BadImageFormatException).FullName, shown);
                 Assert.True(Get<bool>(form, "_canClose"));
             });
