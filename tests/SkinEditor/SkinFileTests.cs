@@ -146,32 +146,52 @@ namespace Tests.SkinEditor
             Directory.Delete(dir, true);
         }
 
+        /// <summary>
+        /// Starts the editor with the argument and waits for its window with the title.
+        /// </summary>
+        static bool StartsWithTitle(string argument, string title)
+        {
+            Process editor = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppFolder, "SkinEditor.exe") + "\" \"" + argument + "\"") { UseShellExecute = false });
+            try
+            {
+                for (int i = 0; i < 300 && !editor.HasExited; i++)
+                {
+                    if (WindowTitles().Exists(t => t.Contains(title)))
+                        return true;
+                    Thread.Sleep(100);
+                }
+                return false;
+            }
+            finally
+            {
+                if (!editor.HasExited) editor.Kill();
+                editor.WaitForExit();
+            }
+        }
+
         [Fact]
         public void SkinFileOnTheCommandLineOpens()
         {
             string dir = TempDir();
+            string name = Path.GetFileName(dir) + ".xskin";
             string file = Path.Combine(dir, "cmd.xskin");
             Run(delegate (MainForm form)
             {
                 NewSkin(form, false);
                 Call(form, "SaveSkin", file + ".saved");
             });
+            // saved under other names, so that no window of this process has them in its title
             File.Copy(file + ".saved", file);
-            Process editor = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppFolder, "SkinEditor.exe") + "\" \"" + file + "\"") { UseShellExecute = false });
+            Directory.CreateDirectory(Path.Combine(AppFolder, "Skins"));
+            File.Copy(file + ".saved", Path.Combine(AppFolder, "Skins", name));
             try
             {
-                bool found = false;
-                for (int i = 0; i < 300 && !found && !editor.HasExited; i++)
-                {
-                    found = WindowTitles().Exists(t => t.Contains("SkinEditor (" + file + ")"));
-                    if (!found) Thread.Sleep(100);
-                }
-                Assert.True(found, "no editor window with the skin file in its title");
+                Assert.True(StartsWithTitle(name, "SkinEditor (Skins/" + name + ")"), "a name alone is not opened from Skins/");
+                Assert.True(StartsWithTitle(file, "SkinEditor (" + file + ")"), "a full path is not opened");
             }
             finally
             {
-                if (!editor.HasExited) editor.Kill();
-                editor.WaitForExit();
+                File.Delete(Path.Combine(AppFolder, "Skins", name));
                 Directory.Delete(dir, true);
             }
         }
