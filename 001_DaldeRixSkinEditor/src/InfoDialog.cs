@@ -56,7 +56,9 @@ namespace DaldeRix.SkinEditor
                 authorTextBox.Text = m_SkinInfo.Author;
                 descriptionTextBox.Text = m_SkinInfo.Description;
                 definitionComboBox.Enabled = string.Compare(m_SkinInfo.Mode, MainForm.SKINMODE_OSD, true) == 0;
-                definitionComboBox.SelectedItem = SkinDefinition.GetByName(m_SkinInfo.Definition);
+                // An OSD skin not yet saved has no definition in its information: Default, as the editor starts it.
+                SkinDefinition definition = SkinDefinition.GetByName(m_SkinInfo.Definition);
+                definitionComboBox.SelectedItem = definitionComboBox.Enabled && definition == SkinDefinition.Undefined ? SkinDefinition.Default : definition;
                 versionLabel.Text = m_SkinInfo.Mode + " skin, version " + m_SkinInfo.MajorVersion + "." + m_SkinInfo.MinorVersion;
                 screenShotPictureBox.Image = m_SkinInfo.ScreenShot;
             }
