@@ -171,7 +171,7 @@ namespace DaldeRix.SkinEditor {
             try {
                 appInfo = SkinAppInfo.Create(filename);
             }
-            catch (SkinApplicationException ex) {
+            catch (Exception ex) {
                 EndLongAction();
                 ShowException(ex);
                 return;
@@ -298,6 +298,7 @@ namespace DaldeRix.SkinEditor {
 
         private void SaveSkin(string filename) {
             BeginLongAction();
+            try {
             SkinObjectCollection skins = _fhm.GetSkins();
             _skinInfo.ApplicationVersion = _appInfo.Assembly.FullName;
             _skinInfo.InterfaceVersion = Assembly.GetExecutingAssembly().FullName;
@@ -320,7 +321,11 @@ namespace DaldeRix.SkinEditor {
             // Cleared before SetFormTitle so the node at save time becomes the new baseline.
             _needSave = false;
             SetFormTitle();
-            EndLongAction();
+            }
+            finally {
+                // A failed save must not leave the window unable to close.
+                EndLongAction();
+            }
         }
 
         private void Paste() {
@@ -863,7 +868,7 @@ namespace DaldeRix.SkinEditor {
                         break;
                     }
                     string skinfilename = args[i];
-                    string[] skinfilenames = skinfilename.Split('\\');
+                    string[] skinfilenames = skinfilename.Split('\\', '/');
                     bool isFullpath = false;
                     if (skinfilenames.Length > 1) {
                         isFullpath = true;
@@ -982,9 +987,11 @@ namespace DaldeRix.SkinEditor {
             if (formHost.ExistName(e.Label) && component.Name != e.Label) {
                 MessageBox.Show("Component '" + e.Label + "' already exist.", "SkinEditor");
                 e.CancelEdit = true;
+                StopCantDelete();
             }
             else if (e.Label == "") {
                 e.CancelEdit = true;
+                StopCantDelete();
             }
             else {
                 // Label is null when the edit ends without a change; then no rename happens.
@@ -997,9 +1004,9 @@ namespace DaldeRix.SkinEditor {
 
         private void treeView_BeforeLabelEdit(object sender, NodeLabelEditEventArgs e) {
             ComponentHost component = (ComponentHost)e.Node.Tag;
+            e.CancelEdit = !component.CanRename;
             if (component.CanRename) {
                 // Deletion is blocked for the whole edit; AfterLabelEdit lifts the block.
-                e.CancelEdit = !component.CanRename;
                 StartCantDelete();
             }
         }
@@ -1129,6 +1136,7 @@ namespace DaldeRix.SkinEditor {
         }
 
         private void refreshMenuItem_Click(object sender, EventArgs e) {
+            if (tabControl.SelectedTab == null) return;
             FormHost formHost = (FormHost)tabControl.SelectedTab.Tag;
             formHost.Refresh();
         }
