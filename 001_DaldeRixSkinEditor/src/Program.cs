@@ -23,7 +23,7 @@ namespace DaldeRix.SkinEditor
         {
             MainForm mainForm = new MainForm();
             mainForm.MultyMode = true;
-            string application = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, SKIN_APPLICATION);
+            string application = Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), SKIN_APPLICATION);
             if (File.Exists(application))
                 mainForm.DefaultSkinAppInfo = SkinAppInfo.Create(application);
             return mainForm;

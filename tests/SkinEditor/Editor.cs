@@ -144,6 +144,8 @@ namespace Tests.SkinEditor
         public static void OnFileDialog(MainForm form, string dialog, string path)
         {
             FileDialog fileDialog = Get<FileDialog>(form, dialog);
+            // Mono's dialog starts in the folder it used last, which a fresh machine may not have.
+            fileDialog.InitialDirectory = Path.GetDirectoryName(path);
             OnDialog(f => f == Get(fileDialog, "form"), f =>
             {
                 Get<ComboBox>(fileDialog, "fileNameComboBox").Text = path;
@@ -179,7 +181,7 @@ namespace Tests.SkinEditor
             return dir;
         }
 
-        public static string AppFolder { get { return AppDomain.CurrentDomain.BaseDirectory; } }
+        public static string AppFolder { get { return Path.GetDirectoryName(typeof(Editor).Assembly.Location); } }
 
         [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(string name);
         [DllImport("libX11.so.6")] static extern IntPtr XDefaultRootWindow(IntPtr display);
