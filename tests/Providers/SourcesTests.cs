@@ -121,13 +121,11 @@ namespace Tests.ProvidersTests
                 Assert.Equal(dev.m_ID.m_ID.All, p.m_DeviceID.All);
 
                 // The engine is tuned with them: its stand-in writes the tuning at the head of a recording.
-                {
-                    var gr = ProgDvbEngine.Engine.SetChannel(new Channel { m_ID = ch, m_Caption = "Sat" }, new List<BaseEngine.ProviderParams> { p }, DateTime.MinValue);
-                    System.IO.Directory.CreateDirectory(System.IO.Path.Combine(env.Root, "Record"));
-                    BaseEngine.ERecordResult reason = BaseEngine.ERecordResult.Error;
-                    Assert.True(gr.StartRecord("sat.txt", DateTime.UtcNow.AddMinutes(1), 0, ref reason).Stop());
-                    Assert.StartsWith("tuning device=80010000 diseqc=2:1,0:0 position=130 ", System.IO.File.ReadAllLines(System.IO.Path.Combine(env.Root, "Record", "sat.txt"))[0]);
-                }
+                var gr = ProgDvbEngine.Engine.SetChannel(new Channel { m_ID = ch, m_Caption = "Sat" }, new List<BaseEngine.ProviderParams> { p }, DateTime.MinValue);
+                System.IO.Directory.CreateDirectory(System.IO.Path.Combine(env.Root, "Record"));
+                BaseEngine.ERecordResult reason = BaseEngine.ERecordResult.Error;
+                Assert.True(gr.StartRecord("sat.txt", DateTime.UtcNow.AddMinutes(1), 0, ref reason).Stop());
+                Assert.StartsWith("tuning device=80010000 diseqc=2:1,0:0 position=130 ", System.IO.File.ReadAllLines(System.IO.Path.Combine(env.Root, "Record", "sat.txt"))[0]);
             }
         }
 
