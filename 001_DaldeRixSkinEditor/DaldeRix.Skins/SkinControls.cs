@@ -9,16 +9,16 @@ namespace DaldeRix.Skins
     /// </summary>
     public class SkinPanel : Panel
     {
-        private SkinRegionCollection m_SkinRegions;
+        private SkinRegionCollection _skinRegions;
 
         [Category("Skin")]
-        public SkinRegionCollection SkinRegions { get { return m_SkinRegions; } set { m_SkinRegions = value; Invalidate(); } }
+        public SkinRegionCollection SkinRegions { get { return _skinRegions; } set { _skinRegions = value; Invalidate(); } }
 
         protected override void OnPaintBackground(PaintEventArgs e)
         {
             base.OnPaintBackground(e);
-            if (m_SkinRegions != null)
-                m_SkinRegions.Draw(e.Graphics, ClientSize);
+            if (_skinRegions != null)
+                _skinRegions.Draw(e.Graphics, ClientSize);
         }
     }
 
@@ -27,31 +27,31 @@ namespace DaldeRix.Skins
     /// </summary>
     public class SkinButton : Button
     {
-        private SkinRegion m_RegionNormal, m_RegionActive, m_RegionPressed, m_RegionFocus, m_RegionDisable;
-        private bool m_Over, m_Down;
+        private SkinRegion _regionNormal, _regionActive, _regionPressed, _regionFocus, _regionDisable;
+        private bool _over, _down;
 
-        [Category("Skin")] public SkinRegion RegionNormal { get { return m_RegionNormal; } set { m_RegionNormal = value; Invalidate(); } }
-        [Category("Skin")] public SkinRegion RegionActive { get { return m_RegionActive; } set { m_RegionActive = value; Invalidate(); } }
-        [Category("Skin")] public SkinRegion RegionPressed { get { return m_RegionPressed; } set { m_RegionPressed = value; Invalidate(); } }
-        [Category("Skin")] public SkinRegion RegionFocus { get { return m_RegionFocus; } set { m_RegionFocus = value; Invalidate(); } }
-        [Category("Skin")] public SkinRegion RegionDisable { get { return m_RegionDisable; } set { m_RegionDisable = value; Invalidate(); } }
+        [Category("Skin")] public SkinRegion RegionNormal { get { return _regionNormal; } set { _regionNormal = value; Invalidate(); } }
+        [Category("Skin")] public SkinRegion RegionActive { get { return _regionActive; } set { _regionActive = value; Invalidate(); } }
+        [Category("Skin")] public SkinRegion RegionPressed { get { return _regionPressed; } set { _regionPressed = value; Invalidate(); } }
+        [Category("Skin")] public SkinRegion RegionFocus { get { return _regionFocus; } set { _regionFocus = value; Invalidate(); } }
+        [Category("Skin")] public SkinRegion RegionDisable { get { return _regionDisable; } set { _regionDisable = value; Invalidate(); } }
 
         private SkinRegion StateRegion
         {
             get
             {
-                if (!Enabled) return m_RegionDisable;
-                if (m_Down) return m_RegionPressed;
-                if (m_Over) return m_RegionActive;
-                if (Focused) return m_RegionFocus;
-                return m_RegionNormal;
+                if (!Enabled) return _regionDisable;
+                if (_down) return _regionPressed;
+                if (_over) return _regionActive;
+                if (Focused) return _regionFocus;
+                return _regionNormal;
             }
         }
 
-        protected override void OnMouseEnter(System.EventArgs e) { m_Over = true; base.OnMouseEnter(e); }
-        protected override void OnMouseLeave(System.EventArgs e) { m_Over = false; base.OnMouseLeave(e); }
-        protected override void OnMouseDown(MouseEventArgs e) { m_Down = true; base.OnMouseDown(e); }
-        protected override void OnMouseUp(MouseEventArgs e) { m_Down = false; base.OnMouseUp(e); }
+        protected override void OnMouseEnter(System.EventArgs e) { _over = true; base.OnMouseEnter(e); }
+        protected override void OnMouseLeave(System.EventArgs e) { _over = false; base.OnMouseLeave(e); }
+        protected override void OnMouseDown(MouseEventArgs e) { _down = true; base.OnMouseDown(e); }
+        protected override void OnMouseUp(MouseEventArgs e) { _down = false; base.OnMouseUp(e); }
 
         protected override void OnPaint(PaintEventArgs e)
         {
@@ -70,7 +70,7 @@ namespace DaldeRix.Skins
 
     public class SkinContextMenuStrip : ContextMenuStrip
     {
-        private SkinRegionCollection m_SkinRegions;
+        private SkinRegionCollection _skinRegions;
 
         public SkinContextMenuStrip()
         {
@@ -78,37 +78,37 @@ namespace DaldeRix.Skins
         }
 
         [Category("Skin")]
-        public SkinRegionCollection SkinRegions { get { return m_SkinRegions; } set { m_SkinRegions = value; Invalidate(); } }
+        public SkinRegionCollection SkinRegions { get { return _skinRegions; } set { _skinRegions = value; Invalidate(); } }
     }
 
     public class SkinMenuStrip : MenuStrip
     {
-        private SkinRegionCollection m_SkinRegions;
-        private Color m_GripImageTransparentColor, m_OverflowImageTransparentColor;
+        private SkinRegionCollection _skinRegions;
+        private Color _gripImageTransparentColor, _overflowImageTransparentColor;
 
         public SkinMenuStrip()
         {
             Renderer = new SkinToolStripRenderer();
         }
 
-        [Category("Skin")] public SkinRegionCollection SkinRegions { get { return m_SkinRegions; } set { m_SkinRegions = value; Invalidate(); } }
-        [Category("Skin")] public Color GripImageTransparentColor { get { return m_GripImageTransparentColor; } set { m_GripImageTransparentColor = value; } }
-        [Category("Skin")] public Color OverflowImageTransparentColor { get { return m_OverflowImageTransparentColor; } set { m_OverflowImageTransparentColor = value; } }
+        [Category("Skin")] public SkinRegionCollection SkinRegions { get { return _skinRegions; } set { _skinRegions = value; Invalidate(); } }
+        [Category("Skin")] public Color GripImageTransparentColor { get { return _gripImageTransparentColor; } set { _gripImageTransparentColor = value; } }
+        [Category("Skin")] public Color OverflowImageTransparentColor { get { return _overflowImageTransparentColor; } set { _overflowImageTransparentColor = value; } }
     }
 
     public class SkinToolStrip : ToolStrip
     {
-        private SkinRegionCollection m_SkinRegions;
-        private Color m_GripImageTransparentColor, m_OverflowImageTransparentColor;
+        private SkinRegionCollection _skinRegions;
+        private Color _gripImageTransparentColor, _overflowImageTransparentColor;
 
         public SkinToolStrip()
         {
             Renderer = new SkinToolStripRenderer();
         }
 
-        [Category("Skin")] public SkinRegionCollection SkinRegions { get { return m_SkinRegions; } set { m_SkinRegions = value; Invalidate(); } }
-        [Category("Skin")] public Color GripImageTransparentColor { get { return m_GripImageTransparentColor; } set { m_GripImageTransparentColor = value; } }
-        [Category("Skin")] public Color OverflowImageTransparentColor { get { return m_OverflowImageTransparentColor; } set { m_OverflowImageTransparentColor = value; } }
+        [Category("Skin")] public SkinRegionCollection SkinRegions { get { return _skinRegions; } set { _skinRegions = value; Invalidate(); } }
+        [Category("Skin")] public Color GripImageTransparentColor { get { return _gripImageTransparentColor; } set { _gripImageTransparentColor = value; } }
+        [Category("Skin")] public Color OverflowImageTransparentColor { get { return _overflowImageTransparentColor; } set { _overflowImageTransparentColor = value; } }
     }
 
     /// <summary>
@@ -116,39 +116,39 @@ namespace DaldeRix.Skins
     /// </summary>
     public class SkinToolStripMenuItem : ToolStripMenuItem
     {
-        private Padding m_BackgroundPadding;
-        private Color m_ItemActiveColor, m_ItemActiveTextColor = SystemColors.HighlightText, m_ItemBorderColor = Color.Black;
-        private Color m_ItemNormalColor, m_ItemNormalTextColor = SystemColors.ControlText, m_ItemPressedColor, m_ItemPressedTextColor = SystemColors.HighlightText;
+        private Padding _backgroundPadding;
+        private Color _itemActiveColor, _itemActiveTextColor = SystemColors.HighlightText, _itemBorderColor = Color.Black;
+        private Color _itemNormalColor, _itemNormalTextColor = SystemColors.ControlText, _itemPressedColor, _itemPressedTextColor = SystemColors.HighlightText;
 
-        [Category("Skin")] public Padding BackgroundPadding { get { return m_BackgroundPadding; } set { m_BackgroundPadding = value; Invalidate(); } }
-        [Category("Skin")] public Color ItemActiveColor { get { return m_ItemActiveColor; } set { m_ItemActiveColor = value; Invalidate(); } }
-        [Category("Skin")] public Color ItemActiveTextColor { get { return m_ItemActiveTextColor; } set { m_ItemActiveTextColor = value; Invalidate(); } }
-        [Category("Skin")] public Color ItemBorderColor { get { return m_ItemBorderColor; } set { m_ItemBorderColor = value; Invalidate(); } }
-        [Category("Skin")] public Color ItemNormalColor { get { return m_ItemNormalColor; } set { m_ItemNormalColor = value; Invalidate(); } }
-        [Category("Skin")] public Color ItemNormalTextColor { get { return m_ItemNormalTextColor; } set { m_ItemNormalTextColor = value; Invalidate(); } }
-        [Category("Skin")] public Color ItemPressedColor { get { return m_ItemPressedColor; } set { m_ItemPressedColor = value; Invalidate(); } }
-        [Category("Skin")] public Color ItemPressedTextColor { get { return m_ItemPressedTextColor; } set { m_ItemPressedTextColor = value; Invalidate(); } }
+        [Category("Skin")] public Padding BackgroundPadding { get { return _backgroundPadding; } set { _backgroundPadding = value; Invalidate(); } }
+        [Category("Skin")] public Color ItemActiveColor { get { return _itemActiveColor; } set { _itemActiveColor = value; Invalidate(); } }
+        [Category("Skin")] public Color ItemActiveTextColor { get { return _itemActiveTextColor; } set { _itemActiveTextColor = value; Invalidate(); } }
+        [Category("Skin")] public Color ItemBorderColor { get { return _itemBorderColor; } set { _itemBorderColor = value; Invalidate(); } }
+        [Category("Skin")] public Color ItemNormalColor { get { return _itemNormalColor; } set { _itemNormalColor = value; Invalidate(); } }
+        [Category("Skin")] public Color ItemNormalTextColor { get { return _itemNormalTextColor; } set { _itemNormalTextColor = value; Invalidate(); } }
+        [Category("Skin")] public Color ItemPressedColor { get { return _itemPressedColor; } set { _itemPressedColor = value; Invalidate(); } }
+        [Category("Skin")] public Color ItemPressedTextColor { get { return _itemPressedTextColor; } set { _itemPressedTextColor = value; Invalidate(); } }
     }
 
     public class SkinToolStripSeparator : ToolStripSeparator
     {
-        private Color m_SeparatorTransparentColor;
+        private Color _separatorTransparentColor;
 
-        [Category("Skin")] public Color SeparatorTransparentColor { get { return m_SeparatorTransparentColor; } set { m_SeparatorTransparentColor = value; } }
+        [Category("Skin")] public Color SeparatorTransparentColor { get { return _separatorTransparentColor; } set { _separatorTransparentColor = value; } }
     }
 
     public class SkinToolStripButton : ToolStripButton
     {
-        private Color m_ButtonTransparentColor;
+        private Color _buttonTransparentColor;
 
-        [Category("Skin")] public Color ButtonTransparentColor { get { return m_ButtonTransparentColor; } set { m_ButtonTransparentColor = value; } }
+        [Category("Skin")] public Color ButtonTransparentColor { get { return _buttonTransparentColor; } set { _buttonTransparentColor = value; } }
     }
 
     public class SkinToolStripSplitButton : ToolStripSplitButton
     {
-        private Image m_DropDownButtonImage;
+        private Image _dropDownButtonImage;
 
-        [Category("Skin")] public Image DropDownButtonImage { get { return m_DropDownButtonImage; } set { m_DropDownButtonImage = value; Invalidate(); } }
+        [Category("Skin")] public Image DropDownButtonImage { get { return _dropDownButtonImage; } set { _dropDownButtonImage = value; Invalidate(); } }
     }
 
     /// <summary>

@@ -9,7 +9,7 @@ namespace DaldeRix.Skins
     /// </summary>
     public class SkinForm : Form
     {
-        private bool m_EditMode;
+        private bool _editMode;
 
         public SkinForm()
         {
@@ -20,7 +20,7 @@ namespace DaldeRix.Skins
         /// </summary>
         public bool EditMode
         {
-            get { return m_EditMode; }
+            get { return _editMode; }
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace DaldeRix.Skins
             try
             {
                 SkinForm form = (SkinForm)Activator.CreateInstance(type);
-                form.m_EditMode = editMode;
+                form._editMode = editMode;
                 return form;
             }
             catch (TargetInvocationException ex)
@@ -73,18 +73,18 @@ namespace DaldeRix.Skins
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = false)]
     public sealed class AssemblyMainSkinFormAttribute : Attribute
     {
-        private Type m_SkinFormType;
+        private Type _skinFormType;
 
         public AssemblyMainSkinFormAttribute(Type skinFormType)
         {
             if (skinFormType == null || !typeof(SkinForm).IsAssignableFrom(skinFormType))
                 throw new AssemblyMainSkinFormException("The main form '" + skinFormType + "' is not a SkinForm.");
-            m_SkinFormType = skinFormType;
+            _skinFormType = skinFormType;
         }
 
         public Type SkinFormType
         {
-            get { return m_SkinFormType; }
+            get { return _skinFormType; }
         }
     }
 
@@ -94,23 +94,23 @@ namespace DaldeRix.Skins
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
     public sealed class SkinVersionAttribute : Attribute
     {
-        private string m_Mode;
-        private SkinVersion m_Version;
+        private string _mode;
+        private SkinVersion _version;
 
         public SkinVersionAttribute(string mode, int majorVersion, int minorVersion)
         {
-            m_Mode = mode;
-            m_Version = new SkinVersion(majorVersion, minorVersion);
+            _mode = mode;
+            _version = new SkinVersion(majorVersion, minorVersion);
         }
 
         public string Mode
         {
-            get { return m_Mode; }
+            get { return _mode; }
         }
 
         public SkinVersion Version
         {
-            get { return m_Version; }
+            get { return _version; }
         }
 
         /// <summary>
@@ -129,23 +129,23 @@ namespace DaldeRix.Skins
 
     public class SkinVersion
     {
-        private int m_MajorVersion;
-        private int m_MinorVersion;
+        private int _majorVersion;
+        private int _minorVersion;
 
         public SkinVersion(int majorVersion, int minorVersion)
         {
-            m_MajorVersion = majorVersion;
-            m_MinorVersion = minorVersion;
+            _majorVersion = majorVersion;
+            _minorVersion = minorVersion;
         }
 
         public int MajorVersion
         {
-            get { return m_MajorVersion; }
+            get { return _majorVersion; }
         }
 
         public int MinorVersion
         {
-            get { return m_MinorVersion; }
+            get { return _minorVersion; }
         }
     }
 

@@ -13,18 +13,18 @@ namespace DaldeRix.Skins
         public static readonly SkinDefinition Wide = new SkinDefinition("Wide", new Size(1024, 576));
         public static readonly SkinDefinition[] All = new SkinDefinition[] { Undefined, Default, Wide };
 
-        private string m_Name;
-        private Size m_ScreenSize;
+        private string _name;
+        private Size _screenSize;
 
         private SkinDefinition(string name, Size screenSize)
         {
-            m_Name = name;
-            m_ScreenSize = screenSize;
+            _name = name;
+            _screenSize = screenSize;
         }
 
         public string Name
         {
-            get { return m_Name; }
+            get { return _name; }
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace DaldeRix.Skins
         /// </summary>
         public Size ScreenSize
         {
-            get { return m_ScreenSize; }
+            get { return _screenSize; }
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace DaldeRix.Skins
 
         public override string ToString()
         {
-            return m_Name;
+            return _name;
         }
     }
 
@@ -59,27 +59,27 @@ namespace DaldeRix.Skins
     /// </summary>
     public class SkinInfo
     {
-        private string m_Mode = "GUI";
-        private string m_Definition = "Undefined";
-        private string m_Name = "";
-        private string m_Author = "";
-        private string m_Description = "";
-        private string m_ApplicationVersion = "";
-        private string m_InterfaceVersion = "";
-        private int m_MajorVersion;
-        private int m_MinorVersion;
-        private Bitmap m_ScreenShot;
+        private string _mode = "GUI";
+        private string _definition = "Undefined";
+        private string _name = "";
+        private string _author = "";
+        private string _description = "";
+        private string _applicationVersion = "";
+        private string _interfaceVersion = "";
+        private int _majorVersion;
+        private int _minorVersion;
+        private Bitmap _screenShot;
 
-        public string Mode { get { return m_Mode; } set { m_Mode = value; } }
-        public string Definition { get { return m_Definition; } set { m_Definition = value; } }
-        public string Name { get { return m_Name; } set { m_Name = value; } }
-        public string Author { get { return m_Author; } set { m_Author = value; } }
-        public string Description { get { return m_Description; } set { m_Description = value; } }
-        public string ApplicationVersion { get { return m_ApplicationVersion; } set { m_ApplicationVersion = value; } }
-        public string InterfaceVersion { get { return m_InterfaceVersion; } set { m_InterfaceVersion = value; } }
-        public int MajorVersion { get { return m_MajorVersion; } set { m_MajorVersion = value; } }
-        public int MinorVersion { get { return m_MinorVersion; } set { m_MinorVersion = value; } }
-        public Bitmap ScreenShot { get { return m_ScreenShot; } set { m_ScreenShot = value; } }
+        public string Mode { get { return _mode; } set { _mode = value; } }
+        public string Definition { get { return _definition; } set { _definition = value; } }
+        public string Name { get { return _name; } set { _name = value; } }
+        public string Author { get { return _author; } set { _author = value; } }
+        public string Description { get { return _description; } set { _description = value; } }
+        public string ApplicationVersion { get { return _applicationVersion; } set { _applicationVersion = value; } }
+        public string InterfaceVersion { get { return _interfaceVersion; } set { _interfaceVersion = value; } }
+        public int MajorVersion { get { return _majorVersion; } set { _majorVersion = value; } }
+        public int MinorVersion { get { return _minorVersion; } set { _minorVersion = value; } }
+        public Bitmap ScreenShot { get { return _screenShot; } set { _screenShot = value; } }
 
         public SkinInfo Clone()
         {

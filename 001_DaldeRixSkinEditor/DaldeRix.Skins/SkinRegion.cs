@@ -23,46 +23,46 @@ namespace DaldeRix.Skins
     [TypeConverter(typeof(SkinRegionConverter))]
     public class SkinRegion
     {
-        private string m_Name;
-        private Color m_TransparentColor;
-        private Color m_MaskColor;
-        private Image m_Image;
-        private Rectangle m_Rectangle;
-        private Size m_BaseSize;
-        private AnchorStyles m_Anchor;
-        private SkinRegionType m_Type;
+        private string _name;
+        private Color _transparentColor;
+        private Color _maskColor;
+        private Image _image;
+        private Rectangle _rectangle;
+        private Size _baseSize;
+        private AnchorStyles _anchor;
+        private SkinRegionType _type;
 
         public SkinRegion(string name, Color transparentColor, Color maskColor, Image image, int x, int y, int width, int height,
             int baseWidth, int baseHeight, AnchorStyles anchor, SkinRegionType type)
         {
-            m_Name = name;
-            m_TransparentColor = transparentColor;
-            m_MaskColor = maskColor;
-            m_Image = image;
-            m_Rectangle = new Rectangle(x, y, width, height);
-            m_BaseSize = new Size(baseWidth, baseHeight);
-            m_Anchor = anchor;
-            m_Type = type;
+            _name = name;
+            _transparentColor = transparentColor;
+            _maskColor = maskColor;
+            _image = image;
+            _rectangle = new Rectangle(x, y, width, height);
+            _baseSize = new Size(baseWidth, baseHeight);
+            _anchor = anchor;
+            _type = type;
         }
 
-        public string Name { get { return m_Name; } set { m_Name = value; } }
-        public Color TransparentColor { get { return m_TransparentColor; } set { m_TransparentColor = value; } }
-        public Color MaskColor { get { return m_MaskColor; } set { m_MaskColor = value; } }
-        public Image Image { get { return m_Image; } set { m_Image = value; } }
-        public Rectangle Rectangle { get { return m_Rectangle; } set { m_Rectangle = value; } }
-        public Size BaseSize { get { return m_BaseSize; } set { m_BaseSize = value; } }
-        public AnchorStyles Anchor { get { return m_Anchor; } set { m_Anchor = value; } }
-        public SkinRegionType Type { get { return m_Type; } set { m_Type = value; } }
+        public string Name { get { return _name; } set { _name = value; } }
+        public Color TransparentColor { get { return _transparentColor; } set { _transparentColor = value; } }
+        public Color MaskColor { get { return _maskColor; } set { _maskColor = value; } }
+        public Image Image { get { return _image; } set { _image = value; } }
+        public Rectangle Rectangle { get { return _rectangle; } set { _rectangle = value; } }
+        public Size BaseSize { get { return _baseSize; } set { _baseSize = value; } }
+        public AnchorStyles Anchor { get { return _anchor; } set { _anchor = value; } }
+        public SkinRegionType Type { get { return _type; } set { _type = value; } }
 
         /// <summary>
         /// The rectangle for a control of the given size.
         /// </summary>
         public Rectangle GetBounds(Size size)
         {
-            int dx = size.Width - m_BaseSize.Width, dy = size.Height - m_BaseSize.Height;
-            Rectangle r = m_Rectangle;
-            bool left = (m_Anchor & AnchorStyles.Left) != 0, right = (m_Anchor & AnchorStyles.Right) != 0;
-            bool top = (m_Anchor & AnchorStyles.Top) != 0, bottom = (m_Anchor & AnchorStyles.Bottom) != 0;
+            int dx = size.Width - _baseSize.Width, dy = size.Height - _baseSize.Height;
+            Rectangle r = _rectangle;
+            bool left = (_anchor & AnchorStyles.Left) != 0, right = (_anchor & AnchorStyles.Right) != 0;
+            bool top = (_anchor & AnchorStyles.Top) != 0, bottom = (_anchor & AnchorStyles.Bottom) != 0;
             if (left && right) r.Width += dx; else if (right) r.X += dx;
             if (top && bottom) r.Height += dy; else if (bottom) r.Y += dy;
             return r;
@@ -70,21 +70,21 @@ namespace DaldeRix.Skins
 
         public void Draw(Graphics g, Size size)
         {
-            if (m_Image == null)
+            if (_image == null)
                 return;
             Rectangle r = GetBounds(size);
             using (ImageAttributes attributes = new ImageAttributes())
             {
-                if (m_TransparentColor != Color.Empty)
-                    attributes.SetColorKey(m_TransparentColor, m_TransparentColor);
-                if (m_Type == SkinRegionType.TileType)
+                if (_transparentColor != Color.Empty)
+                    attributes.SetColorKey(_transparentColor, _transparentColor);
+                if (_type == SkinRegionType.TileType)
                 {
-                    for (int y = r.Top; y < r.Bottom; y += m_Image.Height)
-                        for (int x = r.Left; x < r.Right; x += m_Image.Width)
-                            g.DrawImage(m_Image, new Rectangle(x, y, m_Image.Width, m_Image.Height), 0, 0, m_Image.Width, m_Image.Height, GraphicsUnit.Pixel, attributes);
+                    for (int y = r.Top; y < r.Bottom; y += _image.Height)
+                        for (int x = r.Left; x < r.Right; x += _image.Width)
+                            g.DrawImage(_image, new Rectangle(x, y, _image.Width, _image.Height), 0, 0, _image.Width, _image.Height, GraphicsUnit.Pixel, attributes);
                 }
                 else
-                    g.DrawImage(m_Image, r, 0, 0, m_Image.Width, m_Image.Height, GraphicsUnit.Pixel, attributes);
+                    g.DrawImage(_image, r, 0, 0, _image.Width, _image.Height, GraphicsUnit.Pixel, attributes);
             }
         }
 
@@ -147,17 +147,17 @@ namespace DaldeRix.Skins
     [TypeConverter(typeof(SkinRegionCollectionConverter))]
     public class SkinRegionCollection : Collection<SkinRegion>
     {
-        private int m_BaseWidth;
-        private int m_BaseHeight;
+        private int _baseWidth;
+        private int _baseHeight;
 
         public SkinRegionCollection(int baseWidth, int baseHeight)
         {
-            m_BaseWidth = baseWidth;
-            m_BaseHeight = baseHeight;
+            _baseWidth = baseWidth;
+            _baseHeight = baseHeight;
         }
 
-        public int BaseWidth { get { return m_BaseWidth; } }
-        public int BaseHeight { get { return m_BaseHeight; } }
+        public int BaseWidth { get { return _baseWidth; } }
+        public int BaseHeight { get { return _baseHeight; } }
 
         public void Draw(Graphics g, Size size)
         {

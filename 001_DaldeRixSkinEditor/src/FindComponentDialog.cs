@@ -9,13 +9,13 @@ namespace DaldeRix.SkinEditor
     /// </summary>
     public class FindComponentDialog : DialogBase
     {
-        private FormHostManager m_Manager;
+        private FormHostManager _manager;
         private TextBox nameTextBox;
         private ListBox componentListBox;
 
         public FindComponentDialog(FormHostManager manager) : base("Find Component", new Size(360, 330), true)
         {
-            m_Manager = manager;
+            _manager = manager;
             AddLabel("Name", 10, 13);
             nameTextBox = Add(new TextBox(), 60, 10, 290, 22);
             nameTextBox.TextChanged += delegate { RefreshList(); };
@@ -24,7 +24,7 @@ namespace DaldeRix.SkinEditor
             componentListBox.Format += delegate (object sender, ListControlConvertEventArgs e)
             {
                 ComponentHost ch = (ComponentHost)e.ListItem;
-                e.Value = m_Manager.GetFormHost(ch).FormName + " / " + ch.Name + " (" + ch.Type.Name + ")";
+                e.Value = _manager.GetFormHost(ch).FormName + " / " + ch.Name + " (" + ch.Type.Name + ")";
             };
             componentListBox.DoubleClick += delegate { if (SelectedComponent != null) DialogResult = DialogResult.OK; };
         }
@@ -46,7 +46,7 @@ namespace DaldeRix.SkinEditor
         private void RefreshList()
         {
             componentListBox.Items.Clear();
-            foreach (FormHost formHost in m_Manager.FormHostes)
+            foreach (FormHost formHost in _manager.FormHostes)
                 foreach (ComponentHost ch in formHost.GetComponentHosts())
                     if (ch.Name.IndexOf(nameTextBox.Text, System.StringComparison.OrdinalIgnoreCase) >= 0)
                         componentListBox.Items.Add(ch);

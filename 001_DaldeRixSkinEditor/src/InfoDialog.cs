@@ -9,7 +9,7 @@ namespace DaldeRix.SkinEditor
     /// </summary>
     public class InfoDialog : DialogBase
     {
-        private SkinInfo m_SkinInfo;
+        private SkinInfo _skinInfo;
         private TextBox nameTextBox;
         private TextBox authorTextBox;
         private TextBox descriptionTextBox;
@@ -42,25 +42,25 @@ namespace DaldeRix.SkinEditor
         {
             get
             {
-                m_SkinInfo.Name = nameTextBox.Text;
-                m_SkinInfo.Author = authorTextBox.Text;
-                m_SkinInfo.Description = descriptionTextBox.Text;
+                _skinInfo.Name = nameTextBox.Text;
+                _skinInfo.Author = authorTextBox.Text;
+                _skinInfo.Description = descriptionTextBox.Text;
                 if (definitionComboBox.Enabled && definitionComboBox.SelectedItem != null)
-                    m_SkinInfo.Definition = ((SkinDefinition)definitionComboBox.SelectedItem).Name;
-                return m_SkinInfo;
+                    _skinInfo.Definition = ((SkinDefinition)definitionComboBox.SelectedItem).Name;
+                return _skinInfo;
             }
             set
             {
-                m_SkinInfo = value.Clone();
-                nameTextBox.Text = m_SkinInfo.Name;
-                authorTextBox.Text = m_SkinInfo.Author;
-                descriptionTextBox.Text = m_SkinInfo.Description;
-                definitionComboBox.Enabled = string.Compare(m_SkinInfo.Mode, MainForm.SKINMODE_OSD, true) == 0;
+                _skinInfo = value.Clone();
+                nameTextBox.Text = _skinInfo.Name;
+                authorTextBox.Text = _skinInfo.Author;
+                descriptionTextBox.Text = _skinInfo.Description;
+                definitionComboBox.Enabled = string.Compare(_skinInfo.Mode, MainForm.SKINMODE_OSD, true) == 0;
                 // An OSD skin not yet saved has no definition in its information: Default, as the editor starts it.
-                SkinDefinition definition = SkinDefinition.GetByName(m_SkinInfo.Definition);
+                SkinDefinition definition = SkinDefinition.GetByName(_skinInfo.Definition);
                 definitionComboBox.SelectedItem = definitionComboBox.Enabled && definition == SkinDefinition.Undefined ? SkinDefinition.Default : definition;
-                versionLabel.Text = m_SkinInfo.Mode + " skin, version " + m_SkinInfo.MajorVersion + "." + m_SkinInfo.MinorVersion;
-                screenShotPictureBox.Image = m_SkinInfo.ScreenShot;
+                versionLabel.Text = _skinInfo.Mode + " skin, version " + _skinInfo.MajorVersion + "." + _skinInfo.MinorVersion;
+                screenShotPictureBox.Image = _skinInfo.ScreenShot;
             }
         }
     }

@@ -11,7 +11,7 @@ namespace DaldeRix.SkinEditor
     /// </summary>
     public class PropertyDialog : DialogBase
     {
-        private CopiedProperties m_Properties;
+        private CopiedProperties _properties;
         private CheckedListBox propertyListBox;
         private PropertyGrid valueGrid;
 
@@ -19,7 +19,7 @@ namespace DaldeRix.SkinEditor
         {
             propertyListBox = Add(new CheckedListBox(), 10, 10, 200, 340);
             propertyListBox.CheckOnClick = true;
-            propertyListBox.ItemCheck += delegate (object sender, ItemCheckEventArgs e) { m_Properties[e.Index].Apply = e.NewValue == CheckState.Checked; };
+            propertyListBox.ItemCheck += delegate (object sender, ItemCheckEventArgs e) { _properties[e.Index].Apply = e.NewValue == CheckState.Checked; };
             valueGrid = Add(new PropertyGrid(), 220, 10, 290, 340);
             valueGrid.ToolbarVisible = false;
         }
@@ -32,15 +32,15 @@ namespace DaldeRix.SkinEditor
         /// </summary>
         public CopiedProperties Properies
         {
-            get { return m_Properties; }
+            get { return _properties; }
             set
             {
-                m_Properties = value == null ? null : value.Clone();
+                _properties = value == null ? null : value.Clone();
                 propertyListBox.Items.Clear();
                 List<PropertyDescriptor> list = new List<PropertyDescriptor>();
-                if (m_Properties != null)
+                if (_properties != null)
                 {
-                    foreach (CopiedProperty property in m_Properties)
+                    foreach (CopiedProperty property in _properties)
                     {
                         CopiedProperty p = property;
                         propertyListBox.Items.Add(p, p.Apply);

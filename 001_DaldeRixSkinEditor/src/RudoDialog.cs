@@ -10,14 +10,14 @@ namespace DaldeRix.SkinEditor
     /// </summary>
     public class RudoDialog : DialogBase
     {
-        private FormHostManager m_Manager;
-        private RudoNode m_LastSaveNode;
+        private FormHostManager _manager;
+        private RudoNode _lastSaveNode;
         private TreeView historyTreeView;
         private Button gotoButton;
 
         public RudoDialog(FormHostManager manager) : base("Actions", new Size(360, 380), false)
         {
-            m_Manager = manager;
+            _manager = manager;
             okButton.Text = "Close";
             historyTreeView = Add(new TreeView(), 10, 10, 340, 320);
             historyTreeView.HideSelection = false;
@@ -29,7 +29,7 @@ namespace DaldeRix.SkinEditor
 
         public RudoNode LastSaveNode
         {
-            set { m_LastSaveNode = value; }
+            set { _lastSaveNode = value; }
         }
 
         public TreeView HistoryTreeView { get { return historyTreeView; } }
@@ -43,22 +43,22 @@ namespace DaldeRix.SkinEditor
         private void GoToSelected()
         {
             if (historyTreeView.SelectedNode == null) return;
-            m_Manager.RudoTree.GoTo((RudoNode)historyTreeView.SelectedNode.Tag);
+            _manager.RudoTree.GoTo((RudoNode)historyTreeView.SelectedNode.Tag);
             RefreshView();
         }
 
         private void RefreshView()
         {
             historyTreeView.Nodes.Clear();
-            historyTreeView.Nodes.Add(CreateNode(m_Manager.RudoTree.TopNode));
+            historyTreeView.Nodes.Add(CreateNode(_manager.RudoTree.TopNode));
             historyTreeView.ExpandAll();
         }
 
         private TreeNode CreateNode(RudoNode rudoNode)
         {
-            TreeNode node = new TreeNode(rudoNode.Comment + (rudoNode == m_LastSaveNode ? " (saved)" : ""));
+            TreeNode node = new TreeNode(rudoNode.Comment + (rudoNode == _lastSaveNode ? " (saved)" : ""));
             node.Tag = rudoNode;
-            if (rudoNode == m_Manager.RudoTree.CurrentNode)
+            if (rudoNode == _manager.RudoTree.CurrentNode)
             {
                 node.NodeFont = new Font(historyTreeView.Font, FontStyle.Bold);
                 historyTreeView.SelectedNode = node;

@@ -9,14 +9,14 @@ namespace DaldeRix.SkinEditor.Design
 
     public class SelectedChangedEventArgs : EventArgs
     {
-        private ComponentHost m_ComponentHost;
+        private ComponentHost _componentHost;
 
         public SelectedChangedEventArgs(ComponentHost componentHost)
         {
-            m_ComponentHost = componentHost;
+            _componentHost = componentHost;
         }
 
-        public ComponentHost ComponentHost { get { return m_ComponentHost; } }
+        public ComponentHost ComponentHost { get { return _componentHost; } }
     }
 
     /// <summary>
@@ -25,39 +25,39 @@ namespace DaldeRix.SkinEditor.Design
     /// </summary>
     public class ComponentHost
     {
-        internal FormHost m_FormHost;
-        internal ComponentHost m_Parent;
-        private object m_Component;
-        private object m_Default;
-        private bool m_Added;
-        internal bool m_Deleted;
+        internal FormHost _formHost;
+        internal ComponentHost _parent;
+        private object _component;
+        private object _default;
+        private bool _added;
+        internal bool _deleted;
 
         internal ComponentHost(FormHost formHost, ComponentHost parent, object component, object defaultComponent, bool added)
         {
-            m_FormHost = formHost;
-            m_Parent = parent;
-            m_Component = component;
-            m_Default = defaultComponent;
-            m_Added = added;
+            _formHost = formHost;
+            _parent = parent;
+            _component = component;
+            _default = defaultComponent;
+            _added = added;
         }
 
-        public string Name { get { return SkinObject.GetName(m_Component); } }
-        public Type Type { get { return m_Component.GetType(); } }
-        public object Component { get { return m_Component; } }
+        public string Name { get { return SkinObject.GetName(_component); } }
+        public Type Type { get { return _component.GetType(); } }
+        public object Component { get { return _component; } }
         /// <summary>The same component as the application (or a new one of its type) makes it: the default values.</summary>
-        public object DefaultComponent { get { return m_Default; } }
-        public ComponentHost Parent { get { return m_Parent; } }
-        public bool IsAdded { get { return m_Added; } }
-        public bool IsDeleted { get { return m_Deleted; } }
+        public object DefaultComponent { get { return _default; } }
+        public ComponentHost Parent { get { return _parent; } }
+        public bool IsAdded { get { return _added; } }
+        public bool IsDeleted { get { return _deleted; } }
 
         public List<ComponentHost> Children
         {
             get
             {
                 List<ComponentHost> children = new List<ComponentHost>();
-                foreach (object child in SkinObject.GetChildren(m_Component))
+                foreach (object child in SkinObject.GetChildren(_component))
                 {
-                    ComponentHost host = m_FormHost.GetHost(child);
+                    ComponentHost host = _formHost.GetHost(child);
                     if (host != null)
                         children.Add(host);
                 }
@@ -66,13 +66,13 @@ namespace DaldeRix.SkinEditor.Design
         }
 
         public bool CanCopyProperties { get { return true; } }
-        public bool CanApplyProperties { get { return !m_Deleted; } }
-        public bool CanCut { get { return m_Added; } }
-        public bool CanDelete { get { return m_Parent != null && !m_Deleted; } }
-        public bool CanRename { get { return m_Added; } }
-        public bool CanBringToFront { get { return m_Parent != null && !m_Deleted && m_Parent.Children.IndexOf(this) > 0; } }
-        public bool CanSendToBack { get { return m_Parent != null && !m_Deleted && m_Parent.Children.IndexOf(this) < m_Parent.Children.Count - 1; } }
-        public bool CanRestore { get { return m_Deleted; } }
+        public bool CanApplyProperties { get { return !_deleted; } }
+        public bool CanCut { get { return _added; } }
+        public bool CanDelete { get { return _parent != null && !_deleted; } }
+        public bool CanRename { get { return _added; } }
+        public bool CanBringToFront { get { return _parent != null && !_deleted && _parent.Children.IndexOf(this) > 0; } }
+        public bool CanSendToBack { get { return _parent != null && !_deleted && _parent.Children.IndexOf(this) < _parent.Children.Count - 1; } }
+        public bool CanRestore { get { return _deleted; } }
 
         /// <summary>
         /// True when the cut component may be put into this one: a container of its kind (controls into forms and
@@ -80,9 +80,9 @@ namespace DaldeRix.SkinEditor.Design
         /// </summary>
         public bool CanPaste(ComponentHost cut)
         {
-            if (cut == null || m_Deleted)
+            if (cut == null || _deleted)
                 return false;
-            for (ComponentHost host = this; host != null; host = host.m_Parent)
+            for (ComponentHost host = this; host != null; host = host._parent)
                 if (host == cut) return false;
             return Accepts(cut.Type);
         }
@@ -90,8 +90,8 @@ namespace DaldeRix.SkinEditor.Design
         internal bool Accepts(Type type)
         {
             if (typeof(ToolStripItem).IsAssignableFrom(type))
-                return m_Component is ToolStrip || m_Component is ToolStripDropDownItem;
-            return typeof(Control).IsAssignableFrom(type) && (m_Component is Form || m_Component is Panel || m_Component is GroupBox);
+                return _component is ToolStrip || _component is ToolStripDropDownItem;
+            return typeof(Control).IsAssignableFrom(type) && (_component is Form || _component is Panel || _component is GroupBox);
         }
 
         public override string ToString()

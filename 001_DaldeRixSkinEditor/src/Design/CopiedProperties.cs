@@ -6,27 +6,27 @@ namespace DaldeRix.SkinEditor.Design
 {
     public class CopiedProperty
     {
-        private string m_Name;
-        private Type m_Type;
-        private object m_Value;
-        private bool m_Apply = true;
+        private string _name;
+        private Type _type;
+        private object _value;
+        private bool _apply = true;
 
         public CopiedProperty(string name, Type type, object value)
         {
-            m_Name = name;
-            m_Type = type;
-            m_Value = value;
+            _name = name;
+            _type = type;
+            _value = value;
         }
 
-        public string Name { get { return m_Name; } }
-        public Type Type { get { return m_Type; } }
-        public object Value { get { return m_Value; } set { m_Value = value; } }
+        public string Name { get { return _name; } }
+        public Type Type { get { return _type; } }
+        public object Value { get { return _value; } set { _value = value; } }
         /// <summary>False for a property left out when the set is applied.</summary>
-        public bool Apply { get { return m_Apply; } set { m_Apply = value; } }
+        public bool Apply { get { return _apply; } set { _apply = value; } }
 
         public override string ToString()
         {
-            return m_Name;
+            return _name;
         }
     }
 
@@ -35,18 +35,18 @@ namespace DaldeRix.SkinEditor.Design
     /// </summary>
     public class CopiedProperties : List<CopiedProperty>
     {
-        private string m_Source;
+        private string _source;
 
         public CopiedProperties(string source)
         {
-            m_Source = source;
+            _source = source;
         }
 
-        public string Source { get { return m_Source; } }
+        public string Source { get { return _source; } }
 
         public CopiedProperties Clone()
         {
-            CopiedProperties clone = new CopiedProperties(m_Source);
+            CopiedProperties clone = new CopiedProperties(_source);
             foreach (CopiedProperty property in this)
                 clone.Add(new CopiedProperty(property.Name, property.Type, property.Value) { Apply = property.Apply });
             return clone;
@@ -58,24 +58,24 @@ namespace DaldeRix.SkinEditor.Design
     /// </summary>
     internal class GridObject : CustomTypeDescriptor
     {
-        private PropertyDescriptorCollection m_Properties;
+        private PropertyDescriptorCollection _properties;
 
         public GridObject(PropertyDescriptor[] properties)
         {
-            m_Properties = new PropertyDescriptorCollection(properties);
+            _properties = new PropertyDescriptorCollection(properties);
         }
 
-        public override PropertyDescriptorCollection GetProperties() { return m_Properties; }
-        public override PropertyDescriptorCollection GetProperties(Attribute[] attributes) { return m_Properties; }
+        public override PropertyDescriptorCollection GetProperties() { return _properties; }
+        public override PropertyDescriptorCollection GetProperties(Attribute[] attributes) { return _properties; }
         public override object GetPropertyOwner(PropertyDescriptor pd) { return this; }
     }
 
     internal class GridProperty : PropertyDescriptor
     {
-        private Type m_Type;
-        private Func<object> m_Get;
-        private Action<object> m_Set;
-        private Func<object> m_Default;
+        private Type _type;
+        private Func<object> _get;
+        private Action<object> _set;
+        private Func<object> _default;
 
         /// <summary>
         /// defaultValue (may be null) gives the value Reset sets.
@@ -83,18 +83,18 @@ namespace DaldeRix.SkinEditor.Design
         public GridProperty(PropertyDescriptor like, Func<object> get, Action<object> set, Func<object> defaultValue)
             : base(like.Name, AttributeArray(like))
         {
-            m_Type = like.PropertyType;
-            m_Get = get;
-            m_Set = set;
-            m_Default = defaultValue;
+            _type = like.PropertyType;
+            _get = get;
+            _set = set;
+            _default = defaultValue;
         }
 
         public GridProperty(string name, Type type, Func<object> get, Action<object> set)
             : base(name, new Attribute[0])
         {
-            m_Type = type;
-            m_Get = get;
-            m_Set = set;
+            _type = type;
+            _get = get;
+            _set = set;
         }
 
         private static Attribute[] AttributeArray(PropertyDescriptor like)
@@ -106,20 +106,20 @@ namespace DaldeRix.SkinEditor.Design
 
         public override Type ComponentType { get { return typeof(GridObject); } }
         public override bool IsReadOnly { get { return false; } }
-        public override Type PropertyType { get { return m_Type; } }
-        public override object GetValue(object component) { return m_Get(); }
-        public override void SetValue(object component, object value) { m_Set(value); OnValueChanged(component, EventArgs.Empty); }
+        public override Type PropertyType { get { return _type; } }
+        public override object GetValue(object component) { return _get(); }
+        public override void SetValue(object component, object value) { _set(value); OnValueChanged(component, EventArgs.Empty); }
         public override bool ShouldSerializeValue(object component) { return CanResetValue(component); }
 
         public override bool CanResetValue(object component)
         {
-            return m_Default != null && !Equals(DaldeRix.Skins.SkinValue.ToText(m_Get(), m_Type), DaldeRix.Skins.SkinValue.ToText(m_Default(), m_Type));
+            return _default != null && !Equals(DaldeRix.Skins.SkinValue.ToText(_get(), _type), DaldeRix.Skins.SkinValue.ToText(_default(), _type));
         }
 
         public override void ResetValue(object component)
         {
-            if (m_Default != null)
-                SetValue(component, m_Default());
+            if (_default != null)
+                SetValue(component, _default());
         }
     }
 }

@@ -13,73 +13,73 @@ namespace DaldeRix.SkinEditor.Design
     /// </summary>
     public class FormHost
     {
-        private FormHostManager m_Manager;
-        private SkinForm m_Source;
-        private SkinForm m_Form;
-        private PageControl m_PageControl;
-        private ComponentHost m_Root;
-        private Dictionary<object, ComponentHost> m_Hosts = new Dictionary<object, ComponentHost>();
-        private ComponentHost m_SelectedComponentHost;
+        private FormHostManager _manager;
+        private SkinForm _source;
+        private SkinForm _form;
+        private PageControl _pageControl;
+        private ComponentHost _root;
+        private Dictionary<object, ComponentHost> _hosts = new Dictionary<object, ComponentHost>();
+        private ComponentHost _selectedComponentHost;
 
         internal FormHost(FormHostManager manager, SkinForm source, SkinObjectCollection skins)
         {
-            m_Manager = manager;
-            m_Source = source;
-            m_PageControl = new PageControl(this);
+            _manager = manager;
+            _source = source;
+            _pageControl = new PageControl(this);
             Load(skins);
         }
 
-        public string FormName { get { return m_Source.GetType().Name; } }
-        public Form Form { get { return m_Form; } }
-        public bool IsOSD { get { return m_Source is OSDForm; } }
-        public PageControl PageControl { get { return m_PageControl; } }
-        public ComponentHost RootComponentHost { get { return m_Root; } }
+        public string FormName { get { return _source.GetType().Name; } }
+        public Form Form { get { return _form; } }
+        public bool IsOSD { get { return _source is OSDForm; } }
+        public PageControl PageControl { get { return _pageControl; } }
+        public ComponentHost RootComponentHost { get { return _root; } }
         /// <summary>
         /// Null until the page is in its tab (Mono raises the tab change while the first tab is added, before its page).
         /// </summary>
         public ComponentHost SelectedComponentHost
         {
-            get { return m_PageControl.Parent == null ? null : m_SelectedComponentHost; }
-            internal set { m_SelectedComponentHost = value; }
+            get { return _pageControl.Parent == null ? null : _selectedComponentHost; }
+            internal set { _selectedComponentHost = value; }
         }
         /// <summary>The cut component; one for all forms, so it can be pasted into another form.</summary>
-        public ComponentHost CutComponent { get { return m_Manager.CutComponent; } }
+        public ComponentHost CutComponent { get { return _manager.CutComponent; } }
         /// <summary>The copied properties; one set for all forms.</summary>
-        public CopiedProperties CopiedProperties { get { return m_Manager.CopiedProperties; } set { m_Manager.CopiedProperties = value; } }
-        internal RudoTree RudoTree { get { return m_Manager.RudoTree; } }
+        public CopiedProperties CopiedProperties { get { return _manager.CopiedProperties; } set { _manager.CopiedProperties = value; } }
+        internal RudoTree RudoTree { get { return _manager.RudoTree; } }
 
         /// <summary>
         /// (Re)creates the edited form, applies the skin (null: none) and builds the component hosts.
         /// </summary>
         internal void Load(SkinObjectCollection skins)
         {
-            SkinForm old = m_Form;
-            m_Form = SkinForm.CreateDefaulteSkinForm(m_Source.GetType(), true);
-            m_Hosts.Clear();
-            m_Root = AddHosts(null, m_Form, false);
+            SkinForm old = _form;
+            _form = SkinForm.CreateDefaulteSkinForm(_source.GetType(), true);
+            _hosts.Clear();
+            _root = AddHosts(null, _form, false);
             if (skins != null)
             {
-                skins.ApplyTo(m_Form);
+                skins.ApplyTo(_form);
                 foreach (SkinObject obj in skins)
                 {
-                    object component = obj.FormType == m_Form.GetType().FullName ? SkinObject.Find(m_Form, obj.Name) : null;
-                    if (component != null && obj.Added && !m_Hosts.ContainsKey(component))
-                        AddHosts(GetHost(SkinObject.Find(m_Form, obj.Parent)), component, true);
+                    object component = obj.FormType == _form.GetType().FullName ? SkinObject.Find(_form, obj.Name) : null;
+                    if (component != null && obj.Added && !_hosts.ContainsKey(component))
+                        AddHosts(GetHost(SkinObject.Find(_form, obj.Parent)), component, true);
                     if (component != null)
-                        m_Hosts[component].m_Deleted = obj.Deleted;
+                        _hosts[component]._deleted = obj.Deleted;
                 }
             }
-            m_SelectedComponentHost = m_Root;
-            m_Form.TopLevel = false;
-            m_PageControl.SetForm(m_Form, old);
+            _selectedComponentHost = _root;
+            _form.TopLevel = false;
+            _pageControl.SetForm(_form, old);
         }
 
         private ComponentHost AddHosts(ComponentHost parent, object component, bool added)
         {
             string name = SkinObject.GetName(component);
-            object defaultComponent = added ? Activator.CreateInstance(component.GetType()) : SkinObject.Find(m_Source, name);
+            object defaultComponent = added ? Activator.CreateInstance(component.GetType()) : SkinObject.Find(_source, name);
             ComponentHost host = new ComponentHost(this, parent, component, defaultComponent ?? component, added);
-            m_Hosts[component] = host;
+            _hosts[component] = host;
             HookSelect(host);
             foreach (object child in SkinObject.GetChildren(component))
                 AddHosts(host, child, added);
@@ -89,15 +89,15 @@ namespace DaldeRix.SkinEditor.Design
         private void HookSelect(ComponentHost host)
         {
             if (host.Component is Control)
-                ((Control)host.Component).MouseDown += delegate { m_Manager.Select(host); };
+                ((Control)host.Component).MouseDown += delegate { _manager.Select(host); };
             else if (host.Component is ToolStripItem)
-                ((ToolStripItem)host.Component).MouseDown += delegate { m_Manager.Select(host); };
+                ((ToolStripItem)host.Component).MouseDown += delegate { _manager.Select(host); };
         }
 
         internal ComponentHost GetHost(object component)
         {
             ComponentHost host;
-            return component != null && m_Hosts.TryGetValue(component, out host) ? host : null;
+            return component != null && _hosts.TryGetValue(component, out host) ? host : null;
         }
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace DaldeRix.SkinEditor.Design
         public List<ComponentHost> GetComponentHosts()
         {
             List<ComponentHost> list = new List<ComponentHost>();
-            AddInOrder(m_Root, list);
+            AddInOrder(_root, list);
             return list;
         }
 
@@ -124,7 +124,7 @@ namespace DaldeRix.SkinEditor.Design
 
         public ComponentHost GetComponentHost(string name)
         {
-            foreach (ComponentHost host in m_Hosts.Values)
+            foreach (ComponentHost host in _hosts.Values)
                 if (host.Name == name)
                     return host;
             return null;
@@ -144,7 +144,7 @@ namespace DaldeRix.SkinEditor.Design
             foreach (ComponentHost host in GetComponentHosts())
             {
                 SkinObject obj = new SkinObject();
-                obj.FormType = m_Form.GetType().FullName;
+                obj.FormType = _form.GetType().FullName;
                 obj.Name = host.Name;
                 obj.Type = host.Type.FullName + ", " + host.Type.Assembly.GetName().Name;
                 obj.Parent = host.Parent == null ? null : host.Parent.Name;
@@ -195,9 +195,9 @@ namespace DaldeRix.SkinEditor.Design
             else
                 ((ToolStripItem)component).Text = baseName + n;
             ComponentHost host = AddHosts(parent, component, true);
-            RudoTree.Do("Add '" + host.Name + "'", delegate { m_Hosts[component] = host; SkinObject.Insert(parent.Component, component, 0); },
-                delegate { SkinObject.Remove(parent.Component, component); m_Hosts.Remove(component); });
-            m_Manager.Select(host);
+            RudoTree.Do("Add '" + host.Name + "'", delegate { _hosts[component] = host; SkinObject.Insert(parent.Component, component, 0); },
+                delegate { SkinObject.Remove(parent.Component, component); _hosts.Remove(component); });
+            _manager.Select(host);
         }
 
         /// <summary>
@@ -205,8 +205,8 @@ namespace DaldeRix.SkinEditor.Design
         /// </summary>
         public void Cut(ComponentHost ch)
         {
-            m_Manager.CutComponent = ch == null || ch.CanCut ? ch : null;
-            m_Manager.UpdateTreeView();
+            _manager.CutComponent = ch == null || ch.CanCut ? ch : null;
+            _manager.UpdateTreeView();
         }
 
         /// <summary>
@@ -216,14 +216,14 @@ namespace DaldeRix.SkinEditor.Design
         {
             ComponentHost cut = CutComponent;
             if (target == null || !target.CanPaste(cut)) return;
-            FormHost from = cut.m_FormHost;
-            ComponentHost oldParent = cut.m_Parent;
+            FormHost from = cut._formHost;
+            ComponentHost oldParent = cut._parent;
             int oldIndex = oldParent.Children.IndexOf(cut);
             RudoTree.Do("Paste '" + cut.Name + "' to '" + target.Name + "'",
                 delegate { Move(cut, from, oldParent, this, target, 0); },
                 delegate { Move(cut, this, target, from, oldParent, oldIndex); });
-            m_Manager.CutComponent = null;
-            m_Manager.Select(cut);
+            _manager.CutComponent = null;
+            _manager.Select(cut);
         }
 
         private static void Move(ComponentHost ch, FormHost from, ComponentHost oldParent, FormHost to, ComponentHost newParent, int index)
@@ -231,11 +231,11 @@ namespace DaldeRix.SkinEditor.Design
             SkinObject.Remove(oldParent.Component, ch.Component);
             foreach (ComponentHost host in from.SubTree(ch))
             {
-                from.m_Hosts.Remove(host.Component);
-                to.m_Hosts[host.Component] = host;
-                host.m_FormHost = to;
+                from._hosts.Remove(host.Component);
+                to._hosts[host.Component] = host;
+                host._formHost = to;
             }
-            ch.m_Parent = newParent;
+            ch._parent = newParent;
             SkinObject.Insert(newParent.Component, ch.Component, index);
         }
 
@@ -252,19 +252,19 @@ namespace DaldeRix.SkinEditor.Design
         public void Delete(ComponentHost ch)
         {
             if (ch == null || !ch.CanDelete) return;
-            ComponentHost parent = ch.m_Parent;
+            ComponentHost parent = ch._parent;
             if (ch.IsAdded)
             {
                 int index = parent.Children.IndexOf(ch);
                 List<ComponentHost> subTree = SubTree(ch);
                 RudoTree.Do("Delete '" + ch.Name + "'",
-                    delegate { SkinObject.Remove(parent.Component, ch.Component); foreach (ComponentHost h in subTree) m_Hosts.Remove(h.Component); },
-                    delegate { foreach (ComponentHost h in subTree) m_Hosts[h.Component] = h; SkinObject.Insert(parent.Component, ch.Component, index); });
-                if (CutComponent == ch) m_Manager.CutComponent = null;
+                    delegate { SkinObject.Remove(parent.Component, ch.Component); foreach (ComponentHost h in subTree) _hosts.Remove(h.Component); },
+                    delegate { foreach (ComponentHost h in subTree) _hosts[h.Component] = h; SkinObject.Insert(parent.Component, ch.Component, index); });
+                if (CutComponent == ch) _manager.CutComponent = null;
             }
             else
                 RudoTree.Do("Delete '" + ch.Name + "'", delegate { SetDeleted(ch, true); }, delegate { SetDeleted(ch, false); });
-            m_Manager.Select(parent);
+            _manager.Select(parent);
         }
 
         public void Restore(ComponentHost ch)
@@ -275,7 +275,7 @@ namespace DaldeRix.SkinEditor.Design
 
         private static void SetDeleted(ComponentHost ch, bool deleted)
         {
-            ch.m_Deleted = deleted;
+            ch._deleted = deleted;
             SkinObject.SetDeleted(ch.Component, deleted);
         }
 
@@ -286,13 +286,13 @@ namespace DaldeRix.SkinEditor.Design
 
         public void SendToBack(ComponentHost ch)
         {
-            if (ch != null && ch.CanSendToBack) SetIndex(ch, ch.m_Parent.Children.Count - 1, "Send '" + ch.Name + "' to back");
+            if (ch != null && ch.CanSendToBack) SetIndex(ch, ch._parent.Children.Count - 1, "Send '" + ch.Name + "' to back");
         }
 
         private void SetIndex(ComponentHost ch, int index, string comment)
         {
-            object parent = ch.m_Parent.Component;
-            int old = ch.m_Parent.Children.IndexOf(ch);
+            object parent = ch._parent.Component;
+            int old = ch._parent.Children.IndexOf(ch);
             RudoTree.Do(comment, delegate { SkinObject.Insert(parent, ch.Component, index); }, delegate { SkinObject.Insert(parent, ch.Component, old); });
         }
 
@@ -337,11 +337,11 @@ namespace DaldeRix.SkinEditor.Design
         /// </summary>
         public void ShowTestForm()
         {
-            SkinForm form = SkinForm.CreateDefaulteSkinForm(m_Source.GetType(), false);
+            SkinForm form = SkinForm.CreateDefaulteSkinForm(_source.GetType(), false);
             SkinObjectCollection skins = new SkinObjectCollection();
             skins.AddRange(GetSkinObjects());
             skins.ApplyTo(form);
-            m_Manager.AddTestForm(form);
+            _manager.AddTestForm(form);
             form.Show();
         }
 
@@ -350,15 +350,15 @@ namespace DaldeRix.SkinEditor.Design
         /// </summary>
         public Bitmap GetScreenShot(Size size)
         {
-            Image tv = m_PageControl.Controls[1].BackgroundImage;
-            Size full = tv != null ? m_PageControl.Controls[1].Size : m_Form.Size;
+            Image tv = _pageControl.Controls[1].BackgroundImage;
+            Size full = tv != null ? _pageControl.Controls[1].Size : _form.Size;
             using (Bitmap bitmap = new Bitmap(full.Width, full.Height))
             {
                 using (Graphics g = Graphics.FromImage(bitmap))
                 {
                     if (tv != null)
                         g.DrawImage(tv, new Rectangle(Point.Empty, full));
-                    Render(g, m_Form, tv != null ? m_Form.Location : Point.Empty);
+                    Render(g, _form, tv != null ? _form.Location : Point.Empty);
                 }
                 return new Bitmap(bitmap, size);
             }
@@ -388,7 +388,7 @@ namespace DaldeRix.SkinEditor.Design
 
         public void Refresh()
         {
-            m_PageControl.Refresh();
+            _pageControl.Refresh();
         }
 
         public override string ToString()

@@ -14,19 +14,19 @@ namespace DaldeRix.SkinEditor.Design
     /// </summary>
     public class FormHostManager
     {
-        private ServiceContainer m_Services = new ServiceContainer();
-        private List<FormHost> m_FormHostes = new List<FormHost>();
-        private RudoTree m_RudoTree = new RudoTree();
-        private SkinDefinition m_Definition = SkinDefinition.Undefined;
-        private ComponentHost m_Selected;
-        private ComponentHost m_CutComponent;
-        private CopiedProperties m_CopiedProperties;
-        private List<Form> m_TestForms = new List<Form>();
-        private TreeView m_TreeView;
-        private ComboBox m_ComboBox;
-        private PropertyGrid m_PropertyGrid;
-        private bool m_Selecting;
-        private ComponentHost m_GridComponent;
+        private ServiceContainer _services = new ServiceContainer();
+        private List<FormHost> _formHostes = new List<FormHost>();
+        private RudoTree _rudoTree = new RudoTree();
+        private SkinDefinition _definition = SkinDefinition.Undefined;
+        private ComponentHost _selected;
+        private ComponentHost _cutComponent;
+        private CopiedProperties _copiedProperties;
+        private List<Form> _testForms = new List<Form>();
+        private TreeView _treeView;
+        private ComboBox _comboBox;
+        private PropertyGrid _propertyGrid;
+        private bool _selecting;
+        private ComponentHost _gridComponent;
 
         public event SelectedChangedEventHandler SelectedChanged;
         public event EventHandler NeedSave;
@@ -34,51 +34,51 @@ namespace DaldeRix.SkinEditor.Design
 
         public FormHostManager()
         {
-            m_RudoTree.Done += delegate { UpdateTreeView(); };
+            _rudoTree.Done += delegate { UpdateTreeView(); };
         }
 
-        public RudoTree RudoTree { get { return m_RudoTree; } }
-        public SkinDefinition Definition { get { return m_Definition; } }
-        public FormHost[] FormHostes { get { return m_FormHostes.ToArray(); } }
-        public ComponentHost CutComponent { get { return m_CutComponent; } internal set { m_CutComponent = value; } }
-        public CopiedProperties CopiedProperties { get { return m_CopiedProperties; } internal set { m_CopiedProperties = value; } }
+        public RudoTree RudoTree { get { return _rudoTree; } }
+        public SkinDefinition Definition { get { return _definition; } }
+        public FormHost[] FormHostes { get { return _formHostes.ToArray(); } }
+        public ComponentHost CutComponent { get { return _cutComponent; } internal set { _cutComponent = value; } }
+        public CopiedProperties CopiedProperties { get { return _copiedProperties; } internal set { _copiedProperties = value; } }
 
         /// <summary>
         /// Registers a service; a TreeView, ComboBox or PropertyGrid is hooked, so selecting in it selects the component.
         /// </summary>
         public void AddService(Type serviceType, object service)
         {
-            m_Services.AddService(serviceType, service);
+            _services.AddService(serviceType, service);
             if (service is TreeView)
             {
-                m_TreeView = (TreeView)service;
-                m_TreeView.AfterSelect += delegate (object sender, TreeViewEventArgs e) { if (e.Node != null) Select(e.Node.Tag as ComponentHost); };
+                _treeView = (TreeView)service;
+                _treeView.AfterSelect += delegate (object sender, TreeViewEventArgs e) { if (e.Node != null) Select(e.Node.Tag as ComponentHost); };
             }
             else if (service is ComboBox)
             {
-                m_ComboBox = (ComboBox)service;
-                m_ComboBox.SelectedIndexChanged += delegate { Select(m_ComboBox.SelectedItem as ComponentHost); };
+                _comboBox = (ComboBox)service;
+                _comboBox.SelectedIndexChanged += delegate { Select(_comboBox.SelectedItem as ComponentHost); };
             }
             else if (service is PropertyGrid)
-                m_PropertyGrid = (PropertyGrid)service;
+                _propertyGrid = (PropertyGrid)service;
         }
 
         public void Clear()
         {
             CloseAllTestForm();
-            foreach (FormHost formHost in m_FormHostes)
+            foreach (FormHost formHost in _formHostes)
             {
                 formHost.PageControl.Parent = null;
                 formHost.Form.Dispose();
             }
-            m_FormHostes.Clear();
-            m_Selected = null;
-            m_CutComponent = null;
-            m_CopiedProperties = null;
-            if (m_TreeView != null) m_TreeView.Nodes.Clear();
-            if (m_ComboBox != null) m_ComboBox.Items.Clear();
-            if (m_PropertyGrid != null) m_PropertyGrid.SelectedObject = null;
-            m_GridComponent = null;
+            _formHostes.Clear();
+            _selected = null;
+            _cutComponent = null;
+            _copiedProperties = null;
+            if (_treeView != null) _treeView.Nodes.Clear();
+            if (_comboBox != null) _comboBox.Items.Clear();
+            if (_propertyGrid != null) _propertyGrid.SelectedObject = null;
+            _gridComponent = null;
         }
 
         /// <summary>
@@ -87,13 +87,13 @@ namespace DaldeRix.SkinEditor.Design
         public FormHost[] CreateFormHosts(SkinForm[] forms, SkinObjectCollection skins)
         {
             foreach (SkinForm form in forms)
-                m_FormHostes.Add(new FormHost(this, form, skins));
-            return m_FormHostes.ToArray();
+                _formHostes.Add(new FormHost(this, form, skins));
+            return _formHostes.ToArray();
         }
 
         public FormHost GetFormHost(ComponentHost ch)
         {
-            return ch == null ? null : ch.m_FormHost;
+            return ch == null ? null : ch._formHost;
         }
 
         /// <summary>
@@ -101,19 +101,19 @@ namespace DaldeRix.SkinEditor.Design
         /// </summary>
         public void UpdateTreeView()
         {
-            if (m_TreeView == null) return;
-            m_Selecting = true;
-            m_TreeView.BeginUpdate();
-            m_TreeView.Nodes.Clear();
-            foreach (FormHost formHost in m_FormHostes)
-                m_TreeView.Nodes.Add(CreateNode(formHost.RootComponentHost));
-            m_TreeView.ExpandAll();
-            m_TreeView.EndUpdate();
-            m_Selecting = false;
-            ComponentHost selected = m_Selected;
-            if (selected != null && !selected.m_FormHost.ContainsComponentHost(selected))
+            if (_treeView == null) return;
+            _selecting = true;
+            _treeView.BeginUpdate();
+            _treeView.Nodes.Clear();
+            foreach (FormHost formHost in _formHostes)
+                _treeView.Nodes.Add(CreateNode(formHost.RootComponentHost));
+            _treeView.ExpandAll();
+            _treeView.EndUpdate();
+            _selecting = false;
+            ComponentHost selected = _selected;
+            if (selected != null && !selected._formHost.ContainsComponentHost(selected))
                 selected = selected.Parent;
-            m_Selected = null;
+            _selected = null;
             if (selected != null)
                 Select(selected);
         }
@@ -124,7 +124,7 @@ namespace DaldeRix.SkinEditor.Design
             node.Tag = ch;
             if (ch.IsDeleted)
                 node.ForeColor = System.Drawing.Color.Gray;
-            else if (ch == m_CutComponent)
+            else if (ch == _cutComponent)
                 node.ForeColor = System.Drawing.Color.Blue;
             foreach (ComponentHost child in ch.Children)
                 node.Nodes.Add(CreateNode(child));
@@ -147,37 +147,37 @@ namespace DaldeRix.SkinEditor.Design
         /// </summary>
         public void Select(ComponentHost ch)
         {
-            if (ch == null || m_Selecting) return;
-            m_Selecting = true;
+            if (ch == null || _selecting) return;
+            _selecting = true;
             try
             {
-                bool otherForm = m_Selected == null || m_Selected.m_FormHost != ch.m_FormHost || m_ComboBox == null || !m_ComboBox.Items.Contains(ch);
-                m_Selected = ch;
-                ch.m_FormHost.SelectedComponentHost = ch;
-                if (m_TreeView != null)
+                bool otherForm = _selected == null || _selected._formHost != ch._formHost || _comboBox == null || !_comboBox.Items.Contains(ch);
+                _selected = ch;
+                ch._formHost.SelectedComponentHost = ch;
+                if (_treeView != null)
                 {
-                    TreeNode node = FindNode(m_TreeView.Nodes, ch);
+                    TreeNode node = FindNode(_treeView.Nodes, ch);
                     if (node != null)
-                        m_TreeView.SelectedNode = node;
+                        _treeView.SelectedNode = node;
                 }
-                if (m_ComboBox != null)
+                if (_comboBox != null)
                 {
                     if (otherForm)
                     {
-                        m_ComboBox.Items.Clear();
-                        m_ComboBox.Items.AddRange(ch.m_FormHost.GetComponentHosts().ToArray());
+                        _comboBox.Items.Clear();
+                        _comboBox.Items.AddRange(ch._formHost.GetComponentHosts().ToArray());
                     }
-                    m_ComboBox.SelectedItem = ch;
+                    _comboBox.SelectedItem = ch;
                 }
-                if (m_PropertyGrid != null && m_GridComponent == ch && m_PropertyGrid.SelectedObject != null)
-                    m_PropertyGrid.Refresh();
-                else if (m_PropertyGrid != null)
-                    m_PropertyGrid.SelectedObject = CreateGridObject(ch);
-                m_GridComponent = ch;
+                if (_propertyGrid != null && _gridComponent == ch && _propertyGrid.SelectedObject != null)
+                    _propertyGrid.Refresh();
+                else if (_propertyGrid != null)
+                    _propertyGrid.SelectedObject = CreateGridObject(ch);
+                _gridComponent = ch;
             }
             finally
             {
-                m_Selecting = false;
+                _selecting = false;
             }
             if (SelectedChanged != null)
                 SelectedChanged(this, new SelectedChangedEventArgs(ch));
@@ -194,7 +194,7 @@ namespace DaldeRix.SkinEditor.Design
             {
                 PropertyDescriptor inner = pd;
                 list.Add(new GridProperty(inner, delegate { return inner.GetValue(ch.Component); },
-                    delegate (object value) { ch.m_FormHost.SetProperty(ch, inner, value); },
+                    delegate (object value) { ch._formHost.SetProperty(ch, inner, value); },
                     delegate { return inner.GetValue(ch.DefaultComponent); }));
             }
             return new GridObject(list.ToArray());
@@ -202,8 +202,8 @@ namespace DaldeRix.SkinEditor.Design
 
         public void ChangeDefinition(SkinDefinition definition)
         {
-            m_Definition = definition;
-            foreach (FormHost formHost in m_FormHostes)
+            _definition = definition;
+            foreach (FormHost formHost in _formHostes)
                 formHost.PageControl.LayoutScreen(definition);
             if (DefinitionChanged != null)
                 DefinitionChanged(this, EventArgs.Empty);
@@ -212,7 +212,7 @@ namespace DaldeRix.SkinEditor.Design
         public SkinObjectCollection GetSkins()
         {
             SkinObjectCollection skins = new SkinObjectCollection();
-            foreach (FormHost formHost in m_FormHostes)
+            foreach (FormHost formHost in _formHostes)
                 skins.AddRange(formHost.GetSkinObjects());
             return skins;
         }
@@ -230,18 +230,18 @@ namespace DaldeRix.SkinEditor.Design
         {
             SkinObjectCollection skins = SkinObjectCollection.ImportFromFolder(dir);
             CloseAllTestForm();
-            m_CutComponent = null;
-            foreach (FormHost formHost in m_FormHostes)
+            _cutComponent = null;
+            foreach (FormHost formHost in _formHostes)
             {
                 formHost.Load(skins);
-                formHost.PageControl.LayoutScreen(m_Definition);
+                formHost.PageControl.LayoutScreen(_definition);
             }
-            m_RudoTree.Clear();
-            m_Selected = null;
-            m_GridComponent = null;
+            _rudoTree.Clear();
+            _selected = null;
+            _gridComponent = null;
             UpdateTreeView();
-            if (m_FormHostes.Count > 0)
-                Select(m_FormHostes[0].RootComponentHost);
+            if (_formHostes.Count > 0)
+                Select(_formHostes[0].RootComponentHost);
             if (NeedSave != null)
                 NeedSave(this, EventArgs.Empty);
         }
@@ -267,14 +267,14 @@ namespace DaldeRix.SkinEditor.Design
 
         internal void AddTestForm(Form form)
         {
-            m_TestForms.Add(form);
+            _testForms.Add(form);
         }
 
         public void CloseAllTestForm()
         {
-            foreach (Form form in m_TestForms)
+            foreach (Form form in _testForms)
                 form.Close();
-            m_TestForms.Clear();
+            _testForms.Clear();
         }
 
         /// <summary>
@@ -282,10 +282,10 @@ namespace DaldeRix.SkinEditor.Design
         /// </summary>
         public void ResetSelectedProperty()
         {
-            GridItem item = m_PropertyGrid == null ? null : m_PropertyGrid.SelectedGridItem;
+            GridItem item = _propertyGrid == null ? null : _propertyGrid.SelectedGridItem;
             if (item == null || item.PropertyDescriptor == null || item.Parent == null) return;
             item.PropertyDescriptor.ResetValue(item.Parent.Value);
-            m_PropertyGrid.Refresh();
+            _propertyGrid.Refresh();
         }
     }
 }

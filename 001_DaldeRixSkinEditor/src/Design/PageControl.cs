@@ -10,22 +10,22 @@ namespace DaldeRix.SkinEditor.Design
     /// </summary>
     public class PageControl : Panel
     {
-        private FormHost m_FormHost;
-        private Control m_FocusControl;
-        private Panel m_Screen;
+        private FormHost _formHost;
+        private Control _focusControl;
+        private Panel _screen;
 
         internal PageControl(FormHost formHost)
         {
-            m_FormHost = formHost;
+            _formHost = formHost;
             Dock = DockStyle.Fill;
             AutoScroll = true;
-            m_FocusControl = new FocusControl();
-            m_Screen = new Panel();
-            m_Screen.Location = new Point(8, 8);
-            m_Screen.BackgroundImageLayout = ImageLayout.Stretch;
-            m_Screen.BackColor = Color.DimGray;
-            Controls.Add(m_FocusControl);
-            Controls.Add(m_Screen);
+            _focusControl = new FocusControl();
+            _screen = new Panel();
+            _screen.Location = new Point(8, 8);
+            _screen.BackgroundImageLayout = ImageLayout.Stretch;
+            _screen.BackColor = Color.DimGray;
+            Controls.Add(_focusControl);
+            Controls.Add(_screen);
         }
 
         /// <summary>
@@ -40,10 +40,10 @@ namespace DaldeRix.SkinEditor.Design
         {
             if (old != null)
             {
-                m_Screen.Controls.Remove(old);
+                _screen.Controls.Remove(old);
                 old.Dispose();
             }
-            m_Screen.Controls.Add(form);
+            _screen.Controls.Add(form);
             form.Show();
         }
 
@@ -52,16 +52,16 @@ namespace DaldeRix.SkinEditor.Design
         /// </summary>
         internal void LayoutScreen(SkinDefinition definition)
         {
-            Form form = m_FormHost.Form;
-            if (!m_FormHost.IsOSD || definition.ScreenSize.IsEmpty)
+            Form form = _formHost.Form;
+            if (!_formHost.IsOSD || definition.ScreenSize.IsEmpty)
             {
-                m_Screen.Size = form.Size;
+                _screen.Size = form.Size;
                 form.Location = Point.Empty;
             }
             else
             {
-                m_Screen.Size = definition.ScreenSize;
-                form.Location = new Point((m_Screen.Width - form.Width) / 2, m_Screen.Height - form.Height - 40);
+                _screen.Size = definition.ScreenSize;
+                form.Location = new Point((_screen.Width - form.Width) / 2, _screen.Height - form.Height - 40);
             }
         }
 

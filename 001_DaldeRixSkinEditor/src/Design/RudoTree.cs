@@ -14,29 +14,29 @@ namespace DaldeRix.SkinEditor.Design
     /// </summary>
     public class RudoNode
     {
-        private string m_Comment;
-        private RudoNode m_Parent;
-        private List<RudoNode> m_Children = new List<RudoNode>();
-        internal RudoNode m_LastChild;
-        internal Action m_Redo;
-        internal Action m_Undo;
+        private string _comment;
+        private RudoNode _parent;
+        private List<RudoNode> _children = new List<RudoNode>();
+        internal RudoNode _lastChild;
+        internal Action _redo;
+        internal Action _undo;
 
         internal RudoNode(string comment, RudoNode parent, Action redo, Action undo)
         {
-            m_Comment = comment;
-            m_Parent = parent;
-            m_Redo = redo;
-            m_Undo = undo;
+            _comment = comment;
+            _parent = parent;
+            _redo = redo;
+            _undo = undo;
         }
 
-        public string Comment { get { return m_Comment; } set { m_Comment = value; } }
-        public RudoNode Parent { get { return m_Parent; } }
-        public RudoNode[] Children { get { return m_Children.ToArray(); } }
+        public string Comment { get { return _comment; } set { _comment = value; } }
+        public RudoNode Parent { get { return _parent; } }
+        public RudoNode[] Children { get { return _children.ToArray(); } }
 
         internal void Add(RudoNode child)
         {
-            m_Children.Add(child);
-            m_LastChild = child;
+            _children.Add(child);
+            _lastChild = child;
         }
     }
 
@@ -46,8 +46,8 @@ namespace DaldeRix.SkinEditor.Design
     /// </summary>
     public class RudoTree
     {
-        private RudoNode m_TopNode;
-        private RudoNode m_CurrentNode;
+        private RudoNode _topNode;
+        private RudoNode _currentNode;
 
         public event DoneEventHandler Done;
 
@@ -56,10 +56,10 @@ namespace DaldeRix.SkinEditor.Design
             Clear();
         }
 
-        public RudoNode TopNode { get { return m_TopNode; } }
-        public RudoNode CurrentNode { get { return m_CurrentNode; } }
-        public bool CanUndo { get { return m_CurrentNode.Parent != null; } }
-        public bool CanRedo { get { return m_CurrentNode.m_LastChild != null; } }
+        public RudoNode TopNode { get { return _topNode; } }
+        public RudoNode CurrentNode { get { return _currentNode; } }
+        public bool CanUndo { get { return _currentNode.Parent != null; } }
+        public bool CanRedo { get { return _currentNode._lastChild != null; } }
 
         /// <summary>
         /// Runs the step and records it after the current one.
@@ -67,9 +67,9 @@ namespace DaldeRix.SkinEditor.Design
         public void Do(string comment, Action redo, Action undo)
         {
             redo();
-            RudoNode node = new RudoNode(comment, m_CurrentNode, redo, undo);
-            m_CurrentNode.Add(node);
-            m_CurrentNode = node;
+            RudoNode node = new RudoNode(comment, _currentNode, redo, undo);
+            _currentNode.Add(node);
+            _currentNode = node;
             OnDone();
         }
 
@@ -83,7 +83,7 @@ namespace DaldeRix.SkinEditor.Design
         public void Redo()
         {
             if (!CanRedo) return;
-            StepTo(m_CurrentNode.m_LastChild);
+            StepTo(_currentNode._lastChild);
             OnDone();
         }
 
@@ -95,32 +95,32 @@ namespace DaldeRix.SkinEditor.Design
             List<RudoNode> path = new List<RudoNode>();
             for (RudoNode n = node; n != null; n = n.Parent)
                 path.Insert(0, n);
-            if (path[0] != m_TopNode) return;
-            while (!path.Contains(m_CurrentNode))
+            if (path[0] != _topNode) return;
+            while (!path.Contains(_currentNode))
                 StepBack();
-            for (int i = path.IndexOf(m_CurrentNode) + 1; i < path.Count; i++)
+            for (int i = path.IndexOf(_currentNode) + 1; i < path.Count; i++)
                 StepTo(path[i]);
             OnDone();
         }
 
         public void Clear()
         {
-            m_TopNode = new RudoNode("", null, null, null);
-            m_CurrentNode = m_TopNode;
+            _topNode = new RudoNode("", null, null, null);
+            _currentNode = _topNode;
         }
 
         private void StepBack()
         {
-            m_CurrentNode.m_Undo();
-            m_CurrentNode.Parent.m_LastChild = m_CurrentNode;
-            m_CurrentNode = m_CurrentNode.Parent;
+            _currentNode._undo();
+            _currentNode.Parent._lastChild = _currentNode;
+            _currentNode = _currentNode.Parent;
         }
 
         private void StepTo(RudoNode child)
         {
-            m_CurrentNode.m_LastChild = child;
-            child.m_Redo();
-            m_CurrentNode = child;
+            _currentNode._lastChild = child;
+            child._redo();
+            _currentNode = child;
         }
 
         private void OnDone()
