@@ -29,9 +29,6 @@ namespace DaldeRix.SkinEditor
             componentListBox.DoubleClick += delegate { if (SelectedComponent != null) DialogResult = DialogResult.OK; };
         }
 
-        public TextBox NameTextBox { get { return nameTextBox; } }
-        public ListBox ComponentListBox { get { return componentListBox; } }
-
         public ComponentHost SelectedComponent
         {
             get { return componentListBox.SelectedItem as ComponentHost; }

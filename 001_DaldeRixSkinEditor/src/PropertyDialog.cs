@@ -24,9 +24,6 @@ namespace DaldeRix.SkinEditor
             valueGrid.ToolbarVisible = false;
         }
 
-        public CheckedListBox PropertyListBox { get { return propertyListBox; } }
-        public PropertyGrid ValueGrid { get { return valueGrid; } }
-
         /// <summary>
         /// Set: a copy is edited; get: the edited copy.
         /// </summary>

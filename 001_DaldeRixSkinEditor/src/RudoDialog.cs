@@ -32,8 +32,6 @@ namespace DaldeRix.SkinEditor
             set { _lastSaveNode = value; }
         }
 
-        public TreeView HistoryTreeView { get { return historyTreeView; } }
-
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);

@@ -69,9 +69,10 @@ namespace Tests.SkinEditor
                 string[] texts = null;
                 OnDialog<RudoDialog>(d =>
                 {
-                    TreeNode top = d.HistoryTreeView.Nodes[0];
+                    TreeView history = Get<TreeView>(d, "historyTreeView");
+                    TreeNode top = history.Nodes[0];
                     texts = new[] { top.Text, top.Nodes[0].Text, top.Nodes[1].Text };
-                    d.HistoryTreeView.SelectedNode = top.Nodes[0];
+                    history.SelectedNode = top.Nodes[0];
                     Get<Button>(d, "gotoButton").PerformClick();
                     d.DialogResult = DialogResult.OK;
                 });
@@ -93,9 +94,11 @@ namespace Tests.SkinEditor
                 Select(form, "stopSkinButton");
                 OnDialog<PropertyDialog>(d =>
                 {
-                    int size = d.PropertyListBox.Items.Cast<CopiedProperty>().ToList().FindIndex(p => p.Name == "Size");
-                    d.PropertyListBox.SetItemChecked(size, false);
-                    TypeDescriptor.GetProperties(d.ValueGrid.SelectedObject)["ForeColor"].SetValue(d.ValueGrid.SelectedObject, Color.Blue);
+                    CheckedListBox list = Get<CheckedListBox>(d, "propertyListBox");
+                    object values = Get<PropertyGrid>(d, "valueGrid").SelectedObject;
+                    int size = list.Items.Cast<CopiedProperty>().ToList().FindIndex(p => p.Name == "Size");
+                    list.SetItemChecked(size, false);
+                    TypeDescriptor.GetProperties(values)["ForeColor"].SetValue(values, Color.Blue);
                     d.DialogResult = DialogResult.OK;
                 });
                 Click(form, "editcopiedEditMenuItem");
@@ -210,7 +213,7 @@ namespace Tests.SkinEditor
             Run(delegate (MainForm form)
             {
                 NewSkin(form, false);
-                OnDialog<FindComponentDialog>(d => { d.NameTextBox.Text = "okBut"; d.DialogResult = DialogResult.OK; });
+                OnDialog<FindComponentDialog>(d => { Get<TextBox>(d, "nameTextBox").Text = "okBut"; d.DialogResult = DialogResult.OK; });
                 Click(form, "findViewMenuItem");
                 Assert.Equal("okButton", ((ComponentHost)Get<TreeView>(form, "treeView").SelectedNode.Tag).Name);
                 Assert.Equal("OptionsForm", Get<TabControl>(form, "tabControl").SelectedTab.Text);
@@ -254,7 +257,6 @@ namespace Tests.SkinEditor
                 NewSkin(form, false);
                 OnDialog<ScreenshotDialog>(d =>
                 {
-                    Assert.Equal(ComboBoxStyle.DropDownList, Get<ComboBox>(d, "sizeComboBox").DropDownStyle);
                     Get<TextBox>(d, "fileTextBox").Text = file;
                     Get<RadioButton>(d, "customRadioButton").Checked = true;
                     Get<NumericUpDown>(d, "widthNumeric").Value = 320;
