@@ -179,7 +179,8 @@ namespace DaldeRix.Skins
                 if (component == null)
                     continue;
                 obj.SetValues(component);
-                SkinObject.SetDeleted(component, obj.Deleted);
+                if (obj.Deleted)
+                    SkinObject.SetDeleted(component, true);
             }
             foreach (SkinObject obj in this)
             {

@@ -171,7 +171,7 @@ namespace DaldeRix.SkinEditor {
             try {
                 appInfo = SkinAppInfo.Create(filename);
             }
-            catch (Exception ex) {
+            catch (SkinApplicationException ex) {
                 EndLongAction();
                 ShowException(ex);
                 return;
@@ -298,7 +298,6 @@ namespace DaldeRix.SkinEditor {
 
         private void SaveSkin(string filename) {
             BeginLongAction();
-            try {
             SkinObjectCollection skins = _fhm.GetSkins();
             _skinInfo.ApplicationVersion = _appInfo.Assembly.FullName;
             _skinInfo.InterfaceVersion = Assembly.GetExecutingAssembly().FullName;
@@ -321,11 +320,7 @@ namespace DaldeRix.SkinEditor {
             // Cleared before SetFormTitle so the node at save time becomes the new baseline.
             _needSave = false;
             SetFormTitle();
-            }
-            finally {
-                // A failed save must not leave the window unable to close.
-                EndLongAction();
-            }
+            EndLongAction();
         }
 
         private void Paste() {

@@ -66,7 +66,15 @@ namespace DaldeRix.SkinEditor
         /// </summary>
         public static SkinAppInfo Create(string filename)
         {
-            Assembly asm = LoadAssemblis(filename);
+            Assembly asm;
+            try
+            {
+                asm = LoadAssemblis(filename);
+            }
+            catch (BadImageFormatException ex)
+            {
+                throw new SkinApplicationException(ex.Message, ex);
+            }
             if (asm != null)
             {
                 object[] attributes = null;

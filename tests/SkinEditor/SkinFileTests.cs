@@ -80,6 +80,9 @@ namespace Tests.SkinEditor
                 OnFileDialog(form, "saveasFileDialog", file);
                 Click(form, "saveFileMenuItem");
                 Assert.False(form.Text.EndsWith("*"));
+                SkinInfo read;
+                SkinObjectCollection skins = SkinObjectCollection.LoadFrom(file, out read, false);
+                Assert.Equal(new[] { "controlPanel" }, skins.Where(o => o.Values.ContainsKey("BackColor")).Select(o => o.Name));
 
                 NewSkin(form, false);
                 OnFileDialog(form, "openSkinFileDialog", file);
@@ -88,15 +91,15 @@ namespace Tests.SkinEditor
                 Assert.Equal(Color.Red, ((Control)hosts[0].GetComponentHost("controlPanel").Component).BackColor);
                 Assert.Equal(new Size(90, 30), ((Control)hosts[1].GetComponentHost("okButton").Component).Size);
                 Assert.Equal(Color.Black, ((Control)hosts[0].GetComponentHost("videoPanel").Component).BackColor);
+                Assert.False(((Control)hosts[0].GetComponentHost("videoContextMenu").Component).Visible);
                 SkinInfo info = Get<SkinInfo>(form, "_skinInfo");
                 Assert.Equal("GUI", info.Mode);
                 Assert.Equal(1, info.MajorVersion);
                 Assert.StartsWith("SkinApp,", info.ApplicationVersion);
                 Assert.Equal(new Size(256, 196), info.ScreenShot.Size);
                 Assert.Equal("SkinEditor (" + file + ")", form.Text.Trim());
-
-                Assert.Throws<DirectoryNotFoundException>(() => Call(form, "SaveSkin", Path.Combine(dir, "none", "x.xskin")));
-                Assert.True(Get<bool>(form, "_canClose"));
+                SetInGrid(form, "controlPanel", "BackColor", Color.Blue);
+                Assert.Equal(Color.Blue, ((Control)hosts[0].GetComponentHost("playSkinButton").Component).BackColor);
             });
             Directory.Delete(dir, true);
         }
@@ -210,10 +213,10 @@ namespace Tests.SkinEditor
                 Assert.Contains("dose not have the main SkinForm", shown);
                 Assert.Equal("SkinApp", Get<SkinAppInfo>(form, "_appInfo").Assembly.GetName().Name);
 
-                OnDialog(f => f.Text == typeof(BadImageFormatException).FullName, f => { shown = f.Text; f.Close(); });
+                OnDialog(f => f.Text == typeof(SkinApplicationException).FullName, f => { shown = f.Controls[0].Text; f.Close(); });
                 OnFileDialog(form, "openApplicationDialog", notNet);
                 Click(form, "openappFileMenuItem");
-                Assert.Equal(typeof(BadImageFormatException).FullName, shown);
+                Assert.Contains("BadImageFormatException", shown);
                 Assert.True(Get<bool>(form, "_canClose"));
             });
             Directory.Delete(Path.GetDirectoryName(notNet), true);

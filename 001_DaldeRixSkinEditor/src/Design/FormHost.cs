@@ -136,7 +136,7 @@ namespace DaldeRix.SkinEditor.Design
         }
 
         /// <summary>
-        /// The skin values of this form: every component with its place, and the values that differ from the application's.
+        /// The skin values of this form: every component with its place, and the values set on it that differ from the application's.
         /// </summary>
         public List<SkinObject> GetSkinObjects()
         {
@@ -154,12 +154,30 @@ namespace DaldeRix.SkinEditor.Design
                 foreach (PropertyDescriptor pd in SkinObject.GetSkinProperties(host.Component))
                 {
                     string text = SkinValue.ToText(pd.GetValue(host.Component), pd.PropertyType);
-                    if (host.IsAdded || text != SkinValue.ToText(pd.GetValue(host.DefaultComponent), pd.PropertyType))
+                    if ((host.IsAdded || text != SkinValue.ToText(pd.GetValue(host.DefaultComponent), pd.PropertyType)) && !IsInherited(host, pd))
                         obj.Values[pd.Name] = text;
                 }
                 list.Add(obj);
             }
             return list;
+        }
+
+        /// <summary>The properties a control or item takes from its parent while they are not set on it.</summary>
+        private static readonly string[] g_InheritedProperties = new string[] { "BackColor", "ForeColor", "Font" };
+
+        /// <summary>
+        /// True for a BackColor, ForeColor or Font that the component takes from its parent, as the application's one does.
+        /// </summary>
+        private static bool IsInherited(ComponentHost host, PropertyDescriptor pd)
+        {
+            return host.Parent != null && Array.IndexOf(g_InheritedProperties, pd.Name) >= 0 && SameAsParent(host.Component, pd)
+                && (host.IsAdded || SameAsParent(host.DefaultComponent, pd));
+        }
+
+        private static bool SameAsParent(object component, PropertyDescriptor pd)
+        {
+            object parent = component is ToolStripItem ? ((ToolStripItem)component).Owner : (object)((Control)component).Parent;
+            return parent != null && Equals(pd.GetValue(component), TypeDescriptor.GetProperties(parent)[pd.Name].GetValue(parent));
         }
 
         /// <summary>
