@@ -54,6 +54,7 @@ namespace NetSchedulerService
             _EngineAndProvidersManager.StopProgDvbEngine();
             // The stop ended the recordings, so their sessions end too.
             _RecordSessionsManager = new RecordSessionsManager();
+            _RecordSessionsManager.SendStatusToUI();
             SchedulerProcessor.Stop();
             m_bControlOverUI = true;
             _ServiceCommunication.Server_ControlToUI();

@@ -20,6 +20,8 @@
 #define CHANNEL_OFS_CAPTION 18        /* char16_t[96] */
 #define CHANNEL_CAPTION_LEN 96
 #define CHANNEL_OFS_DEVID 863         /* uint32, BaseTypes.DeviceID */
+#define CHANNEL_OFS_URL 886           /* char[1024], zero-ended UTF-8 */
+#define CHANNEL_URL_LEN 1024
 #define CHANNEL_OFS_TRANSPONDER 1910  /* uint64 */
 
 typedef struct { uint8_t data[CHANNEL_SIZE]; } TChannel;

@@ -6,9 +6,12 @@
  *  - one virtual satellite tuner (device 0x80010000, DllNameID "VirtualSat") plus network sources
  *    (any channel whose device ID has bit 31 clear);
  *  - setting a channel opens a graph (ids 1, 2, ...; 0 means the current graph); a tuner channel
- *    needs the started tuner, and a new main channel closes the previous main graph;
+ *    needs the started tuner, and a new main channel closes the previous main graph; a direct link
+ *    (SetDirectUrlUseCustomTuningData) for a channel already open in a graph (same device,
+ *    transponder and SID) gives that graph the new address and opens none;
  *  - a recording writes a text file: first the tuning it was given (device, DiSEqC chain, dish
- *    position, LNB), then the channel's name, one line a second, until its end time; it then closes
+ *    position, LNB) and the address its graph plays, then the channel's name, one line a second,
+ *    and a line with the new address when its graph gets one, until its end time; it then closes
  *    the file and raises the record-status callback (after-record) with the scheduler's action. A
  *    recording stopped before its end raises it with no action. There are no threads: the time is checked on the calls the service
  *    makes each second (Device_GetSignalState, Record_GetStatus, Record_IsRecording);
@@ -30,6 +33,7 @@
 #define TUNER_DEVID 0x80010000u
 #define TUNER_TYPE_DVB_S 2
 #define NET_STATUS_PLAYING 7
+#define SET_DIRECT_URL_MODE 9         /* ESetChildChannelMode.SetDirectUrlUseCustomTuningData */
 
 typedef struct
 {
@@ -133,6 +137,14 @@ static uint32_t ChannelDevID(const TChannel *ch)
 	uint32_t v;
 	memcpy(&v, ch->data + CHANNEL_OFS_DEVID, sizeof(v));
 	return v;
+}
+
+/* The same channel, as the service's ChannelID compares them: device, transponder and SID. */
+static int SameChannel(const TChannel *a, const TChannel *b)
+{
+	return memcmp(a->data + CHANNEL_OFS_DEVID, b->data + CHANNEL_OFS_DEVID, 4) == 0
+		&& memcmp(a->data + CHANNEL_OFS_TRANSPONDER, b->data + CHANNEL_OFS_TRANSPONDER, 8) == 0
+		&& memcmp(a->data + CHANNEL_OFS_SID, b->data + CHANNEL_OFS_SID, 2) == 0;
 }
 
 static Graph *FindGraph(int64_t id)
@@ -260,6 +272,20 @@ EXPORT int64_t Engine_SetChannel(TSetChannelParams *p)
 	uint32_t dev = ChannelDevID(p->channel);
 	if ((dev & 0x80000000u) != 0 && (dev != TUNER_DEVID || !g.tunerStarted))
 		return 0;
+	/* A direct link for a channel already open goes to its graph; its recordings note it. */
+	if (p->mode == SET_DIRECT_URL_MODE)
+		for (int i = 0; i < MAX_GRAPHS; i++)
+			if (g.graphs[i].id != 0 && SameChannel(&g.graphs[i].channel, p->channel))
+			{
+				memcpy(g.graphs[i].channel.data + CHANNEL_OFS_URL, p->channel->data + CHANNEL_OFS_URL, CHANNEL_URL_LEN);
+				for (int k = 0; k < MAX_RECORDS; k++)
+					if (g.records[k].id != 0 && g.records[k].graph == g.graphs[i].id)
+					{
+						fprintf(g.records[k].file, "address=%.1024s\n", (const char *)(g.graphs[i].channel.data + CHANNEL_OFS_URL));
+						fflush(g.records[k].file);
+					}
+				return g.graphs[i].id;
+			}
 	/* A new main channel takes the place of the previous main graph. */
 	Graph *cur = FindGraph(0);
 	if (cur != NULL && (p->mode == 0 || p->mode == 100) && (cur->mode == 0 || cur->mode == 100))
@@ -365,10 +391,10 @@ EXPORT int64_t Record_Start(SRecordStartParams *p)
 	r->utcEnd = p->utcEndTime;
 	r->finishAction = p->finishAction;
 	TProviderParams *t = &gr->tuning;
-	fprintf(r->file, "tuning device=%08X diseqc=%d:%d,%d:%d position=%d lnb=%d lof1=%d lof2=%d switch=%d power=%d\n",
+	fprintf(r->file, "tuning device=%08X diseqc=%d:%d,%d:%d position=%d lnb=%d lof1=%d lof2=%d switch=%d power=%d address=%.1024s\n",
 		ChannelDevID(&gr->channel), t->diseqDevices[0].type, t->diseqDevices[0].portOrPosition,
 		t->diseqDevices[1].type, t->diseqDevices[1].portOrPosition, t->angularPositionX10,
-		t->lnbType, t->lof1, t->lof2, t->lnbSwitch, t->power);
+		t->lnbType, t->lof1, t->lof2, t->lnbSwitch, t->power, (const char *)(gr->channel.data + CHANNEL_OFS_URL));
 	WriteLine(r, r->utcStart);
 	p->result = RecordResultOk;
 	return r->id;

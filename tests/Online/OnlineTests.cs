@@ -240,7 +240,6 @@ namespace Tests.Online
                 foreach (string s in services)
                 {
                     m_bStarted = m_bFiles = false;
-                    m_Details = null;
                     IVodSource src = Ext(s).ProviderExtApi_GetVodSource();
                     var vod = new VodManager(src, this);
                     vod.AsyncStart();
@@ -250,9 +249,14 @@ namespace Tests.Online
                     Assert.True(WaitFor(() => m_bFiles), s);
                     List<VodFilm> films = src.IVodSource_GetFilmsList().Request(new VodRequestParams { Genre = drama });
                     Assert.Equal(new[] { "Long Road", "Sad Clown" }, films.Select(f => f.Caption).OrderBy(c => c));
-                    vod.RequestDetails(films.Single(f => f.Caption == "Long Road"));
-                    Assert.True(WaitFor(() => m_Details != null), s);
-                    Assert.Equal(new[] { "101", "102" }, m_Details.Series.SelectMany(x => x.Files).Select(f => f.ID.AsString()));
+                    // Asked twice, the details come the same.
+                    for (int i = 0; i < 2; i++)
+                    {
+                        m_Details = null;
+                        vod.RequestDetails(films.Single(f => f.Caption == "Long Road"));
+                        Assert.True(WaitFor(() => m_Details != null), s);
+                        Assert.Equal(new[] { "101", "102" }, m_Details.Series.SelectMany(x => x.Files).Select(f => f.ID.AsString()));
+                    }
                     Assert.Equal("Drama", m_Details.Genres.Single().Caption);
                 }
             }

@@ -128,12 +128,13 @@ namespace Tests.Service
         }
 
         /// <summary>
-        /// A recording of "News" as the desktop viewer writes it into Scheduler.ini.
+        /// A recording (of "News" unless another channel is given) as the desktop viewer writes it
+        /// into Scheduler.ini.
         /// </summary>
-        public static string Task(int id, DateTime utcStart, int seconds, int finish = 0, int period = 0, string days = "")
+        public static string Task(int id, DateTime utcStart, int seconds, int finish = 0, int period = 0, string days = "", string channel = null)
         {
             return string.Format("[Item{0}]\nType=2\nName=Film {0}\nStart={1:yyyy-MM-dd HH:mm:ss}\nDuration={2}\nChannel={3}\nFinishCommand={4}\nPeriod={5}\nPeriodDays={6}\n",
-                id, utcStart, seconds, NewsID(), finish, period, days);
+                id, utcStart, seconds, channel ?? NewsID(), finish, period, days);
         }
 
         public void WriteTasks(string ids, params string[] tasks)

@@ -171,6 +171,33 @@ namespace Tests.Service
         }
 
         [Fact]
+        public void EachRecordingOfAnOnlineChannelAsksForALinkAndNamesIt()
+        {
+            var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            using (var server = new TvServer.Server(port, Path.Combine(ServiceRun.Bin, "tvdata"), 3600))
+            using (var s = new ServiceRun())
+            {
+                server.Start();
+                string url = "http://127.0.0.1:" + port + "/";
+                File.WriteAllText(Path.Combine(s.Data, "ProvidersEngine.ini"), "[NetSources]\nCount=1\nsrc0=00010004.05\n[Source_00010004]\nLogin=demo\nPassword=demo\nApiServerUrl=" + url + "cydanor/api/xml\n");
+                string ch = "00010004.0000.0000000000000001";
+                // The first task starts the engine, which brings the channel list; two recordings
+                // follow back to back, the engine running between them.
+                s.WriteTasks("1,2,3", ServiceRun.Task(1, Soon(3), 2, channel: ch), ServiceRun.Task(2, Soon(8), 3, channel: ch) + "FileName=a\n",
+                    ServiceRun.Task(3, Soon(13), 3, channel: ch) + "FileName=b\n");
+                s.Start();
+                Assert.True(ServiceRun.WaitFor(() => s.Log("Scheduler.log").Contains("Record done #3"), 40));
+                foreach (string rec in new[] { "a", "b" })
+                    Assert.Contains(url + "stream/cydanor/1.ts?server=1", File.ReadAllText(Path.Combine(s.Data, "Record", rec)));
+                Assert.Equal(2, s.Log("CydanorTvProviderType.log").Split(new[] { "stream url: " }, StringSplitOptions.None).Length - 1);
+                Assert.True(s.Stop());
+            }
+        }
+
+        [Fact]
         public void UpdateHistoryIsDownloadedFromTheAddressOfTheSettings()
         {
             string url;

@@ -67,7 +67,7 @@ namespace Tests.Service
                 s.Start();
                 Assert.True(ServiceRun.WaitFor(() => s.Log("Scheduler.log").Contains("Start record")));
                 var viewer = s.Viewer("force", 2);
-                Assert.Contains("control handed over", ServiceRun.ReadTo(viewer, "control handed over"));
+                Assert.EndsWith("control handed over\nrecords 0\n", ServiceRun.ReadTo(viewer, "records"));
                 string rec = Path.Combine(s.Data, "Record", "News");
                 long size = new FileInfo(rec).Length;
                 Thread.Sleep(1500);

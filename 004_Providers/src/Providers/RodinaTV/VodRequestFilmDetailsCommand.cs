@@ -32,6 +32,7 @@ namespace Providers.RodinaTV
             VodGenre g = new VodGenre("", "");
             VodFilmFile ff = new VodFilmFile();
             VodSeries s = new VodSeries();
+            m_Film.Series.Clear();
             err = "";
 
             // ELevel tracks which array the reader is inside, since the same item names such as
