@@ -241,7 +241,6 @@ EXPORT int64_t Record_IsRecording(int64_t graph);
 EXPORT uint8_t Record_GetStatus(TRecordStatus *s);
 EXPORT uint8_t Record_GetCurrentDirectory(char16_t *buf, int32_t len);
 EXPORT uint8_t Record_GetSettings(TRecordSettings *s);
-EXPORT uint8_t Record_GetGraphRecordPossibility(TGraphRecordPossibility *p);
 EXPORT uint8_t Device_GetSignalState(TDeviceTunerState *s);
 EXPORT int32_t Device_GetList(TDeviceInfo *list, uint8_t onlyStarted);
 

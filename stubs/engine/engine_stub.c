@@ -437,19 +437,6 @@ EXPORT uint8_t Record_GetSettings(TRecordSettings *s)
 	return 1;
 }
 
-EXPORT uint8_t Record_GetGraphRecordPossibility(TGraphRecordPossibility *p)
-{
-	Graph *gr = FindGraph(p->graph);
-	if (gr == NULL)
-		return 0;
-	p->isRecordingNow = Record_IsRecording(gr->id) != 0;
-	p->possibleRecord = 1;
-	p->possibleDownload = 0;
-	p->clipUrl[0] = 0;
-	p->clipExt[0] = 0;
-	return 1;
-}
-
 EXPORT uint8_t Device_GetSignalState(TDeviceTunerState *s)
 {
 	PollRecords();

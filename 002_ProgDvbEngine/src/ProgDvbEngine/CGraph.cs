@@ -221,26 +221,6 @@ namespace ProgDvbEngine
             }
         }
 
-        public override RecordPossibility GetRecordPossibility()
-        {
-            unsafe
-            {
-                TGraphRecordPossibility p = new TGraphRecordPossibility();
-                p.m_GraphID = m_ID;
-                if (!Module1.Record_GetGraphRecordPossibility(&p))
-                {
-                    return null;
-                }
-                RecordPossibility r = new RecordPossibility();
-                r.m_bIsRecodingNow = p.m_bIsRecodingNow != 0;
-                r.m_bPossibleRecord = p.m_bPossibleRecord != 0;
-                r.m_bPossibleDownload = p.m_bPossibleDownload != 0;
-                r.m_ClipUrl = new string(p.m_ClipUrl);
-                r.m_ClipExt = new string(p.m_ClipExt);
-                return r;
-            }
-        }
-
         #endregion
 
         public static CGraph GetCurrentValue()

@@ -26,11 +26,6 @@ namespace ChList
 
         public List<Channel> m_Channels { get { return Channels; } }
 
-        public static PclFolder GetDefaultChannelsPath()
-        {
-            return GetDefaultChannelsPath2(PEMain.st.InitParameters.ApplicationDataPath);
-        }
-
         public static PclFolder GetDefaultChannelsPath2(PclFolder appDataPath)
         {
             return appDataPath.OpenOrCreateFolder("Channels");
@@ -175,11 +170,6 @@ namespace ChList
         public ChannelTree GetCurrentTree()
         {
             return m_CurrentTree;
-        }
-
-        public List<ChannelTree> GetTreesList()
-        {
-            return m_Trees;
         }
 
         /// <summary>

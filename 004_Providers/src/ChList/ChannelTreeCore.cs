@@ -26,11 +26,6 @@ namespace ChList
 
     public TreeParams Parameters { get { return m_Parameters; } }
 
-    public virtual string GetTreeCaption()
-    {
-      return m_Parameters.m_Caption;
-    }
-
     public virtual void SetTreeCaption(string caption)
     {
       m_Parameters.m_Caption = caption;

@@ -136,14 +136,6 @@ namespace JalmeTec
             m_evFinished.Set();
         }
 
-        /// <summary>
-        /// Waits until the task finished; false on timeout.
-        /// </summary>
-        public bool WaitForFinish(TimeSpan timeout)
-        {
-            return m_evFinished.WaitOne(timeout);
-        }
-
         public static void SafeDeleteFile(PclFile file)
         {
             try

@@ -307,11 +307,6 @@ namespace Providers
             m_FileName = API.Owner.File_GetTempFile();
         }
 
-        internal override bool IsGuide()
-        {
-            return true;
-        }
-
         public override bool TryOfflineUpdate(List<Task> newTasks, ref string ErrorOrNull)
         {
             PclFile guide = m_FileName;
@@ -322,16 +317,7 @@ namespace Providers
             if (head[0] == 'P' && head[1] == 'K')
             {
                 guide = API.Owner.File_GetTempFile();
-                using (var zip = Ionic.Zip.ZipFile.Read(m_FileName.GetLongFileName()))
-                using (Stream dest = guide.OpenOrCreateStreamForWrite())
-                {
-                    foreach (Ionic.Zip.ZipEntry e in zip.Entries)
-                    {
-                        e.Extract(dest);
-                        break;
-                    }
-                }
-                guide.AfterCloseLastStream();
+                FileFunctions.updateFile2(m_FileName, guide, DateTime.Now);
             }
             try
             {

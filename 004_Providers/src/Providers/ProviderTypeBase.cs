@@ -94,11 +94,6 @@ namespace Providers
             base.GetProviders(list, type);
         }
 
-        public virtual bool IsPossibleMoreOneProviders()
-        {
-            return IsNeedSubItemsInTree();
-        }
-
         public virtual bool IsRequestSetup()
         {
             return m_SignleProvider != null && m_SignleProvider.IsRequestSetup();

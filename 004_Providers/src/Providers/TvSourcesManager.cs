@@ -24,11 +24,6 @@ namespace Providers
             return string.Format("Source_{0:X8}", pt.GetDeviceID().All);
         }
 
-        public List<ProviderType> GetTuners()
-        {
-            return new List<ProviderType>(m_Tuners);
-        }
-
         static ProvidersConfigFile Ini
         {
             get { return PEMain.st.peConfig; }

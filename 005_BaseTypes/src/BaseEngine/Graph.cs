@@ -13,7 +13,6 @@ namespace BaseEngine
         public abstract bool IsInvalid();
         public abstract bool Close();
         public abstract Channel GetCurrentChannel();
-        public abstract RecordPossibility GetRecordPossibility();
         /// <summary>
         /// Records the graph's channel to fileName until utcEnd, then does finishAction. Returns
         /// null and sets reason on failure.
@@ -76,6 +75,5 @@ namespace BaseEngine
         public int m_BufferingInMs;
         public EIptvRtpMode m_IptvRtpMode;
         public EDvbEpgParseMode m_DvbEpgParseMode;
-        public EBandwidthAlias m_DefaultBandwith;
     }
 }

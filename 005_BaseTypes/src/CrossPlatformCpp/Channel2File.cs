@@ -25,14 +25,14 @@ namespace CrossPlatformCpp
 
         public enum Constans : uint
         {
-            StorageFileHeaderID = 0x22AFA63B, //ProgDVBChannelStorageFile
+            StorageFileHeaderID = 585088059, //ProgDVBChannelStorageFile
             StorageFileHeaderVer = 123,
             /// <summary>
             /// Must equal the 1926 written as the size prefix and checked by both readers.
             /// </summary>
             StorageFileItemSize = 1926,
 
-            ChannelTreeHeaderID = 0x42CB8F3A, //ProgDVBTreeStorageFile
+            ChannelTreeHeaderID = 1121958970, //ProgDVBTreeStorageFile
             ChannelTreeHeaderVer = 120,
         }
 

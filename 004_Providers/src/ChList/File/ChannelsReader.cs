@@ -18,7 +18,7 @@ namespace ChList.File
             bool bRet = false;
             try
             {
-                stream = new FileStream(file.GetLongFileName(), FileMode.Open, FileAccess.ReadWrite);
+                stream = file.OpenOrCreateStreamForWrite();
                 if (stream != null && stream.Length > 20)
                 {
                     br = new BinaryReader(stream);

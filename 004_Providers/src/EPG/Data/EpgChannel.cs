@@ -26,7 +26,6 @@ namespace EPG.Data
 
     public class EpgDataChangedEventArgs
     {
-        public string m_SourceID;
         public int m_ChannelsCount;
     }
 

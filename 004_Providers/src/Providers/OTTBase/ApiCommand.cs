@@ -54,7 +54,7 @@ namespace Providers.OTTBase
         }
 
         /// <summary>
-        /// The last reply of each kind goes to the manager's log.
+        /// Each reply goes to the manager's log under its name.
         /// </summary>
         protected void SaveForDebug(string name, string text)
         {

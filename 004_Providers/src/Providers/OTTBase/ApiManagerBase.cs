@@ -238,7 +238,7 @@ namespace Providers.OTTBase
 
         internal void DownloadRouter(string url, ApiCommand c)
         {
-            m_Log.WriteLine(c.GetApiCommandCaption() + ": " + url);
+            m_Log.WriteLine(c.GetApiCommandCaption());
             c.m_RouterUrl = url;
         }
 

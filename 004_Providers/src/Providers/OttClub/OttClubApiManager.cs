@@ -14,7 +14,7 @@ namespace Providers.OttClub
         public override OTTBaseProviderType GetProviderType() 	{	    return g_ProviderType; 	}
         protected override void SetProviderType(OTTBaseProviderType prov) 	{	g_ProviderType = (OttClubProviderType)prov;	}
 
-        internal override BaseTypes.DeviceID GetVodDeviceID() 		{	return BaseTypes.DeviceID.Empty();	        }
+        internal override BaseTypes.DeviceID GetVodDeviceID() 		{	return Providers.Devices.VirtualDevID.g_RodinaVodDeviceID.m_ID;	        }
 
         /// <summary>
         /// Always reports success and marks the session ready without any network call; the session
