@@ -124,8 +124,8 @@ namespace Tests.ChListTests
                 ChannelList._m.Save(SaveParameters.SaveAll());
 
                 env.Restart();
-                ChannelTree back = ChannelList._m.GetTreesList().Single();
-                Assert.Equal("My TV", back.GetTreeCaption());
+                ChannelTree back = ChannelList._m.GetCurrentTree();
+                Assert.Equal("My TV", back.Parameters.m_Caption);
                 Assert.Equal(new[] { "Net1", "Net2" }, back.Nodes.Select(n => n.Caption).ToArray());
                 Assert.Equal(new[] { "Beta", "Zeta" }, back.Nodes[0].Nodes.Select(n => n.Caption).ToArray());
                 Assert.Equal(new[] { "Beta", "Zeta", "Alpha" }, back.Select(n => n.Channel.m_Caption).ToArray());
@@ -178,7 +178,7 @@ namespace Tests.ChListTests
                 env.Restart();
                 Assert.Equal(new[] { "My one", "Four", "New" }, ChannelList._m.m_Channels.Select(c => c.m_Caption).ToArray());
                 // The list got one tree, which follows its channels.
-                Assert.Equal(3, ChannelList._m.GetTreesList().Single().Count());
+                Assert.Equal(3, ChannelList._m.GetCurrentTree().Count());
             }
         }
     }

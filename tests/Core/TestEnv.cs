@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using BaseTypes;
@@ -11,13 +12,18 @@ using ProvidersEngine;
 namespace Tests.Core
 {
     /// <summary>
-    /// A fresh data folder and the providers engine initialised over it, as the service does.
+    /// A fresh data folder and the providers engine initialised over it, as the service does:
+    /// the service's EngineAndProvidersManager is the sync controller, and its queue is drained
+    /// on a thread of its own as the service's run loop drains it.
     /// </summary>
     class TestEnv : IDisposable
     {
         public string Root;
         public string Logs;
-        public ServiceBackApi BackApi = new ServiceBackApi();
+        public NetSchedulerService.EngineAndProvidersManager Manager = new NetSchedulerService.EngineAndProvidersManager();
+        public ServiceBackApi BackApi;
+        Thread m_RunThread;
+        volatile bool m_bStop;
 
         public TestEnv()
         {
@@ -25,17 +31,21 @@ namespace Tests.Core
             Logs = Path.Combine(Root, "Logs");
             Directory.CreateDirectory(Logs);
             NoPCLImp.NoPLCImpementation.Init(null);
-            NoPCL.PclFolder root = NoPCL.API.Owner.Folder_FromPath(Root);
+            // The service's data folder (ServiceTools keeps it once found) is this one.
+            typeof(NetSchedulerService.ServiceTools).GetField("m_ProgDvbDataPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Root + Path.DirectorySeparatorChar);
+            BackApi = new ServiceBackApi(Manager);
+            m_RunThread = new Thread(() => { while (!m_bStop) if (!Manager.TryAsycList()) Thread.Sleep(10); }) { IsBackground = true };
+            m_RunThread.Start();
             // As the service: the engine (its stand-in, stubs/engine) first, then the providers
             // engine over the service's back API.
             var pre = new ProgDvbEngine.CPreinitialization { m_bNoGraphMode = true, m_ConfigFileName = Path.Combine(Root, "ProgDVBEngine.ini"), m_ConfigPath2 = Root, m_LogsPath = Logs };
             ProgDvbEngine.Engine.Preinitialization(pre);
-            ProgDvbEngine.Engine.Start2(IntPtr.Zero, new InlineSync(), false);
+            ProgDvbEngine.Engine.Start2(IntPtr.Zero, Manager, false);
             ProvidersEngineInterface.Init(new InitParameters()
             {
-                ChannelList = new ChList.ChannelList(ChList.ChannelList.GetDefaultChannelsPath2(root)),
+                ChannelList = new NetSchedulerService.ChannelListService(),
                 BackApi = BackApi,
-                SyncController = new InlineSync(),
+                SyncController = Manager,
                 LogsPath = NoPCL.API.Owner.Folder_FromPath(Logs),
                 ApplicationDataPath = NoPCL.API.Owner.Folder_FromPath(Root),
                 ApplicationRootPath = NoPCL.API.Owner.Folder_FromPath(Root),
@@ -64,13 +74,15 @@ namespace Tests.Core
             InitParameters p = PEMain.st.InitParameters;
             ProvidersEngineInterface.Done();
             ((ChList.Storage.ChannelsStorage)ChList.ChannelList._m).Unload();
-            p.ChannelList = new ChList.ChannelList(ChList.ChannelList.GetDefaultChannelsPath2(p.ApplicationDataPath));
+            p.ChannelList = new NetSchedulerService.ChannelListService();
             ProvidersEngineInterface.Init(p, null);
             StartSources();
         }
 
         public void Dispose()
         {
+            m_bStop = true;
+            m_RunThread.Join();
             ProvidersEngineInterface.Done();
             ProgDvbEngine.Engine.Stop();
             ProgDvbEngine.Engine.Finalization();
@@ -114,18 +126,11 @@ namespace Tests.Core
     class ServiceBackApi : NetSchedulerService.ServiceBackApiImplementation, IProviderEngineBackApi
     {
         public int LoginErrors;
-        public ServiceBackApi() : base(new NetSchedulerService.EngineAndProvidersManager()) { }
+        public ServiceBackApi(NetSchedulerService.EngineAndProvidersManager m) : base(m) { }
         public new void AsyncShowProviderLoginErrorMessageBox(Providers.Provider prov)
         {
             Interlocked.Increment(ref LoginErrors);
             base.AsyncShowProviderLoginErrorMessageBox(prov);
         }
-    }
-
-    class InlineSync : ISyncController
-    {
-        public void SyncController_BeginInvoke(Delegate method, params object[] args) { method.DynamicInvoke(args); }
-        public void SyncController_Invoke(Delegate method, object[] args) { method.DynamicInvoke(args); }
-        public object SyncController_Invoke2(Delegate method, object[] args) { return method.DynamicInvoke(args); }
     }
 }

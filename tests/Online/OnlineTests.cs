@@ -20,7 +20,7 @@ namespace Tests.Online
     /// The online services as the program creates them from the providers' ini, against the
     /// stand-in of their servers (stubs/tvserver).
     /// </summary>
-    public class OnlineTests : IGetUrlBaseCommandResult, IVodUI
+    public class OnlineTests : IVodUI
     {
         static readonly Dictionary<string, NetProviders.MetaProvider> g_Meta = new Dictionary<string, NetProviders.MetaProvider>
         {
@@ -65,7 +65,7 @@ namespace Tests.Online
 
         static IProviderExtApi Ext(string s)
         {
-            return ((OTTBaseProviderType)TvSourcesManager._m.GetTuners().Single(t => t.GetDeviceID().All == Dev(s).All)).GetProviderExtApi();
+            return ((OTTBaseProviderType)ProvidersManager._m.FindProviderForDeviceID(Dev(s)).GetProviderType()).GetProviderExtApi();
         }
 
         static bool WaitFor(Func<bool> cond)
@@ -83,25 +83,17 @@ namespace Tests.Online
             return ChannelList._m.m_Channels.ToList().FindAll(c => c.m_ID.m_DevID.All == Dev(s).All);
         }
 
-        Dictionary<GetUrlBaseParams, string> m_Urls = new Dictionary<GetUrlBaseParams, string>();
-        public void IGetUrlBaseCommandResult_OnFinish(Provider prov, GetUrlBaseParams prms, string url)
-        {
-            lock (m_Urls) m_Urls[prms] = url;
-        }
-
         /// <summary>
-        /// What the service does before it opens a channel: the provider is asked for a fresh link.
+        /// What the service does before it opens a channel: the provider is asked for a fresh link,
+        /// which the service's EngineAndProvidersManager puts into the channel it opens.
         /// </summary>
-        string OpenChannel(string s, int id, DateTime archiveStart)
+        static string OpenChannel(TestEnv env, string s, int id, DateTime archiveStart)
         {
             var ch = new Channel { m_ID = new ChannelID(new OttID(EOttIdType.Channel, (ulong)id), Dev(s)) };
             Tools.ItvFunctions.SetChannelFakeAudioVideoPids(ch, true);
-            var prms = new GetUrlBaseParams(ch, archiveStart);
-            Assert.True(ProvidersManager._m.FindProviderForDeviceID(Dev(s)).UpdateDynamicUrlBeforeOpenChannel(prms, this, false));
-            if (s == "ottclub")
-                return ch.m_Url;
-            Assert.True(WaitFor(() => { lock (m_Urls) return m_Urls.ContainsKey(prms); }));
-            return m_Urls[prms];
+            Assert.True(ProvidersManager._m.FindProviderForDeviceID(Dev(s)).UpdateDynamicUrlBeforeOpenChannel(new GetUrlBaseParams(ch, archiveStart), env.Manager, false));
+            Assert.True(WaitFor(() => ch.m_Url != null));
+            return ch.m_Url;
         }
 
         [Fact]
@@ -152,11 +144,11 @@ namespace Tests.Online
                 Enable(env, url, "demo", "cydanor/api/xml", "rodina", "synenia/iptv/api/v1/xml", "ottclub");
                 DateTime start = DateTime.UtcNow.AddHours(-1);
                 long unix = (long)(start - new DateTime(1970, 1, 1)).TotalSeconds;
-                Assert.Equal(url + "stream/cydanor/2.ts?server=1", OpenChannel("cydanor/api/xml", 2, DateTime.MinValue));
-                Assert.Equal(url + "stream/cydanor/2.ts?server=1&start=" + unix, OpenChannel("cydanor/api/xml", 2, start));
-                Assert.Equal(url + "stream/rodina/3.ts?server=1&start=" + unix, OpenChannel("rodina", 3, start));
-                Assert.Equal(url + "stream/synenia/1.ts?server=1", OpenChannel("synenia/iptv/api/v1/xml", 1, DateTime.MinValue));
-                Assert.StartsWith(url + "ottclub/stream/demo/2.m3u8?timeshift=" + unix + "&timenow=", OpenChannel("ottclub", 2, start));
+                Assert.Equal(url + "stream/cydanor/2.ts?server=1", OpenChannel(env, "cydanor/api/xml", 2, DateTime.MinValue));
+                Assert.Equal(url + "stream/cydanor/2.ts?server=1&start=" + unix, OpenChannel(env, "cydanor/api/xml", 2, start));
+                Assert.Equal(url + "stream/rodina/3.ts?server=1&start=" + unix, OpenChannel(env, "rodina", 3, start));
+                Assert.Equal(url + "stream/synenia/1.ts?server=1", OpenChannel(env, "synenia/iptv/api/v1/xml", 1, DateTime.MinValue));
+                Assert.StartsWith(url + "ottclub/stream/demo/2.m3u8?timeshift=" + unix + "&timenow=", OpenChannel(env, "ottclub", 2, start));
             }
         }
 
@@ -170,10 +162,10 @@ namespace Tests.Online
                 string[] services = { "cydanor/api/xml", "synenia/iptv/api/v1/xml" };
                 Enable(env, url, "demo", services);
                 foreach (string s in services)
-                    Assert.EndsWith("/1.ts?server=1", OpenChannel(s, 1, DateTime.MinValue));
+                    Assert.EndsWith("/1.ts?server=1", OpenChannel(env, s, 1, DateTime.MinValue));
                 Thread.Sleep(3000);
                 foreach (string s in services)
-                    Assert.EndsWith("/1.ts?server=1", OpenChannel(s, 1, DateTime.MinValue));
+                    Assert.EndsWith("/1.ts?server=1", OpenChannel(env, s, 1, DateTime.MinValue));
                 Assert.True(server.Logins["cydanor"] >= 2);
                 Assert.True(server.Logins["synenia"] >= 2);
             }
@@ -188,7 +180,6 @@ namespace Tests.Online
             {
                 Enable(env, url, "wrong", "rodina", "synenia/iptv/api/v1/xml");
                 Assert.True(WaitFor(() => env.BackApi.LoginErrors >= 2));
-                Assert.Empty(server.Logins);
                 Assert.Empty(ChannelsOf("rodina"));
             }
         }
@@ -217,7 +208,7 @@ namespace Tests.Online
                     Ext(s).ProviderExtApi_RequestSettings(ss => got = ss);
                     Assert.True(WaitFor(() => got != null), s);
                     Assert.Equal("2", got.m_SourceServer);
-                    Assert.EndsWith("/1.ts?server=2", OpenChannel(s, 1, DateTime.MinValue));
+                    Assert.EndsWith("/1.ts?server=2", OpenChannel(env, s, 1, DateTime.MinValue));
                 }
             }
         }

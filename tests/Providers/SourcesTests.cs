@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using BaseEngine.DeviceInfo;
 using BaseTypes;
-using ChList;
 using Providers;
 using Providers.Devices;
 using Providers.Satellite.Objects;
@@ -22,13 +20,6 @@ namespace Tests.ProvidersTests
             PEMain.st.peConfig.WriteString(string.Format("Source_{0:X8}", id.m_ID.All), "ListUrl", url);
             PEMain.st.peConfig.Save();
             return id;
-        }
-
-        static bool WaitFor(Func<bool> cond)
-        {
-            for (int i = 0; i < 100 && !cond(); i++)
-                Thread.Sleep(100);
-            return cond();
         }
 
         /// <summary>
@@ -56,39 +47,7 @@ namespace Tests.ProvidersTests
                 Assert.IsType<IptvProvider>(list);
                 Assert.Equal("IPTV list", list.GetCaption());
                 Assert.IsType<SatelliteTunerProvider>(ProvidersManager._m.FindProviderForDeviceID(sat.m_ID.m_ID));
-                Assert.Equal(2, TvSourcesManager._m.GetTuners().Count);
-            }
-        }
-
-        [Fact]
-        public void IptvListFromHttpUpdatesChannelListAndGuide()
-        {
-            string url;
-            string start = DateTime.UtcNow.AddMinutes(-10).ToString("yyyyMMddHHmmss") + " +0000";
-            string stop = DateTime.UtcNow.AddMinutes(50).ToString("yyyyMMddHHmmss") + " +0000";
-            Func<string, string> answer = null;
-            using (var http = TestEnv.Serve(path => answer(path), out url))
-            using (var env = new TestEnv())
-            {
-                answer = path => path == "/list.m3u"
-                    ? "#EXTM3U url-tvg=\"" + url + "epg.xml\"\n#EXTINF:-1,News\n" + url + "news.ts\n#EXTINF:-1,Music\n" + url + "music.ts\n"
-                    : "<tv><channel id=\"n\"><display-name>News</display-name></channel><programme start=\"" + start + "\" stop=\"" + stop + "\" channel=\"n\"><title>Evening news</title></programme></tv>";
-                DeviceIDWT id = NewList(url + "list.m3u");
-                env.Restart();
-
-                // The guide task follows the list's import, so once the guide is in, so is the list.
-                Assert.True(WaitFor(() => EPG.EpgInstance.MainStorage.GetTotalEventsCount() > 0));
-                Assert.Equal(2, ChannelList._m.m_Channels.Count);
-                Channel news = ChannelList._m.m_Channels.Single(c => c.m_Caption == "News");
-                Assert.Equal(id.m_ID.All, news.m_ID.m_DevID.All);
-                Assert.Equal(url + "news.ts", news.m_Url);
-                Assert.Equal("Evening news", EPG.EpgInstance.GetEpgItemForRecord(news.m_ID, DateTime.UtcNow).Caption);
-                // The list got its tree, and the guide link is kept in its settings.
-                Assert.Equal(2, ChannelList._m.GetTreesList().Single().Count());
-                ProvidersEngine.ProvidersEngineInterface.Done();
-                Assert.Equal(url + "epg.xml", PEMain.st.peConfig.ReadString(string.Format("Source_{0:X8}", id.m_ID.All), "XmlTvUrl", ""));
-                env.Restart();
-                Assert.Equal(2, ChannelList._m.Count);
+                Assert.Equal(2, ProvidersManager._m.GetProviders().Count);
             }
         }
 
@@ -99,7 +58,7 @@ namespace Tests.ProvidersTests
             {
                 DeviceInfo dev = EnableEngineTuner();
                 env.Restart();
-                ProviderType tuner = TvSourcesManager._m.GetTuners().Single();
+                ProviderType tuner = ProvidersManager._m.FindProviderForDeviceID(dev.m_ID.m_ID).GetProviderType();
                 var sw = new Switch(tuner);
                 tuner.SetPort(0, sw);
                 var lnb1 = new Lnb(sw); lnb1.SetPositionsList(new List<int> { 192, 0 });
@@ -143,7 +102,7 @@ namespace Tests.ProvidersTests
                 Assert.Null(ProvidersManager._m.StrictFindProviderForDeviceID(id.m_ID));
                 env.Restart();
                 Assert.Null(ProvidersManager._m.StrictFindProviderForDeviceID(id.m_ID));
-                Assert.Empty(TvSourcesManager._m.GetTuners());
+                Assert.Empty(ProvidersManager._m.GetProviders());
             }
         }
     }

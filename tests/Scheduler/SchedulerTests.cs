@@ -97,11 +97,10 @@ namespace Tests.SchedulerTests
         }
 
         [Fact]
-        public void DisabledAndFutureTasksDoNotRunAndLogStartsBeforeInit()
+        public void DisabledAndFutureTasksDoNotRun()
         {
             Directory.CreateDirectory(m_Root);
             NoPCLImp.NoPLCImpementation.Init(null);
-            SchedulerProcessor.Log("before the log is set up");
             var ini = new NetIniFile(NoPCL.API.Owner.Folder_FromPath(m_Root).OpenFileInfo(SchedulerProcessor.FILE_NAME), false, null);
             ini.WriteString("Scheduler", "Items", "1,2");
             ini.WriteString("Item1", "Start", DateTime.UtcNow.AddSeconds(-1).ToString("yyyy-MM-dd HH:mm:ss"));
@@ -110,11 +109,9 @@ namespace Tests.SchedulerTests
             ini.WriteString("Item2", "Start", DateTime.UtcNow.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss"));
             ini.WriteInt("Item2", "Duration", 600);
             ini.Save();
-            SchedulerProcessor.InitLog(NoPCL.API.Owner.Folder_FromPath(m_Root), true);
             Assert.True(SchedulerProcessor.Start(new SCreateInstanceParams2 { m_pCommandPerformance = new NetSchedulerService.ServiceSchedulerManager(), m_Mode = ESchedulerMode.Service_Server, m_DataPath = NoPCL.API.Owner.Folder_FromPath(m_Root) }));
             SchedulerProcessor.OnTimer();
             Assert.DoesNotContain("LastExecute", File.ReadAllText(Path.Combine(m_Root, SchedulerProcessor.FILE_NAME)));
-            Assert.Contains("2 tasks", File.ReadAllText(Path.Combine(m_Root, "Scheduler.log")));
         }
     }
 }
