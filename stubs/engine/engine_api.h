@@ -164,16 +164,6 @@ typedef struct
 
 typedef struct
 {
-	int64_t graph;                /* in */
-	uint8_t isRecordingNow;
-	uint8_t possibleRecord;
-	uint8_t possibleDownload;
-	char16_t clipUrl[1024];
-	char16_t clipExt[16];
-} TGraphRecordPossibility;
-
-typedef struct
-{
 	int64_t graph;
 	uint64_t channelTransponderID;
 	uint32_t channelDevID;

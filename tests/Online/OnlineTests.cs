@@ -29,7 +29,7 @@ namespace Tests.Online
         };
         static readonly string[] g_All = g_Meta.Keys.ToArray();
 
-        static TvServer.Server Serve(int sessionSeconds, out string url)
+        internal static TvServer.Server Serve(int sessionSeconds, out string url)
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();

@@ -173,15 +173,10 @@ namespace Tests.Service
         [Fact]
         public void EachRecordingOfAnOnlineChannelAsksForALinkAndNamesIt()
         {
-            var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            using (var server = new TvServer.Server(port, Path.Combine(ServiceRun.Bin, "tvdata"), 3600))
+            string url;
+            using (Tests.Online.OnlineTests.Serve(3600, out url))
             using (var s = new ServiceRun())
             {
-                server.Start();
-                string url = "http://127.0.0.1:" + port + "/";
                 File.WriteAllText(Path.Combine(s.Data, "ProvidersEngine.ini"), "[NetSources]\nCount=1\nsrc0=00010004.05\n[Source_00010004]\nLogin=demo\nPassword=demo\nApiServerUrl=" + url + "cydanor/api/xml\n");
                 string ch = "00010004.0000.0000000000000001";
                 // The first task starts the engine, which brings the channel list; two recordings
