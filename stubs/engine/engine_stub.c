@@ -9,7 +9,7 @@
  *    needs the started tuner, and a new main channel closes the previous main graph; a direct link
  *    (SetDirectUrlUseCustomTuningData) for a channel already open in a graph (same device,
  *    transponder and SID) gives that graph the new address and opens none;
- *  - a recording writes a text file: first the tuning it was given (device, DiSEqC chain, dish
+ *  - a recording writes a text file (making the folders its name holds): first the tuning it was given (device, DiSEqC chain, dish
  *    position, LNB) and the address its graph plays, then the channel's name, one line a second,
  *    and a line with the new address when its graph gets one, until its end time; it then closes
  *    the file and raises the record-status callback (after-record) with the scheduler's action. A
@@ -381,6 +381,13 @@ EXPORT int64_t Record_Start(SRecordStartParams *p)
 		snprintf(r->path, sizeof(r->path), "%s", name);
 	else
 		snprintf(r->path, sizeof(r->path), "%s/%s", g.recordDir, name);
+	/* The folders a name holds are made, as a recorder makes them. */
+	for (char *s = strchr(r->path + 1, '/'); s != NULL; s = strchr(s + 1, '/'))
+	{
+		*s = '\0';
+		mkdir(r->path, 0777);
+		*s = '/';
+	}
 	r->file = fopen(r->path, "w");
 	if (r->file == NULL)
 		return 0;

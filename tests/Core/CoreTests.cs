@@ -28,6 +28,8 @@ namespace Tests.Core
                 var g = NoPCL.API.Owner.File_FromUri("file://" + Path.Combine(sub.GetPath(), "a.txt"));
                 Assert.True(g.IsExists());
                 Assert.Equal("onetwo", g.ReadAllText());
+                g.WriteAllTextUtf8("three");
+                Assert.Equal("three", f.ReadAllText());
             }
         }
     }

@@ -1,11 +1,13 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Text;
 using BaseTypes;
 using ChList;
 using EPG;
 using Tests.Core;
+using Tests.Service;
 using Xunit;
 
 namespace Tests.EPGTests
@@ -101,6 +103,41 @@ namespace Tests.EPGTests
                 var e = EpgInstance.MainStorage.Find(news.m_ID).EpgEvents[0];
                 Assert.Equal(new DateTime(2026, 12, 14, 8, 0, 0), e.UtcTime);
                 Assert.Null(EpgInstance.MainStorage.Find(other.m_ID));
+            }
+        }
+    
+        [Fact]
+        public void ZippedGuideOfAListIsImportedAndADamagedOneIsNot()
+        {
+            using (var env = new TestEnv())
+            {
+                PEMain.st.peConfig.WriteInt("NetSources", "Count", 2);
+                for (int i = 0; i < 2; i++)
+                {
+                    string name = i == 0 ? "News 24" : "Sport";
+                    string list = Path.Combine(env.Root, name + ".m3u"), zip = Path.Combine(env.Root, name + ".zip");
+                    File.WriteAllText(list, "#EXTM3U url-tvg=\"" + zip + "\"\n#EXTINF:-1," + name + "\nhttp://127.0.0.1:1/" + name.Length + ".ts\n");
+                    using (var z = new Ionic.Zip.ZipFile { CompressionLevel = Ionic.Zlib.CompressionLevel.None })
+                    {
+                        z.AddEntry("guide.xml", XmlTv(DateTime.UtcNow.AddMinutes(-30)));
+                        z.Save(zip);
+                    }
+                    var id = new DeviceIDWT((ushort)(i + 1), Providers.Devices.NetProviders.g_Iptv.m_BaseDeviceID.SubID, ETunerTypes.IPTV);
+                    PEMain.st.peConfig.WriteDeviceID("NetSources", "src" + i, id);
+                    PEMain.st.peConfig.WriteString(string.Format("Source_{0:X8}", id.m_ID.All), "ListUrl", list);
+                }
+                // Sport's archive is damaged in transfer: its check sum no longer fits.
+                byte[] bad = File.ReadAllBytes(Path.Combine(env.Root, "Sport.zip"));
+                bad[Encoding.ASCII.GetString(bad).IndexOf("Morning")] = (byte)'W';
+                File.WriteAllBytes(Path.Combine(env.Root, "Sport.zip"), bad);
+                PEMain.st.peConfig.Save();
+                env.Restart();
+
+                string log = Path.Combine(env.Logs, "TaskManager.log");
+                Assert.True(ServiceRun.WaitFor(() => File.Exists(log) && File.ReadAllText(log).Split(new[] { "Finish task: Guide" }, StringSplitOptions.None).Length == 3));
+                Channel news = ChannelList._m.m_Channels.Single(c => c.m_Caption == "News 24"), sport = ChannelList._m.m_Channels.Single(c => c.m_Caption == "Sport");
+                Assert.Equal("Morning News", EpgInstance.MainStorage.Find(news.m_ID).EpgEvents[0].Caption);
+                Assert.Null(EpgInstance.MainStorage.Find(sport.m_ID));
             }
         }
     }

@@ -48,6 +48,13 @@ namespace Tests.ProvidersTests
                 Assert.Equal("IPTV list", list.GetCaption());
                 Assert.IsType<SatelliteTunerProvider>(ProvidersManager._m.FindProviderForDeviceID(sat.m_ID.m_ID));
                 Assert.Equal(2, ProvidersManager._m.GetProviders().Count);
+
+                // A list saved in the older layout (the ID's bytes in hex: SubID, tuner type, number).
+                PEMain.st.peConfig.WriteInt("NetSources", "Count", 2);
+                PEMain.st.peConfig.WriteString("NetSources", "src1", "1000000005230100000400000000");
+                PEMain.st.peConfig.Save();
+                env.Restart();
+                Assert.IsType<IptvProvider>(ProvidersManager._m.StrictFindProviderForDeviceID(new DeviceID(0x81230010)));
             }
         }
 

@@ -158,14 +158,16 @@ namespace Tests.Service
                     + from + " +0000\" stop=\"" + to + " +0000\" channel=\"n\"><title>Evening news</title></programme></tv>");
                 File.WriteAllText(Path.Combine(s.Root, "list.m3u"), "#EXTM3U url-tvg=\"" + Path.Combine(s.Root, "epg.xml") + "\"\n#EXTINF:-1,News\nhttp://127.0.0.1:1/news.ts\n");
                 File.WriteAllText(Path.Combine(s.Data, "ProvidersEngine.ini"), "[NetSources]\nCount=1\nsrc0=05480010.05\n[Source_05480010]\nListUrl=" + Path.Combine(s.Root, "list.m3u") + "\n");
+                // A name format with a subfolder, written with a backslash as on every target.
+                File.WriteAllText(Path.Combine(s.Data, "ProgDVB.ini"), "[Debug]\nEnableLogs=1\n[AVManager_Record]\nRecordFormat=%channel%\\%epg%\n");
                 // The first task starts the engine while the channel list is still empty; the
                 // second finds the channel the list brought.
                 s.WriteTasks("1,2", ServiceRun.Task(1, Soon(3), 2), ServiceRun.Task(2, Soon(8), 2));
                 s.Start();
                 Assert.True(ServiceRun.WaitFor(() => s.Log("Scheduler.log").Contains("Record done #2"), 30));
                 Assert.Contains("Import IPTV list: 1 channels", s.Log("ChannelList.log"));
-                string rec = Assert.Single(Directory.GetFiles(Path.Combine(s.Data, "Record")));
-                Assert.Equal("News - Evening news", Path.GetFileName(rec));
+                string rec = Assert.Single(Directory.GetFiles(Path.Combine(s.Data, "Record"), "*", SearchOption.AllDirectories));
+                Assert.Equal(Path.Combine(s.Data, "Record", "News", "Evening news"), rec);
                 Assert.True(s.Stop());
             }
         }

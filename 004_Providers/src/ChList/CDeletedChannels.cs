@@ -54,17 +54,18 @@ namespace ChList
       return bDone;
     }
     /// <summary>
-    /// Duplicates are skipped; new IDs are appended and the list is sorted once at the end, since
-    /// BinarySearch during the loop only looks at the sorted part.
+    /// Duplicates are skipped; each new ID is inserted at its place, so the list stays sorted for
+    /// BinarySearch during the loop.
     /// </summary>
     public void Delete(List<ChannelID> id_list)
     {
       Boolean bAdded = false;
       foreach (ChannelID id in id_list)
       {
-        if (m_DeletedChannels.BinarySearch(id, this) < 0)
+        int inr = m_DeletedChannels.BinarySearch(id, this);
+        if (inr < 0)
         {
-          m_DeletedChannels.Add(id);
+          m_DeletedChannels.Insert(~inr, id);
           bAdded = true;
         }
       }

@@ -75,13 +75,12 @@ namespace ChList
           else
           {
             selected_list.Insert(inr, ch);
-            // With m_Count 3 and the list full, inserting a fourth drops the last entry, and the
-            // loop stops there, so channels later in the global list are never examined.
+            // With m_Count 3 and the list full, inserting a fourth drops the last entry, and later
+            // channels must have at least the clicks of the new last entry.
             if (selected_list.Count > m_Settings.m_Count)
             {
               selected_list.RemoveAt(m_Settings.m_Count);
               min_clicks = selected_list[m_Settings.m_Count - 1].m_ChCounter;
-              break;
             }
           }
         }
@@ -124,6 +123,20 @@ namespace ChList
       {
         if (this.Nodes.Count < m_Settings.m_Count)
           node_to_insert = new Node(clicked_channel, null);
+        else
+        {
+          // The tree is full: the channel takes the place of the entry with the fewest clicks,
+          // when it has more.
+          int lowest = -1;
+          for (int i = 0; i < this.Nodes.Count; i++)
+            if (this.Nodes[i].Type == Node.EType.Channel && (lowest < 0 || this.Nodes[i].Channel.m_ChCounter < this.Nodes[lowest].Channel.m_ChCounter))
+              lowest = i;
+          if (lowest >= 0 && this.Nodes[lowest].Channel.m_ChCounter < clicked_channel.m_ChCounter)
+          {
+            this.Nodes.RemoveAt(lowest);
+            node_to_insert = new Node(clicked_channel, null);
+          }
+        }
       }
       else // Channel already is present
       {

@@ -38,6 +38,7 @@ namespace JalmeTec
         internal static bool updateFile2(PclFile tmp_file, PclFile dest_file, DateTime time)
         {
             bool bUpdateFilesWereCorrupt = false;
+            PclFile old_file = null;
             try
             {
                 var destFolder = System.IO.Path.GetDirectoryName(dest_file.GetLongFileName());
@@ -45,18 +46,17 @@ namespace JalmeTec
                 {
                     System.IO.Directory.CreateDirectory(destFolder);
                 }
-                var currentZipFile = new ZipFile(tmp_file.GetLongFileName());
+                using var currentZipFile = new ZipFile(tmp_file.GetLongFileName());
                 currentZipFile.ExtractExistingFile = ExtractExistingFileAction.OverwriteSilently;
                 // Only a single-entry archive is accepted; any other count leaves the destination
                 // untouched and returns false.
                 if (currentZipFile.Entries.Count == 1)
                 {
-                    PclFile old_file = null;
                     if (dest_file.IsExists())
                     {
                         dest_file.ClearReadOnlyAttributes();
                         // The existing file is moved aside as "<name>_old" before writing, so it
-                        // can be restored if extraction writes nothing.
+                        // can be restored if extraction fails or writes nothing.
                         old_file = dest_file.OpenOtherFileInSameFodler(dest_file.GetShortFileName2() + "_old");
                         dest_file.MoveTo(old_file);
                     }
@@ -113,15 +113,27 @@ namespace JalmeTec
             catch
             {
                 TaskManager._m.m_Log.WriteLine("Update file error! " + dest_file.GetLongFileName());
+                // What a failed extraction wrote is replaced by the file moved aside.
+                try
+                {
+                    if ((old_file != null) && old_file.IsExists())
+                    {
+                        dest_file.DeleteFile();
+                        old_file.MoveTo(dest_file);
+                    }
+                }
+                catch
+                {
+                }
             }
             return bUpdateFilesWereCorrupt;
         }
 
         internal static bool ProcessUnZip(string zipFileName, string unzipFolder)
         {
+            ZipFile zip = null;
             try
             {
-                ZipFile zip = null;
                 try
                 {
                     zip = new ZipFile(Tools.Encodings.GetEncoding(866));
@@ -153,6 +165,8 @@ namespace JalmeTec
                 {
                     // Any failure while opening or scanning with code page 866 falls back to the
                     // default encoding instead of failing the whole unzip.
+                    if (zip != null)
+                        zip.Dispose();
                     zip = new ZipFile(zipFileName);
                 }
                 // Every entry is checked before anything is written, so one entry resolving
@@ -170,6 +184,8 @@ namespace JalmeTec
             }
             catch (Exception)
             {
+                if (zip != null)
+                    zip.Dispose();
                 return false;
             }
             return true;

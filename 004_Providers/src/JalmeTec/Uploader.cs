@@ -202,6 +202,7 @@ namespace JalmeTec
                 wrt.Write(data, 0, data.Length);
                 wrt.Close();
                 WebResponse responce = request.GetResponse();
+                responce.Close();
 
             }
             catch
@@ -267,12 +268,12 @@ namespace JalmeTec
             // This same trailing delimiter closes the body after the file data.
             byte[] boundaryBytes = Encoding.ASCII.GetBytes("\r\n--" + boundary + "\r\n");
 
-            FileStream fileStream = new FileStream(uploadfile, FileMode.Open, FileAccess.Read);
+            using FileStream fileStream = new FileStream(uploadfile, FileMode.Open, FileAccess.Read);
             // ContentLength must equal the exact byte count written: header, then the file, then
             // the trailing boundary.
             long length = postHeaderBytes.Length + fileStream.Length + boundaryBytes.Length;
             httpWebRequest.ContentLength = length;
-            Stream requestStream = httpWebRequest.GetRequestStream();
+            using Stream requestStream = httpWebRequest.GetRequestStream();
 
             if (!IsTerminated())
             {

@@ -45,9 +45,9 @@ namespace NoPCLImp
 
         static void SimpleSaveTextProc(string fname, string text, bool isAppnedOrNew)
         {
-            // When isAppnedOrNew is false the mode is CreateNew, which throws if the file already
-            // exists instead of overwriting it.
-            using (Stream fs = new FileStream(fname, isAppnedOrNew?FileMode.Append:FileMode.CreateNew, FileAccess.Write, FileShare.Read))
+            // When isAppnedOrNew is false the mode is Create, which overwrites a file that already
+            // exists.
+            using (Stream fs = new FileStream(fname, isAppnedOrNew?FileMode.Append:FileMode.Create, FileAccess.Write, FileShare.Read))
             {
                 // The UTF-8 byte order mark is written only into an empty file, so repeated
                 // appends never insert a second one mid-file.

@@ -278,7 +278,7 @@ namespace Tools
                 else if (kbytes < 1000)
                     mbytes += "."+((kbytes % 1024) / 10);
                 else
-                    mbytes += "."+((kbytes % 1024) / 100);
+                    mbytes += "."+Math.Min((kbytes % 1024) / 100, 9);
             }
 
             return mbytes;

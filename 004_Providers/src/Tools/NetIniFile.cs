@@ -266,7 +266,7 @@ namespace Tools
 
             uint   did = (uint)(resB[3] << 24 | resB[2] << 16 | resB[1] << 8 | resB[0]);
             ETunerTypes t = (ETunerTypes)resB[4];
-            ulong   numb = (ulong)(resB[12] << 56 | resB[11] << 48 | resB[10] << 40 | resB[9] << 32 | resB[8] << 24 | resB[7] << 16 | resB[6] << 8 | resB[5]);
+            ulong   numb = (ulong)resB[12] << 56 | (ulong)resB[11] << 48 | (ulong)resB[10] << 40 | (ulong)resB[9] << 32 | (ulong)resB[8] << 24 | (ulong)resB[7] << 16 | (ulong)resB[6] << 8 | resB[5];
             return new DeviceIDWT((ushort)(((t == ETunerTypes.DVB_T) || (t== ETunerTypes.DVB_S) ? 0 : 0x8000) + (ushort)(numb & 0x7fff)), (ushort)(did & 0xffff), t);
           }
           else
@@ -384,11 +384,11 @@ namespace Tools
           s.AppendLine(t);
 
         this.m_File.WriteAllTextEnc(s.ToString(), m_Encoding);
+        m_bChanged = false;
       }
       catch
       {
       }
-      m_bChanged = false;
     }
 
     String ReadValue(String key, String name)

@@ -343,10 +343,10 @@ namespace Tools
 
       StringBuilder sb = new StringBuilder(s);
 
-      // With subfolders allowed, backslash and colon are kept except as below.
-      String badchars = "<>|?*\n\r\t\"/";
+      // With subfolders allowed, slash, backslash and colon are kept except as below.
+      String badchars = "<>|?*\n\r\t\"";
       if (possible_subfolders == false)
-        badchars += "\\:";
+        badchars += "\\:/";
 
       for ( int a = 0; a < s.Length; a++ )
       {

@@ -2,7 +2,7 @@ namespace Tools
 {
   public class Url2LocalFileName
   {
-    static string g_BadChars = "<>|/?*\n\r\t\":\\";
+    static string g_BadChars = "<>|/?*\n\r\t\":\\^";
 
     public static string MakeNameForUrl( string url )
     {

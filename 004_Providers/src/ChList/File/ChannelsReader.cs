@@ -114,7 +114,7 @@ namespace ChList.File
                     }
                 }
             }
-            catch { }
+            catch (Exception e) { ChannelList.g_Log.WriteLine("Load Exeption " + e.ToString()); }
             finally { if (br != null) br.Close(); if (bs != null) bs.Dispose(); if (stream != null) { stream.Dispose(); file.AfterCloseLastStream(); } }
             return list;
         }
@@ -141,9 +141,10 @@ namespace ChList.File
                     {
                         Channel2File.Write(bw, list[i]);
                     }
+                    bw.Flush();
                 }
             }
-            catch (Exception e) { ChannelList.g_Log.WriteLine("Save Exeption " + e.ToString()); }
+            catch (Exception e) { ChannelList.g_Log.WriteLine("Save Exeption " + e.ToString()); return false; }
             finally { try { if (bw != null) bw.Close(); if (bs != null) bs.Dispose(); if (stream != null) { stream.Dispose(); file.AfterCloseLastStream(); } } catch { } }
             return true;
         }

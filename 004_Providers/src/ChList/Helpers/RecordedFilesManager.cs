@@ -82,7 +82,8 @@ namespace ChList.Helpers
             {
                 // Every matching directory is applied in turn, so nested record directories can
                 // trim url more than once.
-                if (url.Length > dir.Length && url.Substring(0, dir.Length).ToLower() == dir.ToLower())
+                if (url.Length > dir.Length && url.Substring(0, dir.Length).ToLower() == dir.ToLower()
+                    && (dir.EndsWith("\\") || dir.EndsWith("/") || url[dir.Length] == '\\' || url[dir.Length] == '/'))
                 {
                     url = url.Substring(dir.Length);
                     string ext = Path.GetFileName(url);

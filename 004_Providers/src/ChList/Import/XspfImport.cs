@@ -187,8 +187,11 @@ namespace ChList.Import
                                     folder.SubChannels.Add(newFolder);
                                     newFolder.Owner = folder;
                                     // Later items and nodes go into this folder until its end
-                                    // element restores the owner.
-                                    folder = newFolder;
+                                    // element restores the owner; an empty element has no end
+                                    // element, so nothing goes into it.
+                                    reader.MoveToElement();
+                                    if (!reader.IsEmptyElement)
+                                        folder = newFolder;
                                     break;
                             }
                             break;
@@ -290,12 +293,14 @@ namespace ChList.Import
                 }
                 else
                 {
-                    // Only direct tracks of a top-level folder become channels here; its
-                    // subfolders are not walked at this step.
+                    // Direct tracks of a top-level folder become channels; the tracks of its
+                    // subfolders become links of the channel added last.
                     foreach (var channel in ((FolderXspfNode)ch).SubChannels)
                     {
                         if (channel is ChannelXspfNode)
                             AddXspfChannelToBaseChannels(result, (ChannelXspfNode)channel, ch.Caption, devID, ref index);
+                        else
+                            AddXspfFolderToBaseChannels(result, (FolderXspfNode)channel, string.IsNullOrEmpty(ch.Caption) ? channel.Caption : ch.Caption + NodesDiv + channel.Caption, devID, ref index);
                     }
                 }
             }
