@@ -40,6 +40,13 @@ namespace Tests.BaseTypesTests
             Assert.Equal(0x737572u, back.m_LngStreams[0].m_LanguageID.UIntValue);
             Assert.Equal(1926, ms.Position);
         }
+
+        [Fact]
+        public void EveryFecWrittenAsTextParsesBackToItself()
+        {
+            foreach (EFecValues fec in Enum.GetValues(typeof(EFecValues)))
+                Assert.Equal(fec, Values.FecFromString(Values.FecAsString(fec)));
+        }
     }
 }
 

@@ -186,14 +186,12 @@ namespace BaseTypes
                 return BaseTypes.EFecValues.FEC_8_9;
             if (fec == "9/10")
                 return BaseTypes.EFecValues.FEC_9_10;
-            // These three compare against "14", "13" and "25", without the slash. FecAsString
-            // writes "1/4", "1/3" and "2/5", so those strings come back from here as FEC_AUTO. Any
-            // text not matched here also maps to FEC_AUTO, so the result is never undefined.
-            if (fec == "14")
+            // Any text not matched here maps to FEC_AUTO, so the result is never undefined.
+            if (fec == "1/4")
                 return BaseTypes.EFecValues.FEC_1_4;
-            if (fec == "13")
+            if (fec == "1/3")
                 return BaseTypes.EFecValues.FEC_1_3;
-            if (fec == "25")
+            if (fec == "2/5")
                 return BaseTypes.EFecValues.FEC_2_5;
 
             return EFecValues.FEC_AUTO;
@@ -370,8 +368,7 @@ namespace BaseTypes.ChannelsTreeFormat
         public int m_MinBitrate;
 
         /// <summary>
-        /// m_MaxBitrate and m_MinBitrate are not copied and stay 0 in the copy. The
-        /// m_ShortProviderIDs array is shared with the source, not cloned.
+        /// The m_ShortProviderIDs array is shared with the source, not cloned.
         /// </summary>
         public TreeParams(TreeParams tree)
         {
@@ -387,6 +384,8 @@ namespace BaseTypes.ChannelsTreeFormat
             m_bOther = tree.m_bOther;
             m_bCompactStyle = tree.m_bCompactStyle;
             m_ShortProviderIDs = tree.m_ShortProviderIDs;
+            m_MaxBitrate = tree.m_MaxBitrate;
+            m_MinBitrate = tree.m_MinBitrate;
         }
 
         public TreeParams()
