@@ -48,7 +48,7 @@ namespace BaseTypes
 
 		public int Compare(DeviceID dev)
 		{
-			return unchecked((int)(All - dev.All));
+			return All.CompareTo(dev.All);
 		}
 
 		/// <summary>
@@ -230,11 +230,11 @@ namespace BaseTypes
 		{
 			get 
 			{
-				return (UInt32)(Value & 0x3AFFF);
+				return (UInt32)(Value & 0x3FFFF);
 			}
 			set
 			{
-				Value &= 0xFFFC5000;
+				Value &= 0xFFFC0000;
 				Value |= value;
 			}
 		}

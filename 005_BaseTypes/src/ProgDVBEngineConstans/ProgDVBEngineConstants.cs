@@ -325,7 +325,7 @@ namespace ProgDVBEngineConstans
         /// <summary>
         /// The PLS code lies within bits 0-17, below PLSType at bits 18-19.
         /// </summary>
-        internal const uint S2EXT_PLSCode_MASK = 0x3AFFF;
+        internal const uint S2EXT_PLSCode_MASK = 0x3FFFF;
         internal const int S2EXT_PLSCode_SHIFT = 0;
 
         internal const uint S2EXT_PLSType_MASK = 0xC0000;
