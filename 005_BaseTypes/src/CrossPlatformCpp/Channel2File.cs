@@ -203,6 +203,8 @@ namespace CrossPlatformCpp
             {
                 ch.m_LngStreams = null;
             }
+            // The writers pad from g_Tmp, so the block read into it is zeroed again.
+            Array.Clear(g_Tmp, 0, 40 * StorageLngItemSize);
 
             ch.m_rawCurrentAudio = br.ReadSByte();
             ch.m_rawCurrentSubtitle = br.ReadSByte();
@@ -322,6 +324,8 @@ namespace CrossPlatformCpp
             {
                 ch.m_LngStreams = null;
             }
+            // The writers pad from g_Tmp, so the block read into it is zeroed again.
+            Array.Clear(g_Tmp, 0, 40 * StorageLngItemSize);
 
             ch.m_rawCurrentAudio = br.ReadSByte();
             ch.m_rawCurrentSubtitle = br.ReadSByte();
