@@ -1113,7 +1113,7 @@ internal partial class Module1
 		bool flag = ProgDvbEngine.Engine.OnNetworkStatusChanged != null;
 		if (flag)
 		{
-			BaseTypes.DeviceID deviceID = default(BaseTypes.DeviceID);
+			BaseTypes.DeviceID deviceID = ProgDvbEngine.BaseTypes2Engine.DeviceIDWT_FromEngine(dev).m_ID;
 			ProgDvbEngine.Engine.OnNetworkStatusChanged(deviceID, (ProgDvbEngine.CSignalInfo.ENetworkConnectionStatus)netstatus, buffering, peers);
 		}
 	}

@@ -81,8 +81,7 @@ namespace ProgDvbEngine
         #region IDisposable Members
 
         /// <summary>
-        /// Frees only the channel buffer; the native environment is released only through
-        /// DestroyEnvironment, so call that before disposing.
+        /// Destroys the native environment and frees the channel buffer, as DestroyEnvironment does.
         /// </summary>
         protected virtual void Dispose(bool b)
         {
@@ -90,6 +89,7 @@ namespace ProgDvbEngine
             {
                 unsafe
                 {
+                    DestroyEnvironment();
                     if (m_pBuffer != null)
                     {
                         Module1.delete(m_pBuffer);
