@@ -45,12 +45,12 @@ namespace Tests.Online
         /// The services switched on with their account and server in the providers' ini, then the
         /// sources started again.
         /// </summary>
-        static void Enable(TestEnv env, string url, string password, params string[] services)
+        static void Enable(TestEnv env, string url, string login, string password, params string[] services)
         {
             foreach (string s in services)
             {
                 string key = string.Format("Source_{0:X8}", g_Meta[s].m_BaseDeviceID.m_ID.All);
-                PEMain.st.peConfig.WriteString(key, "Login", "demo");
+                PEMain.st.peConfig.WriteString(key, "Login", login);
                 PEMain.st.peConfig.WriteString(key, "Password", password);
                 PEMain.st.peConfig.WriteString(key, "ApiServerUrl", url + s);
             }
@@ -103,7 +103,7 @@ namespace Tests.Online
             using (var server = Serve(3600, out url))
             using (var env = new TestEnv())
             {
-                Enable(env, url, "demo", g_All);
+                Enable(env, url, "demo", "demo", g_All);
                 foreach (string s in g_All)
                     Assert.True(WaitFor(() => ChannelsOf(s).Count == 3), s);
                 Channel first = ChannelsOf("cydanor/api/xml").Single(c => c.m_Caption == "First");
@@ -123,7 +123,7 @@ namespace Tests.Online
             using (var server = Serve(3600, out url))
             using (var env = new TestEnv())
             {
-                Enable(env, url, "demo", g_All);
+                Enable(env, url, "demo", "demo", g_All);
                 foreach (string s in g_All)
                 {
                     var id = new ChannelID(new OttID(EOttIdType.Channel, 1), Dev(s));
@@ -141,7 +141,7 @@ namespace Tests.Online
             using (var server = Serve(3600, out url))
             using (var env = new TestEnv())
             {
-                Enable(env, url, "demo", "cydanor/api/xml", "rodina", "synenia/iptv/api/v1/xml", "ottclub");
+                Enable(env, url, "demo", "demo", "cydanor/api/xml", "rodina", "synenia/iptv/api/v1/xml", "ottclub");
                 DateTime start = DateTime.UtcNow.AddHours(-1);
                 long unix = (long)(start - new DateTime(1970, 1, 1)).TotalSeconds;
                 Assert.Equal(url + "stream/cydanor/2.ts?server=1", OpenChannel(env, "cydanor/api/xml", 2, DateTime.MinValue));
@@ -160,7 +160,7 @@ namespace Tests.Online
             using (var env = new TestEnv())
             {
                 string[] services = { "cydanor/api/xml", "synenia/iptv/api/v1/xml" };
-                Enable(env, url, "demo", services);
+                Enable(env, url, "demo", "demo", services);
                 foreach (string s in services)
                     Assert.EndsWith("/1.ts?server=1", OpenChannel(env, s, 1, DateTime.MinValue));
                 Thread.Sleep(3000);
@@ -172,13 +172,29 @@ namespace Tests.Online
         }
 
         [Fact]
+        public void LoginWithReservedCharactersReachesTheServerWhole()
+        {
+            string url;
+            using (var server = Serve(3600, out url))
+            using (var env = new TestEnv())
+            {
+                string[] services = { "cydanor/api/xml", "rodina", "synenia/iptv/api/v1/xml", "shura" };
+                Enable(env, url, "tv+fan & co #1 ü", "p&ss=w+rd #ü", services);
+                foreach (string s in services)
+                    Assert.True(WaitFor(() => ChannelsOf(s).Count == 3), s);
+                Assert.Equal(3, server.Logins.Count);
+                Assert.Equal(0, env.BackApi.LoginErrors);
+            }
+        }
+
+        [Fact]
         public void WrongPasswordReachesTheLoginErrorCall()
         {
             string url;
             using (var server = Serve(3600, out url))
             using (var env = new TestEnv())
             {
-                Enable(env, url, "wrong", "rodina", "synenia/iptv/api/v1/xml");
+                Enable(env, url, "demo", "wrong", "rodina", "synenia/iptv/api/v1/xml");
                 Assert.True(WaitFor(() => env.BackApi.LoginErrors >= 2));
                 Assert.Empty(ChannelsOf("rodina"));
             }
@@ -192,7 +208,7 @@ namespace Tests.Online
             using (var env = new TestEnv())
             {
                 string[] services = { "cydanor/api/xml", "rodina", "synenia/iptv/api/v1/xml" };
-                Enable(env, url, "demo", services);
+                Enable(env, url, "demo", "demo", services);
                 foreach (string s in services)
                 {
                     SessionSettings got = null;
@@ -227,7 +243,7 @@ namespace Tests.Online
             using (var env = new TestEnv())
             {
                 string[] services = { "cydanor/api/xml", "rodina" };
-                Enable(env, url, "demo", services);
+                Enable(env, url, "demo", "demo", services);
                 foreach (string s in services)
                 {
                     m_bStarted = m_bFiles = false;

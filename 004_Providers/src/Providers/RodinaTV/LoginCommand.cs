@@ -22,7 +22,7 @@ namespace Providers.RodinaTV
             // m_lastRandomString before this runs.
             passwd = OTTBase.LoginBaseCommand.CalculateMD5Hash(((RodinaTVApiManager)ApiManagerBase).m_lastRandomString + OTTBase.LoginBaseCommand.CalculateMD5Hash(passwd));
             return string.Format("{0}/auth.xml?sid={1}&login={2}&passwd={3}",
-                ApiManagerBase.GetProviderType().ApiServerUrl, ((RodinaTVApiManager)ApiManagerBase).m_lastSID, ApiManagerBase.GetLogin(), passwd);
+                ApiManagerBase.GetProviderType().ApiServerUrl, ((RodinaTVApiManager)ApiManagerBase).m_lastSID, Uri.EscapeDataString(ApiManagerBase.GetLogin()), passwd);
         }
 
 

@@ -20,11 +20,11 @@ namespace Providers.RodinaTV
 
         protected override string MakeUrl()
         {
-            // The search line is inserted into the query exactly as given.
+            // The search line is escaped, so spaces, '&' or '=' in it stay part of the value.
             return string.Format("{0}?token={1}&query=get_cinema_search_info&key=word&value={2}",
                 ApiManagerBase.m_Session2.m_Portal,
                 ApiManagerBase.m_Session2.m_Token,
-                m_SearchLine);
+                System.Uri.EscapeDataString(m_SearchLine));
         }
 
         protected override List<VodFilm> ParseText(string text, out string err)

@@ -62,11 +62,11 @@ namespace Providers.XtreamCodes
             // parameters are the same for both.
             if (XtreamCodesProvider.API2)
             {
-                return String.Format("{0}/player_api.php?username={1}&password={2}&action={3}", pt.ApiServerUrl, pt.m_Login, pt.m_Password, m);
+                return String.Format("{0}/player_api.php?username={1}&password={2}&action={3}", pt.ApiServerUrl, Uri.EscapeDataString(pt.m_Login), Uri.EscapeDataString(pt.m_Password), m);
             }
             else
             {
-                return String.Format("{0}/panel_api.php?username={1}&password={2}&action={3}", pt.ApiServerUrl, pt.m_Login, pt.m_Password, m);
+                return String.Format("{0}/panel_api.php?username={1}&password={2}&action={3}", pt.ApiServerUrl, Uri.EscapeDataString(pt.m_Login), Uri.EscapeDataString(pt.m_Password), m);
             }
         }
 

@@ -22,9 +22,9 @@ namespace Providers.XtreamCodes
         {
             XtreamCodesProviderType prov = (XtreamCodesProviderType)_Provider.GetProviderType();
             // The series id is taken from the channel's OTT id, and the login and password travel
-            // in the query string unescaped.
+            // in the query string escaped.
             return string.Format("{0}/player_api.php?username={1}&password={2}&action=get_series_info&series_id={3}",
-                                 prov.ApiServerUrl, prov.m_Login, prov.m_Password, m_CopyChannel.m_ID.OttID.AsString());
+                                 prov.ApiServerUrl, Uri.EscapeDataString(prov.m_Login), Uri.EscapeDataString(prov.m_Password), m_CopyChannel.m_ID.OttID.AsString());
         }
 
         protected class Item

@@ -26,7 +26,7 @@ namespace Providers.XtreamCodes
             _CurrentEpgChannel = OldEpgChannels[m_Step];
 
             XtreamCodesProviderType pt = (XtreamCodesProviderType)_Provider.GetProviderType();
-            return String.Format("{0}/player_api.php?username={1}&password={2}&action=get_series_info&series_id={3}", pt.ApiServerUrl, pt.m_Login, pt.m_Password, _CurrentEpgChannel.Channel.m_ID.OttID.AsString());
+            return String.Format("{0}/player_api.php?username={1}&password={2}&action=get_series_info&series_id={3}", pt.ApiServerUrl, Uri.EscapeDataString(pt.m_Login), Uri.EscapeDataString(pt.m_Password), _CurrentEpgChannel.Channel.m_ID.OttID.AsString());
         }
     }
 

@@ -46,7 +46,7 @@ namespace Providers.CydanorTV.API
             string pass = ApiManagerBase.GetParentPassword(false);
             if (!string.IsNullOrEmpty(pass))
             {
-                res += "&protect_code=" + pass;
+                res += "&protect_code=" + Uri.EscapeDataString(pass);
             }
             // DateTime.MinValue means live playback; any other value asks for an archive start,
             // sent as Unix seconds.

@@ -23,7 +23,7 @@ namespace Providers.CydanorTV.API
             // device=all and settings=all ask for the settings block in the login reply, which the
             // second pass below reads.
             return string.Format("{0}/login?login={1}&pass={2}&device=all&settings=all&softid={3}",
-                                ApiManagerBase.GetProviderType().ApiServerUrl, ApiManagerBase.GetLogin(), ApiManagerBase.GetPassword(), AppID);
+                                ApiManagerBase.GetProviderType().ApiServerUrl, Uri.EscapeDataString(ApiManagerBase.GetLogin()), Uri.EscapeDataString(ApiManagerBase.GetPassword()), AppID);
         }
 
         protected override string GetDebugXmlText()

@@ -30,13 +30,13 @@ namespace Providers.SovokTV.API
         }
 
         /// <summary>
-        /// Login and password are placed in the query string without escaping, so characters such
-        /// as &amp; or # in them would change the address.
+        /// Login and password are escaped in the query string, so characters such as &amp; or #
+        /// in them stay part of the values.
         /// </summary>
         protected override string MakeUrl()
         {
             var u = string.Format("{0}/login?login={1}&pass={2}",
-                ApiManagerBase.GetProviderType().ApiServerUrl, ApiManagerBase.GetLogin(), ApiManagerBase.GetPassword());
+                ApiManagerBase.GetProviderType().ApiServerUrl, System.Uri.EscapeDataString(ApiManagerBase.GetLogin()), System.Uri.EscapeDataString(ApiManagerBase.GetPassword()));
             return u;
         }
         /// <summary>

@@ -31,7 +31,7 @@ namespace Providers.SyneNia.API
 			string protectionCode = ApiManagerBase.GetParentPassword (false);
 			if ( m_Params.CopyOfChannel.IsFlag (BaseTypes.EChFlags.AdultChannel) && !string.IsNullOrEmpty (protectionCode))
             {
-                res = res + "&protect_code=" + protectionCode; 
+                res = res + "&protect_code=" + Uri.EscapeDataString(protectionCode); 
             }
 
 			if (m_Params.UtcStartTime != DateTime.MinValue) {

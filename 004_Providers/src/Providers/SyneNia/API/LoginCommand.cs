@@ -18,7 +18,7 @@ namespace Providers.SyneNia.API
 		{
 			string pass = ApiManagerBase.GetPassword();
 			string login = ApiManagerBase.GetLogin();
-			var url = String.Format("{0}/login?login={1}&pass={2}", ApiManagerBase.GetProviderType().ApiServerUrl, login, CalculateMD5Hash (CfgString.ToLower (CalculateMD5Hash (login) + CalculateMD5Hash (pass))));
+			var url = String.Format("{0}/login?login={1}&pass={2}", ApiManagerBase.GetProviderType().ApiServerUrl, Uri.EscapeDataString(login), CalculateMD5Hash (CfgString.ToLower (CalculateMD5Hash (login) + CalculateMD5Hash (pass))));
 			return url;
 		}
 
