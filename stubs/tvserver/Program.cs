@@ -271,7 +271,7 @@ namespace TvServer
                 case "vod_list":
                     sb.Append("<rows>");
                     foreach (string[] f in FilmsOf(q["genre"]))
-                        sb.AppendFormat("<item><id>{0}</id><name>{1}</name><year>{2}</year><description>{3}</description><poster>/img/film{0}.jpg</poster></item>", f[0], X(f[2]), f[3], X(f[4]));
+                        sb.AppendFormat("<item><id>{0}</id><genres>{4}</genres><name>{1}</name><year>{2}</year><description>{3}</description><poster>/img/film{0}.jpg</poster></item>", f[0], X(f[2]), f[3], X(f[4]), CydanorGenres(f));
                     sb.Append("</rows>");
                     break;
                 case "vod_info":
@@ -282,15 +282,18 @@ namespace TvServer
                     int num = 1;
                     foreach (string v in film[5].Split(','))
                         sb.AppendFormat("<item><id>{0}</id><title>Part {1}</title><format>mp4</format><num>{1}</num></item>", v, num++);
-                    sb.Append("</videos><genres>");
-                    foreach (string[] g in m_Genres.Where(g => film[1].Split(',').Contains(g[0])))
-                        sb.AppendFormat("<item><id>{0}</id><name>{1}</name></item>", g[0], X(g[1]));
-                    sb.Append("</genres></film>");
+                    sb.Append("</videos><genres>" + CydanorGenres(film) + "</genres></film>");
                     break;
                 default:
                     return null;
             }
             return sb.Append("</response>").ToString();
+        }
+
+        // The genres of a film, as items of a film list or a film's details.
+        string CydanorGenres(string[] film)
+        {
+            return string.Concat(m_Genres.Where(g => film[1].Split(',').Contains(g[0])).Select(g => string.Format("<item><id>{0}</id><name>{1}</name></item>", g[0], X(g[1]))));
         }
 
         // SyneNia family: XML replies in <response>; sid=...; STIMEOUT: no session.

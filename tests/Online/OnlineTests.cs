@@ -229,11 +229,11 @@ namespace Tests.Online
             }
         }
 
-        volatile bool m_bStarted, m_bFiles;
+        volatile bool m_bStarted, m_bFiles, m_bDetails;
         volatile VodFilm m_Details;
         public void IVodUI_AfterStarted(string err) { m_bStarted = err == null || err == ""; }
-        public void IVodUI_FilesReceived(string err) { m_bFiles = true; }
-        public void IVodUI_FileDetailsReceived(VodFilm film, string err) { m_Details = film; }
+        public void IVodUI_FilesReceived(string err) { m_FilesErr = err; m_bFiles = true; }
+        public void IVodUI_FileDetailsReceived(VodFilm film, string err) { m_DetailsErr = err; m_Details = film; m_bDetails = true; }
 
         [Fact]
         public void FilmsByGenreAndAFilmsDetails()
@@ -242,6 +242,7 @@ namespace Tests.Online
             using (var server = Serve(3600, out url))
             using (var env = new TestEnv())
             {
+        volatile string m_FilesErr, m_DetailsErr;
                 string[] services = { "cydanor/api/xml", "rodina" };
                 Enable(env, url, "demo", "demo", services);
                 foreach (string s in services)
@@ -270,3 +271,39 @@ namespace Tests.Online
         }
     }
 }
+
+        /// <summary>
+        /// Film list items carry their genres as nested items with their own ids; once the server
+        /// has ended the session (it tells the client no end time), a film list or a film's
+        /// details come back as its error.
+        /// </summary>
+        [Fact]
+        public void FilmListIDsAndTheErrorOfAnEndedSession()
+        {
+            string url;
+            using (var server = Serve(4, out url))
+            using (var env = new TestEnv())
+            {
+                Enable(env, url, "demo", "demo", "cydanor/api/xml");
+                m_bStarted = m_bFiles = false;
+                IVodSource src = Ext("cydanor/api/xml").ProviderExtApi_GetVodSource();
+                var vod = new VodManager(src, this);
+                vod.AsyncStart();
+                Assert.True(WaitFor(() => m_bStarted));
+                VodGenre drama = vod.GetGenres().Single(g => g.Caption == "Drama");
+                vod.ReuqestFilmsOrFromBase(drama);
+                Assert.True(WaitFor(() => m_bFiles));
+                List<VodFilm> films = src.IVodSource_GetFilmsList().Request(new VodRequestParams { Genre = drama });
+                Assert.Equal(new[] { "10", "12" }, films.Select(f => f.ID.AsString()).OrderBy(id => id));
+
+                Thread.Sleep(4500);
+                m_bFiles = m_bDetails = false;
+                vod.ReuqestFilmsOrFromBase(vod.GetGenres().Single(g => g.Caption == "Comedy"));
+                Assert.True(WaitFor(() => m_bFiles));
+                Assert.Equal("Session expired", m_FilesErr);
+                vod.RequestDetails(films.First());
+                Assert.True(WaitFor(() => m_bDetails));
+                Assert.Equal("Session expired", m_DetailsErr);
+                Assert.Null(m_Details);
+            }
+        }

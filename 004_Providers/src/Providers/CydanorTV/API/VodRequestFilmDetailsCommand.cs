@@ -143,7 +143,7 @@ namespace Providers.CydanorTV.API
                                             m_Film.BigCoverUrl = ApiManagerBase.GetProviderType().GetLogosRootUrl() + ApiCommand.DecodeFromXml(reader.ReadString());
                                         break;
                                     case "error":
-                                        ((ApiManager)ApiManagerBase).ErrorXmlHelper(reader);
+                                        err = ((ApiManager)ApiManagerBase).ErrorXmlHelper(reader);
                                         break;
                                     // Any other element goes to the shared field parser; unknown
                                     // names are ignored there.
@@ -208,8 +208,8 @@ namespace Providers.CydanorTV.API
                 err = "Crash in VodRequestFilmDetailsCommand Xml parser";
                 ApiManagerBase.m_Log.WriteLine(err);
             }
-            // Any crash gives null, not a partly filled film, though m_Film has already been
-            // changed.
+            // A crash or an error reply gives null, not a partly filled film, though m_Film has
+            // already been changed.
             if (!string.IsNullOrEmpty(err))
                 return null;
             return resFilm;

@@ -80,9 +80,10 @@ namespace Providers.CydanorTV.API
                                             }
                                             break;
                                         case "id":
-                                            // Any id is taken, at any depth, so a nested id
-                                            // overwrites the film's id.
-                                            film.ID = new BaseTypes.OttID(BaseTypes.EOttIdType.Film, reader.ReadString());
+                                            // Only the id at film level is the film's; ids in
+                                            // nested items are skipped.
+                                            if (level == ELevel.Channel)
+                                                film.ID = new BaseTypes.OttID(BaseTypes.EOttIdType.Film, reader.ReadString());
                                             break;
                                         case "name":
                                             // Only names at film level are the title; names in
@@ -91,7 +92,7 @@ namespace Providers.CydanorTV.API
                                                 film.Caption = ApiCommand.DecodeFromXml(reader.ReadString());
                                             break;
                                         case "error":
-                                            ((ApiManager)ApiManagerBase).ErrorXmlHelper(reader);
+                                            err = ((ApiManager)ApiManagerBase).ErrorXmlHelper(reader);
                                             break;
                                         default:
                                             VodRequestFilmDetailsCommand.ParseCommonFields(ApiManagerBase, film, reader);
@@ -127,7 +128,8 @@ namespace Providers.CydanorTV.API
                 err = "Crash in VodSearchCommand Xml parser";
                 ApiManagerBase.m_Log.WriteLine(err);
             }
-            // Any parser crash discards the films already collected and returns null.
+            // A parser crash or an error reply discards the films already collected and returns
+            // null.
             if (!string.IsNullOrEmpty(err))
                 return null;
             return res;
