@@ -226,11 +226,23 @@ namespace Tests.Online
                     Assert.Equal("2", got.m_SourceServer);
                     Assert.EndsWith("/1.ts?server=2", OpenChannel(env, s, 1, DateTime.MinValue));
                 }
+                // A server the service refuses leaves the one in use in the settings (the link
+                // request comes after the change in the same queue).
+                foreach (string s in new[] { "cydanor/api/xml", "synenia/iptv/api/v1/xml" })
+                {
+                    var change = new SessionSettings();
+                    change.SetSettingsFrom(Ext(s).ProviderExtApi_GetStaticWayServerSettings());
+                    change.m_SourceServer = "9";
+                    Assert.True(Ext(s).ProviderExtApi_ChangeServerSettingsIfNeed(change));
+                    Assert.EndsWith("/1.ts?server=2", OpenChannel(env, s, 1, DateTime.MinValue));
+                    Assert.Equal("2", Ext(s).ProviderExtApi_GetStaticWayServerSettings().m_SourceServer);
+                }
             }
         }
 
         volatile bool m_bStarted, m_bFiles, m_bDetails;
         volatile VodFilm m_Details;
+        volatile string m_FilesErr, m_DetailsErr;
         public void IVodUI_AfterStarted(string err) { m_bStarted = err == null || err == ""; }
         public void IVodUI_FilesReceived(string err) { m_FilesErr = err; m_bFiles = true; }
         public void IVodUI_FileDetailsReceived(VodFilm film, string err) { m_DetailsErr = err; m_Details = film; m_bDetails = true; }
@@ -242,7 +254,6 @@ namespace Tests.Online
             using (var server = Serve(3600, out url))
             using (var env = new TestEnv())
             {
-        volatile string m_FilesErr, m_DetailsErr;
                 string[] services = { "cydanor/api/xml", "rodina" };
                 Enable(env, url, "demo", "demo", services);
                 foreach (string s in services)
@@ -269,8 +280,6 @@ namespace Tests.Online
                 }
             }
         }
-    }
-}
 
         /// <summary>
         /// Film list items carry their genres as nested items with their own ids; once the server
@@ -307,3 +316,5 @@ namespace Tests.Online
                 Assert.Null(m_Details);
             }
         }
+    }
+}

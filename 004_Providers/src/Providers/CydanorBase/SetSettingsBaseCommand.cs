@@ -111,7 +111,7 @@ namespace Providers.CydanorBase
 	{
 		protected SessionSettings m_Settings;
 		protected int m_Step;
-	    private BaseTypes.ChannelID m_ResetThisChannel;
+	    private BaseTypes.ChannelID m_ResetThisChannel = new BaseTypes.ChannelID();
 	    private bool m_bUpdateListAfterSettings;
 		
 	    internal SetSettingsBaseCommand(ApiManagerBase manager, SessionSettings ss, bool bUpdateListAfterSettings)
@@ -126,7 +126,7 @@ namespace Providers.CydanorBase
             BaseTypes.Channel ch1 = PEMain.st.BackApi.GetCurrentChannel();
             if (ch1 != null)
             {
-                if (ch1.m_ID.m_DevID.Compare(this.ApiManagerBase.GetProviderType().GetTvProvider().GetDeviceID()) == 0 
+                if (this.ApiManagerBase.GetProviderType().GetTvProvider() != null && ch1.m_ID.m_DevID.Compare(this.ApiManagerBase.GetProviderType().GetTvProvider().GetDeviceID()) == 0 
                 || this.ApiManagerBase.GetProviderType().GetVodProvider() != null && ch1.m_ID.m_DevID.Compare(this.ApiManagerBase.GetProviderType().GetVodProvider().GetDeviceID()) == 0)
                 {
                     m_ResetThisChannel = ch1.m_ID;
@@ -173,12 +173,13 @@ namespace Providers.CydanorBase
 				SaveForDebug("SetSettings", text);
 			}
 
-		    // A parse error is only logged; the step still advances and the settings are still
-		    // committed.
+		    // An error reply ends the command: the rejected settings are not committed, so the
+		    // session keeps the values the server holds.
 		    string err = ParseResult(text);
 			if (!string.IsNullOrEmpty(err))
 			{
 				ApiManagerBase.m_Log.WriteLine("SetSettins: ERROR :" + err);
+				return true;
 			}
 
 

@@ -31,7 +31,7 @@ namespace Providers.OTTBase
             Channel currCh = PEMain.st.BackApi.GetCurrentChannel();
             if (currCh != null)
             {
-                if (currCh.m_ID.m_DevID.Compare(ApiManagerBase.GetProviderType().GetTvProvider().GetDeviceID()) == 0
+                if ((ApiManagerBase.GetProviderType().GetTvProvider() != null && currCh.m_ID.m_DevID.Compare(ApiManagerBase.GetProviderType().GetTvProvider().GetDeviceID()) == 0)
                     || (ApiManagerBase.GetProviderType().GetVodProvider() != null && currCh.m_ID.m_DevID.Compare(ApiManagerBase.GetProviderType().GetVodProvider().GetDeviceID()) == 0))
                 {
                     m_ResetThisChannel = currCh.m_ID;

@@ -60,7 +60,6 @@ namespace Providers.SyneNia.API
 			SessionSettings.Bitrate bitRate = new SessionSettings.Bitrate();
 			SessionSettings ss = oldSettings == null ? new SessionSettings () : oldSettings;
 
-			ss.m_SourceServerValues.Clear ();
 			while (reader.Read ())
 			{
 				switch (reader.NodeType)
@@ -76,6 +75,8 @@ namespace Providers.SyneNia.API
 						err = m.ErrorXmlHelper (reader);
 						return null;
 					case "media_servers":
+						// The old server list is cleared when the new one starts, so an error reply keeps it.
+						ss.m_SourceServerValues.Clear ();
 						currentLevel = ELevel.stream_server;
 						break;
 					case "media_server_id":

@@ -72,8 +72,8 @@ namespace Providers.SyneNia.API
                                     break;
 
                                 case "error":
-                                    // If both elements appear, media_server_id is still applied
-                                    // and the error text is returned.
+                                    // If both elements appear, the error wins and the server in
+                                    // use is kept.
                                     result = ((ApiManager)ApiManagerBase).ErrorXmlHelper(xmlReader);
                                     break;
                             }
@@ -88,6 +88,10 @@ namespace Providers.SyneNia.API
                 result = "Crash in parser!!!";
                 ApiManagerBase.m_Log.WriteLine("Crash in SetSettingsCommand Xml parser");
             }
+            // On rejection the requested server is put back to the one in use, so the settings
+            // committed after this step match what the server holds.
+            if (!string.IsNullOrEmpty(result))
+                m_Settings.m_SourceServer = ApiManagerBase.m_SessionSettings.m_SourceServer;
             return result;
         }
     }
