@@ -5,6 +5,7 @@ using BaseEngine.DeviceInfo;
 using BaseTypes;
 using Providers;
 using Providers.Devices;
+using Providers.Satellite;
 using Providers.Satellite.Objects;
 using Tests.Core;
 using Xunit;
@@ -104,6 +105,14 @@ namespace Tests.ProvidersTests
                 Assert.Null(ProvidersManager._m.StrictFindProviderForDeviceID(id.m_ID));
                 Assert.Empty(ProvidersManager._m.GetProviders());
             }
+        }
+
+        [Fact]
+        public void TransponderListIDsOfAStreamListAndTheEmptyMarker()
+        {
+            Assert.False(new CTransponderListID(ETunerTypes.IPTV, "http://127.0.0.1:8080/mux.m3u").IsEmpty());
+            Assert.True(CTransponderListID.Empty.IsSame(CTransponderListID.Empty));
+            Assert.Equal(0, CTransponderListID.Empty.CompareTo(CTransponderListID.Empty));
         }
     }
 }

@@ -7,8 +7,9 @@ namespace Providers.Satellite
     {
         public ETunerTypes Type;
         /// <summary>
-        /// Holds an int for satellite lists (orbital position) and a string for every other type;
-        /// each accessor casts according to Type, so the two must stay in step.
+        /// Holds an int for satellite lists (orbital position) and the empty marker, and a string
+        /// for every other type; each accessor casts according to Type, so the two must stay in
+        /// step.
         /// </summary>
         private object Value;
 
@@ -47,8 +48,8 @@ namespace Providers.Satellite
             // IDs of different tuner types never match, whatever their values.
             if (v.Type != Type) return false;
 
-            if (Type == ETunerTypes.DVB_S)
-                return (int)Value == (int)v.Value;
+            if (Value is int)
+                return Value.Equals(v.Value);
 
             // String IDs match without regard to case.
             return Tools.CfgString.ToLower((string)Value) == Tools.CfgString.ToLower((string)v.Value);
@@ -60,7 +61,7 @@ namespace Providers.Satellite
             // not a symmetric ordering across types.
             if (v.Type != Type) return -1;
 
-            if (Type == ETunerTypes.DVB_S)
+            if (Value is int)
                 return (int)Value - (int)v.Value;
 
             return Tools.CfgString.ToLower((string)Value).CompareTo(Tools.CfgString.ToLower((string)v.Value));
@@ -161,10 +162,11 @@ namespace Providers.Satellite
                     return true;
                 case ETunerTypes.DVB_C:
                 case ETunerTypes.ATSC:
+                case ETunerTypes.IPTV:
                     return string.IsNullOrEmpty((string)Value);
             }
             
-            // Tuner types not listed above, stream IPTV included, always count as empty.
+            // Tuner types not listed above always count as empty.
             return true;
         }
     } //class CTransponderListID
