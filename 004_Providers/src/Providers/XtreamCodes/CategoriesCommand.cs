@@ -180,11 +180,14 @@ namespace Providers.XtreamCodes
                     }//switch
                 }//while
             }
-            catch
+            catch (Exception ex)
             {
+                // A malformed reply keeps the categories the provider already has.
+                ApiManagerBase.m_Log.WriteLine("Crash in Categories parser: " + ex.Message);
+                return;
             }
-            // Replaces the provider's categories on every run, with an empty map when nothing
-            // parsed.
+            // Replaces the provider's categories on every parsed run, with an empty map when
+            // nothing parsed.
             _Provider.Categories = lstRet;
         }
 

@@ -26,12 +26,14 @@ namespace Providers.XtreamCodes
 
         protected override void OnFinishUpdateOfChannel(BaseTypes.Channel ch)
         { 
-            // Nothing is reported when the series has no episodes, so the result callback is never
-            // called in that case.
-            if (ch.m_AdditionLinks != null && ch.m_AdditionLinks.Count > 0)
+            // A series with no episodes, or a channel no longer in the list (null), is reported
+            // with no URL, so the pending request fails instead of waiting.
+            if (ch != null && ch.m_AdditionLinks != null && ch.m_AdditionLinks.Count > 0)
             {
                 _ResultApi.IGetUrlBaseCommandResult_OnFinish(_Provider, _prms, ch.m_AdditionLinks[0].m_Url);
             }            
+            else
+                _ResultApi.IGetUrlBaseCommandResult_OnFinish(_Provider, _prms, null);
         }
 
         protected override void ApplySeries(List<Item> result, GlobalInfo glInfo)
@@ -40,9 +42,11 @@ namespace Providers.XtreamCodes
             var ch = ChList.ChannelList._m.FindChannel(m_CopyChannel.m_ID);
             if (ch != null)
             {
-                // The currently playing channel object gets the same logo, description and links
-                // so the open view shows them without a reload.
+                // The currently playing channel object, when it is this series' channel, gets the
+                // same logo, description and links so the open view shows them without a reload.
                 var curCh = PEMain.st.BackApi.GetCurrentChannel();
+                if (curCh != null && curCh.m_ID.CompareIDes(ch.m_ID) != 0)
+                    curCh = null;
                 if (!string.IsNullOrEmpty(glInfo.CoverUrl) && ch.m_LogoUrl != glInfo.CoverUrl)
                 {
                     // The logo is downloaded only when the stored channel reports the URL as
@@ -90,6 +94,8 @@ namespace Providers.XtreamCodes
                 ChList.ChannelList._m.TryQuickChannelSave(ch, ch.m_ID, true);
                 OnFinishUpdateOfChannel(ch);
             }
+            else
+                OnFinishUpdateOfChannel(null);
         }
 
     }
