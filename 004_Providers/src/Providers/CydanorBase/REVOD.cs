@@ -90,7 +90,7 @@ namespace Providers.CydanorBase
 	}
 
 	/// <summary>
-	/// Search command; the handler gets films and error but no genre.
+	/// Search command; the handler gets a null genre with the films and the error.
 	/// </summary>
 	internal class VodSearchBaseCommand : ApiCommand
 	{
@@ -130,8 +130,8 @@ namespace Providers.CydanorBase
         {
             if (OnReceiveFilms != null)
             {
-                // The argument count must match the handler; this one takes no genre.
-                PEMain.st.InitParameters.SyncController.SyncController_BeginInvoke(OnReceiveFilms, null, err);
+                // The argument count must match the handler; a search has no genre.
+                PEMain.st.InitParameters.SyncController.SyncController_BeginInvoke(OnReceiveFilms, null, null, err);
             }
             base.OnError(err);
         }
@@ -157,7 +157,7 @@ namespace Providers.CydanorBase
 
 			if (OnReceiveFilms != null)
 			{
-                PEMain.st.InitParameters.SyncController.SyncController_BeginInvoke(OnReceiveFilms, films, err);
+                PEMain.st.InitParameters.SyncController.SyncController_BeginInvoke(OnReceiveFilms, null, films, err);
 			}
 
 			return true;
