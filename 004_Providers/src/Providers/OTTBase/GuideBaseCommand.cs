@@ -170,8 +170,8 @@ namespace Providers.OTTBase
             // always see the step just handled.
             m_Step++;
             // Parsed channels are imported after every step and the list is then cleared, so each
-            // step imports only its own channels.
-            if (m_Result.Count > 0)
+            // step imports only its own channels; the step of an aborted command is not imported.
+            if (m_Result.Count > 0 && !m_bAborted)
             {
                 EpgAliasFileID alias = ApiManagerBase.GetProviderType().GetEpgSourceFileID();
                 EpgInstance.ImportItems(m_Result, alias.ID, alias, _Provider);
@@ -184,11 +184,11 @@ namespace Providers.OTTBase
                 bOk = false;
             }
 
-            // The task is told it is finished once, when parsing fails, the command was aborted or
-            // the last step is done; otherwise repeat asks for the next step.
+            // The task is told it is finished once, when parsing fails or the last step is done
+            // (an aborted command has told it already); otherwise repeat asks for the next step.
             if (!bOk || m_Step >= GetStepCount())
             {
-                if (m_Task != null) m_Task.ICustomByProviderTask_OnFinish();
+                if (m_Task != null && !m_bAborted) m_Task.ICustomByProviderTask_OnFinish();
             }
             else
             {
