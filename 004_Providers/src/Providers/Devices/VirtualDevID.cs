@@ -70,7 +70,12 @@ namespace Providers.Devices
         public static DeviceIDWT GetUniqDeviceID(DeviceIDWT devID)
         {
             //2000-for ums, and 1000-failed, so add subnet
-            return new DeviceIDWT((ushort)((DateTime.UtcNow.ToBinary() & 0x7FFC)), devID.SubID, devID.m_TunerType);
+            ushort n = (ushort)((DateTime.UtcNow.ToBinary() & 0x7FFC));
+            // 0 (no device), 4 and 8 (predefined devices), 1000 and 2000 (reserved) are taken:
+            // such a time gives the next free multiple of 4.
+            while (n <= 8 || n == 1000 || n == 2000)
+                n += 4;
+            return new DeviceIDWT(n, devID.SubID, devID.m_TunerType);
         }
 
         /// <summary>
