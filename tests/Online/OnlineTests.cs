@@ -45,12 +45,12 @@ namespace Tests.Online
         /// The services switched on with their account and server in the providers' ini, then the
         /// sources started again.
         /// </summary>
-        static void Enable(TestEnv env, string url, string password, params string[] services)
+        static void Enable(TestEnv env, string url, string login, string password, params string[] services)
         {
             foreach (string s in services)
             {
                 string key = string.Format("Source_{0:X8}", g_Meta[s].m_BaseDeviceID.m_ID.All);
-                PEMain.st.peConfig.WriteString(key, "Login", "demo");
+                PEMain.st.peConfig.WriteString(key, "Login", login);
                 PEMain.st.peConfig.WriteString(key, "Password", password);
                 PEMain.st.peConfig.WriteString(key, "ApiServerUrl", url + s);
             }
@@ -103,7 +103,7 @@ namespace Tests.Online
             using (var server = Serve(3600, out url))
             using (var env = new TestEnv())
             {
-                Enable(env, url, "demo", g_All);
+                Enable(env, url, "demo", "demo", g_All);
                 foreach (string s in g_All)
                     Assert.True(WaitFor(() => ChannelsOf(s).Count == 3), s);
                 Channel first = ChannelsOf("cydanor/api/xml").Single(c => c.m_Caption == "First");
@@ -123,7 +123,7 @@ namespace Tests.Online
             using (var server = Serve(3600, out url))
             using (var env = new TestEnv())
             {
-                Enable(env, url, "demo", g_All);
+                Enable(env, url, "demo", "demo", g_All);
                 foreach (string s in g_All)
                 {
                     var id = new ChannelID(new OttID(EOttIdType.Channel, 1), Dev(s));
@@ -141,7 +141,7 @@ namespace Tests.Online
             using (var server = Serve(3600, out url))
             using (var env = new TestEnv())
             {
-                Enable(env, url, "demo", "cydanor/api/xml", "rodina", "synenia/iptv/api/v1/xml", "ottclub");
+                Enable(env, url, "demo", "demo", "cydanor/api/xml", "rodina", "synenia/iptv/api/v1/xml", "ottclub");
                 DateTime start = DateTime.UtcNow.AddHours(-1);
                 long unix = (long)(start - new DateTime(1970, 1, 1)).TotalSeconds;
                 Assert.Equal(url + "stream/cydanor/2.ts?server=1", OpenChannel(env, "cydanor/api/xml", 2, DateTime.MinValue));
@@ -160,7 +160,7 @@ namespace Tests.Online
             using (var env = new TestEnv())
             {
                 string[] services = { "cydanor/api/xml", "synenia/iptv/api/v1/xml" };
-                Enable(env, url, "demo", services);
+                Enable(env, url, "demo", "demo", services);
                 foreach (string s in services)
                     Assert.EndsWith("/1.ts?server=1", OpenChannel(env, s, 1, DateTime.MinValue));
                 Thread.Sleep(3000);
@@ -172,13 +172,29 @@ namespace Tests.Online
         }
 
         [Fact]
+        public void LoginWithReservedCharactersReachesTheServerWhole()
+        {
+            string url;
+            using (var server = Serve(3600, out url))
+            using (var env = new TestEnv())
+            {
+                string[] services = { "cydanor/api/xml", "rodina", "synenia/iptv/api/v1/xml", "shura" };
+                Enable(env, url, "tv+fan & co #1 ü", "p&ss=w+rd #ü", services);
+                foreach (string s in services)
+                    Assert.True(WaitFor(() => ChannelsOf(s).Count == 3), s);
+                Assert.Equal(3, server.Logins.Count);
+                Assert.Equal(0, env.BackApi.LoginErrors);
+            }
+        }
+
+        [Fact]
         public void WrongPasswordReachesTheLoginErrorCall()
         {
             string url;
             using (var server = Serve(3600, out url))
             using (var env = new TestEnv())
             {
-                Enable(env, url, "wrong", "rodina", "synenia/iptv/api/v1/xml");
+                Enable(env, url, "demo", "wrong", "rodina", "synenia/iptv/api/v1/xml");
                 Assert.True(WaitFor(() => env.BackApi.LoginErrors >= 2));
                 Assert.Empty(ChannelsOf("rodina"));
             }
@@ -192,7 +208,7 @@ namespace Tests.Online
             using (var env = new TestEnv())
             {
                 string[] services = { "cydanor/api/xml", "rodina", "synenia/iptv/api/v1/xml" };
-                Enable(env, url, "demo", services);
+                Enable(env, url, "demo", "demo", services);
                 foreach (string s in services)
                 {
                     SessionSettings got = null;
@@ -210,14 +226,26 @@ namespace Tests.Online
                     Assert.Equal("2", got.m_SourceServer);
                     Assert.EndsWith("/1.ts?server=2", OpenChannel(env, s, 1, DateTime.MinValue));
                 }
+                // A server the service refuses leaves the one in use in the settings (the link
+                // request comes after the change in the same queue).
+                foreach (string s in new[] { "cydanor/api/xml", "synenia/iptv/api/v1/xml" })
+                {
+                    var change = new SessionSettings();
+                    change.SetSettingsFrom(Ext(s).ProviderExtApi_GetStaticWayServerSettings());
+                    change.m_SourceServer = "9";
+                    Assert.True(Ext(s).ProviderExtApi_ChangeServerSettingsIfNeed(change));
+                    Assert.EndsWith("/1.ts?server=2", OpenChannel(env, s, 1, DateTime.MinValue));
+                    Assert.Equal("2", Ext(s).ProviderExtApi_GetStaticWayServerSettings().m_SourceServer);
+                }
             }
         }
 
-        volatile bool m_bStarted, m_bFiles;
+        volatile bool m_bStarted, m_bFiles, m_bDetails;
         volatile VodFilm m_Details;
+        volatile string m_FilesErr, m_DetailsErr;
         public void IVodUI_AfterStarted(string err) { m_bStarted = err == null || err == ""; }
-        public void IVodUI_FilesReceived(string err) { m_bFiles = true; }
-        public void IVodUI_FileDetailsReceived(VodFilm film, string err) { m_Details = film; }
+        public void IVodUI_FilesReceived(string err) { m_FilesErr = err; m_bFiles = true; }
+        public void IVodUI_FileDetailsReceived(VodFilm film, string err) { m_DetailsErr = err; m_Details = film; m_bDetails = true; }
 
         [Fact]
         public void FilmsByGenreAndAFilmsDetails()
@@ -227,7 +255,7 @@ namespace Tests.Online
             using (var env = new TestEnv())
             {
                 string[] services = { "cydanor/api/xml", "rodina" };
-                Enable(env, url, "demo", services);
+                Enable(env, url, "demo", "demo", services);
                 foreach (string s in services)
                 {
                     m_bStarted = m_bFiles = false;
@@ -250,6 +278,42 @@ namespace Tests.Online
                     }
                     Assert.Equal("Drama", m_Details.Genres.Single().Caption);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Film list items carry their genres as nested items with their own ids; once the server
+        /// has ended the session (it tells the client no end time), a film list or a film's
+        /// details come back as its error.
+        /// </summary>
+        [Fact]
+        public void FilmListIDsAndTheErrorOfAnEndedSession()
+        {
+            string url;
+            using (var server = Serve(4, out url))
+            using (var env = new TestEnv())
+            {
+                Enable(env, url, "demo", "demo", "cydanor/api/xml");
+                m_bStarted = m_bFiles = false;
+                IVodSource src = Ext("cydanor/api/xml").ProviderExtApi_GetVodSource();
+                var vod = new VodManager(src, this);
+                vod.AsyncStart();
+                Assert.True(WaitFor(() => m_bStarted));
+                VodGenre drama = vod.GetGenres().Single(g => g.Caption == "Drama");
+                vod.ReuqestFilmsOrFromBase(drama);
+                Assert.True(WaitFor(() => m_bFiles));
+                List<VodFilm> films = src.IVodSource_GetFilmsList().Request(new VodRequestParams { Genre = drama });
+                Assert.Equal(new[] { "10", "12" }, films.Select(f => f.ID.AsString()).OrderBy(id => id));
+
+                Thread.Sleep(4500);
+                m_bFiles = m_bDetails = false;
+                vod.ReuqestFilmsOrFromBase(vod.GetGenres().Single(g => g.Caption == "Comedy"));
+                Assert.True(WaitFor(() => m_bFiles));
+                Assert.Equal("Session expired", m_FilesErr);
+                vod.RequestDetails(films.First());
+                Assert.True(WaitFor(() => m_bDetails));
+                Assert.Equal("Session expired", m_DetailsErr);
+                Assert.Null(m_Details);
             }
         }
     }
