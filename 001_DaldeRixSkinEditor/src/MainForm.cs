@@ -298,29 +298,35 @@ namespace DaldeRix.SkinEditor {
 
         private void SaveSkin(string filename) {
             BeginLongAction();
-            SkinObjectCollection skins = _fhm.GetSkins();
-            _skinInfo.ApplicationVersion = _appInfo.Assembly.FullName;
-            _skinInfo.InterfaceVersion = Assembly.GetExecutingAssembly().FullName;
-            _skinInfo.Definition = _fhm.Definition.Name;
+            // A failed save ends the long action too; the error goes on to the caller, so a close
+            // that asked for the save stops.
+            try {
+                SkinObjectCollection skins = _fhm.GetSkins();
+                _skinInfo.ApplicationVersion = _appInfo.Assembly.FullName;
+                _skinInfo.InterfaceVersion = Assembly.GetExecutingAssembly().FullName;
+                _skinInfo.Definition = _fhm.Definition.Name;
 
-            // The mode must be current before GetVersion, which looks the version up by mode.
-            SetSkinInfoMode();
+                // The mode must be current before GetVersion, which looks the version up by mode.
+                SetSkinInfoMode();
 
-            SkinVersion skinVersion = SkinVersionAttribute.GetVersion(_appInfo.Assembly, _skinInfo.Mode);
-            _skinInfo.MajorVersion = skinVersion.MajorVersion;
-            _skinInfo.MinorVersion = skinVersion.MinorVersion;
+                SkinVersion skinVersion = SkinVersionAttribute.GetVersion(_appInfo.Assembly, _skinInfo.Mode);
+                _skinInfo.MajorVersion = skinVersion.MajorVersion;
+                _skinInfo.MinorVersion = skinVersion.MinorVersion;
 
-            // Needs at least one open tab; the screenshot is always taken from the first tab.
-            CreateScreenShot();
+                // The screenshot is always taken from the first tab; with no tab there is none.
+                CreateScreenShot();
 
-            skins.Save(filename, _skinInfo);
-            _skinFileName = filename;
+                skins.Save(filename, _skinInfo);
+                _skinFileName = filename;
 
-            _lastOpenedFile = filename;
-            // Cleared before SetFormTitle so the node at save time becomes the new baseline.
-            _needSave = false;
-            SetFormTitle();
-            EndLongAction();
+                _lastOpenedFile = filename;
+                // Cleared before SetFormTitle so the node at save time becomes the new baseline.
+                _needSave = false;
+                SetFormTitle();
+            }
+            finally {
+                EndLongAction();
+            }
         }
 
         private void Paste() {
@@ -390,8 +396,12 @@ namespace DaldeRix.SkinEditor {
                 }
 
                 BeginLongAction();
-                _fhm.ExportToFolder(info);
-                EndLongAction();
+                try {
+                    _fhm.ExportToFolder(info);
+                }
+                finally {
+                    EndLongAction();
+                }
                 MessageBox.Show("Export to folder '" + info.FullName + "' complite.", "SkinEditor");
             }
         }
@@ -401,8 +411,12 @@ namespace DaldeRix.SkinEditor {
                 // Creates the folder if it does not exist yet.
                 DirectoryInfo info = Directory.CreateDirectory(folderBrowserDialog.SelectedPath);
                 BeginLongAction();
-                _fhm.ImportFromFolder(info);
-                EndLongAction();
+                try {
+                    _fhm.ImportFromFolder(info);
+                }
+                finally {
+                    EndLongAction();
+                }
                 MessageBox.Show("Import from folder '" + info.FullName + "' complite.", "SkinEditor");
             }
         }
@@ -627,6 +641,8 @@ namespace DaldeRix.SkinEditor {
         }
 
         private void CreateScreenShot() {
+            // An application opened with no skin made has no tab.
+            if (tabControl.TabCount == 0) return;
             FormHost formHost = (FormHost)tabControl.TabPages[0].Tag;
             // The first tab is used, not the selected one. The image is 256 by 196 pixels.
             _skinInfo.ScreenShot = formHost.GetScreenShot(new Size(SCREENSHOT_WIDTH, SCREENSHOT_HEIGHT));

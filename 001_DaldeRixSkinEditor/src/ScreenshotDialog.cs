@@ -157,6 +157,8 @@ namespace DaldeRix.SkinEditor
             if (saveImageFileDialog.ShowDialog() == DialogResult.OK)
             {
                 fileTextBox.Text = saveImageFileDialog.FileName;
+                // Kept, so the refresh selects the form the user chose again.
+                _selectedFormHost = GetSelectedFormHost();
                 RefreshView();
             }
         }

@@ -247,10 +247,14 @@ namespace Tests.SkinEditor
         }
 
         [Fact]
-        public void ScreenshotSavedAsPngAtAChosenSize()
+        public void ScreenshotOfTheChosenFormSavedAsPngAtAChosenSize()
         {
             string dir = TempDir();
             string file = Path.Combine(dir, "shot.png");
+            // in a folder of its own: Mono's file dialog can hang on the thumbnails of the pictures in its folder
+            string other = TempDir();
+            string options = Path.Combine(other, "options.png");
+            Size optionsSize = Size.Empty;
             Run(delegate (MainForm form)
             {
                 Click(form, "refreshMenuItem");
@@ -264,19 +268,36 @@ namespace Tests.SkinEditor
                     d.DialogResult = DialogResult.OK;
                 });
                 Click(form, "savescreenshotFileMenuItem");
+
+                optionsSize = Fhm(form).FormHostes[1].Form.Size;
+                Assert.NotEqual(Fhm(form).FormHostes[0].Form.Size, optionsSize);
+                OnDialog<ScreenshotDialog>(d =>
+                {
+                    Get<ComboBox>(d, "formComboBox").SelectedIndex = 1;
+                    Get<RadioButton>(d, "sizeRadioButton").Checked = true;
+                    Get<ComboBox>(d, "sizeComboBox").SelectedIndex = 0;
+                    OnFileDialog(d, "saveImageFileDialog", options);
+                    Get<Button>(d, "browseButton").PerformClick();
+                    Get<Button>(d, "saveButton").PerformClick();
+                });
+                Click(form, "savescreenshotFileMenuItem");
             });
             using (Image image = Image.FromFile(file))
             {
                 Assert.Equal(System.Drawing.Imaging.ImageFormat.Png.Guid, image.RawFormat.Guid);
                 Assert.Equal(new Size(320, 240), image.Size);
             }
+            using (Image image = Image.FromFile(options))
+                Assert.Equal(optionsSize, image.Size);
             Directory.Delete(dir, true);
+            Directory.Delete(other, true);
         }
 
         [Fact]
         public void ExportedToAFolderAndImportedIntoANewSkin()
         {
             string dir = TempDir();
+            string none = TempDir();
             Run(delegate (MainForm form)
             {
                 NewSkin(form, false);
@@ -298,8 +319,15 @@ namespace Tests.SkinEditor
                 Assert.Equal(new Size(4, 4), Ctl(form, "controlPanel").BackgroundImage.Size);
                 Assert.True(Host(form, "stopSkinButton").IsDeleted);
                 Assert.EndsWith("*", form.Text);
+
+                OnFolderDialog(form, none);
+                Assert.ThrowsAny<IOException>(() => Click(form, "importToolsMenuItem"));
+                OnMessageBox(t => Assert.Equal("Do you want to save changes?", t));
+                form.Close();
+                Assert.True(form.IsDisposed);
             });
             Directory.Delete(dir, true);
+            Directory.Delete(none, true);
         }
     }
 }

@@ -139,9 +139,9 @@ namespace Tests.SkinEditor
         }
 
         /// <summary>
-        /// Answers the next showing of MainForm's file dialog (Mono's own dialog form) with the path.
+        /// Answers the next showing of the form's file dialog (Mono's own dialog form) with the path.
         /// </summary>
-        public static void OnFileDialog(MainForm form, string dialog, string path)
+        public static void OnFileDialog(Form form, string dialog, string path)
         {
             FileDialog fileDialog = Get<FileDialog>(form, dialog);
             // Mono's dialog starts in the folder it used last, which a fresh machine may not have.

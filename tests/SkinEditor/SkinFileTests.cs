@@ -105,6 +105,31 @@ namespace Tests.SkinEditor
         }
 
         [Fact]
+        public void SavedWithNoSkinAndClosableAfterAFailedSave()
+        {
+            string dir = TempDir();
+            string gone = TempDir();
+            Run(delegate (MainForm form)
+            {
+                string empty = Path.Combine(dir, "empty.xskin");
+                OnFileDialog(form, "saveasFileDialog", empty);
+                Click(form, "saveFileMenuItem");
+                SkinInfo info;
+                Assert.Empty(SkinObjectCollection.LoadFrom(empty, out info, false));
+                Assert.Equal("GUI", info.Mode);
+
+                NewSkin(form, false);
+                OnFileDialog(form, "saveasFileDialog", Path.Combine(gone, "lost.xskin"));
+                Click(form, "saveasFileMenuItem");
+                Directory.Delete(gone, true);
+                Assert.ThrowsAny<IOException>(() => Click(form, "saveFileMenuItem"));
+                form.Close();
+                Assert.True(form.IsDisposed);
+            });
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
         public void OsdSkinIsSavedUnderItsDefinitionName()
         {
             string dir = TempDir();
