@@ -23,8 +23,8 @@ namespace DaldeRix.SkinEditor
 		/// <param name="disposing">True then release managed resources also</param>
 		protected override void Dispose(bool disposing)
 		{
-			// The null check is needed because InitializeComponent never assigns components, so it
-			// can still be null when the form is disposed.
+			// components holds the context menu, which sits on no control; disposing it releases
+			// the menu.
 			if (disposing && components != null)
 			{
 				components.Dispose();
@@ -78,7 +78,9 @@ namespace DaldeRix.SkinEditor
             this.skinPanel2 = new DaldeRix.Skins.SkinPanel();
             this.skinButton1 = new DaldeRix.Skins.SkinButton();
             this.skinButton2 = new DaldeRix.Skins.SkinButton();
+            this.components = new System.ComponentModel.Container();
             this.skinContextMenuStrip1 = new DaldeRix.Skins.SkinContextMenuStrip();
+            this.components.Add(this.skinContextMenuStrip1);
             this.skinToolStripMenuItem1 = new DaldeRix.Skins.SkinToolStripMenuItem();
             this.skinToolStripMenuItem2 = new DaldeRix.Skins.SkinToolStripMenuItem();
             this.skinToolStripSeparator1 = new DaldeRix.Skins.SkinToolStripSeparator();

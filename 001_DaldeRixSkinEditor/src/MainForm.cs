@@ -40,6 +40,7 @@ namespace DaldeRix.SkinEditor {
         private RudoNode _lastSaveNode;
         private string _skinFileName;
         private SkinInfo _skinInfo;
+        private Image _tvScreenshot;
 
         private AboutBox _aboutBox;
         private ChooseFormDialog _chooseFormDialog;
@@ -469,6 +470,7 @@ namespace DaldeRix.SkinEditor {
             textBox.Text = text;
 
             form.ShowDialog();
+            form.Dispose();
         }
         
         private void ShowFindComponent() {
@@ -589,6 +591,9 @@ namespace DaldeRix.SkinEditor {
                         tabPage.Controls[0].Controls[1].BackgroundImage = image;
                     }
                 }
+                // The image loaded before is in no tab now; disposing it releases its file.
+                if (_tvScreenshot != null) _tvScreenshot.Dispose();
+                _tvScreenshot = image;
                 if (tabControl.SelectedTab != null) {
                     tabControl.SelectedTab.Refresh();
                 }

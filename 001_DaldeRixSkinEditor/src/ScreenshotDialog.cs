@@ -175,15 +175,15 @@ namespace DaldeRix.SkinEditor
                 Bitmap bmp = GetSelectedFormHost().GetScreenShot(GetSelectedSize());
 
                 ImageFormat format;
-                // The match is case-sensitive; any other ending, including upper-case ones, is
-                // written as BMP.
-                if (filename.EndsWith("jpg") || filename.EndsWith("jpeg"))
+                // The match ignores case; any other ending is written as BMP.
+                if (filename.EndsWith("jpg", StringComparison.OrdinalIgnoreCase) || filename.EndsWith("jpeg", StringComparison.OrdinalIgnoreCase))
                     format = ImageFormat.Jpeg;
-                else if (filename.EndsWith("png"))
+                else if (filename.EndsWith("png", StringComparison.OrdinalIgnoreCase))
                     format = ImageFormat.Png;
                 else
                     format = ImageFormat.Bmp;
                 bmp.Save(filename, format);
+                bmp.Dispose();
             }
         }
 
