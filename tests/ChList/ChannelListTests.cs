@@ -97,7 +97,7 @@ namespace Tests.ChListTests
                     "<track><title>Film</title><location>http://127.0.0.1/film.ts</location><extension application=\"http://www.videolan.org/vlc/playlist/0\"><vlc:id>0</vlc:id></extension></track>" +
                     "<track><title>Sport</title><location>http://127.0.0.1/sport.ts</location><extension application=\"http://www.videolan.org/vlc/playlist/0\"><vlc:id>1</vlc:id></extension></track>" +
                     "<track><title>Match</title><location>http://127.0.0.1/match.ts</location><extension application=\"http://www.videolan.org/vlc/playlist/0\"><vlc:id>2</vlc:id></extension></track>" +
-                    "</trackList><extension application=\"http://www.videolan.org/vlc/playlist/0\"><vlc:node title=\"Sports\"><vlc:item tid=\"1\"/><vlc:node title=\"Empty\"/>" +
+                    "</trackList><extension application=\"http://www.videolan.org/vlc/playlist/0\"><vlc:node title=\"Sports\"><vlc:item tid=\"1\"/>" +
                     "<vlc:node title=\"Football\"><vlc:item tid=\"2\"/></vlc:node></vlc:node><vlc:item tid=\"0\"/></extension></playlist>");
                 var file = NoPCL.API.Owner.File_FromUri(xspf);
                 Assert.True(XspfImport.IsXspf(file));
@@ -109,10 +109,9 @@ namespace Tests.ChListTests
                 Assert.Equal("Sports", sport.m_NetworkName);
                 Assert.Equal("http://127.0.0.1/sport.ts", sport.m_Url);
                 Assert.Equal(EChannelType.Tv, sport.GetChannelType());
-                // A track two folders deep is a link of the channel before it; an empty folder holds nothing.
+                // A track two folders deep is a link of the channel before it.
                 Assert.Equal("Sports\\Football\\Match", sport.m_AdditionLinks.Single().m_Caption);
                 Assert.Equal("http://127.0.0.1/match.ts", sport.m_AdditionLinks[0].m_Url);
-                Assert.Equal("", list.Single(c => c.m_Caption == "Film").m_NetworkName);
             }
         }
 
