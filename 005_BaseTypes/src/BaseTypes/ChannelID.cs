@@ -1,4 +1,5 @@
 using System;
+using ProgDVBEngineConstans;
 
 namespace BaseTypes
 {
@@ -26,16 +27,16 @@ namespace BaseTypes
 		/// Satellite position, bits 48-63 of the transponder key.
 		/// </summary>
 		public UInt16 Position {
-			get { return (UInt16)(m_TransponderID >> 48); }
-			set { m_TransponderID = (m_TransponderID & 0x0000FFFFFFFFFFFF) | ((UInt64)value << 48); }
+			get { return (UInt16)(m_TransponderID >> TransponderID.TRID_DVB_SAT_POSITION_SHIFT); }
+			set { m_TransponderID = (m_TransponderID & ~TransponderID.TRID_DVB_SAT_POSITION_MASK) | ((UInt64)value << TransponderID.TRID_DVB_SAT_POSITION_SHIFT); }
 		}
 
 		/// <summary>
 		/// LNB port, bits 32-39 of the transponder key.
 		/// </summary>
 		public Byte LnbPort {
-			get { return (Byte)(m_TransponderID >> 32); }
-			set { m_TransponderID = (m_TransponderID & 0xFFFFFF00FFFFFFFF) | ((UInt64)value << 32); }
+			get { return (Byte)(m_TransponderID >> TransponderID.TRID_DVB_LNB_PORT_SHIFT); }
+			set { m_TransponderID = (m_TransponderID & ~TransponderID.TRID_DVB_LNB_PORT_MASK) | ((UInt64)value << TransponderID.TRID_DVB_LNB_PORT_SHIFT); }
 		}
 
 		public OttID OttID {

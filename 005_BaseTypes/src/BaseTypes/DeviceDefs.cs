@@ -1,6 +1,7 @@
 using System;
 
 using System.Linq;
+using ProgDVBEngineConstans;
 
 namespace BaseTypes
 {
@@ -189,13 +190,13 @@ namespace BaseTypes
 		{
 			get
 			{ 
-				return (Value & 0x400000) != 0;
+				return (Value & S2Ext.S2EXT_MultiInputStreamAutoMode_MASK) != 0;
 			}
 			set
 			{
-				Value &= 0xFFBFFFFF;
+				Value &= ~S2Ext.S2EXT_MultiInputStreamAutoMode_MASK;
 				if (value)
-					Value |= (UInt32)0x400000;
+					Value |= S2Ext.S2EXT_MultiInputStreamAutoMode_MASK;
 			}
 		}
 
@@ -203,13 +204,13 @@ namespace BaseTypes
 		{
 			get
 			{
-				return (Value & 0x200000) != 0;
+				return (Value & S2Ext.S2EXT_MultiInputStreamIDCtl_MASK) != 0;
 			}
 			set
 			{
-				Value &= 0xFFDFFFFF;
+				Value &= ~S2Ext.S2EXT_MultiInputStreamIDCtl_MASK;
 				if (value)
-					Value |= (UInt32)0x200000;
+					Value |= S2Ext.S2EXT_MultiInputStreamIDCtl_MASK;
 			}
 		}
 		
@@ -217,12 +218,12 @@ namespace BaseTypes
 		{
 			get
 			{
-				return (Byte)((Value & 0xFF000000) >> 24);
+				return (Byte)((Value & S2Ext.S2EXT_MultiInputStreamID_MASK) >> S2Ext.S2EXT_MultiInputStreamID_SHIFT);
 			}
 			set
 			{
-				Value &= 0x00FFFFFF;
-				Value |= (UInt32)value << 24;
+				Value &= ~S2Ext.S2EXT_MultiInputStreamID_MASK;
+				Value |= (UInt32)value << S2Ext.S2EXT_MultiInputStreamID_SHIFT;
 			}
 		}
 
@@ -230,11 +231,11 @@ namespace BaseTypes
 		{
 			get 
 			{
-				return (UInt32)(Value & 0x3FFFF);
+				return Value & S2Ext.S2EXT_PLSCode_MASK;
 			}
 			set
 			{
-				Value &= 0xFFFC0000;
+				Value &= ~S2Ext.S2EXT_PLSCode_MASK;
 				Value |= value;
 			}
 		}
@@ -243,12 +244,12 @@ namespace BaseTypes
 		{
 			get
 			{
-				return (EPhysycalLayerScramblingType)((Value & 0xC0000) >> 0x12);
+				return (EPhysycalLayerScramblingType)((Value & S2Ext.S2EXT_PLSType_MASK) >> S2Ext.S2EXT_PLSType_SHIFT);
 			}
 			set 
 			{
-				Value &= 0xFFF3FFFF;
-				Value |= (UInt32)value << 0X12;
+				Value &= ~S2Ext.S2EXT_PLSType_MASK;
+				Value |= (UInt32)value << S2Ext.S2EXT_PLSType_SHIFT;
 			}
 		}
 
@@ -256,13 +257,13 @@ namespace BaseTypes
 		{
 			get 
 			{
-				return 0 != (Value & 0x100000);
+				return 0 != (Value & S2Ext.S2EXT_PLSCtl_MASK);
 			}
 			set 
 			{
-				Value &= 0xFFEFFFFF;
+				Value &= ~S2Ext.S2EXT_PLSCtl_MASK;
 				if (value)
-					Value |= 0x100000;
+					Value |= S2Ext.S2EXT_PLSCtl_MASK;
 			}
 		}
 
