@@ -28,7 +28,7 @@ namespace CrossPlatformCpp
             StorageFileHeaderID = 585088059, //ProgDVBChannelStorageFile
             StorageFileHeaderVer = 123,
             /// <summary>
-            /// Must equal the 1926 written as the size prefix and checked by both readers.
+            /// Written as the size prefix of every record and checked by both readers.
             /// </summary>
             StorageFileItemSize = 1926,
 
@@ -40,7 +40,7 @@ namespace CrossPlatformCpp
         {
             // Readers jump to start + this size when done, so the value must stay in step with the
             // layout below.
-            bw.Write((UInt16)(1926)); //записываем размер элемента
+            bw.Write((UInt16)Constans.StorageFileItemSize); //записываем размер элемента
             bw.Write(ch.m_TID);
             bw.Write(ch.m_ID.m_SID);
             bw.Write((UInt32)0); //win_m_OriginalNetworkID
@@ -148,7 +148,7 @@ namespace CrossPlatformCpp
         {
             long pos = br.BaseStream.Position;
             int size = br.ReadUInt16();
-            if (size < 1926)//StorageFileItemSize
+            if (size < (int)Constans.StorageFileItemSize)
             {
                 br.BaseStream.Position = (long)pos + size; //jump over broken data
                 return null;
@@ -272,7 +272,7 @@ namespace CrossPlatformCpp
         {
             long pos = br.BaseStream.Position;
             long size = br.ReadUInt16();
-            if (size < 1926)//StorageFileItemSize
+            if (size < (int)Constans.StorageFileItemSize)
             {
                 br.BaseStream.Position = pos + size; //jump over broken data
                 return null;
