@@ -94,7 +94,7 @@ namespace CrossPlatformCpp
             bw.Write(ch.m_OrigenalChannelNumber);
             bw.Write((UInt16)(0)); //win_m_NumberOfDimension
 
-            bw.Write((UInt16)(ch.m_Zoom));
+            bw.Write(ch.m_Zoom);
             bw.Write((byte)(ch.m_LetterBox));
             bw.Write((byte)(ch.m_CatchupType));
             bw.Write((byte)(ch.m_VideoFormat));
@@ -150,7 +150,7 @@ namespace CrossPlatformCpp
             int size = br.ReadUInt16();
             if (size < (int)Constans.StorageFileItemSize)
             {
-                br.BaseStream.Position = (long)pos + size; //jump over broken data
+                br.BaseStream.Position = pos + size; //jump over broken data
                 return null;
             }
 
@@ -193,9 +193,9 @@ namespace CrossPlatformCpp
                         + ((uint)(g_Tmp[j + 4]) << 16)
                         + ((uint)(g_Tmp[j + 3]) << 8) + g_Tmp[j + 2];
 
-                    ch.m_LngStreams[i].m_composition_page_id_PageNumber = (ushort)((((ushort)g_Tmp[j + 7]) << 8) + g_Tmp[j + 6]);
-                    ch.m_LngStreams[i].m_ancillary_page_id_MagazineNumber = (ushort)((((ushort)g_Tmp[j + 9]) << 8) + g_Tmp[j + 8]);
-                    ch.m_LngStreams[i].m_Pid = (ushort)((((ushort)g_Tmp[j + 11]) << 8) + g_Tmp[j + 10]);
+                    ch.m_LngStreams[i].m_composition_page_id_PageNumber = (ushort)((g_Tmp[j + 7] << 8) + g_Tmp[j + 6]);
+                    ch.m_LngStreams[i].m_ancillary_page_id_MagazineNumber = (ushort)((g_Tmp[j + 9] << 8) + g_Tmp[j + 8]);
+                    ch.m_LngStreams[i].m_Pid = (ushort)((g_Tmp[j + 11] << 8) + g_Tmp[j + 10]);
                     j += StorageLngItemSize;
                 }
             }
@@ -314,9 +314,9 @@ namespace CrossPlatformCpp
                         + ((uint)(g_Tmp[j + 4]) << 16)
                         + ((uint)(g_Tmp[j + 3]) << 8) + g_Tmp[j + 2];
 
-                    ch.m_LngStreams[i].m_composition_page_id_PageNumber = (ushort)((((ushort)g_Tmp[j + 7]) << 8) + g_Tmp[j + 6]);
-                    ch.m_LngStreams[i].m_ancillary_page_id_MagazineNumber = (ushort)((((ushort)g_Tmp[j + 9]) << 8) + g_Tmp[j + 8]);
-                    ch.m_LngStreams[i].m_Pid = (ushort)((((ushort)g_Tmp[j + 11]) << 8) + g_Tmp[j + 10]);
+                    ch.m_LngStreams[i].m_composition_page_id_PageNumber = (ushort)((g_Tmp[j + 7] << 8) + g_Tmp[j + 6]);
+                    ch.m_LngStreams[i].m_ancillary_page_id_MagazineNumber = (ushort)((g_Tmp[j + 9] << 8) + g_Tmp[j + 8]);
+                    ch.m_LngStreams[i].m_Pid = (ushort)((g_Tmp[j + 11] << 8) + g_Tmp[j + 10]);
                     j += StorageLngItemSize;
                 }
             }
