@@ -59,8 +59,8 @@ namespace CrossPlatformCpp
             bw.Write(ch.m_ECM_PID);
             bw.Write((Byte)(ch.m_Flags));
             // A null array is written as zero streams.
-            int i = (ch.m_LngStreams != null ? ch.m_LngStreams.Length : 0);
-            for (int a = 0; a < i; a++)
+            int count = (ch.m_LngStreams != null ? ch.m_LngStreams.Length : 0);
+            for (int a = 0; a < count; a++)
             {
                     bw.Write((SByte)(ch.m_LngStreams[a].m_StreamType));
                     bw.Write((Byte)(ch.m_LngStreams[a].m_SubType));
@@ -71,9 +71,9 @@ namespace CrossPlatformCpp
             }
             // The block always takes 40 slots (480 bytes). Unused slots are padded from g_Tmp, and
             // only g_Tmp[0] is set here. More than 40 streams give a negative count.
-            bw.Write(g_Tmp, 0, (40 - i) * StorageLngItemSize);
+            bw.Write(g_Tmp, 0, (40 - count) * StorageLngItemSize);
             // The stream count follows the whole 480-byte block, not the streams themselves.
-            bw.Write(((Byte)i));
+            bw.Write(((Byte)count));
             bw.Write(ch.m_rawCurrentAudio);
             bw.Write(ch.m_rawCurrentSubtitle);
             bw.Write(ch.m_ChannelMask);
