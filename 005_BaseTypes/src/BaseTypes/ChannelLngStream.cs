@@ -60,7 +60,7 @@ namespace BaseTypes
         {
             if (this.m_StreamType != p.m_StreamType)
                 return false;
-            if (this.m_StreamType == EStreamTypes.Subtitle && this.m_SubType == 1)
+            if (this.m_StreamType == EStreamTypes.Subtitle && (ESubtitleSubTypes)this.m_SubType == ESubtitleSubTypes.Teletext)
                 return this.GetChannelNumber() == p.GetChannelNumber();
             else
                 return this.m_Pid == p.m_Pid;
