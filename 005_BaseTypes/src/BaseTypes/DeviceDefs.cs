@@ -19,7 +19,7 @@ namespace BaseTypes
 			set
 			{
 				All &= 0x7FFFFFFF;
-				All |= (value ? 0x00000000 : (UInt32)0x80000000);
+				All |= (value ? 0x00000000 : 0x80000000);
 			}
 		}
 
