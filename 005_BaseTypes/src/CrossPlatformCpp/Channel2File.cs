@@ -28,7 +28,7 @@ namespace CrossPlatformCpp
             StorageFileHeaderID = 585088059, //ProgDVBChannelStorageFile
             StorageFileHeaderVer = 123,
             /// <summary>
-            /// Must equal the 1926 written as the size prefix and checked by both readers.
+            /// Written as the size prefix of every record and checked by both readers.
             /// </summary>
             StorageFileItemSize = 1926,
 
@@ -40,7 +40,7 @@ namespace CrossPlatformCpp
         {
             // Readers jump to start + this size when done, so the value must stay in step with the
             // layout below.
-            bw.Write((UInt16)(1926)); //записываем размер элемента
+            bw.Write((UInt16)Constans.StorageFileItemSize); //записываем размер элемента
             bw.Write(ch.m_TID);
             bw.Write(ch.m_ID.m_SID);
             bw.Write((UInt32)0); //win_m_OriginalNetworkID
@@ -59,8 +59,8 @@ namespace CrossPlatformCpp
             bw.Write(ch.m_ECM_PID);
             bw.Write((Byte)(ch.m_Flags));
             // A null array is written as zero streams.
-            int i = (ch.m_LngStreams != null ? ch.m_LngStreams.Length : 0);
-            for (int a = 0; a < i; a++)
+            int count = (ch.m_LngStreams != null ? ch.m_LngStreams.Length : 0);
+            for (int a = 0; a < count; a++)
             {
                     bw.Write((SByte)(ch.m_LngStreams[a].m_StreamType));
                     bw.Write((Byte)(ch.m_LngStreams[a].m_SubType));
@@ -71,9 +71,9 @@ namespace CrossPlatformCpp
             }
             // The block always takes 40 slots (480 bytes). Unused slots are padded from g_Tmp, and
             // only g_Tmp[0] is set here. More than 40 streams give a negative count.
-            bw.Write(g_Tmp, 0, (40 - i) * StorageLngItemSize);
+            bw.Write(g_Tmp, 0, (40 - count) * StorageLngItemSize);
             // The stream count follows the whole 480-byte block, not the streams themselves.
-            bw.Write(((Byte)i));
+            bw.Write(((Byte)count));
             bw.Write(ch.m_rawCurrentAudio);
             bw.Write(ch.m_rawCurrentSubtitle);
             bw.Write(ch.m_ChannelMask);
@@ -94,7 +94,7 @@ namespace CrossPlatformCpp
             bw.Write(ch.m_OrigenalChannelNumber);
             bw.Write((UInt16)(0)); //win_m_NumberOfDimension
 
-            bw.Write((UInt16)(ch.m_Zoom));
+            bw.Write(ch.m_Zoom);
             bw.Write((byte)(ch.m_LetterBox));
             bw.Write((byte)(ch.m_CatchupType));
             bw.Write((byte)(ch.m_VideoFormat));
@@ -148,9 +148,9 @@ namespace CrossPlatformCpp
         {
             long pos = br.BaseStream.Position;
             int size = br.ReadUInt16();
-            if (size < 1926)//StorageFileItemSize
+            if (size < (int)Constans.StorageFileItemSize)
             {
-                br.BaseStream.Position = (long)pos + size; //jump over broken data
+                br.BaseStream.Position = pos + size; //jump over broken data
                 return null;
             }
 
@@ -193,9 +193,9 @@ namespace CrossPlatformCpp
                         + ((uint)(g_Tmp[j + 4]) << 16)
                         + ((uint)(g_Tmp[j + 3]) << 8) + g_Tmp[j + 2];
 
-                    ch.m_LngStreams[i].m_composition_page_id_PageNumber = (ushort)((((ushort)g_Tmp[j + 7]) << 8) + g_Tmp[j + 6]);
-                    ch.m_LngStreams[i].m_ancillary_page_id_MagazineNumber = (ushort)((((ushort)g_Tmp[j + 9]) << 8) + g_Tmp[j + 8]);
-                    ch.m_LngStreams[i].m_Pid = (ushort)((((ushort)g_Tmp[j + 11]) << 8) + g_Tmp[j + 10]);
+                    ch.m_LngStreams[i].m_composition_page_id_PageNumber = (ushort)((g_Tmp[j + 7] << 8) + g_Tmp[j + 6]);
+                    ch.m_LngStreams[i].m_ancillary_page_id_MagazineNumber = (ushort)((g_Tmp[j + 9] << 8) + g_Tmp[j + 8]);
+                    ch.m_LngStreams[i].m_Pid = (ushort)((g_Tmp[j + 11] << 8) + g_Tmp[j + 10]);
                     j += StorageLngItemSize;
                 }
             }
@@ -272,7 +272,7 @@ namespace CrossPlatformCpp
         {
             long pos = br.BaseStream.Position;
             long size = br.ReadUInt16();
-            if (size < 1926)//StorageFileItemSize
+            if (size < (int)Constans.StorageFileItemSize)
             {
                 br.BaseStream.Position = pos + size; //jump over broken data
                 return null;
@@ -314,9 +314,9 @@ namespace CrossPlatformCpp
                         + ((uint)(g_Tmp[j + 4]) << 16)
                         + ((uint)(g_Tmp[j + 3]) << 8) + g_Tmp[j + 2];
 
-                    ch.m_LngStreams[i].m_composition_page_id_PageNumber = (ushort)((((ushort)g_Tmp[j + 7]) << 8) + g_Tmp[j + 6]);
-                    ch.m_LngStreams[i].m_ancillary_page_id_MagazineNumber = (ushort)((((ushort)g_Tmp[j + 9]) << 8) + g_Tmp[j + 8]);
-                    ch.m_LngStreams[i].m_Pid = (ushort)((((ushort)g_Tmp[j + 11]) << 8) + g_Tmp[j + 10]);
+                    ch.m_LngStreams[i].m_composition_page_id_PageNumber = (ushort)((g_Tmp[j + 7] << 8) + g_Tmp[j + 6]);
+                    ch.m_LngStreams[i].m_ancillary_page_id_MagazineNumber = (ushort)((g_Tmp[j + 9] << 8) + g_Tmp[j + 8]);
+                    ch.m_LngStreams[i].m_Pid = (ushort)((g_Tmp[j + 11] << 8) + g_Tmp[j + 10]);
                     j += StorageLngItemSize;
                 }
             }
