@@ -17,7 +17,7 @@ namespace ChList
     /// <summary>
     /// The short file name the tree is saved under.
     /// </summary>
-    protected string m_NameForSave3;
+    protected string m_NameForSave;
     public NodesCollection Nodes = new NodesCollection();
 
     public ChannelTree()
@@ -199,8 +199,8 @@ namespace ChList
         if (devIdsOrNull == null || devIdsOrNull.ContainsKey(n.Channel.m_ID.m_DevID.All))
           list.Add(new TreeNode() { m_Caption = n.Channel.m_Caption, m_IDs = new ChannelID[] { n.Channel.m_ID } });
       }
-      m_Parameters.m_FileName = m_NameForSave3;
-      PEMain.st.BackApi.Win_ChList_SaveTree(ChannelList._m.CurrentPath.OpenFileInfo(m_NameForSave3).GetLongFileName(), m_Parameters, list);
+      m_Parameters.m_FileName = m_NameForSave;
+      PEMain.st.BackApi.Win_ChList_SaveTree(ChannelList._m.CurrentPath.OpenFileInfo(m_NameForSave).GetLongFileName(), m_Parameters, list);
     }
 
     /// <summary>
@@ -214,7 +214,7 @@ namespace ChList
       if (!PEMain.st.BackApi.Win_ChList_LoadTree(file.GetLongFileName(), ref oldFormat, out p, nodes, null))
         return false;
       m_Parameters = p;
-      m_NameForSave3 = file.GetShortFileName2();
+      m_NameForSave = file.GetShortFileName2();
       List<Channel> channels = new List<Channel>();
       foreach (TreeNode tn in nodes)
       {
@@ -264,12 +264,12 @@ namespace ChList
 
     internal void SetNameForSave(string name)
     {
-      m_NameForSave3 = name;
+      m_NameForSave = name;
     }
 
     internal string GetNameForSave()
     {
-      return m_NameForSave3;
+      return m_NameForSave;
     }
   }
 }

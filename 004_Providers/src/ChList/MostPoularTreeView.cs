@@ -24,9 +24,9 @@ namespace ChList
       m_Parameters.m_bLocalNumber = true;
       m_Parameters.m_SortType = ChannelsTreeFormat.ESortType.MostPopular;
       m_Parameters.m_FileName = FILE_NAME;
-      // Also stored under m_NameForSave3 so the MostPopular parameters can be opened from this
+      // Also stored under m_NameForSave so the MostPopular parameters can be opened from this
       // file name.
-      m_NameForSave3 = m_Parameters.m_FileName; // For compatibility, to be able open the File for MostPopular parameters
+      m_NameForSave = m_Parameters.m_FileName; // For compatibility, to be able open the File for MostPopular parameters
       UpdateSettings();
     }
     public override String GetTreeCaption()

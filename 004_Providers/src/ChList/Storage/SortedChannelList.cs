@@ -9,10 +9,10 @@ namespace ChList.Storage
     /// </summary>
     public class SortedChannelList
     {
-        private bool m_bSorted2 = false;
+        private bool m_bSorted = false;
         private IndexWithoutTransponder m_IndexWithoutTransponder;
         private IndexForATSC m_IndexForATSC;
-        protected bool IsSortedList { get { return m_bSorted2; } }
+        protected bool IsSortedList { get { return m_bSorted; } }
 
         internal System.Collections.Generic.List<Channel> _Channels = new System.Collections.Generic.List<Channel>();
         internal System.Collections.Generic.List<Channel> Channels { get { return _Channels; } }
@@ -23,13 +23,13 @@ namespace ChList.Storage
         /// </summary>
         protected void ResetSorted()
         {
-            m_bSorted2 = false;
+            m_bSorted = false;
             m_IndexWithoutTransponder.Reset();
             m_IndexForATSC.Reset();
         }
         protected void ForceSetSortedFlag()
         {
-            m_bSorted2 = true;
+            m_bSorted = true;
         }
 
         public int Count { get { return _Channels.Count; } }
@@ -66,7 +66,7 @@ namespace ChList.Storage
         public void Sort()
         {
             _Channels.Sort(this.CompareChannelsByID);
-            m_bSorted2 = true;
+            m_bSorted = true;
             m_IndexWithoutTransponder.Reset();
             m_IndexForATSC.Reset();
         }
@@ -96,7 +96,7 @@ namespace ChList.Storage
         /// </summary>
         int intFindChannelIndex(ChannelID id, CCompareTwoIDFunc Compare_proc)
         {
-            if (!m_bSorted2)
+            if (!m_bSorted)
                 Sort();
 
             int iMin = 0;
@@ -126,7 +126,7 @@ namespace ChList.Storage
         }
         Channel intFindChannel(ChannelID id, CCompareTwoIDFunc Compare_proc)
         {
-            if (!m_bSorted2)
+            if (!m_bSorted)
                 Sort();
 
             int idx = this.intFindChannelIndex(id, Compare_proc);
@@ -141,7 +141,7 @@ namespace ChList.Storage
         }
         internal int FindChannelIndex(ChannelID id)
         {
-            if (!m_bSorted2)
+            if (!m_bSorted)
                 Sort();
             return intFindChannelIndex(id, this.CompareTwoChannels);
         }
