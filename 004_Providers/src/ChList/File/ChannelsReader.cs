@@ -29,7 +29,7 @@ namespace ChList.File
                     int count = br.ReadInt32();
                     if (version >= 121 && tag == 0x22AFA63B && len == stream.Length && index >= 0 && index < count)
                     {
-                        long new_pos = pos + 1926 * index;
+                        long new_pos = pos + (int)Channel2File.Constans.StorageFileItemSize * index;
                         stream.Position = new_pos;
                         bw = new BinaryWriter(stream);
                         Channel2File.Write(bw, ch);
@@ -57,7 +57,7 @@ namespace ChList.File
                 {
                     stream = file.OpenExistsStreamForRead(); bs = new BufferedStream(stream, 100000); br = new BinaryReader(bs);
                     long len = stream.Length;
-                    while ((len - stream.Position) >= 1926)
+                    while ((len - stream.Position) >= (int)Channel2File.Constans.StorageFileItemSize)
                     {
                         Channel ch = Channel2File.Read(br);
                         if (ch != null) list.Add(ch);
@@ -131,9 +131,9 @@ namespace ChList.File
                 {
                     bs = new BufferedStream(stream, 100000); bw = new BinaryWriter(bs);
                     int pos = 20;
-                    int len = pos + list.Count * 1926;
+                    int len = pos + list.Count * (int)Channel2File.Constans.StorageFileItemSize;
                     bw.Write((uint)0x22AFA63B);
-                    bw.Write((uint)123);
+                    bw.Write((uint)Channel2File.Constans.StorageFileHeaderVer);
                     bw.Write((uint)pos);
                     bw.Write((uint)len);
                     bw.Write((uint)list.Count);
@@ -163,7 +163,7 @@ namespace ChList.File
                     long nextPos = 0;
                     long totalSize = 0;
                     bw.Write((uint)0x42CB8F3A);
-                    bw.Write((uint)120);
+                    bw.Write((uint)Channel2File.Constans.ChannelTreeHeaderVer);
                     long posForSetNext = bs.Position;
                     bw.Write((uint)0);
                     bw.Write((uint)0);
@@ -239,7 +239,7 @@ namespace ChList.File
                             uint pos = br.ReadUInt32();
                             int len = br.ReadInt32();
                             int count = br.ReadInt32();
-                            if (version >= 120 && tag == 0x42CB8F3A)
+                            if (version >= (uint)Channel2File.Constans.ChannelTreeHeaderVer && tag == 0x42CB8F3A)
                             {
                                 tp.m_FileName = file.GetShortFileName2();
                                 tp.m_Caption = Channel2File.MyReaderToString(br, 100);
