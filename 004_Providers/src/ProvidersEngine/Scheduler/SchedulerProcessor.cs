@@ -257,17 +257,17 @@ namespace ProvidersEngine.Scheduler
                 ushort.TryParse(ch[1], NumberStyles.HexNumber, null, out it.m_ChannelID.m_SID);
                 ulong.TryParse(ch[2], NumberStyles.HexNumber, null, out it.m_ChannelID.m_TransponderID);
             }
-            it.m_SetChannelType = (ESchedulerSetChannelMode)g_File.ReadInt(s, "SetChannelType", 0);
-            it.m_FinishCommand = (ECommand)g_File.ReadInt(s, "FinishCommand", 0);
+            it.m_SetChannelType = (ESchedulerSetChannelMode)g_File.ReadInt(s, "SetChannelType", (int)ESchedulerSetChannelMode.Normal);
+            it.m_FinishCommand = (ECommand)g_File.ReadInt(s, "FinishCommand", (int)ECommand.None);
             it.m_MsSchedulerID = g_File.ReadString(s, "MsSchedulerID", "");
-            it.m_Period = (EPeriod)g_File.ReadInt(s, "Period", 0);
+            it.m_Period = (EPeriod)g_File.ReadInt(s, "Period", (int)EPeriod.Once);
             List<int> days = new List<int>();
             foreach (string d in g_File.ReadString(s, "PeriodDays", "").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
                 days.Add(MyStrings.SafeToInt(d));
             it.m_PeriodDays = days.ToArray();
             it.m_UtcEndPeriodDateTime = ReadTime(s, "EndPeriod");
-            it.m_Stage = (EStage)g_File.ReadInt(s, "Stage", 0);
-            it.m_LastExecuteResult = (EErrors)g_File.ReadInt(s, "LastResult", 0);
+            it.m_Stage = (EStage)g_File.ReadInt(s, "Stage", (int)EStage.NotYetStarted);
+            it.m_LastExecuteResult = (EErrors)g_File.ReadInt(s, "LastResult", (int)EErrors.None);
             it.m_UtcLastExecute = ReadTime(s, "LastExecute");
             it.m_bDisabled = g_File.ReadBool(s, "Disabled", false);
             it.m_UtcNextExecute = ReadTime(s, "NextExecute");
