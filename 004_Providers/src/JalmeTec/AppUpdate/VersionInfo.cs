@@ -15,8 +15,7 @@ namespace JalmeTec.AppUpdate
 			this.TextSource = version;
 			// Null or empty input is stored and parsed as "0", while TextSource keeps the raw
 			// value.
-			bool flag = version == null || version == string.Empty;
-			if (flag)
+			if (version == null || version == string.Empty)
 			{
 				this._version = "0";
 			}
@@ -29,30 +28,27 @@ namespace JalmeTec.AppUpdate
 
 		public int ComapareTo(VersionInfo v)
 		{
-			int num = Math.Min(v._versionNumbers.Count, this._versionNumbers.Count);
-			for (int i = 0; i < num; i++)
+			int common = Math.Min(v._versionNumbers.Count, this._versionNumbers.Count);
+			for (int i = 0; i < common; i++)
 			{
-				int num2 = this._versionNumbers[i].CompareTo(v._versionNumbers[i]);
-				bool flag = num2 != 0;
-				if (flag)
+				int cmp = this._versionNumbers[i].CompareTo(v._versionNumbers[i]);
+				if (cmp != 0)
 				{
-					return num2;
+					return cmp;
 				}
 			}
 			// Extra parts on either side count only when positive, so "1.0.0" equals "1" and
 			// missing trailing parts act as zero.
-			for (int i = num; i < this._versionNumbers.Count; i++)
+			for (int i = common; i < this._versionNumbers.Count; i++)
 			{
-				bool flag2 = this._versionNumbers[i] > 0;
-				if (flag2)
+				if (this._versionNumbers[i] > 0)
 				{
 					return 1;
 				}
 			}
-			for (int i = num; i < v._versionNumbers.Count; i++)
+			for (int i = common; i < v._versionNumbers.Count; i++)
 			{
-				bool flag3 = v._versionNumbers[i] > 0;
-				if (flag3)
+				if (v._versionNumbers[i] > 0)
 				{
 					return -1;
 				}
@@ -82,29 +78,26 @@ namespace JalmeTec.AppUpdate
 
 		private void parseVersion(string version)
 		{
-			bool flag = version.Length > 0;
-			if (flag)
+			if (version.Length > 0)
 			{
 				char c = char.ToLower(version[version.Length - 1]);
-				bool flag2 = c >= 'a' && c <= 'z';
-				if (flag2)
+				if (c >= 'a' && c <= 'z')
 				{
 					version = version.Substring(0, version.Length - 1);
 					// A trailing letter becomes one more numeric part, a=1 through z=26, so "1.2b"
 					// parses as 1.2.2 and "1.2" equals "1.2a" minus one step.
-					version = version + "." + ((int)(c - 'a') + 1).ToString();
+					version = version + "." + ((c - 'a') + 1).ToString();
 				}
 			}
-			string[] array = version.Split(new char[]
+			string[] parts = version.Split(new char[]
 			{
 				'.'
 			});
-			foreach (string text in array)
+			foreach (string part in parts)
 			{
 				// Each dot-separated part goes through SafeToInt, so non-numeric parts take
 				// whatever value it returns.
-				int item = Tools.MyStrings.SafeToInt(text);
-				this._versionNumbers.Add(item);
+				this._versionNumbers.Add(Tools.MyStrings.SafeToInt(part));
 			}
 		}
 	}
