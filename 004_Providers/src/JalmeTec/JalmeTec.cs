@@ -37,7 +37,7 @@ namespace JalmeTec
     {
         internal static bool updateFile2(PclFile tmp_file, PclFile dest_file, DateTime time)
         {
-            bool bUpdateFilesWereCorrupt = false;
+            bool bUpdated = false;
             PclFile old_file = null;
             try
             {
@@ -60,13 +60,13 @@ namespace JalmeTec
                         old_file = dest_file.OpenOtherFileInSameFodler(dest_file.GetShortFileName2() + "_old");
                         dest_file.MoveTo(old_file);
                     }
-                    bool extrsCute = false;
+                    bool bExtracted = false;
                     using (var dest_stream = dest_file.OpenOrCreateStreamForWrite())
                     {
                         foreach (ZipEntry entry in currentZipFile.Entries)
                         {
                             entry.Extract(dest_stream);
-                            extrsCute = true;
+                            bExtracted = true;
                             // Only the first entry is extracted; the break makes that explicit
                             // even though the count check already guarantees one.
                             break;
@@ -74,7 +74,7 @@ namespace JalmeTec
                     }
                     // Called after the write stream's using block has closed it.
                     dest_file.AfterCloseLastStream();
-                    if (!extrsCute)
+                    if (!bExtracted)
                     {
                         // When nothing was extracted, the moved-aside file is moved back over the
                         // destination.
@@ -100,9 +100,8 @@ namespace JalmeTec
                         {
                         }
                         TaskManager._m.m_Log.WriteLine("Updated file :" + dest_file.GetLongFileName());
-                        // Despite its name, this flag is true only when the file was replaced, and
-                        // it is the method's return value.
-                        bUpdateFilesWereCorrupt = true;
+                        // True only when the file was replaced; it is the method's return value.
+                        bUpdated = true;
                     }
                 }
                 else
@@ -126,7 +125,7 @@ namespace JalmeTec
                 {
                 }
             }
-            return bUpdateFilesWereCorrupt;
+            return bUpdated;
         }
 
         internal static bool ProcessUnZip(string zipFileName, string unzipFolder)
