@@ -78,11 +78,11 @@ namespace VOD
         /// </summary>
         private bool CompareSearchLine(string caption, string line, bool bFromBegin)
         {
-            int zzt = line.Length;
+            int len = line.Length;
             if (caption == null) return false;
-            if (caption.Length < zzt) return false;
+            if (caption.Length < len) return false;
             if (!bFromBegin) return caption.ToLower().IndexOf(line) >= 0; else
-                return caption.Substring(0, zzt).ToLower() == line;
+                return caption.Substring(0, len).ToLower() == line;
         }
 
         public bool IsGenrePresent(VodGenre genre)
