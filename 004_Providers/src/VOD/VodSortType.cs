@@ -16,7 +16,7 @@ namespace VOD
             ByCaption = 0,
             ByIMDb = 1,
             ByKinoPoisk = 2,
-            ByYear2 = 3,
+            ByYear = 3,
             ByDateInProviderBase = 4,
         }
         public VodSortType(Types id, string caption) { Type = id; Caption = caption; }
@@ -61,7 +61,7 @@ namespace VOD
                 case Types.ByCaption: list.Sort(CompareByCaption); break;
                 case Types.ByIMDb: list.Sort(CompareByIMDb); break;
                 case Types.ByKinoPoisk: list.Sort(CompareByKP); break;
-                case Types.ByYear2: list.Sort(CompareByYear); break;
+                case Types.ByYear: list.Sort(CompareByYear); break;
                 case Types.ByDateInProviderBase: list.Sort(CompareByDateInProviderBase); break;
             }
         }
@@ -73,7 +73,7 @@ namespace VOD
                 new VodSortType(Types.ByCaption, PEMain.st.GetString(EStrings.Vod_SortByCaption)),
                 new VodSortType(Types.ByIMDb, PEMain.st.GetString(EStrings.Vod_SortByIMDb)),
                 new VodSortType(Types.ByKinoPoisk, PEMain.st.GetString(EStrings.Vod_SortByKinoPoisk)),
-                new VodSortType(Types.ByYear2, PEMain.st.GetString(EStrings.Vod_SortByYear)),
+                new VodSortType(Types.ByYear, PEMain.st.GetString(EStrings.Vod_SortByYear)),
                 new VodSortType(Types.ByDateInProviderBase, PEMain.st.GetString(EStrings.Vod_SortByDateInProviderBase)),
             };
         }

@@ -91,7 +91,7 @@ namespace Providers.RodinaTV
                 new VodSortType(VodSortType.Types.ByCaption, PEMain.st.GetString(EStrings.Vod_SortByCaption))
                 , new VodSortType(VodSortType.Types.ByIMDb, PEMain.st.GetString(EStrings.Vod_SortByIMDb))
                 , new VodSortType(VodSortType.Types.ByKinoPoisk, PEMain.st.GetString(EStrings.Vod_SortByKinoPoisk))
-                , new VodSortType(VodSortType.Types.ByYear2, PEMain.st.GetString(EStrings.Vod_SortByYear))
+                , new VodSortType(VodSortType.Types.ByYear, PEMain.st.GetString(EStrings.Vod_SortByYear))
                 , new VodSortType(VodSortType.Types.ByDateInProviderBase, PEMain.st.GetString(EStrings.Vod_SortByDateInProviderBase))
             };
         }
