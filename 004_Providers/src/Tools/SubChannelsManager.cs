@@ -70,8 +70,8 @@ namespace Tools
     public static String GenSubChannelCaption(SubChannelUrl sub, bool isCrypted)
     {
       String sep  = ", ";
-      String tmp  = "";
-      String tmp2 = "";
+      String bandwidth = "";
+      String result = "";
 
       StringBuilder stc = new StringBuilder();
 
@@ -97,29 +97,29 @@ namespace Tools
       // The bandwidth label is used only when the resolution is unknown.
       if ( (sub.m_BandwidthAlias != EBandwidthAlias.Unknown) && (sub.m_VideoWidth <= 0))
       {
-        tmp = "";
+        bandwidth = "";
         switch ( sub.m_BandwidthAlias )
         {
           case EBandwidthAlias.Small:
-            tmp = "Small";
+            bandwidth = "Small";
             break;
           case EBandwidthAlias.Medium:
-            tmp = "Medium";
+            bandwidth = "Medium";
             break;
           case EBandwidthAlias.HD720:
             if ( sub.m_VideoWidth == 0 )
-              tmp = "720P";
+              bandwidth = "720P";
             break;
           case EBandwidthAlias.HD1080:
             if ( sub.m_VideoWidth == 0 )
-              tmp = "1080P";
+              bandwidth = "1080P";
             break;
         }
-        if ( tmp != "" )
+        if ( bandwidth != "" )
         {
           if ( stc.Length != 0 )
             stc.Append(sep);
-          stc.Append( tmp );
+          stc.Append( bandwidth );
         }
       }
 
@@ -148,34 +148,34 @@ namespace Tools
       if ( String.IsNullOrEmpty(sub.m_Caption) == false )
       {
         if (stc.Length != 0)
-          tmp2 = String.Format( "{0} [{1}]", sub.m_Caption, stc );
+          result = String.Format( "{0} [{1}]", sub.m_Caption, stc );
         else
-          tmp2 = sub.m_Caption;
+          result = sub.m_Caption;
       }
       else
-        tmp2 = stc.ToString();
+        result = stc.ToString();
 
-      if ( tmp2 == "" )
+      if ( result == "" )
       {
-        SubChannelUrl sub3 = sub.m_Owner;
+        SubChannelUrl owner = sub.m_Owner;
         // With nothing else to show, the nearest owner with a caption names the variant.
-        while ( (sub3 != null) && (tmp2 == "") )
+        while ( (owner != null) && (result == "") )
         {
-          tmp2 = sub3.m_Caption;
-          sub3 = sub3.m_Owner;
+          result = owner.m_Caption;
+          owner = owner.m_Owner;
         }
       }
 
       // The address is never shown for encrypted channels; long ones keep the last 17 characters,
       // e.g. a 40-character address shows as "..." plus its tail.
-      if ( (tmp2 == "") && (isCrypted == false) )
+      if ( (result == "") && (isCrypted == false) )
       {
-        tmp2 = sub.m_Url;
-        if ( tmp2.Length > 23 )
-          tmp2 = "..." + tmp2.Substring(tmp2.Length - 17, 17);
+        result = sub.m_Url;
+        if ( result.Length > 23 )
+          result = "..." + result.Substring(result.Length - 17, 17);
       }
 
-      return tmp2;
+      return result;
     }
 
     protected static void UpdateSubChannelUrlCollecttion(Channel ch, SubChannelsUrlCollection p)
