@@ -29,21 +29,21 @@ namespace ChList.Helpers
         /// </summary>
         static void AddSubFolders(List<string> result_list, string dir, bool stop_after_first)
         {
-            foreach (string subdir1 in Directory.GetDirectories(dir))
+            foreach (string subdir in Directory.GetDirectories(dir))
             {
                 // Directory.GetDirectories returns full paths, so these dot names never match
                 // here.
-                if (subdir1 == "." || subdir1 == "..")
+                if (subdir == "." || subdir == "..")
                     continue;
-                AddSubFolders(result_list, subdir1, stop_after_first);
+                AddSubFolders(result_list, subdir, stop_after_first);
                 if (stop_after_first && result_list.Count > 0) return;
             }
-            foreach (string file1 in Directory.GetFiles(dir))
+            foreach (string file in Directory.GetFiles(dir))
             {
-                string ext = Path.GetExtension(file1).ToLower();
+                string ext = Path.GetExtension(file).ToLower();
                 if (Array.IndexOf(PlaylistTreeView.SUPPORTED_FILES_EXT, ext) >= 0)
                 {
-                    result_list.Add(file1);
+                    result_list.Add(file);
                     if (stop_after_first)
                         return;
                 }
@@ -86,10 +86,10 @@ namespace ChList.Helpers
                     && (dir.EndsWith("\\") || dir.EndsWith("/") || url[dir.Length] == '\\' || url[dir.Length] == '/'))
                 {
                     url = url.Substring(dir.Length);
-                    string ext = Path.GetFileName(url);
-                    if (ext.Length < url.Length)
+                    string name = Path.GetFileName(url);
+                    if (name.Length < url.Length)
                     {
-                        folder = url.Substring(0, url.Length - ext.Length);
+                        folder = url.Substring(0, url.Length - name.Length);
                         url = url.Substring(folder.Length);
                         if (folder[folder.Length - 1] == '\\' || folder[folder.Length - 1] == '/')
                             folder = folder.Substring(0, folder.Length - 1);
