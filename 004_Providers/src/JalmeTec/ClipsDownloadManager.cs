@@ -16,8 +16,8 @@ namespace JalmeTec
             possibleRecord = true;
             if (ch != null)
             {
-                string dom;
-                if (VOD.VodManager.IsVodRecordOverDownloadClip(ch.m_ID, out dom))
+                string defaultExt;
+                if (VOD.VodManager.IsVodRecordOverDownloadClip(ch.m_ID, out defaultExt))
                 {
                     // A clip already being downloaded counts as handled, and the user is shown the
                     // download dialog instead of starting a duplicate.
@@ -25,7 +25,7 @@ namespace JalmeTec
                     {
                         return true;
                     }
-                    ClipsDownloadManager.DownloadClip(ch, "", dom);
+                    ClipsDownloadManager.DownloadClip(ch, "", defaultExt);
                     return true;
                 }
             }
