@@ -157,7 +157,7 @@ namespace Providers.OTTBase
                     Tools.ItvFunctions.SetChannelFakeAudioVideoPids(ch, c.IsTV);
                     res.Add(ch);
                 }
-                ImportChannel2(res, m_Provider.GetCaption(), m_Provider);
+                ImportChannels(res, m_Provider.GetCaption(), m_Provider);
             }
             else
                 ApiManagerBase.m_Log.WriteLine("ChannelList: no channels");
@@ -169,7 +169,7 @@ namespace Providers.OTTBase
         /// <summary>
         /// The channels replace the provider's channels in the channel list.
         /// </summary>
-        internal static void ImportChannel2(List<BaseTypes.Channel> list, string caption, Provider prov)
+        internal static void ImportChannels(List<BaseTypes.Channel> list, string caption, Provider prov)
         {
             ChannelList.g_Log.WriteLine(string.Format("{0}: {1} channels", caption, list.Count));
             ChannelList._m.ImportChannels(new ImportChannelsParams(list, prov, EUpdateChannelsMode.UpdateWithoutDialog), true);

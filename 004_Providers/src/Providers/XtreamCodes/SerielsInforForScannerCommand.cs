@@ -57,7 +57,7 @@ namespace Providers.XtreamCodes
 
             if (_InAlltasks.Count == 0)
             {
-                OTTBase.ChannelListBaseCommand.ImportChannel2(_AllOutChannelstasks, _Provider.GetCaption(), _Provider);
+                OTTBase.ChannelListBaseCommand.ImportChannels(_AllOutChannelstasks, _Provider.GetCaption(), _Provider);
             }
         }
     }
