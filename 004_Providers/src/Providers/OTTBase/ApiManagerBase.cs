@@ -20,7 +20,7 @@ namespace Providers.OTTBase
 
         internal Tools.LogFile m_Log = new Tools.LogFile(null, null, false);
         internal ESessionState m_SessionState = ESessionState.None;
-        internal Session m_Session2 = new Session();
+        internal Session m_Session = new Session();
         internal SessionSettings m_SessionSettings = new SessionSettings();
         internal string m_LastGetUrlState = "";
 
@@ -37,7 +37,7 @@ namespace Providers.OTTBase
 
         internal bool IsSessionReady
         {
-            get { return m_SessionState == ESessionState.Session && !m_Session2.IsEmpty && !m_Session2.IsTimeOut; }
+            get { return m_SessionState == ESessionState.Session && !m_Session.IsEmpty && !m_Session.IsTimeOut; }
         }
 
         public abstract OTTBaseProviderType GetProviderType();
@@ -102,7 +102,7 @@ namespace Providers.OTTBase
             {
                 SetProviderType(pt);
                 m_Log = new Tools.LogFile(PEMain.st.InitParameters.LogsPath, pt.GetType().Name + ".log", true);
-                m_Session2 = new Session();
+                m_Session = new Session();
                 m_SessionState = ESessionState.None;
             }
         }
@@ -255,7 +255,7 @@ namespace Providers.OTTBase
                 bool starter = m_SessionState == ESessionState.None || m_SessionState == ESessionState.Session;
                 if (starter)
                 {
-                    m_Session2 = new Session();
+                    m_Session = new Session();
                     m_SessionState = ESessionState.Loging;
                     m_LoginError = "";
                 }
@@ -314,7 +314,7 @@ namespace Providers.OTTBase
             {
                 if (ok)
                 {
-                    m_Session2 = session;
+                    m_Session = session;
                     m_SessionState = ESessionState.Session;
                 }
                 else

@@ -16,7 +16,7 @@ namespace Providers.RodinaTV
         protected override string MakeUrl()
         {
             return string.Format("{0}?token={1}&query=get_channels",
-                ApiManagerBase.m_Session2.m_Portal, ApiManagerBase.m_Session2.m_Token);
+                ApiManagerBase.m_Session.m_Portal, ApiManagerBase.m_Session.m_Token);
         }
 
         protected override List<Channel> ParseText(string text)

@@ -18,7 +18,7 @@ namespace Providers.RodinaTV
         protected override string MakeUrl()
         {
             return string.Format("{0}?token={1}&query=get_settings",
-                ApiManagerBase.m_Session2.m_Portal, ApiManagerBase.m_Session2.m_Token);
+                ApiManagerBase.m_Session.m_Portal, ApiManagerBase.m_Session.m_Token);
         }
 
         protected override OTTBase.SessionSettings ParseText(string text, out string err)

@@ -20,7 +20,7 @@ namespace Providers.RodinaTV
             // The stream request carries MD5(token + MD5(parent password)), so it changes with
             // every new session token.
             string passwd = OTTBase.LoginBaseCommand.CalculateMD5Hash(ApiManagerBase.GetParentPassword(true));
-            string hash_str = OTTBase.LoginBaseCommand.CalculateMD5Hash(ApiManagerBase.m_Session2.m_Token + passwd);
+            string hash_str = OTTBase.LoginBaseCommand.CalculateMD5Hash(ApiManagerBase.m_Session.m_Token + passwd);
             string type = "";
             // An id type not listed here leaves the key name empty, which yields "key=|passwd".
             switch(m_OttID.Type)
@@ -38,7 +38,7 @@ namespace Providers.RodinaTV
             // Keys and values are two parallel "|"-separated lists; the n-th key pairs with the
             // n-th value, so "|start" and its timestamp must be appended together.
             string Adress = string.Format("{0}?token={1}&query=get_url&key={2}|passwd",
-                ApiManagerBase.m_Session2.m_Portal, ApiManagerBase.m_Session2.m_Token, type);            
+                ApiManagerBase.m_Session.m_Portal, ApiManagerBase.m_Session.m_Token, type);            
             string Values = string.Format("&value={0}|{1}", m_OttID.AsString(), hash_str);
             // DateTime.MinValue means live; any other time asks for the archive from that moment,
             // sent as Unix seconds.

@@ -16,7 +16,7 @@ namespace Providers.RodinaTV
         protected override string MakeUrl()
         {
             return string.Format("{0}?token={1}&query=get_epg&key=number&value={2}",
-                ApiManagerBase.m_Session2.m_Portal, ApiManagerBase.m_Session2.m_Token, _CurrentEpgChannel.ID);
+                ApiManagerBase.m_Session.m_Portal, ApiManagerBase.m_Session.m_Token, _CurrentEpgChannel.ID);
         }
 
         protected override bool ParseXml(string text)

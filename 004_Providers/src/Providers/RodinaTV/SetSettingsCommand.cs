@@ -63,8 +63,8 @@ namespace Providers.RodinaTV
             }
 
             return string.Format("{0}?token={1}&query=set_settings&key={2}&value={3}",
-                ApiManagerBase.m_Session2.m_Portal,
-                ApiManagerBase.m_Session2.m_Token,
+                ApiManagerBase.m_Session.m_Portal,
+                ApiManagerBase.m_Session.m_Token,
                 keys,
                 values);
         }

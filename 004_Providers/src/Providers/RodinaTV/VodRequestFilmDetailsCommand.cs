@@ -19,7 +19,7 @@ namespace Providers.RodinaTV
         protected override string MakeUrl()
         {
             return string.Format("{0}?token={1}&query=get_cinema_desc&key=fid&value={2}",
-                ApiManagerBase.m_Session2.m_Portal, ApiManagerBase.m_Session2.m_Token, m_Film.ID.AsString());
+                ApiManagerBase.m_Session.m_Portal, ApiManagerBase.m_Session.m_Token, m_Film.ID.AsString());
         }
 
         /// <summary>

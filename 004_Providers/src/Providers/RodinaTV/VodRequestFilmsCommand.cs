@@ -20,7 +20,7 @@ namespace Providers.RodinaTV
             // Asks for offset 0 and count 10000 in one request; the genre key and value are
             // appended together so the lists stay aligned.
             return string.Format("{0}?token={1}&query=get_cinema_films&key=offset|count|sort{2}&value=0|10000|pubdate{3}",
-                ApiManagerBase.m_Session2.m_Portal, ApiManagerBase.m_Session2.m_Token, 
+                ApiManagerBase.m_Session.m_Portal, ApiManagerBase.m_Session.m_Token, 
                 (Genre.IsAll) ? "" : "|num_genre", (Genre.IsAll) ? "" : ("|" + Genre.ID));
         }
 

@@ -19,8 +19,8 @@ namespace Providers.RodinaTV
         protected override string MakeUrl()
         {
             return string.Format("{0}?token={1}&query=get_cinema_genres",
-                ApiManagerBase.m_Session2.m_Portal,
-                ApiManagerBase.m_Session2.m_Token);
+                ApiManagerBase.m_Session.m_Portal,
+                ApiManagerBase.m_Session.m_Token);
         }
 
         /// <summary>

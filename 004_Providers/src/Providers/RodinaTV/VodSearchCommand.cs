@@ -22,8 +22,8 @@ namespace Providers.RodinaTV
         {
             // The search line is escaped, so spaces, '&' or '=' in it stay part of the value.
             return string.Format("{0}?token={1}&query=get_cinema_search_info&key=word&value={2}",
-                ApiManagerBase.m_Session2.m_Portal,
-                ApiManagerBase.m_Session2.m_Token,
+                ApiManagerBase.m_Session.m_Portal,
+                ApiManagerBase.m_Session.m_Token,
                 System.Uri.EscapeDataString(m_SearchLine));
         }
 

@@ -17,7 +17,7 @@ namespace Providers.ShuraTV
         protected override string MakeUrl()
         {
             var url = string.Format("{0}/?uid={1}&srv={2}&type=xml", ApiManagerBase.GetProviderType().ApiServerUrl,
-                                    Uri.EscapeDataString(ShuraTVApiManager._m.m_Session2.m_SID), ShuraTVProviderType.g_Server);
+                                    Uri.EscapeDataString(ShuraTVApiManager._m.m_Session.m_SID), ShuraTVProviderType.g_Server);
             return url;
         }
 

@@ -18,7 +18,7 @@ namespace Providers.ShuraTV
         protected override string MakeUrl()
         {
             return string.Format("{0}/?uid={1}&epg={2}&type=xml", ApiManagerBase.GetProviderType().ApiServerUrl,
-                System.Uri.EscapeDataString(ShuraTVApiManager._m.m_Session2.m_SID), _CurrentEpgChannel.ID);
+                System.Uri.EscapeDataString(ShuraTVApiManager._m.m_Session.m_SID), _CurrentEpgChannel.ID);
         }
 
         protected override bool ParseXml(string text)

@@ -34,11 +34,11 @@ namespace Providers.TVClub
         {
             // Always succeeds without a network call; when no provider type is set the session has
             // no SID or token.
-            m_Session2 = new Session();
+            m_Session = new Session();
             if (g_ProviderType != null)
             {
-                m_Session2.m_SID = g_ProviderType.m_Login;
-                m_Session2.m_Token = GetToken();
+                m_Session.m_SID = g_ProviderType.m_Login;
+                m_Session.m_Token = GetToken();
             }            
             m_SessionState = ESessionState.Session;            
             return true;

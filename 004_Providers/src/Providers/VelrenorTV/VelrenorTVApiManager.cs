@@ -35,8 +35,8 @@ namespace Providers.VelrenorTV
         /// </summary>
         internal override bool TryLoginIfNeed()
         {
-            m_Session2= new Session();
-            if (g_ProviderType != null) m_Session2.m_SID = g_ProviderType.m_Login;
+            m_Session= new Session();
+            if (g_ProviderType != null) m_Session.m_SID = g_ProviderType.m_Login;
             m_SessionState = ESessionState.Session;
             return true;
         }

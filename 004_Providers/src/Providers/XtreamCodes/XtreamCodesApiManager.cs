@@ -37,10 +37,10 @@ namespace Providers.XtreamCodes
         /// </summary>
         internal override bool TryLoginIfNeed()
         {
-            m_Session2 = new Session();
+            m_Session = new Session();
             if (g_ProviderType != null)
             {
-                m_Session2.m_SID = g_ProviderType.m_Login;
+                m_Session.m_SID = g_ProviderType.m_Login;
             }            
             m_SessionState = ESessionState.Session;            
             return true;

@@ -17,7 +17,7 @@ namespace Providers.CydanorTV.API
         protected override string MakeUrl()
         {
             return string.Format("{0}/channel_list?{1}={2}", ApiManagerBase.GetProviderType().ApiServerUrl,
-                ApiManagerBase.m_Session2.m_SidName, ApiManagerBase.m_Session2.m_SID);
+                ApiManagerBase.m_Session.m_SidName, ApiManagerBase.m_Session.m_SID);
         }
 
         protected override List<Channel> ParseText(string text)

@@ -19,8 +19,8 @@ namespace Providers.CydanorTV.API
         {
             return string.Format("{0}/settings?var=all&{1}={2}",
                 ApiManagerBase.GetProviderType().ApiServerUrl,
-                ApiManagerBase.m_Session2.m_SidName,
-                ApiManagerBase.m_Session2.m_SID);
+                ApiManagerBase.m_Session.m_SidName,
+                ApiManagerBase.m_Session.m_SID);
         }
 
         /// <summary>

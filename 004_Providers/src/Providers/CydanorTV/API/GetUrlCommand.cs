@@ -28,8 +28,8 @@ namespace Providers.CydanorTV.API
                     res = string.Format("{0}/get_url?cid={1}&{2}={3}",
                                         ApiManagerBase.GetProviderType().ApiServerUrl,
                                         m_OttID.AsString(),
-                                        ApiManagerBase.m_Session2.m_SidName,
-                                        ApiManagerBase.m_Session2.m_SID);
+                                        ApiManagerBase.m_Session.m_SidName,
+                                        ApiManagerBase.m_Session.m_SID);
                     break;
                 case BaseTypes.EOttIdType.Film:
                     ApiManagerBase.m_Log.WriteLine("Error! Cydanor not support open VOD byt VOD ID");
@@ -38,8 +38,8 @@ namespace Providers.CydanorTV.API
                     res = string.Format("{0}/vod_geturl?fileid={1}&{2}={3}",
                         ApiManagerBase.GetProviderType().ApiServerUrl,
                         m_OttID.AsString(),
-                        ApiManagerBase.m_Session2.m_SidName,
-                        ApiManagerBase.m_Session2.m_SID);
+                        ApiManagerBase.m_Session.m_SidName,
+                        ApiManagerBase.m_Session.m_SID);
                     break;
             }
             // The parent password is sent on every request that has one, whatever the ID type.

@@ -18,7 +18,7 @@ namespace Providers.CydanorTV.API
         protected override string MakeUrl()
         {
             return string.Format("{0}/epg?cid={1}&{2}={3}", ApiManagerBase.GetProviderType().ApiServerUrl, _CurrentEpgChannel.ID,
-                ApiManagerBase.m_Session2.m_SidName, ApiManagerBase.m_Session2.m_SID);
+                ApiManagerBase.m_Session.m_SidName, ApiManagerBase.m_Session.m_SID);
         }
 
         protected override bool ParseXml(string text)

@@ -16,7 +16,7 @@ namespace Providers.CydanorTV.API
 
         protected override string MakeUrl()
         {
-            return string.Format("{0}/logout?{1}={2}", ApiManagerBase.GetProviderType().ApiServerUrl, ApiManagerBase.m_Session2.m_SidName, ApiManagerBase.m_Session2.m_SID);
+            return string.Format("{0}/logout?{1}={2}", ApiManagerBase.GetProviderType().ApiServerUrl, ApiManagerBase.m_Session.m_SidName, ApiManagerBase.m_Session.m_SID);
         }
         protected override string GetDebugXmlText()
         {

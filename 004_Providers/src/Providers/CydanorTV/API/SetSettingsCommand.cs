@@ -60,7 +60,7 @@ namespace Providers.CydanorTV.API
             // request.
             if (stepUrl != "")
             {
-                stepUrl = string.Format("{0}/settings_set?{1}={2}", ApiManagerBase.GetProviderType().ApiServerUrl, ApiManagerBase.m_Session2.m_SidName, ApiManagerBase.m_Session2.m_SID) + stepUrl;
+                stepUrl = string.Format("{0}/settings_set?{1}={2}", ApiManagerBase.GetProviderType().ApiServerUrl, ApiManagerBase.m_Session.m_SidName, ApiManagerBase.m_Session.m_SID) + stepUrl;
             }
             return stepUrl;
         }

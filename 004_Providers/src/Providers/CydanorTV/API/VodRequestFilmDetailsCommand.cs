@@ -32,7 +32,7 @@ namespace Providers.CydanorTV.API
         {
             return string.Format("{0}/vod_info?id={1}&{2}={3}", ApiManagerBase.GetProviderType().ApiServerUrl,
                                                     m_Film.ID.AsString(),
-                                                    ApiManagerBase.m_Session2.m_SidName, ApiManagerBase.m_Session2.m_SID);
+                                                    ApiManagerBase.m_Session.m_SidName, ApiManagerBase.m_Session.m_SID);
         }
 
         protected override VodFilm ParseText(string text, out string err)

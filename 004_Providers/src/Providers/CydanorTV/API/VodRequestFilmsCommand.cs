@@ -42,7 +42,7 @@ namespace Providers.CydanorTV.API
             // nums=10000 asks for up to that many films in one page.
             return string.Format("{0}/vod_list?&{1}={2}&type=last&genre={3}&nums={4}",
                                 ApiManagerBase.GetProviderType().ApiServerUrl,
-                                ApiManagerBase.m_Session2.m_SidName, ApiManagerBase.m_Session2.m_SID,
+                                ApiManagerBase.m_Session.m_SidName, ApiManagerBase.m_Session.m_SID,
                                 genres, 10000);
         }
 

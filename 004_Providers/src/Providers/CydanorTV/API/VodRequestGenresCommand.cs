@@ -20,7 +20,7 @@ namespace Providers.CydanorTV.API
         protected override string MakeUrl()
         {
             return string.Format("{0}/vod_genres?{1}={2}", ApiManagerBase.GetProviderType().ApiServerUrl,
-                ApiManagerBase.m_Session2.m_SidName, ApiManagerBase.m_Session2.m_SID);
+                ApiManagerBase.m_Session.m_SidName, ApiManagerBase.m_Session.m_SID);
         }
 
         protected override List<VodGenre> ParseText(string text, out string err)

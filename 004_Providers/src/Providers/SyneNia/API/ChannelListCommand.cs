@@ -16,7 +16,7 @@ namespace Providers.SyneNia.API
 
         protected override string MakeUrl()
         {
-            return string.Format("{0}/get_list_tv?sid={1}", ApiManagerBase.GetProviderType().ApiServerUrl, ApiManagerBase.m_Session2.m_SID);
+            return string.Format("{0}/get_list_tv?sid={1}", ApiManagerBase.GetProviderType().ApiServerUrl, ApiManagerBase.m_Session.m_SID);
         }
 
         protected override List<Channel> ParseText(string text)

@@ -26,7 +26,7 @@ namespace Providers.SyneNia.API
 		{
 			return String.Format ("{0}/get_settings?sid={1}",
 				ApiManagerBase.GetProviderType().ApiServerUrl,
-				ApiManagerBase.m_Session2.m_SID);
+				ApiManagerBase.m_Session.m_SID);
 		}
 
 		protected override SessionSettings ParseText( string text, out string err )

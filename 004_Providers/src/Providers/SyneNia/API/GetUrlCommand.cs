@@ -23,7 +23,7 @@ namespace Providers.SyneNia.API
                         string searchPredicateValue = m_OttID.AsString();
                         res = string.Format("{0}/{1}?sid={2}&cid={3}", ApiManagerBase.GetProviderType().ApiServerUrl,
                                             m_Params.CopyOfChannel.GetChannelType () == BaseTypes.EChannelType.Tv ? "get_url_tv" : "get_url_radio", 
-                                            ApiManagerBase.m_Session2.m_SID, searchPredicateValue);
+                                            ApiManagerBase.m_Session.m_SID, searchPredicateValue);
                     }
                     break;
             }

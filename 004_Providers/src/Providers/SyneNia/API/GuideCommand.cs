@@ -15,7 +15,7 @@ namespace Providers.SyneNia.API
 
         protected override string MakeUrl()
         {
-            return string.Format("{0}/get_epg?sid={1}&cid={2}", ApiManagerBase.GetProviderType().ApiServerUrl, ApiManagerBase.m_Session2.m_SID, _CurrentEpgChannel.ID);
+            return string.Format("{0}/get_epg?sid={1}&cid={2}", ApiManagerBase.GetProviderType().ApiServerUrl, ApiManagerBase.m_Session.m_SID, _CurrentEpgChannel.ID);
         }
 
         protected override bool ParseXml(string text)

@@ -44,7 +44,7 @@ namespace Providers.SyneNia.API
         {
             // The server value goes into the query string as is, with no escaping.
             return string.Format("{0}/set?sid={1}&var=media_server_id&val={2}",
-                ApiManagerBase.GetProviderType().ApiServerUrl, ApiManagerBase.m_Session2.m_SID, m_Settings.m_SourceServer);
+                ApiManagerBase.GetProviderType().ApiServerUrl, ApiManagerBase.m_Session.m_SID, m_Settings.m_SourceServer);
         }
     
        /// <summary>
