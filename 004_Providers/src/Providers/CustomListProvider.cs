@@ -28,7 +28,7 @@ namespace Providers
     {
         protected string m_Caption = "";
         protected string m_ListUrl = "";
-        protected XmlTvLink m_XmlTvLink1 = new XmlTvLink();
+        protected XmlTvLink m_XmlTvLink = new XmlTvLink();
         protected bool m_bImportXmlTVFromM3u;
         protected bool m_bImportM3uWithoutScanner;
 
@@ -124,18 +124,18 @@ namespace Providers
         {
             ini.WriteString(key, "Caption", m_Caption);
             ini.WriteString(key, "ListUrl", m_ListUrl);
-            ini.WriteString(key, "XmlTvUrl", m_XmlTvLink1.Url);
-            ini.WriteString(key, "XmlTvAlias", m_XmlTvLink1.Alias);
-            ini.WriteBool(key, "XmlTvFromM3u", m_XmlTvLink1.bFromM3u);
+            ini.WriteString(key, "XmlTvUrl", m_XmlTvLink.Url);
+            ini.WriteString(key, "XmlTvAlias", m_XmlTvLink.Alias);
+            ini.WriteBool(key, "XmlTvFromM3u", m_XmlTvLink.bFromM3u);
         }
 
         internal override void Load(ProvidersConfigFile ini, string key)
         {
             m_Caption = ini.ReadString(key, "Caption", m_Caption);
             m_ListUrl = ini.ReadString(key, "ListUrl", m_ListUrl);
-            m_XmlTvLink1.Url = ini.ReadString(key, "XmlTvUrl", m_XmlTvLink1.Url);
-            m_XmlTvLink1.Alias = ini.ReadString(key, "XmlTvAlias", m_XmlTvLink1.Alias);
-            m_XmlTvLink1.bFromM3u = ini.ReadBool(key, "XmlTvFromM3u", m_XmlTvLink1.bFromM3u);
+            m_XmlTvLink.Url = ini.ReadString(key, "XmlTvUrl", m_XmlTvLink.Url);
+            m_XmlTvLink.Alias = ini.ReadString(key, "XmlTvAlias", m_XmlTvLink.Alias);
+            m_XmlTvLink.bFromM3u = ini.ReadBool(key, "XmlTvFromM3u", m_XmlTvLink.bFromM3u);
         }
 
         /// <summary>
@@ -162,16 +162,16 @@ namespace Providers
             }
             if (IsUseDefaultNameFromM3u() && string.IsNullOrEmpty(m_Caption) && !string.IsNullOrEmpty(caption))
                 SetCaption(caption);
-            if (m_bImportXmlTVFromM3u && m_XmlTvLink1.bFromM3u && !string.IsNullOrEmpty(xmlTvUrl))
-                m_XmlTvLink1.Url = xmlTvUrl;
+            if (m_bImportXmlTVFromM3u && m_XmlTvLink.bFromM3u && !string.IsNullOrEmpty(xmlTvUrl))
+                m_XmlTvLink.Url = xmlTvUrl;
 
             if (m_bImportM3uWithoutScanner || IsUpdateM3uInAnyCase(false))
                 ChannelList._m.ImportChannels(new ImportChannelsParams(channels, this, EUpdateChannelsMode.UpdateWithoutDialog), true);
             else
                 PEMain.st.BackApi.DoScanProviders(new List<Provider>() { this });
 
-            if (!string.IsNullOrEmpty(m_XmlTvLink1.Url))
-                newTasks.Add(new XmlTvUpdateTask(this, m_XmlTvLink1.Url));
+            if (!string.IsNullOrEmpty(m_XmlTvLink.Url))
+                newTasks.Add(new XmlTvUpdateTask(this, m_XmlTvLink.Url));
             return true;
         }
     }

@@ -10,16 +10,16 @@ namespace Providers
             // The @login@ part of the address stands for the user's token; IsOnlyLogin returns
             // true accordingly.
             m_UrlTemplate = "http://iptvall.net/chvm/@login@";
-             m_XmlTvLink1.Url = "http://epg.biver.pw/epg.xml.gz";   
+             m_XmlTvLink.Url = "http://epg.biver.pw/epg.xml.gz";   
         }
 
         protected override void SetGuideSource()
         {
-            m_XmlTvLink1.Alias = "";
+            m_XmlTvLink.Alias = "";
             // Matches the constructor's guide URL so a reset keeps it; bFromM3u false keeps the
             // playlist's guide out.
-            m_XmlTvLink1.Url = "http://epg.biver.pw/epg.xml.gz";
-            m_XmlTvLink1.bFromM3u = false;
+            m_XmlTvLink.Url = "http://epg.biver.pw/epg.xml.gz";
+            m_XmlTvLink.bFromM3u = false;
             m_Caption = "Portugal IPTV";
         }
 

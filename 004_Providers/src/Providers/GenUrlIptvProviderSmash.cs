@@ -10,17 +10,17 @@ namespace Providers
             // The @login@ placeholder stands for the user's token, which is why IsOnlyLogin
             // returns true below.
             m_UrlTemplate = "http://smashtv.ddns.net:8080/channels.php?token=@login@";
-            m_XmlTvLink1.Url = "http://smashtv.ddns.net/guide.zip";
+            m_XmlTvLink.Url = "http://smashtv.ddns.net/guide.zip";
         }
 
         protected override void SetGuideSource()
         {
-            m_XmlTvLink1.Alias = "";
+            m_XmlTvLink.Alias = "";
             
             // Repeats the constructor's guide URL, so resetting the guide source keeps it; the
             // guide is not read from the playlist.
-            m_XmlTvLink1.Url = "http://smashtv.ddns.net/guide.zip";
-            m_XmlTvLink1.bFromM3u = false;
+            m_XmlTvLink.Url = "http://smashtv.ddns.net/guide.zip";
+            m_XmlTvLink.bFromM3u = false;
             m_Caption = "Smash IPTV";
         }
 
