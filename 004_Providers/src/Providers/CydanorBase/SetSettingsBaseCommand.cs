@@ -123,13 +123,13 @@ namespace Providers.CydanorBase
 		    m_ResetThisChannel.SetEmpty();
             // Remembers the playing channel if it belongs to this provider's TV or VOD device, so
             // it can be restarted once the settings are applied.
-            BaseTypes.Channel ch1 = PEMain.st.BackApi.GetCurrentChannel();
-            if (ch1 != null)
+            BaseTypes.Channel currCh = PEMain.st.BackApi.GetCurrentChannel();
+            if (currCh != null)
             {
-                if (this.ApiManagerBase.GetProviderType().GetTvProvider() != null && ch1.m_ID.m_DevID.Compare(this.ApiManagerBase.GetProviderType().GetTvProvider().GetDeviceID()) == 0 
-                || this.ApiManagerBase.GetProviderType().GetVodProvider() != null && ch1.m_ID.m_DevID.Compare(this.ApiManagerBase.GetProviderType().GetVodProvider().GetDeviceID()) == 0)
+                if (this.ApiManagerBase.GetProviderType().GetTvProvider() != null && currCh.m_ID.m_DevID.Compare(this.ApiManagerBase.GetProviderType().GetTvProvider().GetDeviceID()) == 0 
+                || this.ApiManagerBase.GetProviderType().GetVodProvider() != null && currCh.m_ID.m_DevID.Compare(this.ApiManagerBase.GetProviderType().GetVodProvider().GetDeviceID()) == 0)
                 {
-                    m_ResetThisChannel = ch1.m_ID;
+                    m_ResetThisChannel = currCh.m_ID;
                 }
             }
 		}

@@ -54,9 +54,9 @@ namespace Providers.CydanorTV
             Owner.IVodSourceOwner_InitDataReceived(err);
         }
 
-        private void FilmsReceiver(VodGenre g, List<VodFilm> genres, string err)
+        private void FilmsReceiver(VodGenre g, List<VodFilm> films, string err)
         {
-            Owner.IVodSourceOwner_FilesReceived(g, genres, err);
+            Owner.IVodSourceOwner_FilesReceived(g, films, err);
         }
 
         private void FilmDetailsReceiver(VodFilm film, string err)

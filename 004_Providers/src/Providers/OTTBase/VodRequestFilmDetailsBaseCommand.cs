@@ -80,11 +80,11 @@ namespace Providers.OTTBase
 
                 foreach (VodGenre glGenre in paramFilm.Genres)
                 {
-                    foreach (VodGenre film in genres)
+                    foreach (VodGenre genre in genres)
                     {
-                        if (film.IsSame(glGenre))
+                        if (genre.IsSame(glGenre))
                         {
-                            glGenre.Caption = film.Caption;
+                            glGenre.Caption = genre.Caption;
                             break;
                         }
                     }

@@ -35,7 +35,7 @@ namespace Providers.RodinaTV
             {
                 // Each film starts with the service's VOD device ID, and a fresh object is made
                 // after every accepted row.
-                VodFilm g = new VodFilm(VirtualDevID.g_RodinaVodDeviceID);
+                VodFilm f = new VodFilm(VirtualDevID.g_RodinaVodDeviceID);
                 using (StringReader sr = new StringReader(text))
                 {
                     using (XmlReader reader = Tools.MyFileFunctions.CreateXmlReader(sr))
@@ -64,20 +64,20 @@ namespace Providers.RodinaTV
                                                 switch (name)
                                                 {
                                                     case "title":
-                                                        g.Caption = reader.ReadString();
+                                                        f.Caption = reader.ReadString();
                                                         break;
                                                     case "fid":
-                                                        g.ID = new OttID(EOttIdType.Film, reader.ReadString());
+                                                        f.ID = new OttID(EOttIdType.Film, reader.ReadString());
                                                         break;
                                                     case "year":
                                                         // SafeToInt turns year text into an int.
-                                                        g.Year = Tools.MyStrings.SafeToInt(reader.ReadString());
+                                                        f.Year = Tools.MyStrings.SafeToInt(reader.ReadString());
                                                         break;
                                                     case "small_cover":
-                                                        g.SmallCoverUrl = reader.ReadString();
+                                                        f.SmallCoverUrl = reader.ReadString();
                                                         break;
                                                     case "small_desc":
-                                                        g.ShortDescription = reader.ReadString();
+                                                        f.ShortDescription = reader.ReadString();
                                                         break;
                                                     // A server message sets err, so the method returns
                                                     // null and drops any films already collected.
@@ -101,10 +101,10 @@ namespace Providers.RodinaTV
                                         case "row":
                                             // Rows without a film ID are not added, and their
                                             // fields carry over into the next row.
-                                            if (!g.ID.IsEmpty)
+                                            if (!f.ID.IsEmpty)
                                             {
-                                                Values.Add(g);
-                                                g = new VodFilm(VirtualDevID.g_RodinaVodDeviceID);
+                                                Values.Add(f);
+                                                f = new VodFilm(VirtualDevID.g_RodinaVodDeviceID);
                                             }
                                             break;
                                     }

@@ -36,13 +36,13 @@ namespace Providers.Satellite.Objects
 		{
 			if (mode == MenuTree.EMode.Tree)
 			{
-				MenuTree.Item item2 = new MenuTree.Item();
-				item2.ImageIndex = MenuTree.EImages.Positioner;
-				item2.Text = PEMain.st.GetString(ProvidersEngine.EStrings.NewDeviceTree_Actions_Positioner);
-				item2.Tag = this;
-				this.m_TreeNode = item2;
-				item.Nodes.Add(item2);
-				base.CreateMenuTree(item2, mode);
+				MenuTree.Item node = new MenuTree.Item();
+				node.ImageIndex = MenuTree.EImages.Positioner;
+				node.Text = PEMain.st.GetString(ProvidersEngine.EStrings.NewDeviceTree_Actions_Positioner);
+				node.Tag = this;
+				this.m_TreeNode = node;
+				item.Nodes.Add(node);
+				base.CreateMenuTree(node, mode);
 			}
 			else if (this.GetPort(0) != null)
 			{
