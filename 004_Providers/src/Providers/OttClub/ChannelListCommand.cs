@@ -86,7 +86,6 @@ namespace Providers.OttClub
                                     }
                                     break;
                                 case XmlNodeType.EndElement:
-                                    CfgString.ToLower(xmlReader.Name);
                                     switch (CfgString.ToLower(xmlReader.Name))
                                     {
                                         case "list": eLevel = ELevel.Root; break;

@@ -16,9 +16,8 @@ namespace Providers.ShuraTV
 
         protected override string MakeUrl()
         {
-            var url = string.Format("{0}/?uid={1}&srv={2}&type=xml", ApiManagerBase.GetProviderType().ApiServerUrl,
+            return string.Format("{0}/?uid={1}&srv={2}&type=xml", ApiManagerBase.GetProviderType().ApiServerUrl,
                                     Uri.EscapeDataString(ShuraTVApiManager._m.m_Session.m_SID), ShuraTVProviderType.g_Server);
-            return url;
         }
 
         /// <summary>
@@ -40,12 +39,10 @@ namespace Providers.ShuraTV
                 {
                     while (reader.Read())
                     {
-                        var nt = reader.NodeType;
-                        switch (nt)
+                        switch (reader.NodeType)
                         {
                             case System.Xml.XmlNodeType.Element:
-                                var lcName = CfgString.ToLower(reader.Name);
-                                switch (lcName)
+                                switch (CfgString.ToLower(reader.Name))
                                 {
                                     case "feed":
                                         if (!ch.ID.IsEmpty)
@@ -102,8 +99,7 @@ namespace Providers.ShuraTV
                                 }
                                 break;
                             case System.Xml.XmlNodeType.EndElement:
-                                var lcName2 = CfgString.ToLower(reader.Name);
-                                if (lcName2 == "list")
+                                if (CfgString.ToLower(reader.Name) == "list")
                                 {
                                     eLevel = ELevel.Root;
                                 }

@@ -82,8 +82,7 @@ namespace Providers.TVClub
         {
             //md5(username + md5(password))            
             string psw = GetPassword();
-            string ret = Providers.OTTBase.LoginBaseCommand.CalculateMD5Hash(GetLogin() + Providers.OTTBase.LoginBaseCommand.CalculateMD5Hash(psw));
-            return ret;
+            return Providers.OTTBase.LoginBaseCommand.CalculateMD5Hash(GetLogin() + Providers.OTTBase.LoginBaseCommand.CalculateMD5Hash(psw));
         }
 
     }

@@ -60,8 +60,7 @@ namespace Providers.CydanorTV.API
                 {
                     while (reader.Read())
                     {
-                        XmlNodeType nType = reader.NodeType;
-                        switch (nType)
+                        switch (reader.NodeType)
                         {
                             case XmlNodeType.Element:
                                 {

@@ -35,9 +35,8 @@ namespace Providers.SovokTV.API
         /// </summary>
         protected override string MakeUrl()
         {
-            var u = string.Format("{0}/login?login={1}&pass={2}",
+            return string.Format("{0}/login?login={1}&pass={2}",
                 ApiManagerBase.GetProviderType().ApiServerUrl, System.Uri.EscapeDataString(ApiManagerBase.GetLogin()), System.Uri.EscapeDataString(ApiManagerBase.GetPassword()));
-            return u;
         }
         /// <summary>
         /// Error parsing is passed to the Sovok manager; this cast works only when the owning

@@ -42,8 +42,7 @@ namespace Providers.SyneNia.API
 
         protected override string GetDebugXmlText()
         {
-			var text = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><response><url>udp://@233.3.2.1:5000 :http-caching=1500 :no-http-reconnect</url><servertime>1277808472</servertime></response>"; //for debug
-            return text;
+			return "<?xml version=\"1.0\" encoding=\"UTF-8\"?><response><url>udp://@233.3.2.1:5000 :http-caching=1500 :no-http-reconnect</url><servertime>1277808472</servertime></response>"; //for debug
         }
 
 
@@ -65,8 +64,7 @@ namespace Providers.SyneNia.API
                         {
                             if (reader.IsStartElement())
                             {
-	                            string xmlid = CfgString.ToLower(reader.Name);
-                                switch (xmlid)
+                                switch (CfgString.ToLower(reader.Name))
                                 {
                                     case "url":
                                         url = reader.ReadString();

@@ -18,14 +18,12 @@ namespace Providers.SyneNia.API
 		{
 			string pass = ApiManagerBase.GetPassword();
 			string login = ApiManagerBase.GetLogin();
-			var url = String.Format("{0}/login?login={1}&pass={2}", ApiManagerBase.GetProviderType().ApiServerUrl, Uri.EscapeDataString(login), CalculateMD5Hash (CfgString.ToLower (CalculateMD5Hash (login) + CalculateMD5Hash (pass))));
-			return url;
+			return String.Format("{0}/login?login={1}&pass={2}", ApiManagerBase.GetProviderType().ApiServerUrl, Uri.EscapeDataString(login), CalculateMD5Hash (CfgString.ToLower (CalculateMD5Hash (login) + CalculateMD5Hash (pass))));
 		}
 
         protected override string GetDebugXmlText()
         {
-			var text = "";
-            return text;
+            return "";
         }
 
         protected virtual string ErrorXmlHelper(XmlReader reader)
@@ -53,8 +51,7 @@ namespace Providers.SyneNia.API
                         {
                             if (reader.IsStartElement())
                             {
-	                            string xmlid = CfgString.ToLower(reader.Name);
-                                switch (xmlid)
+                                switch (CfgString.ToLower(reader.Name))
                                 {
                                     case "sid":
                                         res.m_SID = reader.ReadString();

@@ -16,9 +16,7 @@ namespace Providers.SyneNia.API
 
         protected override string GetDebugXmlText()
         {
-			var text = "";
-
-            return text;
+            return "";
         }
     }
 }
