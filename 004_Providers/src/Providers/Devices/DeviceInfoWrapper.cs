@@ -197,8 +197,7 @@ namespace Providers.Devices
     /// </summary>
     public static List<DeviceInfoWrapper> GetDeviceList(EGetParams param, bool forUI)
     {
-      List<DeviceInfo> enabled = null;
-      enabled = EnabledOtherDevicesList.ReadOtherDeviceList(param == EGetParams.OnlyStarted, forUI);
+      List<DeviceInfo> enabled = EnabledOtherDevicesList.ReadOtherDeviceList(param == EGetParams.OnlyStarted, forUI);
       var res = new List<DeviceInfoWrapper>();
       foreach(var prov in GetMetaProvidersList(param))
       {

@@ -52,7 +52,7 @@ namespace Providers.Satellite.Objects
 
 		public override string GetToolTip()
 		{
-			return string.Format("DiSEqC 1.2 Positioner", new object[0]);
+			return "DiSEqC 1.2 Positioner";
 		}
 
 		public override void UpdateProviderParamsFromTree(TvSourceItem child, Provider prov)
@@ -60,7 +60,7 @@ namespace Providers.Satellite.Objects
 			this.GetParent().UpdateProviderParamsFromTree(this, prov);
 			// Parent settings are written first, so the first DiSEqC slot may already be taken; if
 			// its type is still the default, the positioner goes in slot 0, otherwise in slot 1.
-			int idx = (prov.ProviderParams.m_DiseqDevices[0].m_Type == default(BaseTypes.EDiseqTypes)) ? 0 : 1;
+			int idx = (prov.ProviderParams.m_DiseqDevices[0].m_Type == BaseTypes.EDiseqTypes.DT_NONE) ? 0 : 1;
 			// A positioner is always stored with port or position 0.
 			prov.ProviderParams.m_DiseqDevices[idx].m_PortOrPosition = 0;
 			prov.ProviderParams.m_DiseqDevices[idx].m_Type = BaseTypes.EDiseqTypes.DT_Positioner;
