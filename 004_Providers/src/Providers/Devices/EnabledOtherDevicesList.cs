@@ -125,7 +125,7 @@ namespace Providers.Devices
               {
                 list.Add(existsInfo);
                 // Each matched device is removed so it is added only once, and only unmatched
-                // devices remain for line 371.
+                // devices remain for the AddRange at the end.
                 started.Remove(existsInfo);
               }
               else
