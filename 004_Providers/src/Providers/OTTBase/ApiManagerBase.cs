@@ -156,7 +156,7 @@ namespace Providers.OTTBase
         /// <summary>
         /// Removes a command from its queue, or stops it after its current download.
         /// </summary>
-        internal void AboutStackCurrentTaskRouter(ApiCommand c)
+        internal void AbortStackCurrentTaskRouter(ApiCommand c)
         {
             lock (m_Lock)
             {

@@ -202,7 +202,7 @@ namespace Providers.OTTBase
         }
         public void ICustomUpdateProcess_Abort()
         {
-            ApiManagerBase.AboutStackCurrentTaskRouter(this);
+            ApiManagerBase.AbortStackCurrentTaskRouter(this);
             if (m_Task != null)
                 m_Task.ICustomByProviderTask_OnFinish();
         }

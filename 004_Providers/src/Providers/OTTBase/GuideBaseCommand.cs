@@ -283,7 +283,7 @@ namespace Providers.OTTBase
             // The flag is set before the router abort so that a result still arriving is reported
             // as cancelled and does not request another step.
             m_bAborted = true;
-            ApiManagerBase.AboutStackCurrentTaskRouter(this);
+            ApiManagerBase.AbortStackCurrentTaskRouter(this);
             if (m_Task != null) m_Task.ICustomByProviderTask_OnFinish();
         }
         public int ICustomUpdateProcess_GetProgress100()

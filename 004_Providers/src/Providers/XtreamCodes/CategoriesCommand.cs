@@ -202,7 +202,7 @@ namespace Providers.XtreamCodes
         /// Removes this command from the router and finishes the owning task so the update can
         /// continue.
         /// </summary>
-        public void ICustomUpdateProcess_Abort()        {            ApiManagerBase.AboutStackCurrentTaskRouter(this);            if (m_Task != null) m_Task.ICustomByProviderTask_OnFinish();        }
+        public void ICustomUpdateProcess_Abort()        {            ApiManagerBase.AbortStackCurrentTaskRouter(this);            if (m_Task != null) m_Task.ICustomByProviderTask_OnFinish();        }
         public int ICustomUpdateProcess_GetProgress100()        {            return 0;        }
 
         public virtual string ICustomUpdateProcess_UiGetCaption()        {            return GetUiCaption();        }
