@@ -73,13 +73,13 @@ namespace Providers.Satellite
             {
                 case ETunerTypes.DVB_S:
                     {
-                        string s1 = ((int)Value).ToString();
+                        string s = ((int)Value).ToString();
                         // Pads to four digits, e.g. 130 becomes "0130"; longer numbers pass
                         // through as they are.
-                        if (s1.Length > 4)
-                            return s1;
+                        if (s.Length > 4)
+                            return s;
 
-                        return "0000".Substring(0, 4 - s1.Length) + s1;
+                        return "0000".Substring(0, 4 - s.Length) + s;
                     }
                 default:
                     return (string)Value;
