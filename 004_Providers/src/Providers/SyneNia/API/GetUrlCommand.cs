@@ -23,7 +23,7 @@ namespace Providers.SyneNia.API
                         string searchPredicateValue = m_OttID.AsString();
                         res = string.Format("{0}/{1}?sid={2}&cid={3}", ApiManagerBase.GetProviderType().ApiServerUrl,
                                             m_Params.CopyOfChannel.GetChannelType () == BaseTypes.EChannelType.Tv ? "get_url_tv" : "get_url_radio", 
-                                            ApiManagerBase.m_Session2.m_SID, searchPredicateValue);
+                                            ApiManagerBase.m_Session.m_SID, searchPredicateValue);
                     }
                     break;
             }
@@ -42,8 +42,7 @@ namespace Providers.SyneNia.API
 
         protected override string GetDebugXmlText()
         {
-			var text = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><response><url>udp://@233.3.2.1:5000 :http-caching=1500 :no-http-reconnect</url><servertime>1277808472</servertime></response>"; //for debug
-            return text;
+			return "<?xml version=\"1.0\" encoding=\"UTF-8\"?><response><url>udp://@233.3.2.1:5000 :http-caching=1500 :no-http-reconnect</url><servertime>1277808472</servertime></response>"; //for debug
         }
 
 
@@ -65,8 +64,7 @@ namespace Providers.SyneNia.API
                         {
                             if (reader.IsStartElement())
                             {
-	                            string xmlid = CfgString.ToLower(reader.Name);
-                                switch (xmlid)
+                                switch (CfgString.ToLower(reader.Name))
                                 {
                                     case "url":
                                         url = reader.ReadString();
