@@ -1,6 +1,6 @@
 using System.Runtime.InteropServices;
 
-// Win32 types named in Module1's import signatures. The engine paths never read them, so they are
+// Win32 types named in NativeMethods' import signatures. The engine paths never read them, so they are
 // opaque; declaring them here also hides the inaccessible ones of the reference assemblies.
 
 internal struct HWND__ { }

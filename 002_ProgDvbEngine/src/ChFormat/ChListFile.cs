@@ -101,7 +101,7 @@ namespace ChFormat
             public unsafe MyMemStream(int size)
             {
                 m_Size = size;
-                m_pBuffer = (byte*)Module1.@new((ulong)size);
+                m_pBuffer = (byte*)NativeMethods.@new((ulong)size);
                 m_pStream = new UnmanagedMemoryStream(m_pBuffer, size, size, FileAccess.ReadWrite);
             }
 
@@ -122,7 +122,7 @@ namespace ChFormat
                     {
                         m_pStream.Dispose();
                     }
-                    Module1.delete(m_pBuffer);
+                    NativeMethods.delete(m_pBuffer);
                     m_pBuffer = null;
                 }
             }

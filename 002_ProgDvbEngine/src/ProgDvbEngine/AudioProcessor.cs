@@ -12,7 +12,7 @@ namespace ProgDvbEngine
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool IsPressent()
         {
-            return Module1.AV_AudioProcessor_IsPressent();
+            return NativeMethods.AV_AudioProcessor_IsPressent();
         }
         public class Settings : IAudioProcessorParams
         {
@@ -22,7 +22,7 @@ namespace ProgDvbEngine
             [return: MarshalAs(UnmanagedType.U1)]
             public static bool Enable([MarshalAs(UnmanagedType.U1)] bool en)
             {
-                return Module1.AV_AudioProcessor_Spectrum_Enable(en);
+                return NativeMethods.AV_AudioProcessor_Spectrum_Enable(en);
             }
         }
     }

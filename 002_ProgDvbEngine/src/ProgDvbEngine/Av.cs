@@ -22,14 +22,14 @@ namespace ProgDvbEngine
         /// </summary>
         public static void SetVolume2(int v, [MarshalAs(UnmanagedType.U1)] bool mute)
         {
-            Module1.AV_SetVolume(v, mute);
+            NativeMethods.AV_SetVolume(v, mute);
         }
         /// <summary>
         /// U1 marshalling makes the bool cross as a single byte, which the native side expects.
         /// </summary>
         public static void SetSyncRecordMode([MarshalAs(UnmanagedType.U1)] bool sync)
         {
-            Module1.AV_SetSyncRecordMode(sync);
+            NativeMethods.AV_SetSyncRecordMode(sync);
         }
         /// <summary>
         /// The native result is cast straight to the flags enum, so any bit the engine returns that
@@ -37,7 +37,7 @@ namespace ProgDvbEngine
         /// </summary>
         public static EVideoRenderCaps GetRenderSupportedCaps(ERenderType render_type)
         {
-            return (EVideoRenderCaps)Module1.AV_GetRenderSupportedCaps((TAVSettings.ERenderType)render_type);
+            return (EVideoRenderCaps)NativeMethods.AV_GetRenderSupportedCaps((TAVSettings.ERenderType)render_type);
         }
         #region double passing
 
@@ -47,7 +47,7 @@ namespace ProgDvbEngine
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool UpdatePmtAgain()
         {
-            return Module1.AV_UpdatePmtAgain(0);
+            return NativeMethods.AV_UpdatePmtAgain(0);
         }
         /// <summary>
         /// Applies the ECM PID on the first graph only, since the selector is fixed at zero.
@@ -55,7 +55,7 @@ namespace ProgDvbEngine
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool SetEcmPid(int pid)
         {
-            return Module1.AV_SetEcmPid(0, pid);
+            return NativeMethods.AV_SetEcmPid(0, pid);
         }
         public static string GetFilterName(EDsFilterType type, ValueType __unnamed001)
         {

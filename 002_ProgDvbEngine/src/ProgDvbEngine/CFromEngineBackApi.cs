@@ -8,7 +8,7 @@ namespace ProgDvbEngine
 {
     /// <summary>
     /// The callbacks of the engine: a table of function pointers handed over in TStartParams.
-    /// Each entry takes the table itself first and ends in a Module1.Raise* thunk, which passes
+    /// Each entry takes the table itself first and ends in a NativeMethods.Raise* thunk, which passes
     /// the call to the Engine.On* delegate through the sync controller.
     /// </summary>
     [StructLayout(LayoutKind.Sequential)]
@@ -80,20 +80,20 @@ namespace ProgDvbEngine
             if (g_pTable == null)
             {
                 CFromEngineBackApi* t = (CFromEngineBackApi*)Marshal.AllocHGlobal(sizeof(CFromEngineBackApi)).ToPointer();
-                t->m_AfterChannelChange = Keep(new CFileEvent(Module1.RaiseAfterChannelChange));
-                t->m_FilePlaybackFinish = Keep(new CGraphEvent(Module1.RaiseFilePlaybackFinish));
-                t->m_AfterChannelChangeWithChannel = Keep(new CChannelEvent(Module1.RaiseAfterChannelChangeWithChannel));
-                t->m_AfterChangeCurrentGraph = Keep(new CGraphEvent(Module1.RaiseAfterChangeCurrentGraph));
-                t->m_AfterRenderInit = Keep(new CGraphEvent(Module1.BeginRaiseAfterRenderInit));
-                t->m_UpdateMuteAndVolume = Keep(new CVolumeEvent(Module1.RaiseUpdateMuteAndVolume));
-                t->m_SendRemoteControlKey = Keep(new CKeyEvent(Module1.SendRemoteControlKey2));
-                t->m_NetworkStatusChanged = Keep(new CNetworkStatusEvent(Module1.RaiseNetworkStatusChanged));
-                t->m_UpdateSubChannelsUrls = Keep(new CSubChannelsEvent(Module1.RaiseUpdateSubChannelsUrls));
-                t->m_AfterScanTransponder = Keep(new CScannerEvent(Module1.RaiseAfterScanTransponder));
-                t->m_TimeShiftOverfill = Keep(new CGraphEvent(Module1.RaiseTimeShiftOverfill));
-                t->m_UpdateDynamicUrl = Keep(new CDynamicUrlEvent(Module1.RaiseUpdateDynamicUrl));
-                t->m_RequestDownloadClip = Keep(new CClipEvent(Module1.RaiseRequestDownloadClip));
-                t->m_RecordStatusUpdate = Keep(new CRecordEvent(Module1.RaiseRecordStatusUpdate));
+                t->m_AfterChannelChange = Keep(new CFileEvent(NativeMethods.RaiseAfterChannelChange));
+                t->m_FilePlaybackFinish = Keep(new CGraphEvent(NativeMethods.RaiseFilePlaybackFinish));
+                t->m_AfterChannelChangeWithChannel = Keep(new CChannelEvent(NativeMethods.RaiseAfterChannelChangeWithChannel));
+                t->m_AfterChangeCurrentGraph = Keep(new CGraphEvent(NativeMethods.RaiseAfterChangeCurrentGraph));
+                t->m_AfterRenderInit = Keep(new CGraphEvent(NativeMethods.BeginRaiseAfterRenderInit));
+                t->m_UpdateMuteAndVolume = Keep(new CVolumeEvent(NativeMethods.RaiseUpdateMuteAndVolume));
+                t->m_SendRemoteControlKey = Keep(new CKeyEvent(NativeMethods.SendRemoteControlKey2));
+                t->m_NetworkStatusChanged = Keep(new CNetworkStatusEvent(NativeMethods.RaiseNetworkStatusChanged));
+                t->m_UpdateSubChannelsUrls = Keep(new CSubChannelsEvent(NativeMethods.RaiseUpdateSubChannelsUrls));
+                t->m_AfterScanTransponder = Keep(new CScannerEvent(NativeMethods.RaiseAfterScanTransponder));
+                t->m_TimeShiftOverfill = Keep(new CGraphEvent(NativeMethods.RaiseTimeShiftOverfill));
+                t->m_UpdateDynamicUrl = Keep(new CDynamicUrlEvent(NativeMethods.RaiseUpdateDynamicUrl));
+                t->m_RequestDownloadClip = Keep(new CClipEvent(NativeMethods.RaiseRequestDownloadClip));
+                t->m_RecordStatusUpdate = Keep(new CRecordEvent(NativeMethods.RaiseRecordStatusUpdate));
                 g_pTable = t;
             }
             return g_pTable;

@@ -142,7 +142,7 @@ namespace ProgDvbEngine
             {
                 // A native result of 0 means no recording in this graph; any other value is the
                 // recording ID.
-                Int64 id = Module1.Record_IsRecording(m_ID);
+                Int64 id = NativeMethods.Record_IsRecording(m_ID);
                 if (id == 0)
                 {
                     return null;
@@ -179,7 +179,7 @@ namespace ProgDvbEngine
         {
             unsafe
             {
-                return Module1.VideoWindow_CloseGraph(m_ID);
+                return NativeMethods.VideoWindow_CloseGraph(m_ID);
             }
         }
 
@@ -187,7 +187,7 @@ namespace ProgDvbEngine
         {
             unsafe
             {
-                ChListFormat.TChannelInfoStruct* ptr = (ChListFormat.TChannelInfoStruct*)Module1.Engine_GetCurrentChannel(m_ID);
+                ChListFormat.TChannelInfoStruct* ptr = (ChListFormat.TChannelInfoStruct*)NativeMethods.Engine_GetCurrentChannel(m_ID);
                 if (ptr != null)
                 {
                     return BaseTypes2Engine.Channel_FromEngine(ptr);
@@ -211,7 +211,7 @@ namespace ProgDvbEngine
                 p.m_UtcEndTime = BaseTypes2Engine.DateTime_ToEngine(utcEnd);
                 p.m_FinishAction = finishAction;
                 BaseTypes2Engine.String_ToEngine(fileName, p.m_FileName, 260);
-                Int64 id = Module1.Record_Start(&p);
+                Int64 id = NativeMethods.Record_Start(&p);
                 reason = (ERecordResult)p.m_Result;
                 if (id == 0)
                 {
@@ -262,7 +262,7 @@ namespace ProgDvbEngine
         {
             unsafe
             {
-                return Module1.VideoWindow_SelectGraph(m_ID);
+                return NativeMethods.VideoWindow_SelectGraph(m_ID);
             }
         }
 
@@ -271,7 +271,7 @@ namespace ProgDvbEngine
             unsafe
             {
                 // -2 asks the native side to close all graphs at once.
-                return Module1.VideoWindow_CloseGraph(-2);
+                return NativeMethods.VideoWindow_CloseGraph(-2);
             }
         }
 
@@ -279,7 +279,7 @@ namespace ProgDvbEngine
         {
             unsafe
             {
-                return Module1.VideoWindow_ParentControlDialogMode(GetID(), en);
+                return NativeMethods.VideoWindow_ParentControlDialogMode(GetID(), en);
             }
         }
 
@@ -288,7 +288,7 @@ namespace ProgDvbEngine
             unsafe
             {
                // -1 applies the reset without picking a particular graph.
-               return Module1.VideoWindow_ParentControlDialogMode(-1, false);
+               return NativeMethods.VideoWindow_ParentControlDialogMode(-1, false);
             }
         }
 
@@ -296,7 +296,7 @@ namespace ProgDvbEngine
         {
             unsafe
             {
-                return Module1.Scanner_PlayTimePmtParser_UpdateCurrentChannel(m_ID);
+                return NativeMethods.Scanner_PlayTimePmtParser_UpdateCurrentChannel(m_ID);
             }
         }
 
@@ -350,7 +350,7 @@ namespace ProgDvbEngine
             {
                 unsafe
                 {
-                    return Module1.Record_Stop(m_GraphID, m_ID);
+                    return NativeMethods.Record_Stop(m_GraphID, m_ID);
                 }
             }
 
@@ -376,7 +376,7 @@ namespace ProgDvbEngine
                     TRecordStatus s = new TRecordStatus();
                     s.m_GraphID = m_GraphID;
                     s.m_RecordID = m_ID;
-                    if (!Module1.Record_GetStatus(&s))
+                    if (!NativeMethods.Record_GetStatus(&s))
                     {
                         return null;
                     }

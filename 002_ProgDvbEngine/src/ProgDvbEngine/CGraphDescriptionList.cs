@@ -25,7 +25,7 @@ namespace ProgDvbEngine
                 TEnumGraphDesctiptions e = new TEnumGraphDesctiptions();
                 e.m_ListSize = 64;
                 e.m_pList = list;
-                if (!Module1.VideoWindow_EnumGraphs(&e))
+                if (!NativeMethods.VideoWindow_EnumGraphs(&e))
                 {
                     return null;
                 }

@@ -30,12 +30,12 @@ namespace ProgDvbEngine
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool OpenMenu(int slot)
         {
-            return Module1.Device_CI_OpenMenu(slot);
+            return NativeMethods.Device_CI_OpenMenu(slot);
         }
 
         public static void CloseMenu(int slot)
         {
-            Module1.Device_CI_CloseMenu(slot);
+            NativeMethods.Device_CI_CloseMenu(slot);
         }
     }
 }

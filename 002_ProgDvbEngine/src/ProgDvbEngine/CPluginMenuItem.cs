@@ -19,7 +19,7 @@ namespace ProgDvbEngine
         /// </summary>
         public static unsafe CPluginMenuItem GetPluginsMenuTree()
         {
-            HMENU__* m = Module1.Engine_GetPluginsMenu();
+            HMENU__* m = NativeMethods.Engine_GetPluginsMenu();
             if (m == null)
             {
                 return null;
@@ -33,7 +33,7 @@ namespace ProgDvbEngine
             Engine.m_ShowWindowCounter++;
             // 273 is WM_COMMAND; the item id goes in wParam so the engine handles it as a menu
             // click.
-            Module1.Engine_SendModuleMessage(273u, (ulong)id, 0ul);
+            NativeMethods.Engine_SendModuleMessage(273u, (ulong)id, 0ul);
             Engine.m_ShowWindowCounter--;
         }
         public static string NoPluginsCaption = "No plugins";

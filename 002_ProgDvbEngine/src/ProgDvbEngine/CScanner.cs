@@ -23,7 +23,7 @@ namespace ProgDvbEngine
             {
                 if (m_pBuffer != null)
                 {
-                    Module1.delete(m_pBuffer);
+                    NativeMethods.delete(m_pBuffer);
                     m_pBuffer = null;
                     m_BufferSize = 0;
                 }
@@ -53,14 +53,14 @@ namespace ProgDvbEngine
         {
             if (m_pEnvironment != null)
             {
-                Module1.Scanner_DestroyEnvironment(m_pEnvironment);
+                NativeMethods.Scanner_DestroyEnvironment(m_pEnvironment);
             }
 
             m_pEnvironment = null;
 
             if (m_pBuffer != null)
             {
-                Module1.delete(m_pBuffer);
+                NativeMethods.delete(m_pBuffer);
                 m_pBuffer = null;
                 m_BufferSize = 0;
             }
@@ -74,7 +74,7 @@ namespace ProgDvbEngine
         {
             if (m_pEnvironment != null)
             {
-                Module1.Scanner_Terminated(m_pEnvironment);
+                NativeMethods.Scanner_Terminated(m_pEnvironment);
             }
         }
 
@@ -92,7 +92,7 @@ namespace ProgDvbEngine
                     DestroyEnvironment();
                     if (m_pBuffer != null)
                     {
-                        Module1.delete(m_pBuffer);
+                        NativeMethods.delete(m_pBuffer);
                         m_pBuffer = null;
                         m_BufferSize = 0;
                     }

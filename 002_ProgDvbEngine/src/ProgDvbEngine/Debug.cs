@@ -14,7 +14,7 @@ namespace ProgDvbEngine
             // Raising the counter makes IsEngineWindowsShow report true while the native window is
             // open; the decrement is skipped if the call throws.
             Engine.m_ShowWindowCounter++;
-            var ret = Module1.Debug_ShowFilerManagerTree(gr.GetID(), (HWND__*)wnd.ToPointer());
+            var ret = NativeMethods.Debug_ShowFilerManagerTree(gr.GetID(), (HWND__*)wnd.ToPointer());
             Engine.m_ShowWindowCounter--;
             return ret;
         }

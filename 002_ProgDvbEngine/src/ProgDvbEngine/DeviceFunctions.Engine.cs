@@ -19,7 +19,7 @@ namespace ProgDvbEngine
                 TDeviceTunerState s = new TDeviceTunerState();
                 s.m_DeviceID = BaseTypes2Engine.DeviceID_ToEngine(devid);
                 s.m_GraphID = (graph == null) ? -1 : graph.GetID();
-                if (!Module1.Device_GetSignalState(&s))
+                if (!NativeMethods.Device_GetSignalState(&s))
                 {
                     return null;
                 }
@@ -50,11 +50,11 @@ namespace ProgDvbEngine
             unsafe
             {
                 // A null buffer asks only for the count.
-                int n = Module1.Device_GetList(null, onlyStarted);
+                int n = NativeMethods.Device_GetList(null, onlyStarted);
                 TDeviceInfo[] a = new TDeviceInfo[n];
                 fixed (TDeviceInfo* p = a)
                 {
-                    n = Module1.Device_GetList(p, onlyStarted);
+                    n = NativeMethods.Device_GetList(p, onlyStarted);
                     for (int i = 0; i < n; i++)
                     {
                         DeviceInfo d = new DeviceInfo(BaseTypes2Engine.DeviceIDWT_FromEngine(p[i].m_ID));
@@ -82,7 +82,7 @@ namespace ProgDvbEngine
             {
                 ChListFormat.TDeviceID2 d = BaseTypes2Engine.DeviceID_ToEngine(devID);
                 AllLevelsApi.SSubChannelUrlCollecttion s = new AllLevelsApi.SSubChannelUrlCollecttion();
-                if (!Module1.Engine_GetSubChannels(&d, &s))
+                if (!NativeMethods.Engine_GetSubChannels(&d, &s))
                 {
                     return null;
                 }

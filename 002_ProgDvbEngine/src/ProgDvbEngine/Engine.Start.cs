@@ -26,7 +26,7 @@ namespace ProgDvbEngine
             BaseTypes2Engine.String_ToEngine(p.m_ConfigFileName, t.m_ConfigFileName, 260);
             BaseTypes2Engine.String_ToEngine(p.m_ConfigPath2, t.m_ConfigPath, 260);
             BaseTypes2Engine.String_ToEngine(p.m_LogsPath, t.m_LogsPath, 260);
-            return Module1.Engine_Preinitialization(&t);
+            return NativeMethods.Engine_Preinitialization(&t);
         }
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace ProgDvbEngine
             t.m_MainWindow = wnd.ToPointer();
             t.m_pBackApi = CFromEngineBackApi.Get();
             t.m_bFastSimpleMode = (byte)(fastSimpleMode ? 1 : 0);
-            return Module1.Engine_Start2(&t);
+            return NativeMethods.Engine_Start2(&t);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -55,7 +55,7 @@ namespace ProgDvbEngine
                 BaseTypes2Engine.String_ToEngine(list[i].DllNameID, p[i].m_DllNameID, 64);
                 p[i].m_SubID = list[i].SubID;
             }
-            return Module1.Engine_StartDevices(p, list.Count);
+            return NativeMethods.Engine_StartDevices(p, list.Count);
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace ProgDvbEngine
             t.m_ProvidersCount = n;
             t.m_pProviders = pp;
             // 0 means no graph was opened.
-            long id = Module1.Engine_SetChannel(&t);
+            long id = NativeMethods.Engine_SetChannel(&t);
             if (id == 0)
             {
                 return null;

@@ -143,13 +143,13 @@ namespace ProgDvbEngine
 
         public static void Stop()
         {
-            Module1.Engine_Stop();
+            NativeMethods.Engine_Stop();
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool ChangingApplicationState(EApplicationState2 state, [MarshalAs(UnmanagedType.U1)] bool bStoreDeviceListInEngine)
         {
-            return Module1.Engine_ChangingApplicationState(bStoreDeviceListInEngine, (EApplicationState.EEnum)state);
+            return NativeMethods.Engine_ChangingApplicationState(bStoreDeviceListInEngine, (EApplicationState.EEnum)state);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -161,7 +161,7 @@ namespace ProgDvbEngine
         public static unsafe Channel GetCurrentChannel()
         {
             // Selector 0 asks for the current graph; returns null when nothing is tuned.
-            TChannelInfoStruct* c = (TChannelInfoStruct*)Module1.Engine_GetCurrentChannel(0);
+            TChannelInfoStruct* c = (TChannelInfoStruct*)NativeMethods.Engine_GetCurrentChannel(0);
             if (c == null)
             {
                 return null;
@@ -172,13 +172,13 @@ namespace ProgDvbEngine
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool Finalization()
         {
-            return Module1.Engine_Finalization();
+            return NativeMethods.Engine_Finalization();
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool IsStarted()
         {
-            return Module1.Engine_IsStarted();
+            return NativeMethods.Engine_IsStarted();
         }
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace ProgDvbEngine
         [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool TrackPopupMenu(IntPtr wnd, int x, int y)
         {
-            HMENU__* m = Module1.Engine_GetPluginsMenu();
+            HMENU__* m = NativeMethods.Engine_GetPluginsMenu();
             if (m == null)
             {
                 return false;
@@ -195,7 +195,7 @@ namespace ProgDvbEngine
             m_ShowWindowCounter++;
             // Flag 64 is TPM_RETURNCMD, so the menu returns the chosen item instead of posting a
             // command.
-            Module1.TrackPopupMenu(m, 64u, x, y, 0, (HWND__*)wnd.ToPointer(), null);
+            NativeMethods.TrackPopupMenu(m, 64u, x, y, 0, (HWND__*)wnd.ToPointer(), null);
             m_ShowWindowCounter--;
             return true;
         }
@@ -225,7 +225,7 @@ namespace ProgDvbEngine
                     }
                     // A top-level window is checked against every open form, because forms can be
                     // owned rather than parented.
-                    if (Module1.GetParent(h) == null)
+                    if (NativeMethods.GetParent(h) == null)
                     {
                         int i = 0;
                         if (0 < Application.OpenForms.Count)
@@ -242,7 +242,7 @@ namespace ProgDvbEngine
                             while (i < Application.OpenForms.Count);
                         }
                     }
-                    h = Module1.GetParent(h);
+                    h = NativeMethods.GetParent(h);
                 }
                 while (h != null);
             }
@@ -252,7 +252,7 @@ namespace ProgDvbEngine
         public static unsafe IntPtr SendWmUser(IntPtr wParam, IntPtr lParam)
         {
             // 1024 is WM_USER; wParam and lParam are passed through unchanged.
-            return (IntPtr)(long)Module1.Engine_SendModuleMessage(1024u, (ulong)wParam.ToInt64(), (ulong)lParam.ToInt64());
+            return (IntPtr)(long)NativeMethods.Engine_SendModuleMessage(1024u, (ulong)wParam.ToInt64(), (ulong)lParam.ToInt64());
         }
 
         /// <summary>

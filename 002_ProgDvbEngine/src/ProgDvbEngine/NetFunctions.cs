@@ -40,7 +40,7 @@ namespace ProgDvbEngine
             unsafe
             {
                 TOptions2 o = new TOptions2();
-                if (Module1.Engine_GetOptions(&o))
+                if (NativeMethods.Engine_GetOptions(&o))
                 {
                     SProxyParams* p = forInternet ? &o.m_InternetProxy : &o.m_OtherProxy;
                     r.m_bEnabled = p->m_bEnabled != 0;

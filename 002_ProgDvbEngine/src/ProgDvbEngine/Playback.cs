@@ -11,18 +11,18 @@ namespace ProgDvbEngine
     {
         public static void Pause()
         {
-            Module1.Playback_Pause();
+            NativeMethods.Playback_Pause();
         }
         public static void Stop()
         {
-            Module1.Playback_Stop();
+            NativeMethods.Playback_Stop();
         }
         /// <summary>
         /// Returns null when the engine has no channel for the current TS file.
         /// </summary>
         public static unsafe Channel GetTsFileChannel()
         {
-            TChannel* c = Module1.Playback_GetChannelFromTsFile();
+            TChannel* c = NativeMethods.Playback_GetChannelFromTsFile();
             if (c == null)
             {
                 return null;

@@ -15,7 +15,7 @@ namespace ProgDvbEngine
         public static bool IsTeletextDetected()
         {
             // Passes 0 to the native query, the same value CGraph uses for the current graph.
-            unsafe { return Module1.AV_IsTeletextDetected(0); }
+            unsafe { return NativeMethods.AV_IsTeletextDetected(0); }
         }
 
     }

@@ -18,24 +18,24 @@ namespace Win
         static bool EnableShutdownPrivilege()
         {
             void* token;
-            if (Module1.OpenProcessToken(Module1.GetCurrentProcess(), TOKEN_ADJUST_PRIVILEGES | TOKEN_QUERY, &token) == 0)
+            if (NativeMethods.OpenProcessToken(NativeMethods.GetCurrentProcess(), TOKEN_ADJUST_PRIVILEGES | TOKEN_QUERY, &token) == 0)
                 return false;
             _TOKEN_PRIVILEGES tp = new _TOKEN_PRIVILEGES();
             tp.PrivilegeCount = 1;
             tp.Attributes = SE_PRIVILEGE_ENABLED;
             fixed (char* name = "SeShutdownPrivilege")
-                Module1.LookupPrivilegeValueW(null, name, &tp.Luid);
+                NativeMethods.LookupPrivilegeValueW(null, name, &tp.Luid);
             // Succeeds even when the privilege is not held; GetLastError tells.
-            Module1.AdjustTokenPrivileges(token, 0, &tp, 0, null, null);
-            bool ok = Module1.GetLastError() == 0;
-            Module1.CloseHandle(token);
+            NativeMethods.AdjustTokenPrivileges(token, 0, &tp, 0, null, null);
+            bool ok = NativeMethods.GetLastError() == 0;
+            NativeMethods.CloseHandle(token);
             return ok;
         }
 
         public static void UnmanagedShutDown()
         {
             EnableShutdownPrivilege();
-            Module1.ExitWindowsEx(EWX_SHUTDOWN | EWX_POWEROFF | EWX_FORCEIFHUNG, SHTDN_REASON_FLAG_PLANNED);
+            NativeMethods.ExitWindowsEx(EWX_SHUTDOWN | EWX_POWEROFF | EWX_FORCEIFHUNG, SHTDN_REASON_FLAG_PLANNED);
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace Win
         public static void System_Sleep(bool hibernate)
         {
             EnableShutdownPrivilege();
-            Module1.SetSuspendState((byte)(hibernate ? 1 : 0), 0, 0);
+            NativeMethods.SetSuspendState((byte)(hibernate ? 1 : 0), 0, 0);
         }
     }
 }

@@ -10,7 +10,7 @@ namespace ProgDvbEngine.Record
             unsafe
             {
                 char* buf = stackalloc char[260];
-                if (!Module1.Record_GetCurrentDirectory(buf, 260))
+                if (!NativeMethods.Record_GetCurrentDirectory(buf, 260))
                 {
                     return null;
                 }
@@ -28,7 +28,7 @@ namespace ProgDvbEngine.Record
             unsafe
             {
                 TRecordSettings t = new TRecordSettings();
-                if (Module1.Record_GetSettings(&t))
+                if (NativeMethods.Record_GetSettings(&t))
                 {
                     s.m_Directory1 = new string(t.m_Directory1);
                     s.m_Directory2 = new string(t.m_Directory2);

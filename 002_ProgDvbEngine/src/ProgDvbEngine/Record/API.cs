@@ -6,7 +6,7 @@ namespace ProgDvbEngine.Record
         {
             // -1 asks the native side about recordings in any graph; a nonzero result means at
             // least one is running.
-            unsafe { return Module1.Record_IsRecording(-1) != 0; }
+            unsafe { return NativeMethods.Record_IsRecording(-1) != 0; }
         }
 	}
 }

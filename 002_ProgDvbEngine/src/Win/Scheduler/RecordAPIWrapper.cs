@@ -85,51 +85,51 @@ namespace Win.Scheduler
 
         public static void InstallProgService()
         {
-            SC_HANDLE__* scm = Module1.OpenSCManagerW(null, null, SC_MANAGER_ALL_ACCESS);
+            SC_HANDLE__* scm = NativeMethods.OpenSCManagerW(null, null, SC_MANAGER_ALL_ACCESS);
             if (scm == null)
             {
-                Console.WriteLine("Can't open the service manager. Need admin rights? Error " + Module1.GetLastError());
+                Console.WriteLine("Can't open the service manager. Need admin rights? Error " + NativeMethods.GetLastError());
                 return;
             }
             SC_HANDLE__* svc;
             fixed (char* name = ServiceName, display = ServiceDisplayName, bin = Assembly.GetEntryAssembly().Location)
             {
-                svc = Module1.CreateServiceW(scm, name, display, SERVICE_ALL_ACCESS, SERVICE_WIN32_OWN_PROCESS, SERVICE_AUTO_START, SERVICE_ERROR_NORMAL, bin, null, null, null, null, null);
-                if (svc == null && Module1.GetLastError() == ERROR_SERVICE_EXISTS)
-                    svc = Module1.OpenServiceW(scm, name, SERVICE_ALL_ACCESS);
+                svc = NativeMethods.CreateServiceW(scm, name, display, SERVICE_ALL_ACCESS, SERVICE_WIN32_OWN_PROCESS, SERVICE_AUTO_START, SERVICE_ERROR_NORMAL, bin, null, null, null, null, null);
+                if (svc == null && NativeMethods.GetLastError() == ERROR_SERVICE_EXISTS)
+                    svc = NativeMethods.OpenServiceW(scm, name, SERVICE_ALL_ACCESS);
             }
             if (svc == null)
-                Console.WriteLine("Install error " + Module1.GetLastError());
+                Console.WriteLine("Install error " + NativeMethods.GetLastError());
             else
             {
-                Console.WriteLine(Module1.StartServiceW(svc, 0, null) != 0 ? "Installed and started" : "Installed. Start error " + Module1.GetLastError());
-                Module1.CloseServiceHandle(svc);
+                Console.WriteLine(NativeMethods.StartServiceW(svc, 0, null) != 0 ? "Installed and started" : "Installed. Start error " + NativeMethods.GetLastError());
+                NativeMethods.CloseServiceHandle(svc);
             }
-            Module1.CloseServiceHandle(scm);
+            NativeMethods.CloseServiceHandle(scm);
         }
 
         public static void UninstallProgService()
         {
-            SC_HANDLE__* scm = Module1.OpenSCManagerW(null, null, SC_MANAGER_ALL_ACCESS);
+            SC_HANDLE__* scm = NativeMethods.OpenSCManagerW(null, null, SC_MANAGER_ALL_ACCESS);
             if (scm == null)
             {
-                Console.WriteLine("Can't open the service manager. Need admin rights? Error " + Module1.GetLastError());
+                Console.WriteLine("Can't open the service manager. Need admin rights? Error " + NativeMethods.GetLastError());
                 return;
             }
             SC_HANDLE__* svc;
             fixed (char* name = ServiceName)
-                svc = Module1.OpenServiceW(scm, name, SERVICE_ALL_ACCESS);
+                svc = NativeMethods.OpenServiceW(scm, name, SERVICE_ALL_ACCESS);
             if (svc == null)
                 Console.WriteLine("Not installed");
             else
             {
                 _SERVICE_STATUS st;
-                if (Module1.ControlService(svc, SERVICE_CONTROL_STOP, &st) != 0)
+                if (NativeMethods.ControlService(svc, SERVICE_CONTROL_STOP, &st) != 0)
                     Console.WriteLine("Stopping");
-                Console.WriteLine(Module1.DeleteService(svc) != 0 ? "Uninstalled" : "Uninstall error " + Module1.GetLastError());
-                Module1.CloseServiceHandle(svc);
+                Console.WriteLine(NativeMethods.DeleteService(svc) != 0 ? "Uninstalled" : "Uninstall error " + NativeMethods.GetLastError());
+                NativeMethods.CloseServiceHandle(svc);
             }
-            Module1.CloseServiceHandle(scm);
+            NativeMethods.CloseServiceHandle(scm);
         }
 
         /// <summary>
@@ -148,7 +148,7 @@ namespace Win.Scheduler
         static void* CreateEvent(_SECURITY_ATTRIBUTES* sa, string name)
         {
             fixed (char* n = name)
-                return Module1.CreateEventW(sa, 0, 0, n);
+                return NativeMethods.CreateEventW(sa, 0, 0, n);
         }
 
         /// <summary>
@@ -157,9 +157,9 @@ namespace Win.Scheduler
         /// </summary>
         public static bool Server_ConnectionInit()
         {
-            void* sd = Module1.LocalAlloc(0x40, 64);
-            Module1.InitializeSecurityDescriptor(sd, 1);
-            Module1.SetSecurityDescriptorDacl(sd, 1, null, 0);
+            void* sd = NativeMethods.LocalAlloc(0x40, 64);
+            NativeMethods.InitializeSecurityDescriptor(sd, 1);
+            NativeMethods.SetSecurityDescriptorDacl(sd, 1, null, 0);
             _SECURITY_ATTRIBUTES sa = new _SECURITY_ATTRIBUTES();
             sa.nLength = (uint)sizeof(_SECURITY_ATTRIBUTES);
             sa.lpSecurityDescriptor = sd;
@@ -168,10 +168,10 @@ namespace Win.Scheduler
             m_evControlToUI = CreateEvent(&sa, ControlToUIEvent);
             m_evCancelTakeControl = CreateEvent(&sa, CancelTakeControlEvent);
             fixed (char* n = StatusMapping)
-                m_hMapping = Module1.CreateFileMappingW((void*)(-1), &sa, PAGE_READWRITE, 0, MappingSize, n);
+                m_hMapping = NativeMethods.CreateFileMappingW((void*)(-1), &sa, PAGE_READWRITE, 0, MappingSize, n);
             if (m_hMapping != null)
-                m_View = (SStatusHeader*)Module1.MapViewOfFile(m_hMapping, FILE_MAP_ALL_ACCESS, 0, 0, MappingSize);
-            Module1.LocalFree(sd);
+                m_View = (SStatusHeader*)NativeMethods.MapViewOfFile(m_hMapping, FILE_MAP_ALL_ACCESS, 0, 0, MappingSize);
+            NativeMethods.LocalFree(sd);
             if (m_evTryControl == null || m_evForceControl == null || m_evControlToUI == null || m_evCancelTakeControl == null || m_View == null)
             {
                 Server_ConnectionDone();
@@ -185,14 +185,14 @@ namespace Win.Scheduler
         static void Close(ref void* h)
         {
             if (h != null)
-                Module1.CloseHandle(h);
+                NativeMethods.CloseHandle(h);
             h = null;
         }
 
         public static void Server_ConnectionDone()
         {
             if (m_View != null)
-                Module1.UnmapViewOfFile(m_View);
+                NativeMethods.UnmapViewOfFile(m_View);
             m_View = null;
             Close(ref m_hMapping);
             Close(ref m_evTryControl);
@@ -209,15 +209,15 @@ namespace Win.Scheduler
         public static int Wait_TryControlEvent_ForceControlEvent_WinMsgCicle(int timeoutMs)
         {
             tagMSG msg;
-            while (Module1.PeekMessageW(&msg, null, 0, 0, 1) != 0)
+            while (NativeMethods.PeekMessageW(&msg, null, 0, 0, 1) != 0)
             {
-                Module1.TranslateMessage(&msg);
-                Module1.DispatchMessage(&msg);
+                NativeMethods.TranslateMessage(&msg);
+                NativeMethods.DispatchMessage(&msg);
             }
             void** h = stackalloc void*[2];
             h[0] = m_evTryControl;
             h[1] = m_evForceControl;
-            uint r = Module1.WaitForMultipleObjects(2, h, 0, (uint)timeoutMs);
+            uint r = NativeMethods.WaitForMultipleObjects(2, h, 0, (uint)timeoutMs);
             return r < 2 ? (int)r : 2;
         }
 
@@ -271,13 +271,13 @@ namespace Win.Scheduler
         {
             m_View->m_Owner = 1;
             Close(ref m_hClient);
-            m_hClient = Module1.OpenProcess(SYNCHRONIZE, 0, m_View->m_ClientPid);
-            Module1.SetEvent(m_evControlToUI);
+            m_hClient = NativeMethods.OpenProcess(SYNCHRONIZE, 0, m_View->m_ClientPid);
+            NativeMethods.SetEvent(m_evControlToUI);
         }
 
         public static void Server_CancelTakeControl()
         {
-            Module1.SetEvent(m_evCancelTakeControl);
+            NativeMethods.SetEvent(m_evCancelTakeControl);
         }
 
         /// <summary>
@@ -285,7 +285,7 @@ namespace Win.Scheduler
         /// </summary>
         public static bool Server_CheckClient()
         {
-            return m_hClient != null && Module1.WaitForSingleObject(m_hClient, 0) == WAIT_TIMEOUT;
+            return m_hClient != null && NativeMethods.WaitForSingleObject(m_hClient, 0) == WAIT_TIMEOUT;
         }
 
         public static bool Server_ControlToService()

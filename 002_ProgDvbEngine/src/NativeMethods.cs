@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 using System.Security;
 using System.Threading;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
 	[SuppressUnmanagedCodeSecurity]
 	[DllImport("kernel32.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
@@ -1221,13 +1221,13 @@ internal partial class Module1
 	internal unsafe static int GetObject(void* h, int c, void* pv)
 	{
 		// This is a thin wrapper that passes its arguments to GetObjectW unchanged.
-		return Module1.GetObjectW(h, c, pv);
+		return NativeMethods.GetObjectW(h, c, pv);
 	}
 
 	internal unsafe static long DispatchMessage(tagMSG* lpMsg)
 	{
 		// This is a thin wrapper that passes the message to DispatchMessageW and returns its
 		// result.
-		return Module1.DispatchMessageW(lpMsg);
+		return NativeMethods.DispatchMessageW(lpMsg);
 	}
 }

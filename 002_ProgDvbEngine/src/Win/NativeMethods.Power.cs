@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 using System.Security;
 
 // The Windows imports of the power actions (Win.WinApiFunctions): the shut-down privilege, then
-// the power call. The first commit's Module1 holds none of them.
+// the power call. The first commit's NativeMethods holds none of them.
 
 [StructLayout(LayoutKind.Sequential)]
 internal struct _LUID
@@ -19,7 +19,7 @@ internal struct _TOKEN_PRIVILEGES
 	internal uint Attributes;
 }
 
-internal partial class Module1
+internal partial class NativeMethods
 {
 	[SuppressUnmanagedCodeSecurity]
 	[DllImport("kernel32.dll", SetLastError = true)]

@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 using System.Security;
 using System.Threading;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
 	/// <summary>
 	/// FixedAddressValueType keeps this static at one fixed address for the life of the appdomain,
