@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 using System.Security;
 
 // The Windows imports of the power actions (Win.WinApiFunctions): the shut-down privilege, then
-// the power call. The first commit's NativeMethods holds none of them.
+// the power call.
 
 [StructLayout(LayoutKind.Sequential)]
 internal struct _LUID
