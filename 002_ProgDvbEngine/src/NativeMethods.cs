@@ -985,27 +985,24 @@ internal partial class NativeMethods
 	{
 		// The handler is checked for null, and the call is skipped when nothing is subscribed. The
 		// arguments are packed into an object array in the order the handler expects.
-		bool flag = ProgDvbEngine.Engine.OnAfterChannelChange != null;
-		if (flag)
+		if (ProgDvbEngine.Engine.OnAfterChannelChange != null)
 		{
-			object[] array = new object[4];
+			object[] args = new object[4];
 			// Slot 0 wraps the graph id. Slot 1, the channel, is left null on this file-name path.
 			// Slot 2 carries the file name, and slot 3 is set to true.
-			array[0] = new ProgDvbEngine.CGraph(id);
-			array[1] = null;
+			args[0] = new ProgDvbEngine.CGraph(id);
+			args[1] = null;
 			// This reads the native text up to its terminating null character. A null pointer
 			// gives an empty string.
-			array[2] = new string(fname);
-			array[3] = true;
-			object[] args = array;
+			args[2] = new string(fname);
+			args[3] = true;
 			ProgDvbEngine.Engine.m_pSyncControl.SyncController_Invoke(ProgDvbEngine.Engine.OnAfterChannelChange, args);
 		}
 	}
 
 	internal unsafe static void RaiseFilePlaybackFinish(ProgDvbEngine.CFromEngineBackApi* c, long id)
 	{
-		bool flag = ProgDvbEngine.Engine.OnFilePlaybackFinish != null;
-		if (flag)
+		if (ProgDvbEngine.Engine.OnFilePlaybackFinish != null)
 		{
 			object[] args = new object[]
 			{
@@ -1017,11 +1014,10 @@ internal partial class NativeMethods
 
 	internal unsafe static void RaiseAfterChannelChangeWithChannel(ProgDvbEngine.CFromEngineBackApi* c, long id, ProgDvbEngine.TChannel* channel)
 	{
-		bool flag = ProgDvbEngine.Engine.OnAfterChannelChange != null;
-		if (flag)
+		if (ProgDvbEngine.Engine.OnAfterChannelChange != null)
 		{
-			object[] array = new object[4];
-			array[0] = new ProgDvbEngine.CGraph(id);
+			object[] args = new object[4];
+			args[0] = new ProgDvbEngine.CGraph(id);
 			BaseTypes.Channel channel2;
 			// A null channel pointer is passed on as a null Channel and is not converted. Slot 2
 			// is left null and slot 3 is false, which is the opposite of the file-name path in
@@ -1036,18 +1032,16 @@ internal partial class NativeMethods
 				// before the call is dispatched.
 				channel2 = ProgDvbEngine.BaseTypes2Engine.Channel_FromEngine((ChListFormat.TChannelInfoStruct*)channel);
 			}
-			array[1] = channel2;
-			array[2] = null;
-			array[3] = false;
-			object[] args = array;
+			args[1] = channel2;
+			args[2] = null;
+			args[3] = false;
 			ProgDvbEngine.Engine.m_pSyncControl.SyncController_Invoke(ProgDvbEngine.Engine.OnAfterChannelChange, args);
 		}
 	}
 
 	internal unsafe static void RaiseAfterChangeCurrentGraph(ProgDvbEngine.CFromEngineBackApi* c, long id)
 	{
-		bool flag = ProgDvbEngine.Engine.OnAfterChangeCurrentGraph != null;
-		if (flag)
+		if (ProgDvbEngine.Engine.OnAfterChangeCurrentGraph != null)
 		{
 			object[] args = new object[]
 			{
@@ -1059,8 +1053,7 @@ internal partial class NativeMethods
 
 	internal unsafe static void BeginRaiseAfterRenderInit(ProgDvbEngine.CFromEngineBackApi* c, long id)
 	{
-		bool flag = ProgDvbEngine.Engine.OnAfterRenderInit != null;
-		if (flag)
+		if (ProgDvbEngine.Engine.OnAfterRenderInit != null)
 		{
 			object[] args = new object[]
 			{
@@ -1072,8 +1065,7 @@ internal partial class NativeMethods
 
 	internal unsafe static void RaiseUpdateMuteAndVolume(ProgDvbEngine.CFromEngineBackApi* c, int volume, [MarshalAs(UnmanagedType.U1)] bool mute)
 	{
-		bool flag = ProgDvbEngine.Engine.OnUpdateMuteAndVolume != null;
-		if (flag)
+		if (ProgDvbEngine.Engine.OnUpdateMuteAndVolume != null)
 		{
 			object[] args = new object[]
 			{
@@ -1089,9 +1081,8 @@ internal partial class NativeMethods
 	{
 		// GetActionListInfo is called twice, once for the null check and once for the call itself.
 		// If it changes between the two, the second result is the one used.
-		bool flag = ProgDvbEngine.Engine.GetActionListInfo() != null;
 		bool result;
-		if (flag)
+		if (ProgDvbEngine.Engine.GetActionListInfo() != null)
 		{
 			// The key is read as a null-terminated 8-bit string through the system default code
 			// page.
@@ -1110,8 +1101,7 @@ internal partial class NativeMethods
 	{
 		// The network status value is cast straight to the managed enum, so both enums must keep
 		// the same numeric values.
-		bool flag = ProgDvbEngine.Engine.OnNetworkStatusChanged != null;
-		if (flag)
+		if (ProgDvbEngine.Engine.OnNetworkStatusChanged != null)
 		{
 			BaseTypes.DeviceID deviceID = ProgDvbEngine.BaseTypes2Engine.DeviceIDWT_FromEngine(dev).m_ID;
 			ProgDvbEngine.Engine.OnNetworkStatusChanged(deviceID, (ProgDvbEngine.CSignalInfo.ENetworkConnectionStatus)netstatus, buffering, peers);
@@ -1120,8 +1110,7 @@ internal partial class NativeMethods
 
 	internal unsafe static void RaiseUpdateSubChannelsUrls(ProgDvbEngine.CFromEngineBackApi* c, long id, AllLevelsApi.SSubChannelUrlCollecttion* s)
 	{
-		bool flag = ProgDvbEngine.Engine.OnUpdateSubChannelsUrls != null;
-		if (flag)
+		if (ProgDvbEngine.Engine.OnUpdateSubChannelsUrls != null)
 		{
 			// The native collection is converted before the handler is called. Unlike the other
 			// notifications here, the handler is called directly and not through m_pSyncControl.
@@ -1134,8 +1123,7 @@ internal partial class NativeMethods
 	{
 		// This checks m_pSyncControl for null as well as the handler, so a scan notification that
 		// arrives while no sync controller exists is dropped.
-		bool flag = ProgDvbEngine.Engine.OnAfterScanTransponder != null && ProgDvbEngine.Engine.m_pSyncControl != null;
-		if (flag)
+		if (ProgDvbEngine.Engine.OnAfterScanTransponder != null && ProgDvbEngine.Engine.m_pSyncControl != null)
 		{
 			object[] args = new object[]
 			{
@@ -1149,8 +1137,7 @@ internal partial class NativeMethods
 	{
 		// This has the same two-part null check as the scan notification, and the call is then
 		// dispatched through BeginInvoke.
-		bool flag = ProgDvbEngine.Engine.OnTimeShiftOverfill != null && ProgDvbEngine.Engine.m_pSyncControl != null;
-		if (flag)
+		if (ProgDvbEngine.Engine.OnTimeShiftOverfill != null && ProgDvbEngine.Engine.m_pSyncControl != null)
 		{
 			object[] args = new object[]
 			{
@@ -1163,9 +1150,8 @@ internal partial class NativeMethods
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool RaiseUpdateDynamicUrl(ProgDvbEngine.CFromEngineBackApi* c, long gr, ProgDvbEngine.TChannel* channel)
 	{
-		bool flag = ProgDvbEngine.Engine.OnUpdateDynamicUrl != null;
 		bool result;
-		if (flag)
+		if (ProgDvbEngine.Engine.OnUpdateDynamicUrl != null)
 		{
 			// The channel is converted before the dispatch is queued, so the handler receives a
 			// managed Channel and not the native pointer.
@@ -1189,22 +1175,19 @@ internal partial class NativeMethods
 
 	internal unsafe static void RaiseRequestDownloadClip(ProgDvbEngine.CFromEngineBackApi* c, long id, [MarshalAs(UnmanagedType.U1)] bool closeGraph)
 	{
-		bool flag = ProgDvbEngine.Engine.OnRequestDownloadClipInPlaceOfRecord != null;
-		if (flag)
+		if (ProgDvbEngine.Engine.OnRequestDownloadClipInPlaceOfRecord != null)
 		{
-			object[] array = new object[2];
-			array[0] = new ProgDvbEngine.CGraph(id);
+			object[] args = new object[2];
+			args[0] = new ProgDvbEngine.CGraph(id);
 			// The closeGraph flag is passed on unchanged as the second argument.
-			array[1] = closeGraph;
-			object[] args = array;
+			args[1] = closeGraph;
 			ProgDvbEngine.Engine.m_pSyncControl.SyncController_BeginInvoke(ProgDvbEngine.Engine.OnRequestDownloadClipInPlaceOfRecord, args);
 		}
 	}
 
 	internal unsafe static void RaiseRecordStatusUpdate(ProgDvbEngine.CFromEngineBackApi* c, long graph, long id, int updateType, int scheduler_action)
 	{
-		bool flag = ProgDvbEngine.Engine.OnRecordStatusUpdate != null;
-		if (flag)
+		if (ProgDvbEngine.Engine.OnRecordStatusUpdate != null)
 		{
 			// The record id is paired with its graph, as CGraph.IsAnyRecordingInGraph pairs it.
 			object[] args = new object[]
