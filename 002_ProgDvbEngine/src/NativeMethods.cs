@@ -1018,21 +1018,21 @@ internal partial class NativeMethods
 		{
 			object[] args = new object[4];
 			args[0] = new ProgDvbEngine.CGraph(id);
-			BaseTypes.Channel channel2;
+			BaseTypes.Channel ch;
 			// A null channel pointer is passed on as a null Channel and is not converted. Slot 2
 			// is left null and slot 3 is false, which is the opposite of the file-name path in
 			// RaiseAfterChannelChange.
 			if (channel == null)
 			{
-				channel2 = null;
+				ch = null;
 			}
 			else
 			{
 				// The native record is turned into a managed Channel here, on the calling thread,
 				// before the call is dispatched.
-				channel2 = ProgDvbEngine.BaseTypes2Engine.Channel_FromEngine((ChListFormat.TChannelInfoStruct*)channel);
+				ch = ProgDvbEngine.BaseTypes2Engine.Channel_FromEngine((ChListFormat.TChannelInfoStruct*)channel);
 			}
-			args[1] = channel2;
+			args[1] = ch;
 			args[2] = null;
 			args[3] = false;
 			ProgDvbEngine.Engine.m_pSyncControl.SyncController_Invoke(ProgDvbEngine.Engine.OnAfterChannelChange, args);

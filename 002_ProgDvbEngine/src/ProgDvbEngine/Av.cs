@@ -57,7 +57,7 @@ namespace ProgDvbEngine
         {
             return NativeMethods.AV_SetEcmPid(0, pid);
         }
-        public static string GetFilterName(EDsFilterType type, ValueType __unnamed001)
+        public static string GetFilterName(EDsFilterType type, ValueType filterID)
         {
             return "";
         }

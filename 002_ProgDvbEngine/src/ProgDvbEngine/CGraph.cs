@@ -187,10 +187,10 @@ namespace ProgDvbEngine
         {
             unsafe
             {
-                ChListFormat.TChannelInfoStruct* ptr = (ChListFormat.TChannelInfoStruct*)NativeMethods.Engine_GetCurrentChannel(m_ID);
-                if (ptr != null)
+                ChListFormat.TChannelInfoStruct* channel = (ChListFormat.TChannelInfoStruct*)NativeMethods.Engine_GetCurrentChannel(m_ID);
+                if (channel != null)
                 {
-                    return BaseTypes2Engine.Channel_FromEngine(ptr);
+                    return BaseTypes2Engine.Channel_FromEngine(channel);
                 }
 
             }

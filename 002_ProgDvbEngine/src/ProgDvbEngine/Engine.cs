@@ -49,7 +49,7 @@ namespace ProgDvbEngine
 
         public static CRecordStatusUpdate OnRecordStatusUpdate;
 
-        public delegate List<Channel> CGetChannelList(BaseTypes.ChannelsTreeFormat.ESubListType __unnamed000, Channel chForTransponder, List<string> folders);
+        public delegate List<Channel> CGetChannelList(BaseTypes.ChannelsTreeFormat.ESubListType listType, Channel chForTransponder, List<string> folders);
 
         public static CGetChannelList OnGetChannelList;
 
@@ -70,11 +70,11 @@ namespace ProgDvbEngine
 
         public static CReceiveChannelList OnPatReceiveScannedChannels;
 
-        public delegate void CNetworkStatusChanged(DeviceID __unnamed000, CSignalInfo.ENetworkConnectionStatus __unnamed001, int buffering, int peers);
+        public delegate void CNetworkStatusChanged(DeviceID devID, CSignalInfo.ENetworkConnectionStatus netStatus, int buffering, int peers);
 
         public static CNetworkStatusChanged OnNetworkStatusChanged;
 
-        public delegate void CUpdateSubChannelsUrls(CGraph gr, SubChannelsUrlCollection __unnamed001);
+        public delegate void CUpdateSubChannelsUrls(CGraph gr, SubChannelsUrlCollection subChannels);
 
         public static CUpdateSubChannelsUrls OnUpdateSubChannelsUrls;
 
@@ -92,7 +92,7 @@ namespace ProgDvbEngine
 
         public static CRequestPositionerDelay OnRequestPositionerDelay;
 
-        public delegate void CMosaicImageReceive(Mosaic.EResult result, ChannelID ch, Bitmap __unnamed002);
+        public delegate void CMosaicImageReceive(Mosaic.EResult result, ChannelID ch, Bitmap image);
 
         public static CMosaicImageReceive OnMosaicImageReceive;
 
@@ -232,8 +232,8 @@ namespace ProgDvbEngine
                         {
                             do
                             {
-                                IntPtr ooo = Application.OpenForms[i].Handle;
-                                if (ooo.ToPointer() == h)
+                                IntPtr formHandle = Application.OpenForms[i].Handle;
+                                if (formHandle.ToPointer() == h)
                                 {
                                     return false;
                                 }
@@ -263,11 +263,11 @@ namespace ProgDvbEngine
         {
             if (div == 100)
             {
-                int num = v / 100;
-                return string.Format("{0}.{1}{2}", num, (v - num * 100) / 10, v - v / 10 * 10);
+                int hundreds = v / 100;
+                return string.Format("{0}.{1}{2}", hundreds, (v - hundreds * 100) / 10, v - v / 10 * 10);
             }
-            int num2 = v / 1000;
-            return string.Format("{0}.{1}{2}{3}", num2, (v - num2 * 1000) / 100, (v - v / 100 * 100) / 10, v - v / 10 * 10);
+            int thousands = v / 1000;
+            return string.Format("{0}.{1}{2}{3}", thousands, (v - thousands * 1000) / 100, (v - v / 100 * 100) / 10, v - v / 10 * 10);
         }
     }
 }
