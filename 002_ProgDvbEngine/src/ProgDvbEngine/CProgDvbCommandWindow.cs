@@ -19,37 +19,37 @@ namespace ProgDvbEngine
         /// </summary>
         internal static void ParseCommandLine(string s, [MarshalAs(UnmanagedType.U1)] bool is_external)
         {
-            string p;
-            int p2 = s.IndexOf('/');
-            if (p2 >= 0)
+            string cmd;
+            int slash = s.IndexOf('/');
+            if (slash >= 0)
             {
                 do
                 {
-                    s = s.Substring(p2 + 1);
-                    p2 = s.IndexOf('/');
-                    if (p2 >= 0)
+                    s = s.Substring(slash + 1);
+                    slash = s.IndexOf('/');
+                    if (slash >= 0)
                     {
-                        p = s.Substring(0, p2);
+                        cmd = s.Substring(0, slash);
                     }
                     else
                     {
-                        p = s;
+                        cmd = s;
                     }
-                    string p3 = p;
-                    int p4;
+                    string cmdLine = cmd;
+                    int colon;
                     // Only the first colon is replaced with "@"; any later colons are kept.
-                    p4 = p.IndexOf(':');
-                    if (p4 >= 0)
+                    colon = cmd.IndexOf(':');
+                    if (colon >= 0)
                     {
-                        p3 = string.Concat(p.Substring(0, p4), "@",
-                            p.Substring(p4 + 1));
+                        cmdLine = string.Concat(cmd.Substring(0, colon), "@",
+                            cmd.Substring(colon + 1));
                     }
                     if (Engine.GetActionListInfo() != null)
                     {
-                        Engine.GetActionListInfo().ExecCmdLine(p3);
+                        Engine.GetActionListInfo().ExecCmdLine(cmdLine);
                     }
                 }
-                while (p2 >= 0);
+                while (slash >= 0);
             }
             else if (is_external && Engine.GetActionListInfo() != null)
             {
