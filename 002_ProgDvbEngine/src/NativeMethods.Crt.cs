@@ -227,10 +227,9 @@ internal partial class NativeMethods
 		// IsAppDomainCleanupPending reads.
 		_exit_callback();
 		dl = false;
-		bool flag = du;
 		// _cexit runs only when du is set. The startup state is then put back to its default and
 		// du is cleared, so the same teardown is not repeated.
-		if (flag)
+		if (du)
 		{
 			_cexit();
 			__native_startup_state = default(__enative_startup_state);
@@ -253,16 +252,15 @@ internal partial class NativeMethods
 		// has been requested. UnloadRequested must be nonzero, and Interlocked.Exchange hands back
 		// 0 to only the first caller that flips ExitGuard to 1. Any later or concurrent call sees
 		// 1 and does nothing.
-		bool flag = UnloadRequested != 0 && Interlocked.Exchange(ref ExitGuard, 1) == 0;
-		if (flag)
+		if (UnloadRequested != 0 && Interlocked.Exchange(ref ExitGuard, 1) == 0)
 		{
 			// The decrement happens before the exit callback runs, and its result is captured
 			// first. Only the caller that brings the shared count to exactly zero goes on to the
 			// final teardown. If several loads are still counted, the callback runs but teardown
 			// is left to the last one.
-			bool flag2 = Interlocked.Decrement(ref dq) == 0;
+			bool countReachedZero = Interlocked.Decrement(ref dq) == 0;
 			_app_exit_callback();
-			if (flag2)
+			if (countReachedZero)
 			{
 				lo();
 			}
@@ -278,9 +276,9 @@ internal partial class NativeMethods
 			// The same count-then-callback order as in OnAppDomainUnload is kept here. The failure
 			// path undoes the increment made in LoadNativeModule, so the count stays balanced even
 			// when loading throws.
-			bool flag = Interlocked.Decrement(ref dq) == 0;
+			bool countReachedZero = Interlocked.Decrement(ref dq) == 0;
 			InvokeAppExitCallback();
-			if (flag)
+			if (countReachedZero)
 			{
 				lo();
 			}
@@ -303,7 +301,7 @@ internal partial class NativeMethods
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	internal unsafe static void LoadNativeModule(b.LanguageSupport* c)
 	{
-		bool flag = false;
+		bool incremented = false;
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try
 		{
@@ -325,13 +323,13 @@ internal partial class NativeMethods
 				// The flag records that the count was really incremented. The catch blocks only
 				// undo it when it is set, so a failure before the increment never decrements the
 				// count.
-				flag = true;
+				incremented = true;
 			}
 			ll(c);
 		}
 		catch (Exception ex)
 		{
-			if (flag)
+			if (incremented)
 			{
 				// Cleanup runs before pg is called, so the count and exit callbacks are settled
 				// before the failure is reported.
@@ -343,7 +341,7 @@ internal partial class NativeMethods
 		{
 			// This catch handles throws that carry no managed exception object. It follows the
 			// same cleanup-then-report order with a null exception.
-			if (flag)
+			if (incremented)
 			{
 				CleanUpAfterFailure(c, null);
 			}
