@@ -16,9 +16,7 @@ namespace ProgDvbEngine
             /// </summary>
             public string GetAsString()
             {
-                Int64 id;
-                id = m_ID;
-                return id.ToString(); ;
+                return m_ID.ToString();
             }
             internal CRecordProcessID(Int64 id)
             {

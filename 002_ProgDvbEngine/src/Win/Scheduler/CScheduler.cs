@@ -140,8 +140,7 @@ namespace Win.Scheduler
             m_Stage = EStage.NotYetStarted;
             m_UtcStartTime = start;
             
-            TimeSpan x = TimeSpan.FromTicks(0);
-            m_Duration = x;
+            m_Duration = TimeSpan.FromTicks(0);
             
             m_ChannelID.m_SID = 0;
             m_DiseqTreeItems = new List<ProviderParams>();
@@ -197,9 +196,8 @@ namespace Win.Scheduler
 
         public string GetIDAsString()
         {
-            int i = m_ID;
             // For example ID 12 gives "#12"; ID 0 gives an empty string.
-            return (i != 0) ? string.Format("#{0}", i) : string.Empty;
+            return (m_ID != 0) ? string.Format("#{0}", m_ID) : string.Empty;
         }
     }
     public partial class List
