@@ -25,7 +25,7 @@ namespace ProgDvbEngine
         public static CSignalInfo GetSignalState(DeviceID devid)
         {
             // A null graph means the signal state is read for the device alone.
-            return GetSignalState(devid, (CGraph)null);
+            return GetSignalState(devid, null);
         }
     }
 }
