@@ -49,7 +49,7 @@ namespace ProgDvbEngine
 
         public static CRecordStatusUpdate OnRecordStatusUpdate;
 
-        public delegate List<Channel> CGetChannelList(BaseTypes.ChannelsTreeFormat.ESubListType __unnamed000, Channel chForTransponder, List<string> folders);
+        public delegate List<Channel> CGetChannelList(BaseTypes.ChannelsTreeFormat.ESubListType listType, Channel chForTransponder, List<string> folders);
 
         public static CGetChannelList OnGetChannelList;
 
@@ -70,11 +70,11 @@ namespace ProgDvbEngine
 
         public static CReceiveChannelList OnPatReceiveScannedChannels;
 
-        public delegate void CNetworkStatusChanged(DeviceID __unnamed000, CSignalInfo.ENetworkConnectionStatus __unnamed001, int buffering, int peers);
+        public delegate void CNetworkStatusChanged(DeviceID devID, CSignalInfo.ENetworkConnectionStatus netStatus, int buffering, int peers);
 
         public static CNetworkStatusChanged OnNetworkStatusChanged;
 
-        public delegate void CUpdateSubChannelsUrls(CGraph gr, SubChannelsUrlCollection __unnamed001);
+        public delegate void CUpdateSubChannelsUrls(CGraph gr, SubChannelsUrlCollection subChannels);
 
         public static CUpdateSubChannelsUrls OnUpdateSubChannelsUrls;
 
@@ -92,7 +92,7 @@ namespace ProgDvbEngine
 
         public static CRequestPositionerDelay OnRequestPositionerDelay;
 
-        public delegate void CMosaicImageReceive(Mosaic.EResult result, ChannelID ch, Bitmap __unnamed002);
+        public delegate void CMosaicImageReceive(Mosaic.EResult result, ChannelID ch, Bitmap image);
 
         public static CMosaicImageReceive OnMosaicImageReceive;
 
@@ -143,13 +143,13 @@ namespace ProgDvbEngine
 
         public static void Stop()
         {
-            Module1.Engine_Stop();
+            NativeMethods.Engine_Stop();
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool ChangingApplicationState(EApplicationState2 state, [MarshalAs(UnmanagedType.U1)] bool bStoreDeviceListInEngine)
         {
-            return Module1.Engine_ChangingApplicationState(bStoreDeviceListInEngine, (EApplicationState.EEnum)state);
+            return NativeMethods.Engine_ChangingApplicationState(bStoreDeviceListInEngine, (EApplicationState.EEnum)state);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -161,7 +161,7 @@ namespace ProgDvbEngine
         public static unsafe Channel GetCurrentChannel()
         {
             // Selector 0 asks for the current graph; returns null when nothing is tuned.
-            TChannelInfoStruct* c = (TChannelInfoStruct*)Module1.Engine_GetCurrentChannel(0);
+            TChannelInfoStruct* c = (TChannelInfoStruct*)NativeMethods.Engine_GetCurrentChannel(0);
             if (c == null)
             {
                 return null;
@@ -172,13 +172,13 @@ namespace ProgDvbEngine
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool Finalization()
         {
-            return Module1.Engine_Finalization();
+            return NativeMethods.Engine_Finalization();
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool IsStarted()
         {
-            return Module1.Engine_IsStarted();
+            return NativeMethods.Engine_IsStarted();
         }
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace ProgDvbEngine
         [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool TrackPopupMenu(IntPtr wnd, int x, int y)
         {
-            HMENU__* m = Module1.Engine_GetPluginsMenu();
+            HMENU__* m = NativeMethods.Engine_GetPluginsMenu();
             if (m == null)
             {
                 return false;
@@ -195,7 +195,7 @@ namespace ProgDvbEngine
             m_ShowWindowCounter++;
             // Flag 64 is TPM_RETURNCMD, so the menu returns the chosen item instead of posting a
             // command.
-            Module1.TrackPopupMenu(m, 64u, x, y, 0, (HWND__*)wnd.ToPointer(), null);
+            NativeMethods.TrackPopupMenu(m, 64u, x, y, 0, (HWND__*)wnd.ToPointer(), null);
             m_ShowWindowCounter--;
             return true;
         }
@@ -225,15 +225,15 @@ namespace ProgDvbEngine
                     }
                     // A top-level window is checked against every open form, because forms can be
                     // owned rather than parented.
-                    if (Module1.GetParent(h) == null)
+                    if (NativeMethods.GetParent(h) == null)
                     {
                         int i = 0;
                         if (0 < Application.OpenForms.Count)
                         {
                             do
                             {
-                                IntPtr ooo = Application.OpenForms[i].Handle;
-                                if (ooo.ToPointer() == h)
+                                IntPtr formHandle = Application.OpenForms[i].Handle;
+                                if (formHandle.ToPointer() == h)
                                 {
                                     return false;
                                 }
@@ -242,7 +242,7 @@ namespace ProgDvbEngine
                             while (i < Application.OpenForms.Count);
                         }
                     }
-                    h = Module1.GetParent(h);
+                    h = NativeMethods.GetParent(h);
                 }
                 while (h != null);
             }
@@ -252,7 +252,7 @@ namespace ProgDvbEngine
         public static unsafe IntPtr SendWmUser(IntPtr wParam, IntPtr lParam)
         {
             // 1024 is WM_USER; wParam and lParam are passed through unchanged.
-            return (IntPtr)(long)Module1.Engine_SendModuleMessage(1024u, (ulong)wParam.ToInt64(), (ulong)lParam.ToInt64());
+            return (IntPtr)(long)NativeMethods.Engine_SendModuleMessage(1024u, (ulong)wParam.ToInt64(), (ulong)lParam.ToInt64());
         }
 
         /// <summary>
@@ -263,11 +263,11 @@ namespace ProgDvbEngine
         {
             if (div == 100)
             {
-                int num = v / 100;
-                return string.Format("{0}.{1}{2}", num, (v - num * 100) / 10, v - v / 10 * 10);
+                int hundreds = v / 100;
+                return string.Format("{0}.{1}{2}", hundreds, (v - hundreds * 100) / 10, v - v / 10 * 10);
             }
-            int num2 = v / 1000;
-            return string.Format("{0}.{1}{2}{3}", num2, (v - num2 * 1000) / 100, (v - v / 100 * 100) / 10, v - v / 10 * 10);
+            int thousands = v / 1000;
+            return string.Format("{0}.{1}{2}{3}", thousands, (v - thousands * 1000) / 100, (v - v / 100 * 100) / 10, v - v / 10 * 10);
         }
     }
 }
