@@ -101,7 +101,7 @@ namespace NetSchedulerService
                 Engine.OnRequestDownloadClipInPlaceOfRecord -= new ProgDvbEngine.Engine.CRequestDownloadClipInPlaceOfRecord(OnRequestDownloadClipInPlaceOfRecord);
                 Engine.OnRecordStatusUpdate -= new Engine.CRecordStatusUpdate(FromEngine_Record_UpdateStatus);
 
-                ((ChannelsStorage)ChList.ChannelList._m).Unload();
+                ChList.ChannelList._m.Unload();
                 EpgInstance.MainStorage.Unload();
                 g_EngineAndProvidersManager = null;
 
@@ -365,7 +365,7 @@ namespace NetSchedulerService
         /// </summary>
         internal static CGraph SetCurrentChannel(BaseTypes.ChannelID channelID, ESetChildChannelMode mode)
         {
-            BaseTypes.Channel ch = ((ChannelsStorage)ChList.ChannelList._m).FindChannel(channelID);
+            BaseTypes.Channel ch = ChList.ChannelList._m.FindChannel(channelID);
 
             List<ProviderParams> modifId = new List<ProviderParams>();
             Provider prov = null;

@@ -401,7 +401,7 @@ namespace NetSchedulerService
             _RecordSessionsManager.OnAfterStartRecord(item, rrid);
             if (rrid == null)
             {
-                ((ICommandPerformance)this).ICommandPerformance_EngineControl(false);
+                ICommandPerformance_EngineControl(false);
             }
 
             return rrid;
