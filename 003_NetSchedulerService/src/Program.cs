@@ -30,7 +30,7 @@ namespace NetSchedulerService
             ServiceBase[] ServicesToRun;
             ServicesToRun = new ServiceBase[] 
             { 
-                new Service1() 
+                new SchedulerService() 
             };
             ServiceBase.Run(ServicesToRun);
         }

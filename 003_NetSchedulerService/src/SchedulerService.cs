@@ -3,14 +3,14 @@ using System.ServiceProcess;
 
 namespace NetSchedulerService
 {
-    public partial class Service1 : ServiceBase
+    public partial class SchedulerService : ServiceBase
     {
         /// <summary>
         /// Static so it lives as long as the process, since the service control manager may create
         /// this class more than once.
         /// </summary>
         static ServiceSchedulerManager _service = new ServiceSchedulerManager();
-        public Service1()
+        public SchedulerService()
         {
             InitializeComponent();
         }

@@ -1,6 +1,6 @@
 namespace NetSchedulerService
 {
-    partial class Service1
+    partial class SchedulerService
     {
         /// <summary> 
         /// Required designer variable.
