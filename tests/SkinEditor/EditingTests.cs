@@ -13,7 +13,7 @@ using static Tests.SkinEditor.SkinFileTests;
 namespace Tests.SkinEditor
 {
     /// <summary>
-    /// Issue 16: editing a skin through MainForm's menus, tree menu and property grid.
+    /// Editing a skin through MainForm's menus, tree menu and property grid.
     /// </summary>
     public class EditingTests
     {

@@ -15,7 +15,7 @@ using static Tests.SkinEditor.Editor;
 namespace Tests.SkinEditor
 {
     /// <summary>
-    /// Issue 15: the editor's start with the skinnable application, new, save, open and the skin information.
+    /// The editor's start with the skinnable application, new, save, open and the skin information.
     /// </summary>
     public class SkinFileTests
     {
