@@ -126,7 +126,7 @@ namespace DaldeRix.SkinEditor {
             FormHost[] formHostes = null;
             try {
                 // A null skin collection builds the forms with no skin data applied.
-                formHostes = _fhm.CreateFormHosts(selectedForms, (SkinObjectCollection)null);
+                formHostes = _fhm.CreateFormHosts(selectedForms, null);
             }
             catch(Exception ex) {
                 // The long action must end before the modal error window. Otherwise the wait
@@ -991,7 +991,7 @@ namespace DaldeRix.SkinEditor {
             Type componetType = (Type)((ToolStripMenuItem)sender).Tag;
             ComponentHost selectedComponent = GetSelectedTreeComponent();
             FormHost formHost = _fhm.GetFormHost(selectedComponent);
-            Control component = (Control)(object)selectedComponent.Component;
+            Control component = (Control)selectedComponent.Component;
             Point childLocation = new Point(0, 0);
             formHost.AddComponent(selectedComponent, componetType, childLocation, new Size(50, 50));
         }
