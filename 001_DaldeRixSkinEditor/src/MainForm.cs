@@ -37,7 +37,7 @@ namespace DaldeRix.SkinEditor {
         /// <summary>
         /// The undo node that matches the last saved or loaded state.
         /// </summary>
-        private RudoNode _lastSaveNode;
+        private UndoNode _lastSaveNode;
         private string _skinFileName;
         private SkinInfo _skinInfo;
         private Image _tvScreenshot;
@@ -47,7 +47,7 @@ namespace DaldeRix.SkinEditor {
         private FindComponentDialog _findComponetDialog;
         private InfoDialog _infoDialog;
         private PropertyDialog _propertyDialog;
-        private RudoDialog _rudoDialog;
+        private UndoDialog _undoDialog;
         private ScreenshotDialog _screenshotDialog;
 
         private ModeType _mode;
@@ -74,7 +74,7 @@ namespace DaldeRix.SkinEditor {
             // only do useful work once the controls exist.
             _fhm.SelectedChanged += new SelectedChangedEventHandler(FormHostManager_SelectedChanged);
             _fhm.NeedSave += new EventHandler(FormHostManager_NeedSave);
-            _fhm.RudoTree.Done += new DoneEventHandler(RudoTree_Done);
+            _fhm.UndoTree.Done += new DoneEventHandler(UndoTree_Done);
             _fhm.DefinitionChanged += new EventHandler(FormHostManager_DefinitionChanged);
             _canDelete = true;
             _mode = ModeType.None;
@@ -156,8 +156,8 @@ namespace DaldeRix.SkinEditor {
             SetEnables();
 
             // History is cleared after the forms are built, so building them cannot be undone.
-            _fhm.RudoTree.Clear();
-            _fhm.RudoTree.TopNode.Comment = "New skin";
+            _fhm.UndoTree.Clear();
+            _fhm.UndoTree.TopNode.Comment = "New skin";
             _fhm.UpdateTreeView();
 
             // Cleared before SetFormTitle so the new top node becomes the save baseline.
@@ -287,8 +287,8 @@ namespace DaldeRix.SkinEditor {
 
             SetEnables();
 
-            _fhm.RudoTree.Clear();
-            _fhm.RudoTree.TopNode.Comment = "Open '" + _skinFileName + "'";
+            _fhm.UndoTree.Clear();
+            _fhm.UndoTree.TopNode.Comment = "Open '" + _skinFileName + "'";
             _fhm.UpdateTreeView();
 
             // Cleared before SetFormTitle so the loaded state becomes the save baseline.
@@ -351,12 +351,12 @@ namespace DaldeRix.SkinEditor {
         }
 
         private void Redo() {
-            _fhm.RudoTree.Redo();
+            _fhm.UndoTree.Redo();
             SetEnables();
         }
 
         private void Undo() {
-            _fhm.RudoTree.Undo();
+            _fhm.UndoTree.Undo();
             SetEnables();
         }
 
@@ -555,12 +555,12 @@ namespace DaldeRix.SkinEditor {
             }
         }
 
-        private void ShowRudoDialog() {
-            if (_rudoDialog == null)
-                _rudoDialog = new RudoDialog(_fhm);
+        private void ShowUndoDialog() {
+            if (_undoDialog == null)
+                _undoDialog = new UndoDialog(_fhm);
 
-            _rudoDialog.LastSaveNode = _lastSaveNode;
-            _rudoDialog.ShowDialog();
+            _undoDialog.LastSaveNode = _lastSaveNode;
+            _undoDialog.ShowDialog();
         }
 
         private void ShowSaveDialog() {
@@ -712,8 +712,8 @@ namespace DaldeRix.SkinEditor {
             bool skinMode = _mode == ModeType.NewSkin || _mode == ModeType.OpenedSkin;
 
             // editMenuItem
-            undoEditMenuItem.Enabled = skinMode && _fhm.RudoTree.CanUndo;
-            redoEditMenuItem.Enabled = skinMode && _fhm.RudoTree.CanRedo;
+            undoEditMenuItem.Enabled = skinMode && _fhm.UndoTree.CanUndo;
+            redoEditMenuItem.Enabled = skinMode && _fhm.UndoTree.CanRedo;
             viewEditMenuItem.Enabled = skinMode;
 
             copyEditMenuItem.Enabled = selectedComponent != null && selectedComponent.CanCopyProperties;
@@ -765,12 +765,12 @@ namespace DaldeRix.SkinEditor {
             }
             this.Text = title;
 
-            // Remember the undo node that matches the saved or freshly loaded state. RudoTree_Done
+            // Remember the undo node that matches the saved or freshly loaded state. UndoTree_Done
             // compares against it, so undoing back to this node clears the dirty mark again.
             // Callers must reset _needSave before calling this method, or the node is not
             // recorded.
             if (!_needSave) {
-                _lastSaveNode = _fhm.RudoTree.CurrentNode;
+                _lastSaveNode = _fhm.UndoTree.CurrentNode;
             }
         }
 
@@ -935,11 +935,11 @@ namespace DaldeRix.SkinEditor {
             }
         }
         
-        private void RudoTree_Done(object sender, DoneEventArgs e) {
+        private void UndoTree_Done(object sender, DoneEventArgs e) {
             // The skin is dirty exactly when the current undo node differs from the one recorded
             // at the last save or load. For example: save, edit, undo lands back on that node and
             // the "*" disappears.
-            if (_fhm.RudoTree.CurrentNode == _lastSaveNode) {
+            if (_fhm.UndoTree.CurrentNode == _lastSaveNode) {
                 _needSave = false;
                 SetFormTitle();
             }
@@ -1085,7 +1085,7 @@ namespace DaldeRix.SkinEditor {
         }
 
         private void viewEditMenuItem_Click(object sender, EventArgs e) {
-            ShowRudoDialog();
+            ShowUndoDialog();
         }
 
         private void copyEditMenuItem_Click(object sender, EventArgs e) {

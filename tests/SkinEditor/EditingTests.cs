@@ -67,7 +67,7 @@ namespace Tests.SkinEditor
                 Click(form, "undoEditMenuItem");
                 SetInGrid(form, "controlPanel", "BackColor", Color.Blue);
                 string[] texts = null;
-                OnDialog<RudoDialog>(d =>
+                OnDialog<UndoDialog>(d =>
                 {
                     TreeView history = Get<TreeView>(d, "historyTreeView");
                     TreeNode top = history.Nodes[0];

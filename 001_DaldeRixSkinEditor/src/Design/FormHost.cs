@@ -46,7 +46,7 @@ namespace DaldeRix.SkinEditor.Design
         public ComponentHost CutComponent { get { return _manager.CutComponent; } }
         /// <summary>The copied properties; one set for all forms.</summary>
         public CopiedProperties CopiedProperties { get { return _manager.CopiedProperties; } set { _manager.CopiedProperties = value; } }
-        internal RudoTree RudoTree { get { return _manager.RudoTree; } }
+        internal UndoTree UndoTree { get { return _manager.UndoTree; } }
 
         /// <summary>
         /// (Re)creates the edited form, applies the skin (null: none) and builds the component hosts.
@@ -186,7 +186,7 @@ namespace DaldeRix.SkinEditor.Design
         internal void SetProperty(ComponentHost ch, PropertyDescriptor pd, object value)
         {
             object old = pd.GetValue(ch.Component);
-            RudoTree.Do("Set " + ch.Name + "." + pd.Name, delegate { pd.SetValue(ch.Component, value); }, delegate { pd.SetValue(ch.Component, old); });
+            UndoTree.Do("Set " + ch.Name + "." + pd.Name, delegate { pd.SetValue(ch.Component, value); }, delegate { pd.SetValue(ch.Component, old); });
         }
 
         public void Rename(ComponentHost ch, string newName)
@@ -194,7 +194,7 @@ namespace DaldeRix.SkinEditor.Design
             string old = ch.Name;
             if (!ch.CanRename || newName == old || ExistName(newName)) return;
             PropertyDescriptor pd = TypeDescriptor.GetProperties(ch.Component)["Name"];
-            RudoTree.Do("Rename '" + old + "' to '" + newName + "'", delegate { pd.SetValue(ch.Component, newName); }, delegate { pd.SetValue(ch.Component, old); });
+            UndoTree.Do("Rename '" + old + "' to '" + newName + "'", delegate { pd.SetValue(ch.Component, newName); }, delegate { pd.SetValue(ch.Component, old); });
         }
 
         public void AddComponent(ComponentHost parent, Type type, Point location, Size size)
@@ -213,7 +213,7 @@ namespace DaldeRix.SkinEditor.Design
             else
                 ((ToolStripItem)component).Text = baseName + n;
             ComponentHost host = AddHosts(parent, component, true);
-            RudoTree.Do("Add '" + host.Name + "'", delegate { _hosts[component] = host; SkinObject.Insert(parent.Component, component, 0); },
+            UndoTree.Do("Add '" + host.Name + "'", delegate { _hosts[component] = host; SkinObject.Insert(parent.Component, component, 0); },
                 delegate { SkinObject.Remove(parent.Component, component); _hosts.Remove(component); });
             _manager.Select(host);
         }
@@ -237,7 +237,7 @@ namespace DaldeRix.SkinEditor.Design
             FormHost from = cut._formHost;
             ComponentHost oldParent = cut._parent;
             int oldIndex = oldParent.Children.IndexOf(cut);
-            RudoTree.Do("Paste '" + cut.Name + "' to '" + target.Name + "'",
+            UndoTree.Do("Paste '" + cut.Name + "' to '" + target.Name + "'",
                 delegate { Move(cut, from, oldParent, this, target, 0); },
                 delegate { Move(cut, this, target, from, oldParent, oldIndex); });
             _manager.CutComponent = null;
@@ -275,20 +275,20 @@ namespace DaldeRix.SkinEditor.Design
             {
                 int index = parent.Children.IndexOf(ch);
                 List<ComponentHost> subTree = SubTree(ch);
-                RudoTree.Do("Delete '" + ch.Name + "'",
+                UndoTree.Do("Delete '" + ch.Name + "'",
                     delegate { SkinObject.Remove(parent.Component, ch.Component); foreach (ComponentHost h in subTree) _hosts.Remove(h.Component); },
                     delegate { foreach (ComponentHost h in subTree) _hosts[h.Component] = h; SkinObject.Insert(parent.Component, ch.Component, index); });
                 if (CutComponent == ch) _manager.CutComponent = null;
             }
             else
-                RudoTree.Do("Delete '" + ch.Name + "'", delegate { SetDeleted(ch, true); }, delegate { SetDeleted(ch, false); });
+                UndoTree.Do("Delete '" + ch.Name + "'", delegate { SetDeleted(ch, true); }, delegate { SetDeleted(ch, false); });
             _manager.Select(parent);
         }
 
         public void Restore(ComponentHost ch)
         {
             if (ch == null || !ch.CanRestore) return;
-            RudoTree.Do("Restore '" + ch.Name + "'", delegate { SetDeleted(ch, false); }, delegate { SetDeleted(ch, true); });
+            UndoTree.Do("Restore '" + ch.Name + "'", delegate { SetDeleted(ch, false); }, delegate { SetDeleted(ch, true); });
         }
 
         private static void SetDeleted(ComponentHost ch, bool deleted)
@@ -311,7 +311,7 @@ namespace DaldeRix.SkinEditor.Design
         {
             object parent = ch._parent.Component;
             int old = ch._parent.Children.IndexOf(ch);
-            RudoTree.Do(comment, delegate { SkinObject.Insert(parent, ch.Component, index); }, delegate { SkinObject.Insert(parent, ch.Component, old); });
+            UndoTree.Do(comment, delegate { SkinObject.Insert(parent, ch.Component, index); }, delegate { SkinObject.Insert(parent, ch.Component, old); });
         }
 
         /// <summary>
@@ -346,7 +346,7 @@ namespace DaldeRix.SkinEditor.Design
                 redo.Add(delegate { pd.SetValue(ch.Component, value); });
                 undo.Insert(0, delegate { pd.SetValue(ch.Component, old); });
             }
-            RudoTree.Do("Apply properties of '" + CopiedProperties.Source + "' to '" + ch.Name + "'",
+            UndoTree.Do("Apply properties of '" + CopiedProperties.Source + "' to '" + ch.Name + "'",
                 delegate { foreach (Action a in redo) a(); }, delegate { foreach (Action a in undo) a(); });
         }
 

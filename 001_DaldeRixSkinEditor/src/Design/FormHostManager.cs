@@ -16,7 +16,7 @@ namespace DaldeRix.SkinEditor.Design
     {
         private ServiceContainer _services = new ServiceContainer();
         private List<FormHost> _formHostes = new List<FormHost>();
-        private RudoTree _rudoTree = new RudoTree();
+        private UndoTree _undoTree = new UndoTree();
         private SkinDefinition _definition = SkinDefinition.Undefined;
         private ComponentHost _selected;
         private ComponentHost _cutComponent;
@@ -34,10 +34,10 @@ namespace DaldeRix.SkinEditor.Design
 
         public FormHostManager()
         {
-            _rudoTree.Done += delegate { UpdateTreeView(); };
+            _undoTree.Done += delegate { UpdateTreeView(); };
         }
 
-        public RudoTree RudoTree { get { return _rudoTree; } }
+        public UndoTree UndoTree { get { return _undoTree; } }
         public SkinDefinition Definition { get { return _definition; } }
         public FormHost[] FormHostes { get { return _formHostes.ToArray(); } }
         public ComponentHost CutComponent { get { return _cutComponent; } internal set { _cutComponent = value; } }
@@ -236,7 +236,7 @@ namespace DaldeRix.SkinEditor.Design
                 formHost.Load(skins);
                 formHost.PageControl.LayoutScreen(_definition);
             }
-            _rudoTree.Clear();
+            _undoTree.Clear();
             _selected = null;
             _gridComponent = null;
             UpdateTreeView();

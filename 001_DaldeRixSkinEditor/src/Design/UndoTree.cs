@@ -10,18 +10,18 @@ namespace DaldeRix.SkinEditor.Design
     }
 
     /// <summary>
-    /// One edit step of the undo history ("Redo/Undo" tree): how to do it again and how to undo it.
+    /// One edit step of the undo history: how to do it again and how to undo it.
     /// </summary>
-    public class RudoNode
+    public class UndoNode
     {
         private string _comment;
-        private RudoNode _parent;
-        private List<RudoNode> _children = new List<RudoNode>();
-        internal RudoNode _lastChild;
+        private UndoNode _parent;
+        private List<UndoNode> _children = new List<UndoNode>();
+        internal UndoNode _lastChild;
         internal Action _redo;
         internal Action _undo;
 
-        internal RudoNode(string comment, RudoNode parent, Action redo, Action undo)
+        internal UndoNode(string comment, UndoNode parent, Action redo, Action undo)
         {
             _comment = comment;
             _parent = parent;
@@ -30,10 +30,10 @@ namespace DaldeRix.SkinEditor.Design
         }
 
         public string Comment { get { return _comment; } set { _comment = value; } }
-        public RudoNode Parent { get { return _parent; } }
-        public RudoNode[] Children { get { return _children.ToArray(); } }
+        public UndoNode Parent { get { return _parent; } }
+        public UndoNode[] Children { get { return _children.ToArray(); } }
 
-        internal void Add(RudoNode child)
+        internal void Add(UndoNode child)
         {
             _children.Add(child);
             _lastChild = child;
@@ -44,20 +44,20 @@ namespace DaldeRix.SkinEditor.Design
     /// The branching undo history. Undo goes to the parent step, Redo to the child last visited; a new step after an undo
     /// starts a new branch, and GoTo reaches any step across branches.
     /// </summary>
-    public class RudoTree
+    public class UndoTree
     {
-        private RudoNode _topNode;
-        private RudoNode _currentNode;
+        private UndoNode _topNode;
+        private UndoNode _currentNode;
 
         public event DoneEventHandler Done;
 
-        public RudoTree()
+        public UndoTree()
         {
             Clear();
         }
 
-        public RudoNode TopNode { get { return _topNode; } }
-        public RudoNode CurrentNode { get { return _currentNode; } }
+        public UndoNode TopNode { get { return _topNode; } }
+        public UndoNode CurrentNode { get { return _currentNode; } }
         public bool CanUndo { get { return _currentNode.Parent != null; } }
         public bool CanRedo { get { return _currentNode._lastChild != null; } }
 
@@ -67,7 +67,7 @@ namespace DaldeRix.SkinEditor.Design
         public void Do(string comment, Action redo, Action undo)
         {
             redo();
-            RudoNode node = new RudoNode(comment, _currentNode, redo, undo);
+            UndoNode node = new UndoNode(comment, _currentNode, redo, undo);
             _currentNode.Add(node);
             _currentNode = node;
             OnDone();
@@ -90,10 +90,10 @@ namespace DaldeRix.SkinEditor.Design
         /// <summary>
         /// Undoes up to the step shared with the chosen one, then redoes down to it.
         /// </summary>
-        public void GoTo(RudoNode node)
+        public void GoTo(UndoNode node)
         {
-            List<RudoNode> path = new List<RudoNode>();
-            for (RudoNode n = node; n != null; n = n.Parent)
+            List<UndoNode> path = new List<UndoNode>();
+            for (UndoNode n = node; n != null; n = n.Parent)
                 path.Insert(0, n);
             if (path[0] != _topNode) return;
             while (!path.Contains(_currentNode))
@@ -105,7 +105,7 @@ namespace DaldeRix.SkinEditor.Design
 
         public void Clear()
         {
-            _topNode = new RudoNode("", null, null, null);
+            _topNode = new UndoNode("", null, null, null);
             _currentNode = _topNode;
         }
 
@@ -116,7 +116,7 @@ namespace DaldeRix.SkinEditor.Design
             _currentNode = _currentNode.Parent;
         }
 
-        private void StepTo(RudoNode child)
+        private void StepTo(UndoNode child)
         {
             _currentNode._lastChild = child;
             child._redo();

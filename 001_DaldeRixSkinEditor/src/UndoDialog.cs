@@ -8,14 +8,14 @@ namespace DaldeRix.SkinEditor
     /// <summary>
     /// The undo history as a tree: the current step in bold, the saved one marked. "Go to" moves to the chosen step.
     /// </summary>
-    public class RudoDialog : DialogBase
+    public class UndoDialog : DialogBase
     {
         private FormHostManager _manager;
-        private RudoNode _lastSaveNode;
+        private UndoNode _lastSaveNode;
         private TreeView historyTreeView;
         private Button gotoButton;
 
-        public RudoDialog(FormHostManager manager) : base("Actions", new Size(360, 380), false)
+        public UndoDialog(FormHostManager manager) : base("Actions", new Size(360, 380), false)
         {
             _manager = manager;
             okButton.Text = "Close";
@@ -27,7 +27,7 @@ namespace DaldeRix.SkinEditor
             gotoButton.Click += delegate { GoToSelected(); };
         }
 
-        public RudoNode LastSaveNode
+        public UndoNode LastSaveNode
         {
             set { _lastSaveNode = value; }
         }
@@ -41,27 +41,27 @@ namespace DaldeRix.SkinEditor
         private void GoToSelected()
         {
             if (historyTreeView.SelectedNode == null) return;
-            _manager.RudoTree.GoTo((RudoNode)historyTreeView.SelectedNode.Tag);
+            _manager.UndoTree.GoTo((UndoNode)historyTreeView.SelectedNode.Tag);
             RefreshView();
         }
 
         private void RefreshView()
         {
             historyTreeView.Nodes.Clear();
-            historyTreeView.Nodes.Add(CreateNode(_manager.RudoTree.TopNode));
+            historyTreeView.Nodes.Add(CreateNode(_manager.UndoTree.TopNode));
             historyTreeView.ExpandAll();
         }
 
-        private TreeNode CreateNode(RudoNode rudoNode)
+        private TreeNode CreateNode(UndoNode undoNode)
         {
-            TreeNode node = new TreeNode(rudoNode.Comment + (rudoNode == _lastSaveNode ? " (saved)" : ""));
-            node.Tag = rudoNode;
-            if (rudoNode == _manager.RudoTree.CurrentNode)
+            TreeNode node = new TreeNode(undoNode.Comment + (undoNode == _lastSaveNode ? " (saved)" : ""));
+            node.Tag = undoNode;
+            if (undoNode == _manager.UndoTree.CurrentNode)
             {
                 node.NodeFont = new Font(historyTreeView.Font, FontStyle.Bold);
                 historyTreeView.SelectedNode = node;
             }
-            foreach (RudoNode child in rudoNode.Children)
+            foreach (UndoNode child in undoNode.Children)
                 node.Nodes.Add(CreateNode(child));
             return node;
         }
