@@ -13,7 +13,7 @@ using static Tests.SkinEditor.SkinFileTests;
 namespace Tests.SkinEditor
 {
     /// <summary>
-    /// Issue 16: editing a skin through MainForm's menus, tree menu and property grid.
+    /// Editing a skin through MainForm's menus, tree menu and property grid.
     /// </summary>
     public class EditingTests
     {
@@ -67,7 +67,7 @@ namespace Tests.SkinEditor
                 Click(form, "undoEditMenuItem");
                 SetInGrid(form, "controlPanel", "BackColor", Color.Blue);
                 string[] texts = null;
-                OnDialog<RudoDialog>(d =>
+                OnDialog<UndoDialog>(d =>
                 {
                     TreeView history = Get<TreeView>(d, "historyTreeView");
                     TreeNode top = history.Nodes[0];
